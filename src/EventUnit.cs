@@ -1,0 +1,43 @@
+using UnityEngine;
+
+
+using System;
+
+using SUIFW;
+
+
+
+public class EventUnit
+
+{
+
+    public EventHandler eventHandler;
+
+    public EventUnit(EventHandler eh)
+
+    {
+
+        this.eventHandler = eh;
+
+    }
+
+    /// <summary>
+    /// The handler is called with this unit as sender and null args, and nothing happens when no
+    /// handler was set.
+    /// </summary>
+    public virtual void DoHandler()
+
+    {
+
+        if (this.eventHandler != null)
+
+        {
+
+            this.eventHandler(this, null);
+
+        }
+
+
+    }
+
+}

@@ -1,0 +1,37 @@
+using Assets.Script.Common;
+using DataCenter;
+using JaldeLio;
+using JaldeLio.Manager;
+using JaldeLio.Module;
+using JaldeLio.Asset;
+using JaldeLio.Config;
+using JaldeLio.Animation;
+using JaldeLio.UI;
+using JaldeLio.Table;
+using UnityEngine;
+using Common;
+using JaldeLio.Control;
+using CurveExtended;
+using GCCSComException;
+using ProtoBuf;
+
+
+/// <summary>
+/// Waits out m_fShowTime, counted in milliseconds, then finishes. It never sets the time itself, so
+/// unless it has been set it finishes on the first tick.
+/// </summary>
+public class UnderAttackNotHit : UnderAttackTypeBase
+{
+    public override void OnExecute(float ElapsedSeconds)
+    {
+        m_fShowTime -= ElapsedSeconds * 1000;
+        if (m_fShowTime <= 0)
+        {
+            m_bIsFinish = true;
+        }
+        else
+        {
+            base.OnExecute( ElapsedSeconds);
+        }
+    }
+}
