@@ -1,4 +1,5 @@
 using UnityEngine;
+using DataCenter;
 using System;
 using System.Collections.Generic;
 public class AchievementUI : BaseUI {

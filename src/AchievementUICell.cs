@@ -1,4 +1,5 @@
 using UnityEngine;
+using DataCenter;
 public class AchievementUICell : MonoBehaviour {
 
 	public UIButton		button_LingQu;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
-using ClientServerCommon;
 
 /// <summary>
 /// 演武堂

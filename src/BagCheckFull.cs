@@ -1,18 +1,6 @@
-using Com.Game.Data.ItemModel;
-using Com.Game.Module.Mail;
-using com.game.module.manager;
-using com.game.Public.Message;
-using com.game.Public.Utility;
-using com.game.sound;
-using com.game.vo;
 using com.u3d.bases.display.character;
 using com.u3d.bases.display.controler;
-using Pdatabase;
 using UnityEngine;
-using Com.Game.Module.Whole;
-using Com.Game.Module.Bag;
-using com.game.module.guide;
-using com.game.manager;
 
 /// <summary>
 /// Warns when a target bag is full and offers to open the matching bag screen.

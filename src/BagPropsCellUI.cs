@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientServerCommon;
 
 /// <summary>
 /// 道具界面列表

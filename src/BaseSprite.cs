@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Assertions;
 using System.Collections.Generic;
 
 public delegate void SpritePropertyChangedHandler(BaseSprite sprite, int id, object oldValue, object newValue);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ICSharpCode.SharpZipLib.Zip;
 
 //前驱请求动作种类
 public enum EnumUnderAttackReaction {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using libx;
 
 /// <summary>
 /// Result panel after an event boss fight, showing the damage dealt and the reward amount.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using libx;
 
 /// <summary>
 /// Defeat panel showing the stage name, difficulty and fight power, with shortcuts to upgrade

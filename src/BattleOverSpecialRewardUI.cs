@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using libx;
 
 /// <summary>
 /// Bonus loot panel shown after a normal stage win when special drops exist.

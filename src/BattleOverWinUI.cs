@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using libx;
 
 /// <summary>
 /// Victory panel showing rewards, stars, the experience bar animation and drops, then sending the

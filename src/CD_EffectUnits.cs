@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Xml;
 using System.Collections.Generic;
-using SUIFW;
 using System.Linq;
 using System;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Qarth;
 using System.Collections.Generic;
 public delegate void CameraEffectFinishHandler();
 

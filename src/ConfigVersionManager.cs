@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Xml;
 using System;
-using Developer;
 using System.IO;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using Excel;
 using System;
 using System.Xml;
 using UnityEngine;

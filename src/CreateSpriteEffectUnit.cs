@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using UnityEngine;
-using Excel;
 
 /// <summary>
 /// Scripted step that spawns a monster-camp character on the first update and then ends.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SolraRaLib.Math;
 
 /// <summary>
 /// 在战斗中 对伤害数据进行的所有操作

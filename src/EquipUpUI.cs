@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Consts;
 
 /// <summary>
 /// Screen for strengthening one piece of equipment. It needs SetEquipUpUIData to be called before

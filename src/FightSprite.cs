@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Archive;
 using UnityEngine;
-using Games.HeroBaseData;
 
 //玩家角色类
 public class FightSprite : BaseSprite, IBattleTalentExecutor

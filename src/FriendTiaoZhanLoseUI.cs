@@ -1,4 +1,3 @@
-using Consts;
 
 /// <summary>
 /// Result screen after losing a friend or tournament battle. backType chooses the opponent source

@@ -1,10 +1,5 @@
 using System;
 using UnityEngine;
-using com.game.module.manager;
-using com.game.Public.Message;
-using com.game.Public.Utility;
-using com.game.manager;
-using Com.Game.Manager;
 
 /// <summary>
 /// Result screen shown after beating a friend or a tournament opponent; backType records which

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using com.game.module.manager;
-using com.game.Public.Message;
-using com.game.manager;
 using System.Collections.Generic;
 
 /// <summary>

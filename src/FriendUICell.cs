@@ -1,9 +1,5 @@
 using UnityEngine;
 using System;
-using com.game;
-using com.game.manager;
-using com.game.Public.Message;
-using com.game.module.manager;
 
 /// <summary>
 /// One row of the friend list; friendData.Type selects the layout: 0 friend, 1 recommended, 2

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Phantom;
 
 public class FunctionUI : MonoBehaviour 
 {

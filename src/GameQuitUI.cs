@@ -1,33 +1,7 @@
 using System;
 using UnityEngine;
-using com.game.module.manager;
-using com.game.Public.Message;
-using com.game.manager;
-using com.game.data;
-using Com.Game.Module;
-using com.net.error;
-using com.net.request;
-using Com.Game.Manager;
-using com.game.module.userData;
-using com.net.listener;
-using com.net.module;
-using PCustomDataType;
-using Pvoicesystem;
-using com.net.json;
-using com.net.request.protocols;
-using com.game.sound;
-using Pbackpack;
-using Pconditions;
-using Pserial;
 using com.u3d.bases.consts;
-using com.game.module.guide;
 using com.u3d.bases.display.character;
-using com.game.module.core;
-using com.game.consts;
-using Com.Game.Data.ItemModel;
-using Com.Game.Container;
-using Com.Game.Module.Bag;
-using Com.Game.Utils;
 
 /// <summary>
 /// Quit confirmation dialog.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Excel;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 

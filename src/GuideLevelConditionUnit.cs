@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Xml;
-using Module;
 
 /// <summary>
 /// Checks the major hero level against level on three paths: the direct path and the carried-over

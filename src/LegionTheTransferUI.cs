@@ -1,5 +1,4 @@
 using UnityEngine;
-using libx;
 
 /// <summary>
 /// 军团转让界面

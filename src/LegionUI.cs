@@ -1,5 +1,4 @@
 using UnityEngine;
-using libx;
 
 /// <summary>
 /// 主界面

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-using Utilities;
 
 /// <summary>
 /// 初始化数据  登录模块模块

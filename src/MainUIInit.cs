@@ -1,5 +1,4 @@
 using System;
-using FastBuf;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -1,11 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Games.GlobeDefine;
-using Games.Item;
-using Games.Melt;
-using Games.Item.Bag;
-using Games.OfficialEvents;
 
 /// <summary>
 /// Screen with two tabs: smelt up to five heroes, gear or treasures of one kind at once, or rebirth

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Games.GlobeDefine;
 
 /// <summary>
 /// One cell of a swipeable hero strip; dragging moves the parent strip, and releasing snaps it to

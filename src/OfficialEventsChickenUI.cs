@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Games.GlobeDefine;
 
 /// <summary>
 /// Meal-time free stamina screen; one of three eat buttons is shown depending on the current

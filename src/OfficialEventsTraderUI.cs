@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using com.game.module.core;
 
 /// <summary>
 /// 伙伴抢购-伙伴商人

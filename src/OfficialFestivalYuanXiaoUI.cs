@@ -1,5 +1,4 @@
 using UnityEngine;
-using Games.RecruitHero;
 
 /// <summary>
 /// Shop page for the yuanxiaojie festival: shows the stamina and energy items, how many more the

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using libx;
 
 /// <summary>
 /// Pre-fight panel for the event boss listing damage brackets and rewards, and starting the fight.

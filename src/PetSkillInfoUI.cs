@@ -1,5 +1,3 @@
-using Common.ResMgr;
-using Telnefen.Code.Logic;
 using UnityEngine;
 
 /// <summary>

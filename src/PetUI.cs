@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Games.GlobeDefine;
 /// <summary>
 /// Pet screen. Cells are built once per prototype in list 1027, so a cell's index, curSelectIndex
 /// and a prototype's position in that list all mean the same thing.

@@ -1,4 +1,3 @@
-using ClientDataModel.Settings;
 
 /// <summary>
 /// Replay of a recorded PVP battle; the outcome comes from the recorded data, not from simulating

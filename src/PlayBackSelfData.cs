@@ -1,5 +1,3 @@
-using ClientDataModel.BaseProperty;
-using ClientDataModel.Skill;
 /// <summary>
 /// Stats come from the recorded property list, looked up by fixed property keys instead of by data.
 /// </summary>

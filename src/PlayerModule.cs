@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mono.Xml;
 using System.Xml.XPath;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Games.GlobeDefine;
 public class PracticeUI : BaseUI {
 
 	public UIPanel panle_CellList;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Games.Sys;
 
 /// <summary>
 /// Splash for a newly opened stage: the stage name grows from 10% to full size, then fades, then

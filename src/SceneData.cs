@@ -1,5 +1,4 @@
 using System;
-using DataModule;
 
 /// <summary>
 /// 最基础的场景数据队列

@@ -1,4 +1,3 @@
-using Blade;
 
 /// <summary>
 /// 服务器列表的服务器信息

@@ -1,5 +1,3 @@
-using Debugger;
-using LG;
 using System.Collections.Generic;
 using UnityEngine;
 

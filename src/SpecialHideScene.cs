@@ -1,5 +1,4 @@
 using System;
-using ProtoBuf;
 using UnityEngine;
 /// <summary>
 /// 特殊的隐藏关卡（3级）

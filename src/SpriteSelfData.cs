@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using ClientDataModel;
-using ClientDataModel.Property;
 
 /// <summary>
 /// Per-sprite battle setup: where it stands, which camp it is in, its prototype, and its stat

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Games.GlobeDefine;
 
 /// <summary>
 /// One cell prefab serves as both the portrait text box and the speech bubble; index 0 of each

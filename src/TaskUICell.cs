@@ -1,5 +1,4 @@
 using System;
-using Module.Log;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Games.RecruitHero;
 
 /// <summary>
 /// Closing popup of the lottery event, showing the gold total held by the festival module.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Games.RecruitHero;
 
 /// <summary>
 /// Lottery event page showing the event times, description and accumulated spending, with a

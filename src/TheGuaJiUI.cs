@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Games.GlobeDefine;
 
 /// <summary>
 /// 显示挂机内容（掉落物、挂机时间）

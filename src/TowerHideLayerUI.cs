@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Cross;
 using UnityEngine;
-using Utility;
-using Module.Log;
 
 /// <summary>
 /// Lists the hidden floors from the tower entity, one cell per entry that has not yet expired, each

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Cross;
 using UnityEngine;
-using Utility;
-using Module.Log;
 
 /// <summary>
 /// Lists every floor in table 1048 that has special rewards, one row each.

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Cross;
 using UnityEngine;
-using Module.Log;
 
 /// <summary>
 /// Main tower screen: shows the current floor, its rewards and win condition, attempts, resets,

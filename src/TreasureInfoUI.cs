@@ -1,10 +1,6 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
-using Logic;
 using System.Collections.Generic;
-using Prototype;
-using Data;
 
 /// <summary>
 /// Holds the two sprites for one refining mark, a background and the mark itself; it is

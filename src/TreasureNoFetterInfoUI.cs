@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Prototype;
 
 /// <summary>
 /// Same layout as the treasure info screen, but with no bonds, refining or unlock rows, and with

@@ -1,20 +1,6 @@
-using Assets.Script.Common;
 using System.Collections.Generic;
 using DataCenter;
-using JaldeLio;
-using JaldeLio.Manager;
-using JaldeLio.Module;
-using JaldeLio.Asset;
-using JaldeLio.Config;
-using JaldeLio.Animation;
-using JaldeLio.UI;
-using JaldeLio.Table;
 using UnityEngine;
-using Common;
-using JaldeLio.Control;
-using CurveExtended;
-using GCCSComException;
-using ProtoBuf;
 using System.Reflection;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Xml;
 using System;
-using StringKernel;
-using Protocol.Data;
 
 public class TutorialPrototype : BasePrototype
 {

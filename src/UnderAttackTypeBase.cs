@@ -1,19 +1,5 @@
-using Assets.Script.Common;
 using DataCenter;
-using JaldeLio;
-using JaldeLio.Manager;
-using JaldeLio.Module;
-using JaldeLio.Asset;
-using JaldeLio.Config;
-using JaldeLio.Animation;
-using JaldeLio.UI;
-using JaldeLio.Table;
 using UnityEngine;
-using Common;
-using JaldeLio.Control;
-using CurveExtended;
-using GCCSComException;
-using ProtoBuf;
 
 /// <summary>
 /// Base for one target's hurt reaction; the owning unit polls OnExecute until m_bIsFinish is set.

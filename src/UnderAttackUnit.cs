@@ -1,21 +1,7 @@
-using Assets.Script.Common;
 using System;
 using System.Collections.Generic;
 using DataCenter;
-using JaldeLio;
-using JaldeLio.Manager;
-using JaldeLio.Module;
-using JaldeLio.Asset;
-using JaldeLio.Config;
-using JaldeLio.Animation;
-using JaldeLio.UI;
-using JaldeLio.Table;
 using UnityEngine;
-using Common;
-using JaldeLio.Control;
-using CurveExtended;
-using GCCSComException;
-using ProtoBuf;
 
 /// <summary>
 /// Creates one reaction of the configured type for each living target and finishes once all of them

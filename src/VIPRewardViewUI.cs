@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// VIP奖励UI.
