@@ -1,5 +1,3 @@
-using com.u3d.bases.display.character;
-using com.u3d.bases.display.controler;
 using UnityEngine;
 
 /// <summary>

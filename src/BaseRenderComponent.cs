@@ -10,6 +10,14 @@ public enum SpriteMountPoint
     /// Alias of Root, so both resolve to the component's own GameObject.
     /// </summary>
     Model = Root,
+    /// <summary>
+    /// Effect mount names: chest and head are the chest and head points, the sole (foot) is the
+    /// model's own GameObject, as FightSprite.GetMountPoint resolves them.
+    /// </summary>
+    Chest = Body,
+    Head = Node,
+    Sole = Root,
+    Foot = Sole,
 }
 
 public class BaseRenderComponent : MonoBehaviour 

@@ -246,7 +246,7 @@ public class BaseScene : BaseObject, IDynamicProperty, IUpdate
     /// <summary>
     /// Order per notification: subclass hook, external subscribers, then the closing hook.
     /// </summary>
-    public void DoNotify(EnumSceneNotifyType type, object content)
+    public void DoNotify(EnumSceneNotifyType type, object content = null)
     {
         OnSceneNotify(type, content);
         if (SceneNotify != null)

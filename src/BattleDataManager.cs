@@ -9,6 +9,9 @@ public enum EnumUnderAttackReaction {
     Block,//blk
     Miss,//miss
     Dodge,//dodge
+    Blk,//blk skill
+    Crit,//crit
+    Normal,//normal hit
 }
 
 public enum SingleActionDataFlag {

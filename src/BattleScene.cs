@@ -1258,7 +1258,7 @@ public class BattleScene : BaseScene
     /// Finished triggers are removed during the loop. Decrementing i keeps the following entry from
     /// being skipped.
     /// </summary>
-    public void RunBattleDataTrigger(EnumSceneNotifyType type, object content)
+    public void RunBattleDataTrigger(EnumSceneNotifyType type, object content = null)
     {
         for (int i = 0; i < battleDataTriggerList.Count; i++)
         {

@@ -81,7 +81,7 @@ public class ConfigVersionManager : IVersionTips
 	}
 
 	//加载config节点版本控制数据
-	public void LoadConfigVersionData(bool isNew)
+	public void LoadConfigVersionData(bool isNew = false)
 	{
 		try{
 		XmlDocument xmld = new XmlDocument ();

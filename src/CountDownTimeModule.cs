@@ -177,8 +177,9 @@ public class CountDownTimeModule : BaseObject, IUpdate
     /// 娉ㄥ唽鍊掕鏃剁粨鏉熸椂闂?
     /// </summary>
     /// 杩斿洖鍊掕鏃禝D
-    public int RegisterCountDownTime(EnumCountDownTimeType type, Int64 countDownTime, EventHandler<CountDownTimeEventArgs> eventHandler, object param)
+    public int RegisterCountDownTime(EnumCountDownTimeType type, Int64 countDownTime, EventHandler<CountDownTimeEventArgs> eventHandler = null, object param = null)
     {
+        // Callers that only show the time left pass no handler; the handler and param default to null.
         // Example: server time 1000 s with CountDown_MSecond and a countdown of 5000 gives start
         // 1000000 and end 1005000.
         Int64 st = GameTimeManager.Instance.getServerTimeSecond();

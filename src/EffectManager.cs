@@ -56,7 +56,9 @@ public class EffectManager
     }
 
     //播放单次特效
-    public GameObject PlaySingleEffect(string effectName, Vector3 position, Vector3 rotation, EffectSelfData selfData, float showTime)
+    // showTime left out is -1: the effect stays until its caller removes it (CreateEffectEffectUnit
+    // counts its own show time).
+    public GameObject PlaySingleEffect(string effectName, Vector3 position, Vector3 rotation, EffectSelfData selfData, float showTime = -1)
     {
         // A null name passes this check and goes on to the pool spawn.
         if (effectName == string.Empty)
@@ -161,9 +163,9 @@ public class EffectManager
 
     /// <summary>
     /// Spawns at the origin with a FollowObjEffectAI, which moves it onto selfData.followOBj every
-    /// frame.
+    /// frame. showTime left out is -1, as in the overload above.
     /// </summary>
-    public GameObject PlaySingleEffect(string effectName, EffectSelfData selfData, float showTime)
+    public GameObject PlaySingleEffect(string effectName, EffectSelfData selfData, float showTime = -1)
     {
         if (effectName == string.Empty)
         {

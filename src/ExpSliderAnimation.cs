@@ -137,7 +137,8 @@ public class ExpSliderAnimation : MonoBehaviour {
             StartPlayAnimation(silver, willsoul, exp, level, sliderValue, time, delay);
         }
     }
-    public void PlayEffect(int silver, int willsoul, int exp,  float time, float delay, iTween.CompleteMethod completeFuction)
+    // delay and completeFuction left out: starts at once with no callback.
+    public void PlayEffect(int silver, int willsoul, int exp,  float time, float delay = 0f, iTween.CompleteMethod completeFuction = null)
     {
         CompleteFuction = completeFuction;
         if (delay > 0)

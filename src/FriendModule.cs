@@ -195,8 +195,9 @@ public class FriendModule : BaseObject, IUpdate
 
 	/**
 	 * 发送好友邀约消息
+	 * message left out: no message, as the callers passing "".
 	 */
-	public void SendAddFriendMessage (string friendID, string message)
+	public void SendAddFriendMessage (string friendID, string message = "")
 	{
 		SendAddFriendMessage(friendID, message, false);
 	}

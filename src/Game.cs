@@ -345,6 +345,7 @@ public class Game : MonoBehaviour, IGame {
 
 		yield return asyncOperation;
 
+		LoadSceneObject();
 		MessageController.Instance.SendNotification("gamescene_changecomplete", this, null);
 		if (sceneOpenUIType != EnumUIType.none) {
 			UIManager.Instance.OpenMutexUI(false, sceneOpenUIType, sceneOpenUIParam);
@@ -443,6 +444,7 @@ public class Game : MonoBehaviour, IGame {
 
 	private void HandleLoadCompleted(object sender, System.EventArgs e) {
 		GameDebug.Log("切换场景完成 + " + sender);
+		LoadSceneObject();
 		MessageController.Instance.SendNotification("gamescene_changecomplete", this, null);
 		if (sceneOpenUIType != EnumUIType.none) {
 			UIManager.Instance.OpenMutexUI(false, sceneOpenUIType, sceneOpenUIParam);
@@ -451,6 +453,18 @@ public class Game : MonoBehaviour, IGame {
 		NewbieGuideModule newbieGuideModule = ModuleManager.Instance.GetModule<NewbieGuideModule>();
 		if (newbieGuideModule != null) {
 			newbieGuideModule.SetCompleteScene(ChangeSceneId == 3);
+		}
+	}
+
+	/// <summary>
+	/// Creates the scene class registered for the scene just loaded, sets it as the current scene
+	/// and loads it, before the change-complete message that it listens for.
+	/// </summary>
+	private void LoadSceneObject() {
+		CurrentScene = GetBaseScene(ChangeSceneId);
+		if (CurrentScene != null) {
+			CurrentScene.CurrentSceneId = ChangeSceneId;
+			CurrentScene.Load();
 		}
 	}
 

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using com.u3d.bases.consts;
-using com.u3d.bases.display.character;
 
 /// <summary>
 /// Quit confirmation dialog.

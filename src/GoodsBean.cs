@@ -10,9 +10,9 @@ using System.Collections.Generic;
         public BasePrototype basePrototype;
         /// <summary>
         /// Unlike the dictionary constructor, this one keeps a null prototype when the id is
-        /// unknown.
+        /// unknown. num left out is 0: a drop shown by id only, with no count (the PVE drop lists).
         /// </summary>
-        public GoodsBean(int pid, int num)
+        public GoodsBean(int pid, int num = 0)
         {
             Pid = pid; Num = num;
             basePrototype = PrototypeManager.Instance.GetPrototype<BasePrototype>(Pid);

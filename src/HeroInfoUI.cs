@@ -105,7 +105,8 @@ public class HeroInfoUI : BaseUI {
 	}
 
     //设置界面数据
-    public void SetHeroInfoUIData(HeroItemData source, EnumUIType openType,EnumHeroUIListType type, int addTeamPos)
+    // addTeamPos is 0 when the hero is only shown, not being put into a team slot (the callers' 0).
+    public void SetHeroInfoUIData(HeroItemData source, EnumUIType openType,EnumHeroUIListType type, int addTeamPos = 0)
     {
         this.source = source;
         this.openType = openType;

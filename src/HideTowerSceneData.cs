@@ -15,7 +15,7 @@ public class HideTowerSceneData : BattleSceneData
     {
     }
 
-    public HideTowerSceneData(String fileName, Type sceneType, Object parameter)
+    public HideTowerSceneData(String fileName, Type sceneType, object parameter)
         : base(fileName, sceneType, parameter)
     {
     }

@@ -373,7 +373,7 @@ public class LoginModule : BaseObject, ILoadServerSourceData, IUpdate
         notify[MessageControllerString.notification_connect_ui] = true;
         notify[MessageControllerString.uid] = uid;
         notify[MessageControllerString.session] = session;
-        notify[MessageControllerString.platform] = Utilities.Utilities.GetPlatformType();
+        notify[MessageControllerString.platform] = Utilities.GetPlatformType();
         notify.Send();
     }
 
@@ -643,7 +643,7 @@ public class LoginModule : BaseObject, ILoadServerSourceData, IUpdate
 
         notification["osversion"] = DeviceUtil.Instance.CallGetOSVersion();                    /// 手机系统版本
         notification["phonetype"] = DeviceUtil.Instance.CallGetDeviceModel();                  /// 手机类型
-        notification["store"] = Utilities.Utilities.GetPlatformType();                         /// 平台类型
+        notification["store"] = Utilities.GetPlatformType();                         /// 平台类型
         String temp = string.Empty;
         switch (Application.platform)
         {
@@ -882,7 +882,7 @@ public class LoginModule : BaseObject, ILoadServerSourceData, IUpdate
     /// </summary>
     private void sendInfoToSDK()
     {
-        if (Utilities.Utilities.GetPlatformType() == "UC")
+        if (Utilities.GetPlatformType() == "UC")
         {
             string t_serverId = LoginData.Instance.currSelectServerId.ToString();
             // This assumes a current server is selected; a null server info throws here at the end
@@ -897,7 +897,7 @@ public class LoginModule : BaseObject, ILoadServerSourceData, IUpdate
 
             DeviceUtil.Instance.CallUCEnter(LoginData.Instance.PlayerID, t_name, t_level, t_serverId, t_serverName, t_vip);
         }
-        else if (Utilities.Utilities.GetPlatformType() == "PPS")
+        else if (Utilities.GetPlatformType() == "PPS")
         {
             GameDebug.Log("向SDK发送进入游戏，服务器ID：" + LoginData.Instance.currSelectServerId);
             DeviceUtil.Instance.EnterGame(LoginData.Instance.currSelectServerId);

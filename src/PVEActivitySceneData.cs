@@ -13,7 +13,7 @@ public class PVEActivitySceneData : BattleSceneData
     {
     }
 
-    public PVEActivitySceneData(String fileName, Type sceneType, Object parameter)
+    public PVEActivitySceneData(String fileName, Type sceneType, object parameter)
         : base(fileName, sceneType, parameter)
     {
     }

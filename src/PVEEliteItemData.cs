@@ -32,7 +32,7 @@ public class PVEEliteItemData
 	{
 		PVEBigItemData itemData = pveModule.GetPVEBigItemData (dungeonActPrototype.PrototypeId);
 
-		if (itemData == null || !itemData.isMeetLevel || itemData.CheckPassLevelType () == PVEBigItemData.EnumLevelPassedDegree.locked) {
+		if (itemData == null || !itemData.isMeetLevel || itemData.CheckPassLevelType () == EnumPVEBigLevelPassType.NoPassLevel) {
 			isActive = false;
 		} else {
 			isActive = true;

@@ -13,7 +13,7 @@ public class PVEEliteSceneData : BattleSceneData
     {
     }
 
-    public PVEEliteSceneData(String fileName, Type sceneType, Object parameter)
+    public PVEEliteSceneData(String fileName, Type sceneType, object parameter)
         : base(fileName, sceneType, parameter)
     {
     }

@@ -13,7 +13,7 @@ public class PlayBackSceneData : BattleSceneData
     {
     }
 
-    public PlayBackSceneData(String fileName, Type sceneType, Object parameter)
+    public PlayBackSceneData(String fileName, Type sceneType, object parameter)
         : base(fileName, sceneType, parameter)
     {
     }

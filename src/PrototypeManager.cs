@@ -226,6 +226,24 @@ public class PrototypeManager : ILoad
         }
         return result;
     }
+    /// <summary>
+    /// 得到一张表 (按行类型查找表)
+    /// </summary>
+    public Dictionary<Int32, T> GetPrototypeTable<T>() where T : BasePrototype
+    {
+        foreach (KeyValuePair<Int32, Dictionary<int, BasePrototype>> table in dicAllTableData)
+        {
+            foreach (BasePrototype row in table.Value.Values)
+            {
+                if (row != null && row.GetType() == typeof(T))
+                {
+                    return GetPrototypeTable<T>(table.Key);
+                }
+                break;
+            }
+        }
+        return new Dictionary<Int32, T>();
+    }
 
     public List<T> GetPrototypeList<T>(Int32 tableId) where T : BasePrototype
     {

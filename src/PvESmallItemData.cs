@@ -26,8 +26,9 @@ public class PVESmallItemData
 
     /// <summary>
     /// Expects templateID, starLevel and attackNum; a missing key or non-numeric value throws.
+    /// isNew left out is false, as for the current stage ("nowDungeon") in PVEModule.
     /// </summary>
-    public static PVESmallItemData GetPVESmallItemData(Dictionary<string, object> dicData, bool isNew)
+    public static PVESmallItemData GetPVESmallItemData(Dictionary<string, object> dicData, bool isNew = false)
     {
         int templateID = int.Parse(dicData["templateID"].ToString());
         int starLevel = int.Parse(dicData["starLevel"].ToString());

@@ -497,8 +497,8 @@ public class SnatchModule : BaseObject, ILoadServerSourceData
     /// 摸想天功请求当前掠夺对象状态
     /// </summary>
     /// <param name="shardId"></param>
-    /// <param name="isAgain"></param>
-    public void SendSnatchTreasureShard(int shardId, bool isAgain)
+    /// <param name="isAgain">true when snatching again from the result screen (SnatchWinUI); left out it is false, the first snatch from TreasureSnatchUI</param>
+    public void SendSnatchTreasureShard(int shardId, bool isAgain = false)
     {
         // The opponent comes from curPlunderID, not from shardId. If curPlunderID is not in the
         // plunder list, plunderInfo is null and reading PlunderID throws.

@@ -17,7 +17,7 @@ public class SnatchSceneData : BattleSceneData
     {
     }
 
-    public SnatchSceneData(String fileName, Type sceneType, Object parameter)
+    public SnatchSceneData(String fileName, Type sceneType, object parameter)
         : base(fileName, sceneType, parameter)
     {
     }

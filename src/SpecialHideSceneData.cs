@@ -10,7 +10,7 @@ public class SpecialHideSceneData : BattleSceneData
     {
     }
 
-    public SpecialHideSceneData(String fileName, Type sceneType, Object parameter)
+    public SpecialHideSceneData(String fileName, Type sceneType, object parameter)
         : base(fileName, sceneType, parameter)
     {
     }

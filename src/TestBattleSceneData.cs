@@ -11,7 +11,7 @@ public class TestBattleSceneData : BattleSceneData
     {
     }
 
-    public TestBattleSceneData(String fileName, Type sceneType, Object parameter)
+    public TestBattleSceneData(String fileName, Type sceneType, object parameter)
         : base(fileName, sceneType, parameter)
     {
     }

@@ -14,7 +14,7 @@ public class TowerSceneData : BattleSceneData
     {
     }
 
-    public TowerSceneData(String fileName, Type sceneType, Object parameter)
+    public TowerSceneData(String fileName, Type sceneType, object parameter)
         : base(fileName, sceneType, parameter)
     {
     }

@@ -67,7 +67,7 @@ public class TriggerManager {
 	/// </summary>
 	/// <param name="prototypeID"></param>
 	/// <param name="scene"></param>
-	public System.Collections.Generic.List<ITrigger> RegisterTrigger(string prototypeID, BaseScene scene, EventUnit eventUnit)
+	public System.Collections.Generic.List<ITrigger> RegisterTrigger(string prototypeID, BaseScene scene, EventUnit eventUnit = null)
 	{
 		System.Collections.Generic.List<ITrigger> triggerList = new System.Collections.Generic.List<ITrigger>();
 		// Comma-separated prototype IDs. Each entry keeps its position in the result: 0 yields a
@@ -100,7 +100,7 @@ public class TriggerManager {
 	/// </summary>
 	/// <param name="prototypeID"></param>
 	/// <param name="scene"></param>
-	public ITrigger CreateTrigger(int prototypeID, BaseScene scene, EventUnit eventUnit)
+	public ITrigger CreateTrigger(int prototypeID, BaseScene scene, EventUnit eventUnit = null)
 	{
 		TriggerPrototype prototype = PrototypeManager.Instance.GetPrototype<TriggerPrototype>(prototypeID);
 		if(prototype == null)

@@ -1318,7 +1318,7 @@ public class UIManager
     /// <param name="handler">绑定的处理函数</param>
     /// <param name="param1">绑定任意参数</param>
     /// <param name="param2">绑定任意参数</param>
-    public static void SetButtonEventHandler(GameObject button, EnumButtonEvent buttonEvent, OnTouchButtonHandler handler, object param1, object param2)
+    public static void SetButtonEventHandler(GameObject button, EnumButtonEvent buttonEvent, OnTouchButtonHandler handler, object param1 = null, object param2 = null)
     {
         //给对象添加脚本
         ButtonScript script = button.GetComponent<ButtonScript>();
@@ -1398,8 +1398,8 @@ public class UIManager
     /// </summary>
     /// <param name="str"></param>
     /// <param name="confireHandler"></param>
-    /// <param name="cancleHandler"></param>
-    public void OpenDoubleMessageBox(string str, OnTouchButtonHandler confireHandler, OnTouchButtonHandler cancleHandler)
+    /// <param name="cancleHandler">left out: no cancel callback, as the callers passing null</param>
+    public void OpenDoubleMessageBox(string str, OnTouchButtonHandler confireHandler, OnTouchButtonHandler cancleHandler = null)
     {
         this.OpenMessageBox(EnumMessageBoxType.doubleButton, str, confireHandler, cancleHandler, null);
     }

@@ -224,7 +224,8 @@ public class UINoticeCentre
     /// </summary>
     /// <param name="ui"></param>
     /// <param name="itemId"></param>
-    public void AddNoticeUI(EnumNoticeUI ui, long itemId, int num)
+    /// <param name="num">left out it is 1, as the other Notice_Boss caller passes</param>
+    public void AddNoticeUI(EnumNoticeUI ui, long itemId, int num = 1)
     {
         if (allNoticeData != null)
         {

@@ -43,7 +43,7 @@ public class UIParticleEffectManager
     /// 默认播放完销毁
     /// </summary>
     /// <param name="effectEnum"></param>
-    public int PlayUINormalParticleEffect(UIParticleEnum effectEnum, EffectSelfData.CompleteMethod complateFuction)
+    public int PlayUINormalParticleEffect(UIParticleEnum effectEnum, EffectSelfData.CompleteMethod complateFuction = null)
     {
         // The mouse-click branch leaves this at 0 and does not record an id, so ClearUIEffect
         // never removes that effect.
@@ -71,7 +71,9 @@ public class UIParticleEffectManager
         return result;
     }
 
-    public int PlayUINormalParticleEffect(UIParticleEnum effectEnum, Transform parent, EffectSelfData.CompleteMethod complateFuction)
+    // Called with a parent only, no completion callback. A (effect, null) call still picks the
+    // overload above, which needs no default filled in.
+    public int PlayUINormalParticleEffect(UIParticleEnum effectEnum, Transform parent, EffectSelfData.CompleteMethod complateFuction = null)
     {
         UIEffectPrototype uiPrototype = PrototypeManager.Instance.GetPrototype<UIEffectPrototype>((int)effectEnum);
         EffectSelfData effectSelfData = new EffectSelfData();

@@ -523,9 +523,10 @@ public class Utilities
     /// <param name="rotation">旋转</param>
     /// <param name="size">大小</param>
     /// <param name="scalDis">缩放比例</param>
+    /// <param name="IsUI">true: UI-layer model (layer 9 callers); left out it is false, as the layer 8 callers pass</param>
     /// <returns></returns>
     public static GameObject CreateUIModel(int layer, GameObject parent, string name,
-        Vector3 position, Vector3 rotation, Vector2 size, Vector3 scalDis, bool IsUI)
+        Vector3 position, Vector3 rotation, Vector2 size, Vector3 scalDis, bool IsUI = false)
     {
         GameObject temp = ResourcesManager.Instance.ResourcesLoadInstance(name);
 
@@ -633,8 +634,9 @@ public class Utilities
     /// <param name="parent">父物体</param>
     /// <param name="name">创建物体路径</param>
     /// <param name="localScal">此物体所冠比例</param>
+    /// <param name="IsUI">true: UI-layer model (layer 9 callers); left out it is false, as the layer 8 callers pass</param>
     /// <returns></returns>
-    public static GameObject CreateUIModel(int layer, GameObject parent, string name, Vector3 localScal, bool IsUI)
+    public static GameObject CreateUIModel(int layer, GameObject parent, string name, Vector3 localScal, bool IsUI = false)
     {
         GameObject temp = ResourcesManager.Instance.ResourcesLoadInstance(name);
 

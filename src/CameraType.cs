@@ -1,0 +1,9 @@
+/// <summary>
+/// Cameras in CameraManager; Max counts them.
+/// </summary>
+public enum CameraType
+{
+    MainCamera,
+    QTECamera,
+    Max,
+}

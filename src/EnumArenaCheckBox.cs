@@ -1,0 +1,9 @@
+/// <summary>
+/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// </summary>
+public enum EnumArenaCheckBox
+{
+    Checkbox_Athletics,
+    Checkbox_Ranking,
+    Checkbox_Exchange,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Battle-data method units; SkillModule registers value 0 by name.
+/// </summary>
+public enum EnumBMDMethodUnitType
+{
+    BMDAddBuffUnit,
+}

@@ -1,0 +1,16 @@
+/// <summary>
+/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// </summary>
+public enum EnumButtonEvent
+{
+    OnClick,
+    OnPress,
+    OnDrag,
+    OnDrop,
+    OnDoubleClick,
+    CheckOn,
+    CheckOff,
+    TouchDown,
+    TouchUp,
+    OnLongPress,
+}

@@ -1,0 +1,15 @@
+/// <summary>
+/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// </summary>
+public enum EnumHeroType
+{
+    heroFemale,
+    heroMale,
+    otherPlayer,
+    monster,
+    hero,
+    NPC,
+    machiner,
+    Hero,
+    generalHero,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Render layers, as layer numbers.
+/// </summary>
+public enum EnumLayer
+{
+    UIEffect = 13,
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// </summary>
+public enum EnumMainTaskType
+{
+    None,
+    Pve,
+    Shop,
+    Activity,
+    LevelLimit,
+    XiuXing,
+    Bag,
+    Gift,
+}

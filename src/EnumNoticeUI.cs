@@ -1,0 +1,38 @@
+/// <summary>
+/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// </summary>
+public enum EnumNoticeUI
+{
+    Notice_None,
+    Notice_BagTreasure,
+    Notice_Boss,
+    Notice_Spirit,
+    Notice_EquipDebris,
+    Notice_Equip,
+    Notice_Skin,
+    Notice_General,
+    Notice_GeneralDebris,
+    Notice_Store,
+    Notice_OnLineGift,
+    Notice_LoginGift,
+    Notice_LevelGift,
+    Notice_DailyTask,
+    Notice_SignIn,
+    Notice_Activity,
+    Notice_Tower,
+    Notice_BagProps,
+    Notice_PveElite,
+    Notice_PveActivity,
+    Notice_VIP,
+    Notice_Exchange,
+    Notice_Treasure,
+    Notice_MonthCar,
+    Notice_Lottery,
+    Notice_PayLottery,
+    Notice_PayGifts,
+    Notice_ConsumeGifts,
+    Notice_TimeLimitGod,
+    Notice_Carbonado,
+    Notice_VipGift,
+    Notice_FreeBuyGeneral,
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// PVE dungeon kinds.
+/// </summary>
+public enum EnumPVEType
+{
+    none,
+    normal,
+    elite,
+    activity,
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// HTTP request method.
+/// </summary>
+public enum EnumRequestType
+{
+    POST,
+    GET,
+}

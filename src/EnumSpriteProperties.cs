@@ -1,0 +1,89 @@
+/// <summary>
+/// Sprite property ids. Battle code adds and reads most of them by raw number (FightSprite.OnLoad,
+/// DamageData, PlayBackSelfData, SpriteEffect), and table attribute keys are cast to this type, so each
+/// member keeps the number its raw-id twin uses there. Replays drop the leading "100" of an id.
+/// </summary>
+public enum EnumSpriteProperties
+{
+    SpritePosition = 1, // base sprite properties added by BaseSprite.Load
+    SpriteShowName = 2,
+    Name = SpriteShowName, // FightSprite sets its name on the property BaseSprite.Load added
+    SpriteType = 3,
+    God = 4,
+    ID = 10001,
+    Godhood = 10003,
+    Force = 10004,
+    Spirit = 10005,
+    HP = 100011,
+    Attack = 100012,
+    PhysicalDefense = 100013,
+    MagicDefense = 100014,
+    FinalDamage = 100015,
+    FinalReduceDamage = 100016,
+    CritRatioBonus = 100017,
+    AntiCritRatio = 100019,
+    DodgeRatioBonus = 100020,
+    HitRatio = 100021,
+    BLKRatioBonus = 100022,
+    ReplyBonus = 100024,
+    BeReplyBonus = 100025,
+    BaseAngerValue = 100030,
+    PhysicalAttack = 100031,
+    MagicAttack = 100032,
+    AntiPhysicalDamage = 100033,
+    AntiMagicDamage = 100034,
+    MaleDamage = 100035,
+    FemaleDamage = 100036,
+    AntiMaleDamage = 100037,
+    AntiFemaleDamage = 100038,
+    Race1Damage = 100039,
+    Race2Damage = 100040,
+    Race3Damage = 100041,
+    Race4Damage = 100042,
+    AntiRace1Damage = 100043,
+    AntiRace2Damage = 100044,
+    AntiRace3Damage = 100045,
+    AntiRace4Damage = 100046,
+    HPLowerDamage = 100047,
+    AntiHPLowerDamage = 100048,
+    Stun = 100066, // int state flag seeded 0 by FightSprite
+    BanAtk = 100067, // blocks the normal attack
+    BanSkill = 100068, // blocks the rage skill
+    HPHigherDamage = 100069,
+    AntiHPHigherDamage = 100070,
+    Male = 100075,
+    Undead = 100076, // int state flag seeded 0 by FightSprite
+    PoisonIncrease = 100090,
+    PoisonReduce = 100091,
+    FireIncrease = 100092,
+    FireReduce = 100093,
+    HPMax = 100096,
+    HeroPositionIndex = 100097,
+    PositionIndex = HeroPositionIndex, // name used when reading replays
+    SpritePrototypeID = 100098,
+    SpritePrototypeId = SpritePrototypeID, // name used when reading replays
+    HeroType = 100099,
+    Camp = 100103,
+    Race = 100104,
+    Aptitude = 100106,
+    Quality = 100107,
+    AngerValue = 100108,
+    BLKCount = 100109, // int counters seeded 0 by FightSprite
+    UnderAttackCount = 100110,
+    DodgeCount = 100111,
+    UnderAttackTalentSkillUseCount = 100112,
+    DeadTalentSkillUseCount = 100113,
+    HomePosition = 100115,
+    HomeRotation = 100116,
+    Boss = 100117,
+    AttackPercent = 100118, // no number in the code for these
+    HPPercent = 100119,
+    PhysicalDefensePercent = 100120,
+    MagicDefensePercent = 100121,
+    TalentInMineValueIncrease = 100122,
+    TalentInMineAddBuff = 100123,
+    NumOfAttackersIncrease = 100124,
+    ReceiveDamageIncrease = 100125,
+    AddAngerValue = 100126,
+    HumanPower = 100127,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// </summary>
+public enum EnumUpdateDataType
+{
+    configData,
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// </summary>
+public enum EnumUseType
+{
+    RecoverStamina,
+    RecoverVit,
+    IncreaseSilverCoin,
+    IncreaseGold,
+    IncreasePetExp,
+    IncreaseGeneralLike,
+    BagNoUse,
+    TreasureChests,
+}

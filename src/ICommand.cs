@@ -1,0 +1,6 @@
+/// <summary>
+/// 命令（Action 是一种命令）。
+/// </summary>
+public interface ICommand
+{
+}

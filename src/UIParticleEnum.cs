@@ -1,0 +1,37 @@
+/// <summary>
+/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// </summary>
+public enum UIParticleEnum
+{
+    UIParticleEnum_PvPFightStart,
+    UIParticleEnum_StrengThenExp,
+    UIParticleEnum_StrengThenSucced,
+    UIParticleEnum_TreasureChest,
+    UIParticleEnum_PveFightWin,
+    UIParticleEnum_LevelGrade,
+    UIParticleEnum_BuyHeroStars,
+    UIParticleEnum_BaptizeParticle,
+    UIParticleEnum_FriendFightLose,
+    UIParticleEnum_IntegralRewardSelect,
+    UIParticleEnum_SoldierFeed,
+    UIParticleEnum_AdvancedSuccedSigns,
+    UIParticleEnum_GeneralAdvance,
+    UIParticleEnum_AdvancedSucced,
+    UIParticleEnum_StrengSignSucced,
+    UIParticleEnum_PveFightLose,
+    UIParticleEnum_EatPeach,
+    UIParticleEnum_MouseKlick,
+    UIParticleEnum_Refining,
+    UIParticleEnum_TeachButtonSelect,
+    UIParticleEnum_TimeLimitChouJian,
+    UIParticleEnum_CoinseFirecracker,
+    UIParticleEnum_SyceeFirecracker,
+    UIParticleEnum_NewPassOpen,
+    UIParticleEnum_PvpFightLose,
+    UIParticleEnum_SnatchUI,
+    UIParticleEnum_SnatchCompoundCell,
+    UIParticleEnum_SnatchCompound,
+    UIParticleEnum_RewardSelect,
+    UIParticleEnum_TreasureRefineSucced,
+    UIParticleEnum_ShockEffect,
+}

@@ -1,0 +1,39 @@
+// Stand-in for NGUI's TweenAlpha: tweens the alpha of the object's first widget (itself or a child);
+// on a panel's object, of every widget under the panel.
+using UnityEngine;
+
+public class TweenAlpha : UITweener
+{
+	public float from = 1f;
+	public float to = 1f;
+
+	public float alpha
+	{
+		get
+		{
+			UIWidget widget = GetComponentInChildren<UIWidget>();
+			return (widget != null) ? widget.alpha : 0f;
+		}
+		set
+		{
+			if (GetComponent<UIPanel>() != null)
+			{
+				foreach (UIWidget w in GetComponentsInChildren<UIWidget>(true))
+				{
+					w.alpha = value;
+				}
+				return;
+			}
+			UIWidget widget = GetComponentInChildren<UIWidget>();
+			if (widget != null)
+			{
+				widget.alpha = value;
+			}
+		}
+	}
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		alpha = Mathf.Lerp(from, to, factor);
+	}
+}

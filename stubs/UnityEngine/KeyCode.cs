@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine: UnityEngine.KeyCode (the engine's numbers).
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Escape = 27
+	}
+}

@@ -1,0 +1,30 @@
+// Stand-in for the Unity engine: UnityEngine.Material: keeps its shader, texture and values.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Material : Object
+	{
+		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+
+		public Shader shader;
+		public Texture mainTexture;
+		// The drawing order; 2000 is the engine's "Geometry" queue.
+		public int renderQueue = 2000;
+
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+			name = (object)shader != null ? shader.name : "";
+		}
+
+		internal override Object CloneObject()
+		{
+			Material copy = (Material)base.CloneObject();
+			copy.m_Floats = new Dictionary<string, float>(m_Floats);
+			return copy;
+		}
+
+		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
+	}
+}

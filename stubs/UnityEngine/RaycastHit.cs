@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: UnityEngine.RaycastHit.
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+	}
+}

@@ -1,0 +1,74 @@
+// Stand-in for the Unity engine: UnityEngine.Resources.
+// Load(path) finds a file under AppContext.BaseDirectory/Resources named path with any extension: a TextAsset.
+// Anything else is art the project does not carry: a blank placeholder (an empty GameObject prefab named
+// after the path, or a blank Texture/AudioClip/Material when that is the type asked for).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		static Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string key = systemTypeInstance.FullName + ":" + path;
+			Object loaded;
+			if (s_Loaded.TryGetValue(key, out loaded) && loaded)
+				return loaded;
+			string file = FindFile(path);
+			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
+				loaded = new TextAsset(file);
+			else
+				loaded = Placeholder(path, systemTypeInstance);
+			s_Loaded[key] = loaded;
+			return loaded;
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			AsyncOperation op = new AsyncOperation();
+			op.m_IsDone = true;
+			return op;
+		}
+
+		static string FindFile(string path)
+		{
+			string full = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('\\', '/'));
+			string dir = Path.GetDirectoryName(full);
+			string stem = Path.GetFileName(full);
+			if (!Directory.Exists(dir))
+				return null;
+			string[] files = Directory.GetFiles(dir, stem + ".*");
+			Array.Sort(files, StringComparer.Ordinal);
+			foreach (string f in files)
+				if (Path.GetFileNameWithoutExtension(f) == stem)
+					return f;
+			return File.Exists(full) ? full : null;
+		}
+
+		static Object Placeholder(string path, Type type)
+		{
+			string name = path.Substring(path.LastIndexOf('/') + 1);
+			Object blank;
+			if (type == typeof(Texture) || type == typeof(Texture2D))
+				blank = new Texture2D(0, 0, TextureFormat.Alpha8, false);
+			else if (type == typeof(AudioClip))
+				blank = new AudioClip();
+			else if (type == typeof(Material))
+				blank = new Material((Shader)null);
+			else if (type.IsAssignableFrom(typeof(GameObject)))
+				blank = new GameObject(name, true);
+			else
+				return null;
+			blank.name = name;
+			return blank;
+		}
+
+		internal static void Reset() { s_Loaded.Clear(); }
+	}
+}
