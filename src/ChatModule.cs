@@ -211,7 +211,7 @@ public class ChatModule : BaseObject, IUpdate
     /// ChatMessageData that travels on the notification so the reply handler can show it without
     /// waiting for an echo.
     /// </summary>
-    public void SendChatRoomMessage(EnumChannelType senderType, EnumChannelType receiverType, string content, string receiverID, string receiverName, string parse, string strParams)
+    public void SendChatRoomMessage(EnumChannelType senderType, EnumChannelType receiverType, string content, string receiverID, string receiverName, string parse = null, string strParams = null)
     {
         JavaScriptSerializer serializer = new JavaScriptSerializer();
 

@@ -1,13 +1,13 @@
 /// <summary>
-/// Festival kinds (FestivalActiveDetailPrototype festivalID), numbered as the festival rows 110500x.
+/// Festival kinds (FestivalActiveDetailPrototype festivalID), valued as their FestivalActivePrototype ids 110500x.
 /// </summary>
 public enum EnumOfficialFestivalType
 {
     NULL = 0,
-    chunjie = 1,
-    qingrenjie = 2,
-    yuanxiaojie = 3,
-    yurenjie = 4,
-    laodongjie = 5,
-    ertongjie = 6,
+    chunjie = 1105001,
+    qingrenjie = 1105002,
+    yuanxiaojie = 1105003,
+    yurenjie = 1105004,
+    laodongjie = 1105005,
+    ertongjie = 1105006,
 }

@@ -247,7 +247,7 @@ public class EquipUpUI : BaseUI
 
         // Tells the guide system that the auto strengthen button was answered, even when the
         // single strengthen button was pressed.
-        Notification noc = new Notification("ui_buttonRespond_Result", this, Consts.GuidMaskButtonRespond.GuidMaskButton_AutoStrengthen);
+        Notification noc = new Notification("ui_buttonRespond_Result", this, GuidMaskButtonRespond.GuidMaskButton_AutoStrengthen);
         noc.Send(false);
     }
 

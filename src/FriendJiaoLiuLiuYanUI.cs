@@ -80,7 +80,7 @@ public class FriendJiaoLiuLiuYanUI : BaseUI
 
         // Uses the manifesto word limit rule. When the text fails, the popup stays open so it can
         // be edited.
-        if (!InputLimitManager.Instance.CheckInputLegal(message, Consts.WordLimitEnum.WorldLimit_SocietyManifesto, 0))
+        if (!InputLimitManager.Instance.CheckInputLegal(message, WordLimitEnum.WorldLimit_SocietyManifesto, 0))
         {
             return;
         }

@@ -66,7 +66,7 @@ public class FriendJiaoLiuYaoQingUI : BaseUI
             message = "我对你一见如故，请加我好友吧！";
         }
 
-        if (!InputLimitManager.Instance.CheckInputLegal(message, Consts.WordLimitEnum.WorldLimit_FriendPostscript, 0))
+        if (!InputLimitManager.Instance.CheckInputLegal(message, WordLimitEnum.WorldLimit_FriendPostscript, 0))
         {
             return;
         }

@@ -464,6 +464,7 @@ public class Game : MonoBehaviour, IGame {
 		CurrentScene = GetBaseScene(ChangeSceneId);
 		if (CurrentScene != null) {
 			CurrentScene.CurrentSceneId = ChangeSceneId;
+			CurrentScene.sceneRender = FindObjectOfType(typeof(SceneRender)) as SceneRender;
 			CurrentScene.Load();
 		}
 	}

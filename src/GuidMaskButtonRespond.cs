@@ -26,4 +26,5 @@ public enum GuidMaskButtonRespond
     GuidMaskButton_TowerFight,
     GuidMaskButton_UntieSeal,
     GuidMaskButton_BuyHero,
+    GuidMaskButton_AutoStrengthen,
 }

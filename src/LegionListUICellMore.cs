@@ -20,6 +20,6 @@ public class LegionListUICellMore : MonoBehaviour
     {
         // The page index and search name are read from the module, so the next page follows the
         // current search. Any page advance happens outside this method.
-        legionModule.SendGetLegionListMessage(EnumLegionListType.normal, legionModule.getLegionListPageIndex + "", legionModule.searchName, isAnim: true);
+        legionModule.SendGetLegionListMessage(EnumLegionListType.normal, legionModule.getLegionListPageIndex + "", legionModule.searchName, isOpenLegionListUI: true);
     }
 }

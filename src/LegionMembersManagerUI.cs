@@ -240,9 +240,9 @@ public class LegionMembersManagerUI : BaseUI
     void ButtonOnClick_Chat(ButtonScript obj, object args, object param1, object param2)
     {
         UIManager.Instance.CloseMutexUI(EnumUIType.theLegionMembersManagerUI);
-        // Opens a private chat with this member, passed by nickname. The parallel flag lets it
-        // open alongside other mutex screens.
-        UIManager.Instance.OpenMutexUI(mutexParallel: true, openObj:EnumUIType.theChatUI,param: new object[] { EnumChannelType.Person,legionMembersItemData.NickName});
+        // Opens a private chat with this member, passed by nickname. The other mutex screens are
+        // closed first.
+        UIManager.Instance.OpenMutexUI(isCloseOthers: true, uiType:EnumUIType.theChatUI,uiObjParams: new object[] { EnumChannelType.Person,legionMembersItemData.NickName});
     }
 
     void ButtonOnClick_Add(ButtonScript obj, object args, object param1, object param2)

@@ -98,10 +98,10 @@ public class PetSkillInfoUI : BaseUI
         {
             var posPanelTalent = panel_SpecialSkill.obj_SkillPanel.transform.localPosition;
             var spriteSize = panel_SpecialSkill.sprite_Panel.transform.localScale;
-            var posSprite = panel_SpecialSkill.sprite_Panel.transform.localPosition;
+            var posSpecialSprite = panel_SpecialSkill.sprite_Panel.transform.localPosition;
             // The 50 and 30 are layout offsets in panel units; the gap grows with the special
             // sprite's scaled height and its vertical offset.
-            posPanelTalent.y = posPanelTalent.y - (spriteSize.y - 50) - Mathf.Abs(posSprite.y) - 30;
+            posPanelTalent.y = posPanelTalent.y - (spriteSize.y - 50) - Mathf.Abs(posSpecialSprite.y) - 30;
             panel_TalentSkill.obj_SkillPanel.transform.localPosition = posPanelTalent;
         }
         else
@@ -196,8 +196,8 @@ public class PetSkillInfoUI : BaseUI
         {
             var posPanelTalent = panel_TalentSkill.obj_SkillPanel.transform.localPosition;
             var spriteSize = panel_TalentSkill.sprite_Panel.transform.localScale;
-            var posSprite = panel_TalentSkill.sprite_Panel.transform.localPosition;
-            posPanelTalent.y = posPanelTalent.y - (spriteSize.y - 55f) - Mathf.Abs(posSprite.y);
+            var posTalentSprite = panel_TalentSkill.sprite_Panel.transform.localPosition;
+            posPanelTalent.y = posPanelTalent.y - (spriteSize.y - 55f) - Mathf.Abs(posTalentSprite.y);
             panel_NormalSkill.obj_SkillPanel.transform.localPosition = posPanelTalent;
         }
         else

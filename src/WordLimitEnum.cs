@@ -10,4 +10,6 @@ public enum WordLimitEnum
     WorldLimit_SocietyPassword,
     WorldLimit_AccountName,
     WorldLimit_AccountPassword,
+    WorldLimit_FriendPostscript,
+    WorldLimit_SocietyManifesto,
 }

@@ -11,6 +11,13 @@ namespace UnityEngine
 
 		public WrapMode wrapMode = WrapMode.Default;
 
+		// A copy keeps its own states.
+		internal override void ResetForClone()
+		{
+			m_States = new Dictionary<string, AnimationState>();
+			m_Playing = null;
+		}
+
 		public AnimationState this[string name]
 		{
 			get

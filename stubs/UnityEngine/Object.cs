@@ -33,6 +33,15 @@ namespace UnityEngine
 		// any other object is copied field by field.
 		public static Object Instantiate(Object original) { return PlayerLoop.Instantiate(original); }
 
+		// The first component of the type on an active object of the scene, or null.
+		public static Object FindObjectOfType(System.Type type)
+		{
+			foreach (GameObject go in PlayerLoop.Objects)
+				if (go.activeInHierarchy && go.GetComponent(type) != null)
+					return go.GetComponent(type);
+			return null;
+		}
+
 		// Field copy for Instantiate of a plain asset (material, texture...).
 		internal virtual Object CloneObject()
 		{

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: UnityEngine.Resources.
 // Load(path) finds a file under AppContext.BaseDirectory/Resources named path with any extension: a TextAsset.
-// Anything else is art the project does not carry: a blank placeholder (an empty GameObject prefab named
-// after the path, or a blank Texture/AudioClip/Material when that is the type asked for).
+// Anything else is art the project does not carry: a blank placeholder (a GameObject prefab named after the
+// path, holding only an Animation without clips, or a blank Texture/AudioClip/Material when that is the type asked for).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,6 +11,10 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+		static Dictionary<string, Action<GameObject>> s_Prefabs = new Dictionary<string, Action<GameObject>>();
+
+		// The host fills the placeholder prefabs of a folder (e.g. "Prefabs/Hero/") with what that art holds.
+		public static void RegisterPrefab(string folder, Action<GameObject> fill) { s_Prefabs[folder] = fill; }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
@@ -62,13 +66,24 @@ namespace UnityEngine
 			else if (type == typeof(Material))
 				blank = new Material((Shader)null);
 			else if (type.IsAssignableFrom(typeof(GameObject)))
+			{
+				// With an Animation (no clips), as the models and effects the scripts animate carry one.
 				blank = new GameObject(name, true);
+				((GameObject)blank).AddComponent<Animation>();
+				foreach (KeyValuePair<string, Action<GameObject>> prefab in s_Prefabs)
+					if (path.StartsWith(prefab.Key, StringComparison.Ordinal))
+						prefab.Value((GameObject)blank);
+			}
 			else
 				return null;
 			blank.name = name;
 			return blank;
 		}
 
-		internal static void Reset() { s_Loaded.Clear(); }
+		internal static void Reset()
+		{
+			s_Loaded.Clear();
+			s_Prefabs.Clear();
+		}
 	}
 }

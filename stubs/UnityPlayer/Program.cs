@@ -52,10 +52,96 @@ public static class Program
 		// ChangeScene (id 4): Game.AsyncLoadScene looks up "TheLoadingUI" and its ChangeSceneUI.
 		PlayerLoop.RegisterScene("ChangeScene", () => Build("TheLoadingUI", "ChangeSceneUI",
 			"slider_Loading", "sprite_Monkey", "Lbl_Progress", "Lbl_Tips", "Lbl_Content", "Sprite_Content"));
+		// The battle scene files (a dungeon's prefab value, e.g. "1001"; "1004" for the arena-like battles): their SceneRender
+		// and main camera.
+		foreach (string battleScene in new[] { "1001", "1004" })
+			PlayerLoop.RegisterScene(battleScene, BuildBattleScene);
+		// The fighters' models (HeroPrototype's prefabPath): their render component with its mount points, and a
+		// character controller for the walks between stages.
+		Resources.RegisterPrefab("Prefabs/Hero/", FillModel);
+		Resources.RegisterPrefab("Prefabs/Monster/", FillModel);
+		// The tip and the message box that UIManager shows (server errors, stopped or full servers).
+		Resources.RegisterPrefab("Prefabs/UI/TheXiaoPromptUI", ui => Fill(ui, "MessageTips", "label_Text"));
+		Resources.RegisterPrefab("Prefabs/UI/ThePromptUI", ui => Fill(ui, "MessageBox",
+			"button_Confire", "button_ConfireCenter", "button_Cancle", "button_Back", "label_Text"));
 
 		GameObject go = new GameObject(start);
 		go.AddComponent(startType);
 		return go;
+	}
+
+	// A battle scene as its file holds it: the main camera, and the SceneRender with its prefabs (set before it wakes):
+	// sceneRoot with the stages' centre points CenterPoint1..3, positionGroupObj with its PositionGroup
+	// (camera point, six places per camp; the heroes face +z, the enemies -z).
+	static void BuildBattleScene()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+
+		GameObject root = new GameObject("SceneRoot");
+		for (int i = 1; i <= 3; i++)
+			Point("CenterPoint" + i, root, new Vector3(0f, 0f, (i - 1) * 30f));
+		GameObject group = new GameObject("PositionGroup");
+		Component positionGroup = group.AddComponent(s_Game.GetType("PositionGroup", true));
+		GameObject cameraPoint = Point("CameraPoint", group, new Vector3(0f, 6f, -12f));
+		cameraPoint.transform.rotation = Quaternion.Euler(20f, 0f, 0f);
+		GameObject[] self = new GameObject[6], enemy = new GameObject[6];
+		for (int i = 0; i < 6; i++)
+		{
+			// Front row 0..2, back row 3..5.
+			float x = (i % 3 - 1) * 2f, z = 3f + i / 3 * 2f;
+			self[i] = Point("SelfPosition" + i, group, new Vector3(x, 0f, -z));
+			enemy[i] = Point("EnemyPosition" + i, group, new Vector3(x, 0f, z));
+		}
+		SetField(positionGroup, "cameraPoint", cameraPoint);
+		SetField(positionGroup, "selfPosition", self);
+		SetField(positionGroup, "enemyPosition", enemy);
+
+		GameObject go = new GameObject("SceneRender");
+		go.SetActive(false);
+		Component render = go.AddComponent(s_Game.GetType("SceneRender", true));
+		SetField(render, "sceneRoot", root);
+		SetField(render, "positionGroupObj", group);
+		SetField(render, "centerPointCount", 3);
+		go.SetActive(true);
+	}
+
+	static void FillModel(GameObject model)
+	{
+		model.AddComponent<CharacterController>();
+		GameObject mesh = Point("Mesh", model, Vector3.zero);
+		Component render = model.AddComponent(s_Game.GetType("BaseRenderComponent", true));
+		SetField(render, "render", mesh.AddComponent<SkinnedMeshRenderer>());
+		SetField(render, "spriteAnimation", model.animation);
+		SetField(render, "chestPoint", Point("ChestPoint", model, new Vector3(0f, 1f, 0f)));
+		SetField(render, "headPoint", Point("HeadPoint", model, new Vector3(0f, 2f, 0f)));
+	}
+
+	static GameObject Point(string name, GameObject parent, Vector3 localPosition)
+	{
+		GameObject point = new GameObject(name);
+		point.transform.parent = parent.transform;
+		point.transform.localPosition = localPosition;
+		return point;
+	}
+
+	static void SetField(Component component, string name, object value)
+	{
+		component.GetType().GetField(name).SetValue(component, value);
+	}
+
+	// A prefab as its file holds it: the component, and for each named field a child object holding a component
+	// of the field's type (or the child itself for a GameObject field).
+	static void Fill(GameObject prefab, string componentName, params string[] fieldNames)
+	{
+		Component component = prefab.AddComponent(s_Game.GetType(componentName, true));
+		foreach (string fieldName in fieldNames)
+		{
+			FieldInfo field = component.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			GameObject child = Point(fieldName, prefab, Vector3.zero);
+			field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(field.FieldType));
+		}
 	}
 
 	// A scene object as the scene file would hold it: the component, and for each named field a child object

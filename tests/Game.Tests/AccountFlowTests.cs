@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+/// <summary>
+/// The account flow against the running server stand-in, driven through LoginModule the way
+/// LoginUI, ServerListUICell and CreateMajorUI drive it.
+/// </summary>
+[Collection("Game")]
+public class AccountFlowTests
+{
+	private readonly StartedGame game;
+
+	public AccountFlowTests(StartedGame game)
+	{
+		this.game = game;
+	}
+
+	[Fact]
+	public void NewAccountRegistersChoosesAServerCreatesTheCharacterAndPlays()
+	{
+		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
+		string account = "flow" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+		// Register (LoginUIRegister): the client logs in at once and fetches the server list.
+		using Heard listed = Listen("login_ServerList_Ok");
+		loginModule.SendRegisterUserMessage(account, "pass123", string.Empty);
+		Assert.True(game.RunUntil(() => listed.Count > 0, 600));
+		Assert.True(LoginData.Instance.IsUserLoginSuccess);
+		Assert.Equal(account, LoginData.Instance.GetAccountName());
+		List<ServerInfo> servers = LoginData.Instance.GetAllServerList();
+		Assert.NotEmpty(servers);
+
+		// Choose the oldest server (ServerListUICell), then enter the game (LoginUI.GoToGame).
+		ServerInfo chosen = servers[servers.Count - 1];
+		LoginData.Instance.currSelectServerId = chosen.ServerId;
+		MessageController.Instance.SendNotification("login_ServerList_Ok", this, null, false);
+		loginModule.SendGetPlayerStatusMessage();
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is CreateMajorScene, 600));
+		Assert.Equal(1, LoginData.Instance.NewPlayer);
+		Assert.Equal(chosen.ServerId + "-" + LoginData.Instance.SrcPlayerID, LoginData.Instance.PlayerID);
+
+		// Create the character (CreateMajorUI): a random female name, then PlayerInfoInit and the data load.
+		using Heard named = Listen("SendNickNameMessageComplete");
+		LoginData.Instance.SendNickNameMessage();
+		Assert.True(game.RunUntil(() => named.Count > 0, 600));
+		string nickName = LoginData.Instance.GetRandomName(1);
+		Assert.NotEqual(string.Empty, nickName);
+		using Heard created = Listen("PlayerInfoInit", notify => loginModule.SendAllModulesDataMsg(false));
+		Notification create = new Notification("PlayerInfoInit", this, null);
+		create["notification_connect_ui"] = true;
+		create["sex"] = 1;
+		create["nickName"] = nickName;
+		create["platform"] = Utilities.GetPlatformType();
+		create.Send(true, true, null);
+		Assert.True(game.RunUntil(() => created.Count > 0 && Game.Instance.ChangeSceneId == 10101, 1200));
+
+		PlayerModule playerModule = ModuleManager.Instance.GetModule<PlayerModule>();
+		Assert.Equal(nickName, PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.PlayerName));
+		Assert.Equal("1", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.PlayerSex));
+		Assert.Equal(GameServerStandIn.GameState.StartVitatly, playerModule.Vitatly);
+		Assert.Equal(GameServerStandIn.GameState.StartEnergy, playerModule.Energy);
+		Assert.NotEqual("0", LoginData.Instance.UniqueKey);
+
+		// The heartbeat (chat channel 5 poll) brings the player status back into PlayerModule.
+		using Heard beat = Listen("playerStatusInvite");
+		Assert.True(game.RunUntil(() => beat.Count > 0, 3000));
+
+		// Log out back to the login scene.
+		Game.Instance.Logout(true);
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
+		Assert.False(LoginData.Instance.IsUserLoginSuccess);
+		Assert.Equal("0", LoginData.Instance.UniqueKey);
+	}
+
+	[Fact]
+	public void WrongPasswordIsRefused()
+	{
+		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
+		string account = "refused" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		game.Server.State.AddAccount(account, "right1", null);
+		LoginData.Instance.IsUserLoginSuccess = false;
+
+		using Heard error = Listen(MessageControllerString.notification_message_error);
+		using Heard loggedIn = Listen(MessageControllerString.UserLogin);
+		loginModule.SendUserLoginMessage(account, "wrong1");
+		Assert.True(game.RunUntil(() => error.Count > 0, 600));
+
+		Dictionary<string, object> answer = error.Last.Content as Dictionary<string, object>;
+		Assert.Equal(GameServerStandIn.AccountHandlers.ErrorWrongPassword.ToString(), answer["error"].ToString());
+		Assert.Equal(0, loggedIn.Count);
+		Assert.False(LoginData.Instance.IsUserLoginSuccess);
+	}
+
+	/// <summary>
+	/// Counts the notifications of one name from now on (and runs an action on each, as a screen would).
+	/// </summary>
+	private sealed class Heard : IDisposable
+	{
+		public int Count;
+		public Notification Last;
+		public string Name;
+		public ControllerHandler Handler;
+
+		public void Dispose()
+		{
+			MessageController.Instance.RemoveNotification(Name, Handler);
+		}
+	}
+
+	private static Heard Listen(string name, Action<Notification> action = null)
+	{
+		Heard heard = new Heard { Name = name };
+		heard.Handler = notify =>
+		{
+			heard.Count++;
+			heard.Last = notify;
+			if (action != null)
+			{
+				action(notify);
+			}
+		};
+		MessageController.Instance.AddNotification(name, heard.Handler);
+		return heard;
+	}
+}
