@@ -323,7 +323,7 @@ public class Game : MonoBehaviour, IGame {
 	/// When the target is already the current scene, nothing is reloaded and only the requested UI
 	/// is opened. The none value turns this into a no-op.
 	/// </summary>
-	public void ChangeSceneDirect(int sceneId, EnumUIType ui, bool isCloseOthers, params object[] uiParams) {
+	public void ChangeSceneDirect(int sceneId, EnumUIType ui, bool isCloseOthers = false, params object[] uiParams) {
 		sceneOpenUIType = ui;
 		sceneOpenUIParam = uiParams;
 		if (Instance.ChangeSceneId == sceneId) {
@@ -555,7 +555,9 @@ public class Game : MonoBehaviour, IGame {
 		}
 		EndNewbieGuide();
 		// CurrentScene is not null-checked here, even though scene changes can leave it null.
+		// It is cleared once released, so ChangeSceneDirect below does not release it again.
 		CurrentScene.Release();
+		CurrentScene = null;
 		ReleaseManager();
 		MessageController.Instance.RemoveAllNotification();
 		CameraManager.Instance.Init();

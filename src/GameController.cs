@@ -51,14 +51,24 @@ public class GameController
 	}
 
 	#region 设备信息
+	/// <summary>
+	/// 启动时上报设备信息（客户端统计，同新手引导的 clientAnalyInfo，clientType = device）
+	/// </summary>
 	public void SendDeviceInfo()
 	{
-		GameDebug.Log("设备信息：platform = " + Application.platform
-			+ " deviceId = " + DeviceUtil.Instance.CallGetDeviceId()
-			+ " model = " + DeviceUtil.Instance.CallGetDeviceModel()
-			+ " os = " + DeviceUtil.Instance.CallGetOSVersion()
-			+ " version = " + DeviceUtil.Instance.CallGetVersionName()
-			+ " channel = " + Utilities.GetPlatformType());
+		Dictionary<string, object> paras = new Dictionary<string, object>();
+		paras.Add("platform", Application.platform.ToString());
+		paras.Add("deviceId", DeviceUtil.Instance.CallGetDeviceId());
+		paras.Add("model", DeviceUtil.Instance.CallGetDeviceModel());
+		paras.Add("os", DeviceUtil.Instance.CallGetOSVersion());
+		paras.Add("version", DeviceUtil.Instance.CallGetVersionName());
+		paras.Add("channel", Utilities.GetPlatformType());
+		GameDebug.Log("设备信息：" + MiniJson.Json.Serialize(paras));
+
+		Notification notify = new Notification("clientAnalyInfo", this, null);
+		notify["clientType"] = "device";
+		notify["params"] = paras;
+		notify.Send();
 	}
 	#endregion
 

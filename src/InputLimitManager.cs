@@ -20,7 +20,8 @@ public class InputLimitManager
     /// <summary>
     /// 输入是否合法：空的或只有空白的输入不合法
     /// </summary>
-    public bool CheckInputLegal(string text, WordLimitEnum limitType, int tipsId = 0)
+    /// <param name="tipsParam">LoginUIModifyPwd passes 0 here; no caller shows another use of it</param>
+    public bool CheckInputLegal(string text, WordLimitEnum limitType, int tipsId = 0, int tipsParam = 0)
     {
         if (string.IsNullOrEmpty(text) || text.Trim().Length == 0)
         {
@@ -31,5 +32,13 @@ public class InputLimitManager
             return false;
         }
         return true;
+    }
+
+    /// <summary>
+    /// 邮箱格式是否合法
+    /// </summary>
+    public bool IsEmail(string email)
+    {
+        return FileTools.ValidationIsEmail(email);
     }
 }

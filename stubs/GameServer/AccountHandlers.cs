@@ -610,12 +610,14 @@ namespace GameServerStandIn
 		{
 			JsonObject error;
 			GameState.Player player = FindPlayer(request, out error);
-			if (player == null)
-				return error;
 			Dictionary<string, object> report = new Dictionary<string, object>();
 			foreach (KeyValuePair<string, JsonNode> field in request.Data)
 				report[field.Key] = field.Value == null ? null : field.Value.ToJsonString();
-			player.LastDeviceInfo = report;
+			// A report sent before logging in (the device report at start) is kept by the state alone.
+			if (player == null)
+				state.LastDeviceInfo = report;
+			else
+				player.LastDeviceInfo = report;
 			return new JsonObject { ["code"] = 0 };
 		}
 

@@ -30,6 +30,8 @@ namespace GameServerStandIn
 		public const int StartProperId = 10741;
 		public const string StartTriggerId = "1013901";
 		public const int StartGameLevelId = 10101;
+		// The last client report sent before logging in (the device report at start).
+		public Dictionary<string, object> LastDeviceInfo;
 
 		public class Account
 		{

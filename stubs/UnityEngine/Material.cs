@@ -6,6 +6,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
+		Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 
 		public Shader shader;
 		public Texture mainTexture;
@@ -22,9 +23,18 @@ namespace UnityEngine
 		{
 			Material copy = (Material)base.CloneObject();
 			copy.m_Floats = new Dictionary<string, float>(m_Floats);
+			copy.m_Offsets = new Dictionary<string, Vector2>(m_Offsets);
 			return copy;
 		}
 
 		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
+
+		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Offsets[propertyName] = offset; }
+
+		public Vector2 GetTextureOffset(string propertyName)
+		{
+			Vector2 offset;
+			return m_Offsets.TryGetValue(propertyName, out offset) ? offset : Vector2.zero;
+		}
 	}
 }

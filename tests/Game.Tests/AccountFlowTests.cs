@@ -53,7 +53,8 @@ public class AccountFlowTests
 		create["nickName"] = nickName;
 		create["platform"] = Utilities.GetPlatformType();
 		create.Send(true, true, null);
-		Assert.True(game.RunUntil(() => created.Count > 0 && Game.Instance.ChangeSceneId == 10101, 1200));
+		// The notice (getNotice) is the last request of LoginModule's data load.
+		Assert.True(game.RunUntil(() => created.Count > 0 && loginModule.GongGaoList != null, 1200));
 
 		PlayerModule playerModule = ModuleManager.Instance.GetModule<PlayerModule>();
 		Assert.Equal(nickName, PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.PlayerName));
