@@ -48,7 +48,7 @@ public class CheckPointConditionUnit : ConditionUnit
 		// Only scene change id 3 is considered; other scene changes leave the state unchanged.
 		if (Game.Instance.ChangeSceneId == 3)
 		{
-			var  guideManager= ModuleManager.Instance.GetModule<Module.NewbieGuideModule>();
+			var  guideManager= ModuleManager.Instance.GetModule<NewbieGuideModule>();
 			if (checkPointId == guideManager.gameLevelID)
 			{
 				m_bIsComplete = true;

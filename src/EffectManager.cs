@@ -390,7 +390,7 @@ public class EffectManager
         return effectObject;
     }
 
-    public GameObject ShowDamageNumber(int num,GameObject gameObject,bool isRandPosition)
+    public GameObject ShowDamageNumber(int num,GameObject gameObject,bool isRandPosition = false)
     {
         // Defaults: projected from the world camera with no extra offset.
         return ShowDamageNumber(num, gameObject, isRandPosition, true, Vector3.zero);

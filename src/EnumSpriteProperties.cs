@@ -52,7 +52,7 @@ public enum EnumSpriteProperties
     HPHigherDamage = 100069,
     AntiHPHigherDamage = 100070,
     Male = 100075,
-    Undead = 100076, // int state flag seeded 0 by FightSprite
+    Undead = 100065, // int state flag seeded 0 by FightSprite; DamageData reads it by number (1: every hit does 1)
     PoisonIncrease = 100090,
     PoisonReduce = 100091,
     FireIncrease = 100092,

@@ -457,8 +457,9 @@ public class Game : MonoBehaviour, IGame {
 	}
 
 	/// <summary>
-	/// Creates the scene class registered for the scene just loaded, sets it as the current scene
-	/// and loads it, before the change-complete message that it listens for.
+	/// Creates the scene class registered for the scene just loaded, gives it the scene's SceneRender
+	/// (battle scenes hold one), sets it as the current scene and loads it, before the change-complete
+	/// message that it listens for.
 	/// </summary>
 	private void LoadSceneObject() {
 		CurrentScene = GetBaseScene(ChangeSceneId);
@@ -554,10 +555,12 @@ public class Game : MonoBehaviour, IGame {
 			LoginData.Instance.IsUserLoginSuccess = true;
 		}
 		EndNewbieGuide();
-		// CurrentScene is not null-checked here, even though scene changes can leave it null.
-		// It is cleared once released, so ChangeSceneDirect below does not release it again.
-		CurrentScene.Release();
-		CurrentScene = null;
+		// A scene change in progress leaves CurrentScene null. It is cleared once released, so
+		// ChangeSceneDirect below does not release it again.
+		if (CurrentScene != null) {
+			CurrentScene.Release();
+			CurrentScene = null;
+		}
 		ReleaseManager();
 		MessageController.Instance.RemoveAllNotification();
 		CameraManager.Instance.Init();

@@ -128,6 +128,13 @@ public class SpriteBattleData : IDynamicProperty, IBattleTalentExecutor
         AddProperty((int)EnumSpriteProperties.ReceiveDamageIncrease, (int)0);
         // This raw ID is seeded to 0 like the named entries around it.
         AddProperty(100076, (int)0);
+        // Seeded at 0 as FightSprite.OnLoad seeds them: DamageData reads them (crit bonus by camp, crit damage up and down).
+        AddProperty(100071, 0f);
+        AddProperty(100072, 0f);
+        AddProperty(100073, 0f);
+        AddProperty(100074, 0f);
+        AddProperty(100094, 0f);
+        AddProperty(100095, 0f);
         //最大技能使用次数
         AddProperty((int)EnumSpriteProperties.UnderAttackTalentSkillUseCount, (int)1);
         // Each talent counter starts at 1, so an on-hit or on-death talent fires once unless
@@ -192,13 +199,13 @@ public class SpriteBattleData : IDynamicProperty, IBattleTalentExecutor
         // 反暴击率
         AddProperty((int)EnumSpriteProperties.AntiCritRatio, selfData.GetProperties(EnumSpriteProperties.AntiCritRatio));
         // 不死
-        AddProperty((int)EnumSpriteProperties.Undead, 0f);
+        AddProperty((int)EnumSpriteProperties.Undead, 0);
         // 眩晕
-        AddProperty((int)EnumSpriteProperties.Stun, 0f);
+        AddProperty((int)EnumSpriteProperties.Stun, 0);
         // 禁止怒攻
-        AddProperty((int)EnumSpriteProperties.BanSkill, 0f);
+        AddProperty((int)EnumSpriteProperties.BanSkill, 0);
         // 禁止普攻
-        AddProperty((int)EnumSpriteProperties.BanAtk, 0f);
+        AddProperty((int)EnumSpriteProperties.BanAtk, 0);
         // 增加怒气值
         AddProperty((int)EnumSpriteProperties.AddAngerValue, 0f);
         // 依赖令魂

@@ -38,6 +38,11 @@ namespace UnityEngine
 		}
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void Stop() { m_Playing = null; }
+		public void Stop(string name)
+		{
+			if (m_Playing == name)
+				m_Playing = null;
+		}
 
 		// The clips carried are of length 0, so whatever it waits for has already ended: it plays at once.
 		public AnimationState PlayQueued(string animation, QueueMode queue)

@@ -18,7 +18,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return s_Platform; } set { s_Platform = value; } }
 		// The output folder by default.
 		public static string dataPath { get { return s_DataPath; } set { s_DataPath = value; } }
-		// A folder under the temp dir by default (PlayerPrefs are saved there).
+		// The environment variable UNITY_PERSISTENT_DATA_PATH when set, else a folder under the temp dir (PlayerPrefs are saved there).
 		public static string persistentDataPath
 		{
 			get
@@ -48,7 +48,7 @@ namespace UnityEngine
 		{
 			s_Platform = RuntimePlatform.WindowsEditor;
 			s_DataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
-			s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "UnityPlayer", "persistentData");
+			s_PersistentDataPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "UnityPlayer", "persistentData");
 			s_Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			targetFrameRate = -1;
 		}

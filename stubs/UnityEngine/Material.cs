@@ -7,6 +7,7 @@ namespace UnityEngine
 	{
 		Dictionary<string, float> m_Floats = new Dictionary<string, float>();
 		Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
+		Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
 
 		public Shader shader;
 		public Texture mainTexture;
@@ -24,12 +25,14 @@ namespace UnityEngine
 			Material copy = (Material)base.CloneObject();
 			copy.m_Floats = new Dictionary<string, float>(m_Floats);
 			copy.m_Offsets = new Dictionary<string, Vector2>(m_Offsets);
+			copy.m_Scales = new Dictionary<string, Vector2>(m_Scales);
 			return copy;
 		}
 
 		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_Offsets[propertyName] = offset; }
+		public void SetTextureScale(string propertyName, Vector2 scale) { m_Scales[propertyName] = scale; }
 
 		public Vector2 GetTextureOffset(string propertyName)
 		{
