@@ -85,6 +85,11 @@ public abstract class BaseUI : MonoBehaviour
 
     private void Start()
     {
+        // 场景里摆放的界面（不经 UIManager 打开）在这里自己打开
+        if (state == EnumObjectState.Initial)
+        {
+            SetUIWhenOpening();
+        }
         OnStart();
         if (isTweenScal && MainPanel != null)
         {

@@ -100,7 +100,7 @@ public class DamageDeterminationUnit : MethodUnit
                 case EnumUnderAttackReaction.Blk:
                     // Block damage is reduced by BaseBLKValue percent. For example, 200 damage
                     // with BaseBLKValue 30 gives 200 * 0.7 = 140.
-                    damageNum = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], battleDataManager.GetDamageRange(), item.SKillPrototype.damageTypes[item.currentIndex]) * (1 - GameConfigData.Instance.BaseBLKValue / 100);
+                    damageNum = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], battleDataManager.GetDamageRange(), item.SKillPrototype.damageTypes[item.currentIndex]) * (1 - GameConfigData.Instance.BaseBLKValue / 100f);
                     // HP takes the full damage, before ratio is applied; ratio only scales the
                     // number that is shown.
                     HP.Content = (float)HP.Content - damageNum;
@@ -172,7 +172,7 @@ public class DamageDeterminationUnit : MethodUnit
                 case EnumUnderAttackReaction.Crit:
                     // Crit damage is raised by BaseCritValue percent. For example, 200 damage with
                     // BaseCritValue 50 gives 300.
-                    damageNum = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], battleDataManager.GetDamageRange(), item.SKillPrototype.damageTypes[item.currentIndex]) * (1 + GameConfigData.Instance.BaseCritValue / 100);
+                    damageNum = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], battleDataManager.GetDamageRange(), item.SKillPrototype.damageTypes[item.currentIndex]) * (1 + GameConfigData.Instance.BaseCritValue / 100f);
                     HP.Content = (float)HP.Content - damageNum;
                     damageNumSum += damageNum;
 

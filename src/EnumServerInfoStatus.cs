@@ -1,10 +1,10 @@
 /// <summary>
-/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// The server list's status numbers, cast as LoginData.LoadServerListData reads them: 0 hot, 1 busy, 2 maintenance, 3 new.
 /// </summary>
 public enum EnumServerInfoStatus
 {
-    ServerStatus_Stop,
-    ServerStatus_Full,
-    ServerStatus_New,
     ServerStatus_Hot,
+    ServerStatus_Full,
+    ServerStatus_Stop,
+    ServerStatus_New,
 }

@@ -9,7 +9,7 @@ public enum EnumSpriteProperties
     SpriteShowName = 2,
     Name = SpriteShowName, // FightSprite sets its name on the property BaseSprite.Load added
     SpriteType = 3,
-    God = 4,
+    God = 100065, // the invincible flag DamageData reads by number (1: every hit does 1), as Undead
     ID = 10001,
     Godhood = 10003,
     Force = 10004,

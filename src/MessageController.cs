@@ -270,8 +270,9 @@ public class MessageController
 		if (error != null)
 		{
 			// 超时或连接失败：提示网络错误
-			GameDebug.LogError(notify.Name + " 请求失败: " + error);
-			UIManager.Instance.OpenMessageTips(LanguageManager.Instance.GetText(30056));
+			string tip = LanguageManager.Instance.GetText(30056);
+			GameDebug.LogError(notify.Name + " 请求失败: " + error + "（提示 " + tip + "）");
+			UIManager.Instance.OpenMessageTips(tip);
 			Dictionary<string, object> errorData = new Dictionary<string, object>();
 			errorData.Add("error", -1);
 			errorData.Add("message", error);
@@ -298,6 +299,7 @@ public class MessageController
 	{
 		if (failHandler != null)
 			failHandler(notify.Sender, EventArgs.Empty);
+		GameDebug.Log(MessageControllerString.notification_message_error + " (" + notify.Name + "): " + MiniJson.Json.Serialize(errorData));
 		DispatchNotification(new Notification(MessageControllerString.notification_message_error, notify.Sender, errorData));
 	}
 

@@ -50,7 +50,7 @@ namespace GameServerStandIn
 		public string Secret { get; set; }
 
 		/// <summary>
-		/// Writes one line a request (sid, name, ok or the error) to the console.
+		/// Writes one line a request (sid, name, ok or the error; a data file's path and size) to the console.
 		/// </summary>
 		public bool LogRequests { get; set; }
 
@@ -224,6 +224,8 @@ namespace GameServerStandIn
 							status = 404;
 							answer = new byte[0];
 						}
+						if (LogRequests)
+							Console.WriteLine("GET " + path + (status == 200 ? " -> " + answer.Length + " bytes" : " -> not found"));
 					}
 					else
 					{

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Animation. No clips are carried: a state is made for any name asked,
-// with length 0, so a clip that does not loop ends at once; the values set are kept.
+// Stand-in for the Unity engine: UnityEngine.Animation. No clips are carried: a blank clip of one second is made for
+// any name asked; a clip that does not loop ends when its length at its speed has passed; the values set are kept.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,6 +8,7 @@ namespace UnityEngine
 	{
 		Dictionary<string, AnimationState> m_States = new Dictionary<string, AnimationState>();
 		string m_Playing;
+		float m_PlayStart;
 
 		public WrapMode wrapMode = WrapMode.Default;
 
@@ -33,6 +34,7 @@ namespace UnityEngine
 		public bool Play(string animation)
 		{
 			m_Playing = animation;
+			m_PlayStart = Time.time;
 			this[animation].time = 0f;
 			return true;
 		}
@@ -44,20 +46,23 @@ namespace UnityEngine
 				m_Playing = null;
 		}
 
-		// The clips carried are of length 0, so whatever it waits for has already ended: it plays at once.
+		// Nothing is queued: the clip plays at once.
 		public AnimationState PlayQueued(string animation, QueueMode queue)
 		{
 			Play(animation);
 			return this[animation];
 		}
 
-		// A clip of length 0 plays on only when it loops or clamps forever.
+		// A clip plays on when it loops or clamps forever, else until its length at its speed has passed.
 		public bool IsPlaying(string name)
 		{
 			if (m_Playing != name)
 				return false;
-			WrapMode mode = this[name].wrapMode == WrapMode.Default ? wrapMode : this[name].wrapMode;
-			return mode == WrapMode.Loop || mode == WrapMode.ClampForever;
+			AnimationState state = this[name];
+			WrapMode mode = state.wrapMode == WrapMode.Default ? wrapMode : state.wrapMode;
+			if (mode == WrapMode.Loop || mode == WrapMode.ClampForever)
+				return true;
+			return Time.time - m_PlayStart < state.length / Mathf.Abs(state.speed);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: UnityEngine.AnimationState: keeps the values set on it (the project carries
-// no animation clips, so a clip's length is 0).
+// no animation clips: a blank clip lasts one second).
 namespace UnityEngine
 {
 	public class AnimationState
@@ -9,7 +9,7 @@ namespace UnityEngine
 		public float normalizedTime;
 		public float speed = 1f;
 		public float normalizedSpeed = 1f;
-		public float length;
+		public float length = 1f;
 		public WrapMode wrapMode = WrapMode.Default;
 
 		internal AnimationState(string name) { this.name = name; }

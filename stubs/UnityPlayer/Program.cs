@@ -56,6 +56,8 @@ public static class Program
 		// and main camera.
 		foreach (string battleScene in new[] { "1001", "1004" })
 			PlayerLoop.RegisterScene(battleScene, BuildBattleScene);
+		// MethodEditorScene (GameMethodEditor's scene 5): a battle scene's contents and the editor's hero list.
+		PlayerLoop.RegisterScene("MethodEditorScene", BuildMethodEditorScene);
 		// The fighters' models (HeroPrototype's prefabPath): their render component with its mount points, and a
 		// character controller for the walks between stages.
 		Resources.RegisterPrefab("Prefabs/Hero/", FillModel);
@@ -64,6 +66,16 @@ public static class Program
 		Resources.RegisterPrefab("Prefabs/UI/TheXiaoPromptUI", ui => Fill(ui, "MessageTips", "label_Text"));
 		Resources.RegisterPrefab("Prefabs/UI/ThePromptUI", ui => Fill(ui, "MessageBox",
 			"button_Confire", "button_ConfireCenter", "button_Cancle", "button_Back", "label_Text"));
+
+		// The login screen that LoginScene opens (UIManager's path for theLoginUI): LoginUI with its widgets.
+		Resources.RegisterPrefab("Prefabs/UI/TheLoginUI", ui => Fill(ui, "LoginUI",
+			"panel_GoGame", "button_GotoGame", "button_InputAccount", "button_SelectServer", "label_AccountName",
+			"label_ServerName", "label_Version", "obj_ServerStatus_Re", "obj_ServerStatus_Man", "obj_ServerStatus_Xin",
+			"obj_ServerStatus_Stop", "panel_Update", "label_Progress", "slider_Progress", "label_Num", "panel_Data",
+			"label_Data", "label_DataTips"));
+		// The account input screen that LoginUI opens when no account is stored (theLoginUIInputAccount).
+		Resources.RegisterPrefab("Prefabs/UI/TheLangingUI", ui => Fill(ui, "LoginUIInputAccount",
+			"button_Login", "button_ModifyPwd", "button_Register", "button_Close", "button_Tourist", "inputName", "inputPwd"));
 
 		GameObject go = new GameObject(start);
 		go.AddComponent(startType);
@@ -104,6 +116,28 @@ public static class Program
 		SetField(render, "sceneRoot", root);
 		SetField(render, "positionGroupObj", group);
 		SetField(render, "centerPointCount", 3);
+		go.SetActive(true);
+	}
+
+	// The skill method editor's scene: the battle scene's camera and SceneRender, and MethodEditorSpriteList with its
+	// hero list panel (draggable), the hero cell it copies into the panel (a button with a label) and three skill buttons.
+	static void BuildMethodEditorScene()
+	{
+		BuildBattleScene();
+		GameObject go = new GameObject("MethodEditorSpriteList");
+		go.SetActive(false);
+		Component list = go.AddComponent(s_Game.GetType("MethodEditorSpriteList", true));
+		GameObject panel = Point("panel_HeroList", go, Vector3.zero);
+		SetField(list, "panel_HeroList", panel.AddComponent<UIPanel>());
+		panel.AddComponent<UIDraggablePanel>();
+		GameObject cell = Point("objHeroCell", go, Vector3.zero);
+		cell.AddComponent<UIButton>();
+		Point("Label", cell, Vector3.zero).AddComponent<UILabel>();
+		SetField(list, "objHeroCell", cell);
+		UIButton[] buttons = new UIButton[3];
+		for (int i = 0; i < buttons.Length; i++)
+			buttons[i] = Point("button_Skill" + i, go, Vector3.zero).AddComponent<UIButton>();
+		SetField(list, "buttonList", buttons);
 		go.SetActive(true);
 	}
 

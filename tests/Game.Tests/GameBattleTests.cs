@@ -35,6 +35,7 @@ public class GameBattleTests
 				Assert.Contains("battleDebugLog ", log);
 				// The play-back begins after the one-second count-down (BattleScene.BeginBattleCountDown).
 				Assert.Contains("BeginBattleCountDown", log);
+				Assert.DoesNotContain("Exception", log);
 			}
 		}
 		finally
