@@ -93,6 +93,36 @@ public class AccountFlowTests
 		Assert.False(LoginData.Instance.IsUserLoginSuccess);
 	}
 
+	[Fact]
+	public void SignedCompressedRequestIsAnsweredAndAWrongSignatureIsRefused()
+	{
+		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
+		string signed = "signed" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		string forged = "forged" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		string secret = MessageController.secret;
+		MessageController.encrypt = 1;
+		try
+		{
+			using Heard registered = Listen(MessageControllerString.registerUser);
+			loginModule.SendRegisterUserMessage(signed, "pass123", string.Empty);
+			Assert.True(game.RunUntil(() => registered.Count > 0, 600));
+			Assert.NotNull(game.Server.State.FindAccount(signed));
+
+			MessageController.secret = "not the secret";
+			using Heard error = Listen(MessageControllerString.notification_message_error);
+			loginModule.SendRegisterUserMessage(forged, "pass123", string.Empty);
+			Assert.True(game.RunUntil(() => error.Count > 0, 600));
+			Dictionary<string, object> answer = error.Last.Content as Dictionary<string, object>;
+			Assert.Equal(GameServerStandIn.AccountHandlers.ErrorBadSignature.ToString(), answer["error"].ToString());
+			Assert.Null(game.Server.State.FindAccount(forged));
+		}
+		finally
+		{
+			MessageController.encrypt = 0;
+			MessageController.secret = secret;
+		}
+	}
+
 	/// <summary>
 	/// Counts the notifications of one name from now on (and runs an action on each, as a screen would).
 	/// </summary>
