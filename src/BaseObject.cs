@@ -1,5 +1,5 @@
 /// <summary>
-/// 模块和场景的基类：Load 调 OnLoad，Release 调 OnRelease，状态每次改变都通知（OnStateChange 和 StateChanged）。
+/// 模块和场景的基类：Load 调 OnLoad，Release 调 OnRelease，状态每次改变都调 OnStateChange。
 /// AutoRegisterToModuleManager 为 true 的对象在 Load 后注册到 ModuleManager（IUpdate 的同时加入每帧更新）；
 /// 注销由 ModuleManager.UnRegisterModule 做，它会先调 Release。
 /// </summary>
@@ -8,18 +8,13 @@ public class BaseObject
     private EnumObjectState state = EnumObjectState.Initial;
 
     /// <summary>
-    /// 状态改变时触发
-    /// </summary>
-    public event StateChangedHandler StateChanged;
-
-    /// <summary>
     /// 是否在 Load 后自动注册到 ModuleManager（以类型全名为键）
     /// </summary>
     public bool AutoRegisterToModuleManager { get; set; }
 
     /// <summary>
-    /// Setting the same state again notifies nobody. The subclass hook runs before the event, and
-    /// both see the new state already stored.
+    /// Setting the same state again does not call OnStateChange; the hook sees the new state
+    /// already stored.
     /// </summary>
     public EnumObjectState State
     {
@@ -33,10 +28,6 @@ public class BaseObject
             EnumObjectState oldState = state;
             state = value;
             OnStateChange(value, oldState);
-            if (StateChanged != null)
-            {
-                StateChanged(this, value, oldState);
-            }
         }
     }
 
@@ -56,10 +47,15 @@ public class BaseObject
     }
 
     /// <summary>
-    /// Closing while OnRelease runs, then Disabled, so a released scene skips its updates.
+    /// Closing while OnRelease runs, then Disabled, so a released scene skips its updates. Releasing
+    /// again does nothing (Game.Logout releases the scene, then ChangeSceneDirect releases it again).
     /// </summary>
     public void Release()
     {
+        if (state == EnumObjectState.Closing || state == EnumObjectState.Disabled)
+        {
+            return;
+        }
         State = EnumObjectState.Closing;
         OnRelease();
         State = EnumObjectState.Disabled;

@@ -9,7 +9,7 @@ public enum EnumUnderAttackReaction {
     Block,//blk
     Miss,//miss
     Dodge,//dodge
-    Blk,//blk skill
+    Blk,//blocked hit
     Crit,//crit
     Normal,//normal hit
 }

@@ -555,11 +555,9 @@ public class Game : MonoBehaviour, IGame {
 			LoginData.Instance.IsUserLoginSuccess = true;
 		}
 		EndNewbieGuide();
-		// A scene change in progress leaves CurrentScene null. It is cleared once released, so
-		// ChangeSceneDirect below does not release it again.
+		// A scene change in progress leaves CurrentScene null.
 		if (CurrentScene != null) {
 			CurrentScene.Release();
-			CurrentScene = null;
 		}
 		ReleaseManager();
 		MessageController.Instance.RemoveAllNotification();

@@ -235,7 +235,7 @@ public class PrototypeManager : ILoad
         {
             foreach (BasePrototype row in table.Value.Values)
             {
-                if (row != null && row.GetType() == typeof(T))
+                if (row.GetType() == typeof(T))
                 {
                     return GetPrototypeTable<T>(table.Key);
                 }

@@ -8,17 +8,11 @@ public class UseTalentSkillAction : Action
     public UseTalentSkillAction(FightSprite owner, FightSprite attacker, EnumSkillType skillType)
     {
         Owner = owner;
-        Attacker = attacker;
         SkillType = skillType;
         WaitingToCompleted = true;
     }
 
     public FightSprite Owner { get; set; }
-
-    /// <summary>
-    /// The sprite whose hit set the talent off.
-    /// </summary>
-    public FightSprite Attacker { get; set; }
 
     /// <summary>
     /// Type of the skill that hit; only attacking skills set off the under-attack talent.

@@ -25,7 +25,7 @@ namespace UnityEngine
 			{
 				AnimationState state;
 				if (!m_States.TryGetValue(name, out state))
-					m_States[name] = state = new AnimationState(name);
+					m_States[name] = state = new AnimationState();
 				return state;
 			}
 		}

@@ -4,7 +4,6 @@ namespace UnityEngine
 {
 	public class AnimationState
 	{
-		public string name;
 		public float time;
 		public float normalizedTime;
 		public float speed = 1f;
@@ -12,6 +11,6 @@ namespace UnityEngine
 		public float length = 1f;
 		public WrapMode wrapMode = WrapMode.Default;
 
-		internal AnimationState(string name) { this.name = name; }
+		internal AnimationState() { }
 	}
 }

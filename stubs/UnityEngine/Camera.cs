@@ -23,7 +23,7 @@ namespace UnityEngine
 			get
 			{
 				foreach (Camera c in allCameras)
-					if (c.tag == "MainCamera")
+					if (c.gameObject.tag == "MainCamera")
 						return c;
 				return null;
 			}
@@ -81,11 +81,6 @@ namespace UnityEngine
 			return new Vector3(pixels.x + (sx + 1f) * 0.5f * pixels.width, pixels.y + (sy + 1f) * 0.5f * pixels.height, v.z);
 		}
 
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, farClipPlane));
-			return new Ray(near, far - near);
-		}
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray(); }
 	}
 }

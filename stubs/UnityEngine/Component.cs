@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: UnityEngine.Component, a part attached to a GameObject.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -15,14 +13,8 @@ namespace UnityEngine
 			get { return m_GameObject.name; }
 			set { m_GameObject.name = value; }
 		}
-		public string tag
-		{
-			get { return m_GameObject.tag; }
-			set { m_GameObject.tag = value; }
-		}
 
 		public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
 		public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
@@ -31,8 +23,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return m_GameObject.renderer; } }
 		public Camera camera { get { return m_GameObject.camera; } }
 		public Collider collider { get { return m_GameObject.collider; } }
-		public Animation animation { get { return m_GameObject.animation; } }
-		public ParticleSystem particleSystem { get { return m_GameObject.particleSystem; } }
 
 		// Fresh per-instance state for a clone made by Instantiate.
 		internal virtual void ResetForClone() { }

@@ -8,8 +8,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal string m_MethodName;
-		internal IEnumerator m_Routine;
 		// The routine and the nested routines it yielded, innermost on top.
 		internal Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
 		internal object m_Wait;

@@ -141,7 +141,7 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		// Calls the method by name on every script of this object (disabled ones too), like the engine;
-		// nothing when the object is inactive.
+		// nothing when the object is inactive. A test or the host clicks a button with SendMessage("OnClick").
 		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 		public void SendMessage(string methodName, object value)
 		{
@@ -149,7 +149,7 @@ namespace UnityEngine
 				return;
 			bool received = false;
 			foreach (Component c in m_Components.ToArray())
-				if (c is MonoBehaviour && !c.m_Destroyed && PlayerLoop.HasMessage(c, methodName, true))
+				if (c is MonoBehaviour && !c.m_Destroyed && PlayerLoop.FindMethod(c.GetType(), methodName, true) != null)
 				{
 					received = true;
 					PlayerLoop.CallMessage(c, methodName, value, true);

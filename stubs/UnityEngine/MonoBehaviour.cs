@@ -20,14 +20,13 @@ namespace UnityEngine
 
 		// Runs the routine at once up to its first yield, then on each frame as its yields ask.
 		// Like the engine, refuses when the GameObject is inactive.
-		public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			IEnumerator routine = PlayerLoop.CallMessage(this, methodName, value, true) as IEnumerator;
-			return routine == null ? null : PlayerLoop.StartCoroutine(this, routine, methodName);
+			return routine == null ? null : PlayerLoop.StartCoroutine(this, routine);
 		}
-		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, null, null); }
+		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
 
 		// Calls the method by name after time seconds (scaled time), then every repeatRate seconds.
 		public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, -1f); }

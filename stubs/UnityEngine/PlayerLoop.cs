@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: the engine's player loop, made plain.
 // It keeps the scene's objects, calls the scripts' messages by name (reflection), runs coroutines and
 // Invoke calls, destroys objects at the frame's end and loads the scenes that the host registered.
-// The host (stubs/UnityPlayer) or a test drives it: RegisterScene, then RunFrame / RunFrames / RunSeconds.
+// The host (stubs/UnityPlayer) or a test drives it: RegisterScene, then RunFrame / RunSeconds.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,12 +47,6 @@ namespace UnityEngine
 		// What a scene load builds: the host registers the objects a scene holds.
 		public static void RegisterScene(string name, System.Action build) { s_Scenes[name] = build; }
 
-		// True once Application.Quit was called.
-		public static bool quitRequested { get { return s_Quit; } }
-
-		// The frames run so far.
-		public static int frameCount { get { return s_FrameCount; } }
-
 		// Runs one frame of 1 / Application.targetFrameRate seconds (30 when not set).
 		public static void RunFrame()
 		{
@@ -68,7 +62,7 @@ namespace UnityEngine
 					b.m_Started = true;
 					IEnumerator routine = CallMessage(b, "Start", null, false) as IEnumerator;
 					if (routine != null)
-						StartCoroutine(b, routine, "Start");
+						StartCoroutine(b, routine);
 				}
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 				if (IsRunning(b) && b.m_Started)
@@ -82,14 +76,6 @@ namespace UnityEngine
 			RunDestroys();
 			RunSceneLoad();
 			Input.EndFrame();
-		}
-
-		// Runs the given number of frames, without waiting; false when the game quit.
-		public static bool RunFrames(int count)
-		{
-			for (int i = 0; i < count && !s_Quit; i++)
-				RunFrame();
-			return !s_Quit;
 		}
 
 		// Runs frames for the given seconds at the frame rate, keeping pace with the clock; false when the game quit.
@@ -145,7 +131,7 @@ namespace UnityEngine
 		}
 
 		// Finds a message by name on the component's class or its bases (any visibility), like the engine.
-		static MethodInfo FindMethod(Type type, string name, bool allowArgument)
+		internal static MethodInfo FindMethod(Type type, string name, bool allowArgument)
 		{
 			Dictionary<string, MethodInfo> methods;
 			if (!s_Methods.TryGetValue(type, out methods))
@@ -189,11 +175,6 @@ namespace UnityEngine
 				Debug.LogException(e);
 			}
 			return null;
-		}
-
-		internal static bool HasMessage(Component target, string name, bool allowArgument)
-		{
-			return FindMethod(target.GetType(), name, allowArgument) != null;
 		}
 
 		internal static void AddObject(GameObject go) { s_Objects.Add(go); }
@@ -277,7 +258,7 @@ namespace UnityEngine
 				if ((object)b == null || b.m_Destroyed)
 					continue;
 				DisableIfNeeded(b);
-				StopCoroutines(b, null, null);
+				StopCoroutines(b);
 			}
 			foreach (Transform child in go.transform.m_Children.ToArray())
 				if (child.m_GameObject.m_ActiveSelf)
@@ -370,7 +351,7 @@ namespace UnityEngine
 		static void Forget(MonoBehaviour b)
 		{
 			s_Behaviours.Remove(b);
-			StopCoroutines(b, null, null);
+			StopCoroutines(b);
 			CancelInvoke(b, null);
 		}
 
@@ -504,7 +485,7 @@ namespace UnityEngine
 
 		// ---- Coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 				throw new NullReferenceException("routine is null");
@@ -515,8 +496,6 @@ namespace UnityEngine
 			}
 			Coroutine c = new Coroutine();
 			c.m_Owner = owner;
-			c.m_MethodName = methodName;
-			c.m_Routine = routine;
 			c.m_Stack.Push(routine);
 			s_Coroutines.Add(c);
 			Advance(c);
@@ -598,11 +577,10 @@ namespace UnityEngine
 			s_Coroutines.RemoveAll(c => c.m_Done);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in s_Coroutines)
-				if ((object)c.m_Owner == (object)owner
-					&& ((methodName == null && routine == null) || (methodName != null && c.m_MethodName == methodName) || (routine != null && c.m_Routine == routine)))
+				if ((object)c.m_Owner == (object)owner)
 					c.m_Done = true;
 		}
 
@@ -638,7 +616,7 @@ namespace UnityEngine
 					entry.due = Time.time;
 				else
 					entry.cancelled = true;
-				if (!HasMessage(entry.owner, entry.methodName, false))
+				if (FindMethod(entry.owner.GetType(), entry.methodName, false) == null)
 					Debug.LogError("Trying to Invoke method: " + entry.owner.GetType().Name + "." + entry.methodName + " couldn't be called.");
 				else
 					CallMessage(entry.owner, entry.methodName, null, false);

@@ -40,19 +40,17 @@ namespace UnityEngine
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue)
+		public static int GetInt(string key)
 		{
 			object value;
-			return Values.TryGetValue(key, out value) && value is int ? (int)value : defaultValue;
+			return Values.TryGetValue(key, out value) && value is int ? (int)value : 0;
 		}
 		public static void SetInt(string key, int value) { Values[key] = value; }
 
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue)
+		public static string GetString(string key)
 		{
 			object value;
-			return Values.TryGetValue(key, out value) && value is string ? (string)value : defaultValue;
+			return Values.TryGetValue(key, out value) && value is string ? (string)value : "";
 		}
 		public static void SetString(string key, string value) { Values[key] = value; }
 

@@ -3,6 +3,6 @@ namespace UnityEngine
 {
 	public struct RaycastHit
 	{
-		public Collider collider { get; internal set; }
+		public Collider collider { get; }
 	}
 }

@@ -5,8 +5,6 @@ namespace UnityEngine
 	{
 		Material[] m_Materials = new Material[0];
 
-		public bool enabled = true;
-
 		// The first material; a blank one is made when there is none, as the engine makes an instance.
 		public Material material
 		{

@@ -1,9 +1,7 @@
-// Stand-in for the Unity engine: UnityEngine.Texture (a size; nothing is drawn).
+// Stand-in for the Unity engine: UnityEngine.Texture (nothing is drawn).
 namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
 	}
 }

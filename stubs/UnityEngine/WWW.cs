@@ -1,8 +1,7 @@
-// Stand-in for the Unity engine: UnityEngine.WWW, a real HTTP request (HttpClient) running in the background.
+// Stand-in for the Unity engine: UnityEngine.WWW, a real HTTP GET (HttpClient) running in the background.
 // A coroutine that yields it resumes once isDone.
 using System;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -15,29 +14,13 @@ namespace UnityEngine
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 
-		// GET.
-		public WWW(string url) : this(url, null) { }
+		public WWW(string url) { m_Task = Fetch(url); }
 
-		// POST when postData is given.
-		public WWW(string url, byte[] postData)
-		{
-			this.url = url;
-			m_Task = Fetch(url, postData);
-		}
-
-		async Task Fetch(string url, byte[] postData)
+		async Task Fetch(string url)
 		{
 			try
 			{
-				HttpResponseMessage response;
-				if (postData == null)
-					response = await s_Client.GetAsync(url).ConfigureAwait(false);
-				else
-				{
-					ByteArrayContent content = new ByteArrayContent(postData);
-					content.Headers.TryAddWithoutValidation("Content-Type", "application/x-www-form-urlencoded");
-					response = await s_Client.PostAsync(url, content).ConfigureAwait(false);
-				}
+				HttpResponseMessage response = await s_Client.GetAsync(url).ConfigureAwait(false);
 				m_Bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 				if (!response.IsSuccessStatusCode)
 					m_Error = (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -48,12 +31,10 @@ namespace UnityEngine
 			}
 		}
 
-		public string url { get; private set; }
 		public bool isDone { get { return m_Task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		// Null while running and on success.
 		public string error { get { return isDone ? m_Error : null; } }
 		public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }
-		public string text { get { return isDone ? new UTF8Encoding(false).GetString(m_Bytes).TrimStart('\uFEFF') : ""; } }
 	}
 }

@@ -67,7 +67,8 @@ public class AccountFlowTests
 		using Heard beat = Listen("playerStatusInvite");
 		Assert.True(game.RunUntil(() => beat.Count > 0, 3000));
 
-		// Log out back to the login scene.
+		// Log out from the scene the new player was sent to, back to the login scene.
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene != null && Game.Instance.CurrentScene.State == EnumObjectState.Ready, 600));
 		Game.Instance.Logout(true);
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
 		Assert.False(LoginData.Instance.IsUserLoginSuccess);

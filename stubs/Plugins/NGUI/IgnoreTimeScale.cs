@@ -9,11 +9,6 @@ public class IgnoreTimeScale : MonoBehaviour
 	float mActual;
 	bool mTimeStarted;
 
-	/// <summary>
-	/// Real seconds between the last two calls of UpdateRealTimeDelta.
-	/// </summary>
-	public float realTimeDelta { get { return mTimeDelta; } }
-
 	protected virtual void OnEnable()
 	{
 		mTimeStarted = true;

@@ -58,23 +58,6 @@ public static class NGUIMath
 	}
 
 	/// <summary>
-	/// Vector3 form of SpringDampen.
-	/// </summary>
-	public static Vector3 SpringDampen(ref Vector3 velocity, float strength, float deltaTime)
-	{
-		if (deltaTime > 1f)
-		{
-			deltaTime = 1f;
-		}
-		float dampeningFactor = 1f - strength * 0.001f;
-		int ms = Mathf.RoundToInt(deltaTime * 1000f);
-		float totalDampening = Mathf.Pow(dampeningFactor, ms);
-		Vector3 vTotal = velocity * ((totalDampening - 1f) / Mathf.Log(dampeningFactor));
-		velocity = velocity * totalDampening;
-		return vTotal * 0.06f;
-	}
-
-	/// <summary>
 	/// The offset that brings the rectangle (minRect..maxRect) inside the area (minArea..maxArea);
 	/// a rectangle larger than the area is kept covering it instead.
 	/// </summary>
@@ -113,8 +96,8 @@ public static class NGUIMath
 	}
 
 	/// <summary>
-	/// Bounds of every widget under `child`, in root's local space; empty bounds at the origin when
-	/// there are none.
+	/// Bounds of every widget under `child` (each centred on its transform), in root's local space;
+	/// empty bounds at the origin when there are none.
 	/// </summary>
 	public static Bounds CalculateRelativeWidgetBounds(Transform root, Transform child)
 	{
@@ -127,18 +110,14 @@ public static class NGUIMath
 		Vector3 vMax = new Vector3(float.MinValue, float.MinValue, float.MinValue);
 		foreach (UIWidget w in widgets)
 		{
-			Vector2 size = w.relativeSize;
-			Vector2 offset = w.pivotOffset;
+			Vector2 size = w.relativeSize * 0.5f;
 			Transform toWorld = w.transform;
-			float x = (offset.x + 0.5f) * size.x;
-			float y = (offset.y - 0.5f) * size.y;
-			size *= 0.5f;
 			Vector3[] corners =
 			{
-				new Vector3(x - size.x, y - size.y, 0f),
-				new Vector3(x - size.x, y + size.y, 0f),
-				new Vector3(x + size.x, y + size.y, 0f),
-				new Vector3(x + size.x, y - size.y, 0f),
+				new Vector3(-size.x, -size.y, 0f),
+				new Vector3(-size.x, size.y, 0f),
+				new Vector3(size.x, size.y, 0f),
+				new Vector3(size.x, -size.y, 0f),
 			};
 			foreach (Vector3 corner in corners)
 			{

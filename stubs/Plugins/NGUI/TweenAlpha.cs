@@ -7,33 +7,21 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	public float alpha
-	{
-		get
-		{
-			UIWidget widget = GetComponentInChildren<UIWidget>();
-			return (widget != null) ? widget.alpha : 0f;
-		}
-		set
-		{
-			if (GetComponent<UIPanel>() != null)
-			{
-				foreach (UIWidget w in GetComponentsInChildren<UIWidget>(true))
-				{
-					w.alpha = value;
-				}
-				return;
-			}
-			UIWidget widget = GetComponentInChildren<UIWidget>();
-			if (widget != null)
-			{
-				widget.alpha = value;
-			}
-		}
-	}
-
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		alpha = Mathf.Lerp(from, to, factor);
+		float alpha = Mathf.Lerp(from, to, factor);
+		if (GetComponent<UIPanel>() != null)
+		{
+			foreach (UIWidget w in GetComponentsInChildren<UIWidget>(true))
+			{
+				w.alpha = alpha;
+			}
+			return;
+		}
+		UIWidget widget = GetComponentInChildren<UIWidget>();
+		if (widget != null)
+		{
+			widget.alpha = alpha;
+		}
 	}
 }

@@ -1,8 +1,7 @@
 // Stand-in for NGUI's UICamera: the component on a UI camera that delivers touches as messages
-// (OnPress, OnClick, OnDrag...) to the object under them. There is no input here: a click is the
-// message itself, sent by the caller (gameObject.SendMessage("OnClick")). It keeps the statics the
-// game reads: the camera that handled the last event (set when a UICamera wakes or updates) and the
-// object under the pointer.
+// (OnPress, OnClick, OnDrag...) to the object under them. There is no input here, so it sends none.
+// It keeps the statics the game reads: the camera that handled the last event (set when a UICamera
+// wakes or updates) and the object under the pointer.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour

@@ -7,7 +7,5 @@ public class UIDrawCall : MonoBehaviour
 	{
 		None,
 		HardClip,
-		AlphaClip,
-		SoftClip,
 	}
 }

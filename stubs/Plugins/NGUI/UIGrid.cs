@@ -1,17 +1,10 @@
 // Stand-in for NGUI's UIGrid: lays its children out in cells. Reposition puts each (active) child at
-// cellWidth/cellHeight steps, maxPerLine to a line (0 = one line), across first or down first.
+// cellWidth/cellHeight steps, across first, maxPerLine to a line (0 = one line).
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -66,9 +59,7 @@ public class UIGrid : MonoBehaviour
 		foreach (Transform t in list)
 		{
 			float depth = t.localPosition.z;
-			t.localPosition = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, -cellHeight * y, depth) :
-				new Vector3(cellWidth * y, -cellHeight * x, depth);
+			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, depth);
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{
 				x = 0;

@@ -5,14 +5,7 @@ using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-	public enum Direction
-	{
-		Down,
-		Up,
-	}
-
 	public int columns = 0;
-	public Direction direction = Direction.Down;
 	public Vector2 padding = Vector2.zero;
 	public bool sorted = false;
 	public bool hideInactive = true;
@@ -99,16 +92,8 @@ public class UITable : MonoBehaviour
 			Vector3 pos = t.localPosition;
 			pos.x = xOffset + b.extents.x - b.center.x;
 			pos.x += b.min.x - br.min.x + padding.x;
-			if (direction == Direction.Down)
-			{
-				pos.y = -yOffset - b.extents.y - b.center.y;
-				pos.y += (b.max.y - b.min.y - bc.max.y + bc.min.y) * 0.5f - padding.y;
-			}
-			else
-			{
-				pos.y = yOffset + b.extents.y - b.center.y;
-				pos.y += (b.max.y - b.min.y - bc.max.y + bc.min.y) * 0.5f - padding.y;
-			}
+			pos.y = -yOffset - b.extents.y - b.center.y;
+			pos.y += (b.max.y - b.min.y - bc.max.y + bc.min.y) * 0.5f - padding.y;
 			xOffset += br.max.x - br.min.x + padding.x * 2f;
 			t.localPosition = pos;
 			if (++x >= columns && columns > 0)

@@ -49,11 +49,6 @@ public abstract class UITweener : IgnoreTimeScale
 		}
 	}
 
-	/// <summary>
-	/// Progress from 0 (start) to 1 (end).
-	/// </summary>
-	public float factor { get { return mFactor; } }
-
 	void Update()
 	{
 		float delta = ignoreTimeScale ? UpdateRealTimeDelta() : Time.deltaTime;

@@ -37,11 +37,6 @@ namespace PathologicalGames
 
 		public int totalCount { get { return spawned.Count + despawned.Count; } }
 
-		internal bool Contains(Transform xform)
-		{
-			return spawned.Contains(xform) || despawned.Contains(xform);
-		}
-
 		internal void PreloadInstances()
 		{
 			if (preloaded)

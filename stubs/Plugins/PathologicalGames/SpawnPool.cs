@@ -51,23 +51,8 @@ namespace PathologicalGames
 		}
 
 		/// <summary>
-		/// An instance of the prefab at the given place; a pool for it is made (without preloading) on
-		/// first use. Null when its limit is reached.
-		/// </summary>
-		public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot)
-		{
-			PrefabPool prefabPool = GetPrefabPool(prefab);
-			if (prefabPool == null)
-			{
-				prefabPool = new PrefabPool(prefab);
-				prefabPool.preloadAmount = 0;
-				CreatePrefabPool(prefabPool);
-			}
-			return prefabPool.SpawnInstance(pos, rot);
-		}
-
-		/// <summary>
-		/// An instance of the pooled prefab with that name; a KeyNotFoundException when the pool has none.
+		/// An instance of the pooled prefab with that name at the given place; a KeyNotFoundException when
+		/// the pool has none, null when its limit is reached.
 		/// </summary>
 		public Transform Spawn(string prefabName, Vector3 pos, Quaternion rot)
 		{
@@ -76,7 +61,7 @@ namespace PathologicalGames
 			{
 				throw new KeyNotFoundException("SpawnPool " + poolName + ": no prefab named '" + prefabName + "'.");
 			}
-			return Spawn(prefab, pos, rot);
+			return GetPrefabPool(prefab).SpawnInstance(pos, rot);
 		}
 
 		/// <summary>
