@@ -1,5 +1,6 @@
 /// <summary>
-/// A sprite that blocked a hit strikes back at its attacker with its BLK skill. Completes when
+/// A sprite that blocked a hit strikes back with its BLK skill at the targets the battle record
+/// lists for this counter (its attacker, plus any the skill's range picked). Completes when
 /// that strike reports BlkComplate; the sprite's BLKCount at creation tells this action's strike
 /// apart from later ones.
 /// </summary>
@@ -21,14 +22,19 @@ public class UseBlkSkillAction : Action
     public FightSprite Target { get; set; }
 
     /// <summary>
-    /// The target is registered under the current BLKCount, which the BLK skill looks its targets
-    /// up by.
+    /// The recorded targets, on the attacker's side, are registered under the current BLKCount,
+    /// which the BLK skill looks its targets up by.
     /// </summary>
     protected override void OnExecute()
     {
         Owner.SpriteNotify += HandleSpriteNotify;
         Owner.ClearBlkTarget();
-        Owner.SetBlkTarget(Target);
+        BattleScene battleScene = Game.Instance.CurrentScene as BattleScene;
+        EnumCampType camp = (EnumCampType)(int)Target.GetProperty(EnumSpriteProperties.Camp).Content;
+        foreach (int positionIndex in ModuleManager.Instance.GetModule<BattleDataManager>().GetBlkPositionIndexList())
+        {
+            Owner.SetBlkTarget(battleScene.GetSpriteByPositionIndex(positionIndex, camp));
+        }
         Owner.UseBlkSkill();
         base.OnExecute();
     }
