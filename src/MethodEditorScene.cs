@@ -72,9 +72,21 @@ public class MethodEditorScene : BattleScene
 
     /// <summary>
     /// The sprite uses the skill in slot skillIndex against the targets of the next recorded action.
+    /// A slot whose sprite the list removed (RemoveSprite, then AddSprite with the same ID) is
+    /// given the scene's sprite with that ID first.
     /// </summary>
     public void UseSkill(int skillIndex, FightSprite sprite)
     {
+        foreach (FightSprite[] slots in showBattleSpriteList)
+        {
+            for (int i = 0; i < slots.Length; i++)
+            {
+                if (slots[i] != null && !spriteList.Contains(slots[i]))
+                {
+                    slots[i] = GetSpriteByID(slots[i].ID) as FightSprite;
+                }
+            }
+        }
         SingleActionData actionData = battleDataManager.GetNextActionData(maxTurnCount);
         currentActionSprite = sprite;
         sprite.UseSkill(skillIndex, actionData);
