@@ -12,6 +12,8 @@ namespace UnityEngine
 		internal bool m_DontDestroyOnLoad;
 		// An asset (a loaded prefab): not in the scene, gets no messages; Instantiate puts copies in the scene.
 		internal bool m_IsAsset;
+		// Blank art (a placeholder prefab, its copies and its children): see Placeholder.
+		internal bool m_Blank;
 
 		public int layer;
 		public string tag = "Untagged";
@@ -37,6 +39,7 @@ namespace UnityEngine
 			layer = original.layer;
 			tag = original.tag;
 			m_ActiveSelf = original.m_ActiveSelf;
+			m_Blank = original.m_Blank;
 		}
 
 		public Transform transform { get { return m_Transform; } }
@@ -67,7 +70,14 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		// Like the engine: the component's Awake then OnEnable run at once when the GameObject is active.
+		// A script put on a blank prefab holds what the prefab would (Placeholder.Fill).
 		public Component AddComponent(Type componentType)
+		{
+			return AddComponent(componentType, m_Blank && m_IsAsset ? c => Placeholder.Fill(c, this, 0) : (Action<Component>)null);
+		}
+
+		// With the serialized fields set before Awake, as the engine loads them.
+		internal Component AddComponent(Type componentType, Action<Component> beforeAwake)
 		{
 			foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 				if (require.m_Type0 != null && GetComponent(require.m_Type0) == null)
@@ -75,23 +85,26 @@ namespace UnityEngine
 			Component component = (Component)Activator.CreateInstance(componentType, true);
 			component.m_GameObject = this;
 			m_Components.Add(component);
+			if (beforeAwake != null)
+				beforeAwake(component);
 			PlayerLoop.ComponentAdded(component);
 			return component;
 		}
 
+		// A blank object takes the script asked of it (Placeholder.Take).
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in m_Components)
 				if (type.IsInstanceOfType(c) && !c.m_Destroyed)
 					return c;
-			return null;
+			return m_Blank ? Placeholder.Take(this, type) : null;
 		}
 		public T GetComponent<T>()
 		{
 			foreach (Component c in m_Components)
 				if (c is T && !c.m_Destroyed)
 					return (T)(object)c;
-			return default(T);
+			return m_Blank ? (T)(object)Placeholder.Take(this, typeof(T)) : default(T);
 		}
 		public T[] GetComponents<T>()
 		{

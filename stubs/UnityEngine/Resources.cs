@@ -13,7 +13,8 @@ namespace UnityEngine
 		static Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
 		static Dictionary<string, Action<GameObject>> s_Prefabs = new Dictionary<string, Action<GameObject>>();
 
-		// The host fills the placeholder prefabs of a folder (e.g. "Prefabs/Hero/") with what that art holds.
+		// The host fills a placeholder prefab (a path), or those of a folder (ending in '/', e.g. "Prefabs/Hero/"), with what
+		// that art holds; a script it adds holds blank widgets for its serialized fields (Placeholder).
 		public static void RegisterPrefab(string folder, Action<GameObject> fill) { s_Prefabs[folder] = fill; }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
@@ -28,7 +29,7 @@ namespace UnityEngine
 			if (file != null && systemTypeInstance.IsAssignableFrom(typeof(TextAsset)))
 				loaded = new TextAsset(file);
 			else
-				loaded = Placeholder(path, systemTypeInstance);
+				loaded = Blank(path, systemTypeInstance);
 			s_Loaded[key] = loaded;
 			return loaded;
 		}
@@ -55,7 +56,7 @@ namespace UnityEngine
 			return File.Exists(full) ? full : null;
 		}
 
-		static Object Placeholder(string path, Type type)
+		static Object Blank(string path, Type type)
 		{
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			Object blank;
@@ -69,9 +70,10 @@ namespace UnityEngine
 			{
 				// With an Animation (no clips), as the models and effects the scripts animate carry one.
 				blank = new GameObject(name, true);
+				((GameObject)blank).m_Blank = true;
 				((GameObject)blank).AddComponent<Animation>();
 				foreach (KeyValuePair<string, Action<GameObject>> prefab in s_Prefabs)
-					if (path.StartsWith(prefab.Key, StringComparison.Ordinal))
+					if (path == prefab.Key || (prefab.Key.EndsWith("/") && path.StartsWith(prefab.Key, StringComparison.Ordinal)))
 						prefab.Value((GameObject)blank);
 			}
 			else

@@ -66,7 +66,7 @@ namespace UnityEngine
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
 
-		// Finds a child by name, or a descendant by path "a/b/c".
+		// Finds a child by name, or a descendant by path "a/b/c"; a blank object makes the blank child it lacks.
 		public Transform Find(string name)
 		{
 			Transform t = this;
@@ -81,6 +81,8 @@ namespace UnityEngine
 						next = child;
 						break;
 					}
+				if ((object)next == null && t.m_GameObject.m_Blank)
+					next = Placeholder.Child(t.m_GameObject, part).transform;
 				if ((object)next == null)
 					return null;
 				t = next;

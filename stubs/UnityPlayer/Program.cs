@@ -63,19 +63,16 @@ public static class Program
 		Resources.RegisterPrefab("Prefabs/Hero/", FillModel);
 		Resources.RegisterPrefab("Prefabs/Monster/", FillModel);
 		// The tip and the message box that UIManager shows (server errors, stopped or full servers).
-		Resources.RegisterPrefab("Prefabs/UI/TheXiaoPromptUI", ui => Fill(ui, "MessageTips", "label_Text"));
-		Resources.RegisterPrefab("Prefabs/UI/ThePromptUI", ui => Fill(ui, "MessageBox",
-			"button_Confire", "button_ConfireCenter", "button_Cancle", "button_Back", "label_Text"));
+		Resources.RegisterPrefab("Prefabs/UI/TheXiaoPromptUI", ui => ui.AddComponent(s_Game.GetType("MessageTips", true)));
+		Resources.RegisterPrefab("Prefabs/UI/ThePromptUI", ui => ui.AddComponent(s_Game.GetType("MessageBox", true)));
+		// The screens, each with its script.
+		ScreenPrefabs.Register(s_Game);
 
-		// The login screen that LoginScene opens (UIManager's path for theLoginUI): LoginUI with its widgets.
-		Resources.RegisterPrefab("Prefabs/UI/TheLoginUI", ui => Fill(ui, "LoginUI",
-			"panel_GoGame", "button_GotoGame", "button_InputAccount", "button_SelectServer", "label_AccountName",
-			"label_ServerName", "label_Version", "obj_ServerStatus_Re", "obj_ServerStatus_Man", "obj_ServerStatus_Xin",
-			"obj_ServerStatus_Stop", "panel_Update", "label_Progress", "slider_Progress", "label_Num", "panel_Data",
-			"label_Data", "label_DataTips"));
-		// The account input screen that LoginUI opens when no account is stored (theLoginUIInputAccount).
-		Resources.RegisterPrefab("Prefabs/UI/TheLangingUI", ui => Fill(ui, "LoginUIInputAccount",
-			"button_Login", "button_ModifyPwd", "button_Register", "button_Close", "button_Tourist", "inputName", "inputPwd"));
+		// The UI camera that the screens' prefabs are drawn by, kept through the scene loads.
+		GameObject uiCamera = new GameObject("UI Root");
+		uiCamera.AddComponent<Camera>();
+		uiCamera.AddComponent<UICamera>();
+		UnityEngine.Object.DontDestroyOnLoad(uiCamera);
 
 		GameObject go = new GameObject(start);
 		go.AddComponent(startType);
@@ -163,19 +160,6 @@ public static class Program
 	static void SetField(Component component, string name, object value)
 	{
 		component.GetType().GetField(name).SetValue(component, value);
-	}
-
-	// A prefab as its file holds it: the component, and for each named field a child object holding a component
-	// of the field's type (or the child itself for a GameObject field).
-	static void Fill(GameObject prefab, string componentName, params string[] fieldNames)
-	{
-		Component component = prefab.AddComponent(s_Game.GetType(componentName, true));
-		foreach (string fieldName in fieldNames)
-		{
-			FieldInfo field = component.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			GameObject child = Point(fieldName, prefab, Vector3.zero);
-			field.SetValue(component, field.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(field.FieldType));
-		}
 	}
 
 	// A scene object as the scene file would hold it: the component, and for each named field a child object

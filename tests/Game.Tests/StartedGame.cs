@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -15,8 +17,14 @@ public class StartedGame : IDisposable
 {
 	public readonly GameServerStandIn.GameServer Server;
 
+	/// <summary>
+	/// The exceptions that the engine stand-in logged (Debug.LogException), in order.
+	/// </summary>
+	public readonly List<string> Exceptions = new List<string>();
+
 	public StartedGame()
 	{
+		Console.SetError(new LogWriter(Console.Error, Exceptions));
 		Server = new GameServerStandIn.GameServer(0);
 		Server.Start();
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", Server.Port.ToString());
@@ -48,6 +56,38 @@ public class StartedGame : IDisposable
 	public void Dispose()
 	{
 		Server.Stop();
+	}
+
+	/// <summary>
+	/// Passes the error log on and keeps each logged exception.
+	/// </summary>
+	private sealed class LogWriter : TextWriter
+	{
+		private readonly TextWriter inner;
+		private readonly List<string> exceptions;
+
+		public LogWriter(TextWriter inner, List<string> exceptions)
+		{
+			this.inner = inner;
+			this.exceptions = exceptions;
+		}
+
+		public override Encoding Encoding
+		{
+			get { return inner.Encoding; }
+		}
+
+		public override void WriteLine(string value)
+		{
+			if (value != null && value.StartsWith("Exception: ", StringComparison.Ordinal))
+			{
+				lock (exceptions)
+				{
+					exceptions.Add(value);
+				}
+			}
+			inner.WriteLine(value);
+		}
 	}
 }
 

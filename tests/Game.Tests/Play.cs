@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// What the tests do as a user does: log in, wait for screens, click, and listen to the answers.
+/// </summary>
+public static class Play
+{
+	public const string Password = "pass123";
+
+	/// <summary>
+	/// Logs the account in as a returning player (LoginUI: login, the server list, the chosen server, the
+	/// player status) and runs frames until the main city (MainScene) is ready with MainUI open. The account and
+	/// its character are made on the server stand-in first when it does not hold them, the newbie guide finished.
+	/// </summary>
+	public static GameServerStandIn.GameState.Player EnterMainCity(StartedGame game, string account)
+	{
+		GameServerStandIn.GameState state = game.Server.State;
+		GameServerStandIn.GameState.Player player;
+		lock (state.Sync)
+		{
+			GameServerStandIn.GameState.Account known = state.FindAccount(account) ?? state.AddAccount(account, Password, null);
+			int serverId = state.Servers[0].Id;
+			player = state.FindPlayer(serverId, known.Id);
+			if (player == null)
+			{
+				player = state.CreatePlayer(serverId, known.Id, account, 0);
+				// The guide finished, its first level (10101) passed.
+				player.GuideFinality = true;
+				player.GameLevelId = GameServerStandIn.GameState.StartGameLevelId + 1;
+			}
+		}
+		if (Game.Instance.CurrentScene is MainScene && LoginData.Instance.GetAccountName() == account && MainUI() != null)
+			return player;
+		if (!(Game.Instance.CurrentScene is LoginScene))
+		{
+			Game.Instance.Logout(true);
+			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
+		}
+
+		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
+		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
+		{
+			loginModule.SendUserLoginMessage(account, Password);
+			Assert.True(game.RunUntil(() => listed.Count > 0, 600), "no server list");
+		}
+		LoginData.Instance.currSelectServerId = player.ServerId;
+		loginModule.SendGetPlayerStatusMessage();
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready
+			&& MainUI() != null && MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
+		return player;
+	}
+
+	public static MainUI MainUI()
+	{
+		return UIManager.Instance.GetUI<MainUI>(EnumUIType.theMainUI);
+	}
+
+	/// <summary>
+	/// Clicks a button as NGUI does: SendMessage("OnClick") on its object.
+	/// </summary>
+	public static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>
+	/// Runs frames until the screen of the type is open and Ready; returns its script.
+	/// </summary>
+	public static T Screen<T>(StartedGame game, EnumUIType type) where T : BaseUI
+	{
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<T>(type) != null && UIManager.Instance.GetUI<T>(type).State == EnumObjectState.Ready, 600),
+			type + " did not open");
+		return UIManager.Instance.GetUI<T>(type);
+	}
+}
+
+/// <summary>
+/// Counts the notifications of one name from now on (and runs an action on each, as a screen would).
+/// </summary>
+public sealed class Heard : IDisposable
+{
+	public int Count;
+	public Notification Last;
+	public readonly List<Notification> All = new List<Notification>();
+	private string name;
+	private ControllerHandler handler;
+
+	public static Heard Listen(string name, Action<Notification> action = null)
+	{
+		Heard heard = new Heard();
+		heard.name = name;
+		heard.handler = notify =>
+		{
+			heard.Count++;
+			heard.Last = notify;
+			heard.All.Add(notify);
+			if (action != null)
+				action(notify);
+		};
+		MessageController.Instance.AddNotification(name, heard.handler);
+		return heard;
+	}
+
+	public Dictionary<string, object> LastContent
+	{
+		get { return Last == null ? null : Last.Content as Dictionary<string, object>; }
+	}
+
+	public void Dispose()
+	{
+		MessageController.Instance.RemoveNotification(name, handler);
+	}
+}
