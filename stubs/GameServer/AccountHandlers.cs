@@ -72,6 +72,23 @@ namespace GameServerStandIn
 				{ "clientAnalyInfo", AnalyInfo },
 				{ "CHAT_RECEIVE", ChatReceive },
 			};
+			// The answers of the game's other parts, each in its own file.
+			new MainCityHandlers(server, this).Register(handlers);
+			new CampaignHandlers(server, this).Register(handlers);
+			new HeroHandlers(server, this).Register(handlers);
+			new GearHandlers(server, this).Register(handlers);
+			new BagHandlers(server, this).Register(handlers);
+			new PetHandlers(server, this).Register(handlers);
+			new TowerHandlers(server, this).Register(handlers);
+			new ArenaHandlers(server, this).Register(handlers);
+			new SnatchHandlers(server, this).Register(handlers);
+			new BossHandlers(server, this).Register(handlers);
+			new SocialHandlers(server, this).Register(handlers);
+			new LegionHandlers(server, this).Register(handlers);
+			new TaskHandlers(server, this).Register(handlers);
+			new EventHandlers(server, this).Register(handlers);
+			new WelfareHandlers(server, this).Register(handlers);
+			new ShopHandlers(server, this).Register(handlers);
 		}
 
 		/// <summary>
@@ -101,7 +118,7 @@ namespace GameServerStandIn
 		}
 
 		#region Request fields
-		private static string Text(JsonObject data, string key)
+		internal static string Text(JsonObject data, string key)
 		{
 			JsonNode node = data[key];
 			if (node == null)
@@ -113,7 +130,7 @@ namespace GameServerStandIn
 			return node.ToJsonString();
 		}
 
-		private static long Number(JsonObject data, string key, long fallback)
+		internal static long Number(JsonObject data, string key, long fallback)
 		{
 			long number;
 			string text = Text(data, key);
@@ -124,7 +141,7 @@ namespace GameServerStandIn
 		/// The account and server of the request's playerID ("serverId-accountId" once a server is chosen,
 		/// as LoginData.SetNowPalyerId makes it). False when it names no account or no server.
 		/// </summary>
-		private bool ReadPlayerId(GameServer.Request request, out GameState.Account account, out int serverId)
+		internal bool ReadPlayerId(GameServer.Request request, out GameState.Account account, out int serverId)
 		{
 			account = null;
 			serverId = 0;
@@ -142,7 +159,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The created character of the request's playerID, or null (then error holds the answer).
 		/// </summary>
-		private GameState.Player FindPlayer(GameServer.Request request, out JsonObject error)
+		internal GameState.Player FindPlayer(GameServer.Request request, out JsonObject error)
 		{
 			GameState.Account account;
 			int serverId;
@@ -390,7 +407,7 @@ namespace GameServerStandIn
 			return answer;
 		}
 
-		private static JsonArray IdArray(List<long> ids)
+		internal static JsonArray IdArray(List<long> ids)
 		{
 			JsonArray array = new JsonArray();
 			foreach (long id in ids)
@@ -398,7 +415,7 @@ namespace GameServerStandIn
 			return array;
 		}
 
-		private static JsonObject VitatlyEntity(GameState.Player player)
+		internal static JsonObject VitatlyEntity(GameState.Player player)
 		{
 			return new JsonObject
 			{
@@ -412,7 +429,7 @@ namespace GameServerStandIn
 		/// The status flags PlayerModule.LoadPlayerStatusEntityData reads: nothing waiting (no invitations,
 		/// mail, rewards, friend requests or finished tasks), experience multiplier 1, no festival.
 		/// </summary>
-		private static JsonObject PlayerStatusEntity(GameState.Player player)
+		internal static JsonObject PlayerStatusEntity(GameState.Player player)
 		{
 			return new JsonObject
 			{
@@ -420,7 +437,7 @@ namespace GameServerStandIn
 			};
 		}
 
-		private static JsonObject PlayerEntity(GameState.Player player)
+		internal static JsonObject PlayerEntity(GameState.Player player)
 		{
 			return new JsonObject
 			{
@@ -429,7 +446,7 @@ namespace GameServerStandIn
 			};
 		}
 
-		private static JsonObject NewPlayerEntity(GameState.Player player)
+		internal static JsonObject NewPlayerEntity(GameState.Player player)
 		{
 			return new JsonObject
 			{

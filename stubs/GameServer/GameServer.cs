@@ -43,8 +43,10 @@ namespace GameServerStandIn
 		private TcpListener listener;
 		private Thread acceptThread;
 		private volatile bool running;
+		private readonly Dictionary<string, int> requestCounts = new Dictionary<string, int>(StringComparer.Ordinal);
 
 		public ProtocolMap Map { get; private set; }
+		public GameTables Tables { get; private set; }
 		public GameState State { get; private set; }
 		public AccountHandlers Handlers { get; private set; }
 		public string Secret { get; set; }
@@ -84,6 +86,7 @@ namespace GameServerStandIn
 			this.host = host;
 			requestedPort = port;
 			Map = new ProtocolMap(controllerMapPath);
+			Tables = new GameTables(Path.GetDirectoryName(Path.GetFullPath(controllerMapPath)));
 			resourcesRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(controllerMapPath)), "..", ".."));
 			State = new GameState();
 			Handlers = new AccountHandlers(this);
@@ -386,10 +389,28 @@ namespace GameServerStandIn
 			}
 			if (request.Data == null)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, request.Name + ": data is not a JSON object");
+			lock (requestCounts)
+			{
+				int count;
+				requestCounts.TryGetValue(request.Name, out count);
+				requestCounts[request.Name] = count + 1;
+			}
 			JsonObject answer = Handlers.Handle(request);
 			if (LogRequests)
 				Console.WriteLine(request.Sid + " " + request.Name + (answer.ContainsKey("error") ? " -> error " + answer["error"] + ": " + answer["message"] : " -> ok"));
 			return answer;
+		}
+
+		/// <summary>
+		/// How many requests of the name were read so far.
+		/// </summary>
+		public int RequestCount(string name)
+		{
+			lock (requestCounts)
+			{
+				int count;
+				return requestCounts.TryGetValue(name, out count) ? count : 0;
+			}
 		}
 
 		private static string JsonText(JsonNode node)

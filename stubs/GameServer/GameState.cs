@@ -82,6 +82,23 @@ namespace GameServerStandIn
 			public string GuideTriggerId = StartTriggerId;
 			public int GameLevelId = StartGameLevelId;
 			public Dictionary<string, object> LastDeviceInfo;
+			// What the game's other parts keep of the player, each part under its heading.
+			// Main city (MainCityHandlers)
+			// Campaign and newbie guide (CampaignHandlers)
+			// Heroes, team, recruiting, destiny (HeroHandlers)
+			// Equipment and treasures (GearHandlers)
+			// Bag, melting, rebirth (BagHandlers)
+			// Pets, battle souls, divination (PetHandlers)
+			// Tower (TowerHandlers)
+			// Arena and tournament (ArenaHandlers)
+			// Snatch and avoiding war (SnatchHandlers)
+			// World boss, idle hang, monkey (BossHandlers)
+			// Friends, chat, mail (SocialHandlers)
+			// Legion (LegionHandlers)
+			// Tasks, achievements, rankings, reward centre (TaskHandlers)
+			// Official events (EventHandlers)
+			// Welfare and festivals (WelfareHandlers)
+			// Shop, VIP, limited packages, recharge (ShopHandlers)
 		}
 
 		public class ServerEntry
@@ -108,6 +125,23 @@ namespace GameServerStandIn
 
 		public readonly List<ServerEntry> Servers = new List<ServerEntry>();
 		public readonly List<Notice> Notices = new List<Notice>();
+		// What the game's other parts keep for all players, each part under its heading.
+		// Main city (MainCityHandlers)
+		// Campaign and newbie guide (CampaignHandlers)
+		// Heroes, team, recruiting, destiny (HeroHandlers)
+		// Equipment and treasures (GearHandlers)
+		// Bag, melting, rebirth (BagHandlers)
+		// Pets, battle souls, divination (PetHandlers)
+		// Tower (TowerHandlers)
+		// Arena and tournament (ArenaHandlers)
+		// Snatch and avoiding war (SnatchHandlers)
+		// World boss, idle hang, monkey (BossHandlers)
+		// Friends, chat, mail (SocialHandlers)
+		// Legion (LegionHandlers)
+		// Tasks, achievements, rankings, reward centre (TaskHandlers)
+		// Official events (EventHandlers)
+		// Welfare and festivals (WelfareHandlers)
+		// Shop, VIP, limited packages, recharge (ShopHandlers)
 
 		public GameState()
 		{

@@ -11,11 +11,18 @@ public static class Play
 	public const string Password = "pass123";
 
 	/// <summary>
+	/// The player most tests share.
+	/// </summary>
+	public const string SharedAccount = "player1";
+
+	/// <summary>
 	/// Logs the account in as a returning player (LoginUI: login, the server list, the chosen server, the
 	/// player status) and runs frames until the main city (MainScene) is ready with MainUI open. The account and
 	/// its character are made on the server stand-in first when it does not hold them, the newbie guide finished.
+	/// With reload, a player already in the main city logs out and in again, so that the data load shows what
+	/// the test changed on the stand-in.
 	/// </summary>
-	public static GameServerStandIn.GameState.Player EnterMainCity(StartedGame game, string account)
+	public static GameServerStandIn.GameState.Player EnterMainCity(StartedGame game, string account = SharedAccount, bool reload = false)
 	{
 		GameServerStandIn.GameState state = game.Server.State;
 		GameServerStandIn.GameState.Player player;
@@ -32,7 +39,7 @@ public static class Play
 				player.GameLevelId = GameServerStandIn.GameState.StartGameLevelId + 1;
 			}
 		}
-		if (Game.Instance.CurrentScene is MainScene && LoginData.Instance.GetAccountName() == account && MainUI() != null)
+		if (!reload && Game.Instance.CurrentScene is MainScene && LoginData.Instance.GetAccountName() == account && MainUI() != null)
 			return player;
 		if (!(Game.Instance.CurrentScene is LoginScene))
 		{
@@ -56,6 +63,18 @@ public static class Play
 	public static MainUI MainUI()
 	{
 		return UIManager.Instance.GetUI<MainUI>(EnumUIType.theMainUI);
+	}
+
+	/// <summary>
+	/// The text of the tip (MessageTips) or else of the message box (MessageBox) that UIManager shows now, or null.
+	/// </summary>
+	public static string Tip()
+	{
+		GameObject tip = GameObject.Find("TheXiaoPromptUI(Clone)");
+		if (tip != null)
+			return tip.GetComponent<MessageTips>().label_Text.text;
+		GameObject box = GameObject.Find("ThePromptUI(Clone)");
+		return box == null ? null : box.GetComponent<MessageBox>().label_Text.text;
 	}
 
 	/// <summary>
