@@ -123,6 +123,11 @@ namespace GameServerStandIn
 		private readonly Dictionary<string, Player> players = new Dictionary<string, Player>(StringComparer.Ordinal);
 		private long nextAccountId = 10001;
 
+		/// <summary>
+		/// A character was created: the parts give what the character creation and the guide give (their handler files).
+		/// </summary>
+		public event Action<Player> PlayerCreated;
+
 		public readonly List<ServerEntry> Servers = new List<ServerEntry>();
 		public readonly List<Notice> Notices = new List<Notice>();
 		// What the game's other parts keep for all players, each part under its heading.
@@ -241,6 +246,8 @@ namespace GameServerStandIn
 				player.Troops.Add(i == 0 ? major.HeroId : 0);
 			}
 			players.Add(PlayerKey(serverId, accountId), player);
+			if (PlayerCreated != null)
+				PlayerCreated(player);
 			return player;
 		}
 
