@@ -381,7 +381,7 @@ namespace GameServerStandIn
 				bagList.Add(new JsonObject { ["templateID"] = item.Key, ["num"] = item.Value });
 			answer["bagEntity"] = new JsonObject { ["maxBagSellNum"] = GameState.MaxBagSellNum, ["bagList"] = bagList };
 			// PetModule, GreatSoldierModule
-			answer["petEntity"] = new JsonObject { ["petMap"] = new JsonArray(), ["shardMap"] = new JsonArray() };
+			answer["petEntity"] = PetHandlers.PetEntity(server.Tables, player);
 			answer["heroManualsEntity"] = new JsonObject { ["heroList"] = new JsonArray() };
 			// ArenaModule
 			answer["luckRankList"] = new JsonObject { ["nextRankList"] = new JsonArray(), ["lastRankList"] = new JsonArray() };

@@ -89,6 +89,9 @@ namespace GameServerStandIn
 			// Equipment and treasures (GearHandlers)
 			// Bag, melting, rebirth (BagHandlers)
 			// Pets, battle souls, divination (PetHandlers)
+			public List<PetHandlers.Pet> Pets = new List<PetHandlers.Pet>();
+			// Pet shards: shard id (PetComposePrototype) -> count.
+			public SortedDictionary<int, int> PetShards = new SortedDictionary<int, int>();
 			// Tower (TowerHandlers)
 			// Arena and tournament (ArenaHandlers)
 			// Snatch and avoiding war (SnatchHandlers)
