@@ -86,8 +86,7 @@ public class BattleSoulUI : BaseUI
     private void InitData() 
     {
         battleSoulList = new List<GameObject>();
-        // curState starts at the enum default, so this call only builds the hunt list if the hunt
-        // tab value differs from that default.
+        // curState starts at the enum default (no tab), so this call builds the hunt list.
         SetState(BattleSoulCheckEnum.BattleSoulCheck_HuntSoul);
     }
     //设置状态
