@@ -107,6 +107,17 @@ public class PetTests : IDisposable
 			Assert.Empty(player.PetShards);
 		}
 
+		// The pet's details (a tap on its card) and the skills it can learn (PetSkillPrototype up to its skill quality).
+		Click(first);
+		PetMessageUI message = Play.Screen<PetMessageUI>(game, EnumUIType.thePetMessage);
+		Assert.Equal("3", message.LblLevel.text);
+		Click(message.BtnJinegnyulan);
+		PetSkillViewAllUI skills = Play.Screen<PetSkillViewAllUI>(game, EnumUIType.thePetSkillpreviewUI);
+		Assert.Equal(2, skills.SkillViewTable.transform.childCount);
+		Click(skills.BtnClose);
+		Click(message.BtnClose);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<PetMessageUI>(EnumUIType.thePetMessage) == null, 600));
+
 		// Inherit: with no pets chosen it is refused with a tip, nothing is sent.
 		Click(petUI.button_Inherit);
 		PetInheritUI inherit = Play.Screen<PetInheritUI>(game, EnumUIType.thePetInherit);
