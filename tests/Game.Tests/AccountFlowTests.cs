@@ -19,11 +19,12 @@ public class AccountFlowTests
 	[Fact]
 	public void NewAccountRegistersChoosesAServerCreatesTheCharacterAndPlays()
 	{
+		Play.LogOut(game);
 		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
 		string account = "flow" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
 		// Register (LoginUIRegister): the client logs in at once and fetches the server list.
-		using Heard listed = Listen("login_ServerList_Ok");
+		using Heard listed = Heard.Listen("login_ServerList_Ok");
 		loginModule.SendRegisterUserMessage(account, "pass123", string.Empty);
 		Assert.True(game.RunUntil(() => listed.Count > 0, 600));
 		Assert.True(LoginData.Instance.IsUserLoginSuccess);
@@ -41,12 +42,12 @@ public class AccountFlowTests
 		Assert.Equal(chosen.ServerId + "-" + LoginData.Instance.SrcPlayerID, LoginData.Instance.PlayerID);
 
 		// Create the character (CreateMajorUI): a random female name, then PlayerInfoInit and the data load.
-		using Heard named = Listen("SendNickNameMessageComplete");
+		using Heard named = Heard.Listen("SendNickNameMessageComplete");
 		LoginData.Instance.SendNickNameMessage();
 		Assert.True(game.RunUntil(() => named.Count > 0, 600));
 		string nickName = LoginData.Instance.GetRandomName(1);
 		Assert.NotEqual(string.Empty, nickName);
-		using Heard created = Listen("PlayerInfoInit", notify => loginModule.SendAllModulesDataMsg(false));
+		using Heard created = Heard.Listen("PlayerInfoInit", notify => loginModule.SendAllModulesDataMsg(false));
 		Notification create = new Notification("PlayerInfoInit", this, null);
 		create["notification_connect_ui"] = true;
 		create["sex"] = 1;
@@ -64,7 +65,7 @@ public class AccountFlowTests
 		Assert.NotEqual("0", LoginData.Instance.UniqueKey);
 
 		// The heartbeat (chat channel 5 poll) brings the player status back into PlayerModule.
-		using Heard beat = Listen("playerStatusInvite");
+		using Heard beat = Heard.Listen("playerStatusInvite");
 		Assert.True(game.RunUntil(() => beat.Count > 0, 3000));
 
 		// Log out from the scene the new player was sent to, back to the login scene.
@@ -78,13 +79,14 @@ public class AccountFlowTests
 	[Fact]
 	public void WrongPasswordIsRefused()
 	{
+		Play.LogOut(game);
 		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
 		string account = "refused" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		game.Server.State.AddAccount(account, "right1", null);
 		LoginData.Instance.IsUserLoginSuccess = false;
 
-		using Heard error = Listen(MessageControllerString.notification_message_error);
-		using Heard loggedIn = Listen(MessageControllerString.UserLogin);
+		using Heard error = Heard.Listen(MessageControllerString.notification_message_error);
+		using Heard loggedIn = Heard.Listen(MessageControllerString.UserLogin);
 		loginModule.SendUserLoginMessage(account, "wrong1");
 		Assert.True(game.RunUntil(() => error.Count > 0, 600));
 
@@ -97,6 +99,7 @@ public class AccountFlowTests
 	[Fact]
 	public void SignedCompressedRequestIsAnsweredAndAWrongSignatureIsRefused()
 	{
+		Play.LogOut(game);
 		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
 		string signed = "signed" + Guid.NewGuid().ToString("N").Substring(0, 8);
 		string forged = "forged" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -104,13 +107,13 @@ public class AccountFlowTests
 		MessageController.encrypt = 1;
 		try
 		{
-			using Heard registered = Listen(MessageControllerString.registerUser);
+			using Heard registered = Heard.Listen(MessageControllerString.registerUser);
 			loginModule.SendRegisterUserMessage(signed, "pass123", string.Empty);
 			Assert.True(game.RunUntil(() => registered.Count > 0, 600));
 			Assert.NotNull(game.Server.State.FindAccount(signed));
 
 			MessageController.secret = "not the secret";
-			using Heard error = Listen(MessageControllerString.notification_message_error);
+			using Heard error = Heard.Listen(MessageControllerString.notification_message_error);
 			loginModule.SendRegisterUserMessage(forged, "pass123", string.Empty);
 			Assert.True(game.RunUntil(() => error.Count > 0, 600));
 			Dictionary<string, object> answer = error.Last.Content as Dictionary<string, object>;
@@ -122,37 +125,5 @@ public class AccountFlowTests
 			MessageController.encrypt = 0;
 			MessageController.secret = secret;
 		}
-	}
-
-	/// <summary>
-	/// Counts the notifications of one name from now on (and runs an action on each, as a screen would).
-	/// </summary>
-	private sealed class Heard : IDisposable
-	{
-		public int Count;
-		public Notification Last;
-		public string Name;
-		public ControllerHandler Handler;
-
-		public void Dispose()
-		{
-			MessageController.Instance.RemoveNotification(Name, Handler);
-		}
-	}
-
-	private static Heard Listen(string name, Action<Notification> action = null)
-	{
-		Heard heard = new Heard { Name = name };
-		heard.Handler = notify =>
-		{
-			heard.Count++;
-			heard.Last = notify;
-			if (action != null)
-			{
-				action(notify);
-			}
-		};
-		MessageController.Instance.AddNotification(name, heard.Handler);
-		return heard;
 	}
 }

@@ -41,23 +41,31 @@ public static class Play
 		}
 		if (!reload && Game.Instance.CurrentScene is MainScene && LoginData.Instance.GetAccountName() == account && MainUI() != null)
 			return player;
-		if (!(Game.Instance.CurrentScene is LoginScene))
-		{
-			Game.Instance.Logout(true);
-			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
-		}
 
-		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
+		// The device remembers the account: the login screen logs it in by itself and fetches the server list.
+		LogOut(game, account);
 		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
 		{
-			loginModule.SendUserLoginMessage(account, Password);
 			Assert.True(game.RunUntil(() => listed.Count > 0, 600), "no server list");
 		}
+		// The chosen server, then "go to the game" (LoginUI.GoToGame).
 		LoginData.Instance.currSelectServerId = player.ServerId;
-		loginModule.SendGetPlayerStatusMessage();
+		ModuleManager.Instance.GetModule<LoginModule>().SendGetPlayerStatusMessage();
+		// MainUI locks the screen for a moment after it opens (Game.LockScreenMouseAndTouch).
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready
-			&& MainUI() != null && MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
+			&& MainUI() != null && MainUI().State == EnumObjectState.Ready && !Game.Instance.isLockScreen, 3000), "the main city did not open");
 		return player;
+	}
+
+	/// <summary>
+	/// Logs out (Game.Logout) to the login scene, the device remembering the account given (none: the login screen
+	/// waits for the player to enter one), and runs frames until the login scene is ready.
+	/// </summary>
+	public static void LogOut(StartedGame game, string rememberedAccount = null)
+	{
+		LoginData.Instance.SaveUserAccount(rememberedAccount ?? string.Empty, rememberedAccount == null ? string.Empty : Password);
+		Game.Instance.Logout(true);
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready, 600), "no login scene");
 	}
 
 	public static MainUI MainUI()
@@ -70,6 +78,8 @@ public static class Play
 	/// </summary>
 	public static string Tip()
 	{
+		// A tip that a new one replaced goes at the frame's end.
+		PlayerLoop.RunFrame();
 		GameObject tip = GameObject.Find("TheXiaoPromptUI(Clone)");
 		if (tip != null)
 			return tip.GetComponent<MessageTips>().label_Text.text;
@@ -77,11 +87,17 @@ public static class Play
 		return box == null ? null : box.GetComponent<MessageBox>().label_Text.text;
 	}
 
+	private static float lastClick = float.MinValue;
+
 	/// <summary>
-	/// Clicks a button as NGUI does: SendMessage("OnClick") on its object.
+	/// Clicks a button as NGUI does: SendMessage("OnClick") on its object. Like a user's next tap, it comes when the
+	/// game takes taps again: not while the screen is locked, nor within 0.3 s of the last (UIManager.CheckButtonOnClieck).
 	/// </summary>
 	public static void Click(Component button)
 	{
+		for (int i = 0; i < 300 && (Game.Instance.isLockScreen || Math.Abs(UIManager.Instance.openUITimeCount - lastClick) < 0.3f); i++)
+			PlayerLoop.RunFrame();
+		lastClick = UIManager.Instance.openUITimeCount;
 		button.gameObject.SendMessage("OnClick");
 	}
 

@@ -13,6 +13,8 @@ public class StartTests
 	[Fact]
 	public void GameLoadReachesReadyAndOpensTheLoginScene()
 	{
+		// Where other tests left the game, logging out comes back to the same login scene.
+		Play.LogOut(game);
 		Assert.Equal(EnumObjectState.Ready, Game.Instance.State);
 		Assert.Equal(2, Game.Instance.ChangeSceneId);
 		Assert.IsType<LoginScene>(Game.Instance.CurrentScene);
