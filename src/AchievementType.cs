@@ -1,9 +1,9 @@
 /// <summary>
-/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// Achievement kinds: the type column of AchievementPrototype and AchievementUI's tab number (1 to 4).
 /// </summary>
 public enum AchievementType
 {
-    FuBen,
+    FuBen = 1,
     RenWu,
     WuVelnovik,
     ZhuangBei,

@@ -65,7 +65,6 @@ namespace GameServerStandIn
 				{ "festivalActive", FestivalActive },
 				{ "legionIsJoin", LegionIsJoin },
 				{ "storeInfo", StoreInfo },
-				{ "getTaskEntity", GetTaskEntity },
 				{ "getVitatlyEntity", GetVitatlyEntity },
 				{ "saveNewPlayerState", SaveNewPlayerState },
 				{ "analyInfo", AnalyInfo },
@@ -426,14 +425,15 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The status flags PlayerModule.LoadPlayerStatusEntityData reads: nothing waiting (no invitations,
-		/// mail, rewards, friend requests or finished tasks), experience multiplier 1, no festival.
+		/// The status flags PlayerModule.LoadPlayerStatusEntityData reads: rewards waiting in the reward centre
+		/// (MainUI shows its button), no invitations, mail, friend requests or finished tasks, experience
+		/// multiplier 1, no festival.
 		/// </summary>
 		internal static JsonObject PlayerStatusEntity(GameState.Player player)
 		{
 			return new JsonObject
 			{
-				["invite"] = 0, ["news"] = 0, ["reward"] = 0, ["friend"] = 0, ["task"] = 0, ["expStatus"] = 1, ["festivalID"] = 0,
+				["invite"] = 0, ["news"] = 0, ["reward"] = player.RewardCenter.Count > 0 ? 1 : 0, ["friend"] = 0, ["task"] = 0, ["expStatus"] = 1, ["festivalID"] = 0,
 			};
 		}
 
@@ -575,16 +575,6 @@ namespace GameServerStandIn
 				return error;
 			// Nothing bought yet (ShopModule.ResponseShopInfo).
 			return new JsonObject { ["storeInfo"] = new JsonObject { ["buyItems"] = new JsonObject(), ["vipGiftList"] = new JsonArray() } };
-		}
-
-		private JsonObject GetTaskEntity(GameServer.Request request)
-		{
-			JsonObject error;
-			GameState.Player player = FindPlayer(request, out error);
-			if (player == null)
-				return error;
-			// No main task taken or finished (MainTaskModule.ResponseGetMainTask).
-			return new JsonObject { ["mainTask"] = new JsonObject { ["taskList"] = new JsonArray(), ["completeList"] = new JsonArray() } };
 		}
 		#endregion
 

@@ -96,6 +96,17 @@ namespace GameServerStandIn
 			// Friends, chat, mail (SocialHandlers)
 			// Legion (LegionHandlers)
 			// Tasks, achievements, rankings, reward centre (TaskHandlers)
+			// Main tasks taken and not yet claimed, and those claimed (QuestPrototype pids).
+			public List<int> MainTasks = new List<int>();
+			public List<int> MainTasksDone = new List<int>();
+			// The achievement each chain is at, and those claimed (AchievementPrototype pids).
+			public List<int> Achievements = new List<int>();
+			public List<int> AchievementsDone = new List<int>();
+			// Daily chests claimed (DailyRewardPrototype pids) on the day DayRewardsDay (days since 1970, UTC).
+			public List<int> DayRewardsTaken = new List<int>();
+			public long DayRewardsDay;
+			// Rewards waiting in the reward centre, by reward id.
+			public SortedDictionary<long, TaskHandlers.RewardCenterEntry> RewardCenter = new SortedDictionary<long, TaskHandlers.RewardCenterEntry>();
 			// Official events (EventHandlers)
 			// Welfare and festivals (WelfareHandlers)
 			// Shop, VIP, limited packages, recharge (ShopHandlers)
@@ -144,6 +155,9 @@ namespace GameServerStandIn
 		// Friends, chat, mail (SocialHandlers)
 		// Legion (LegionHandlers)
 		// Tasks, achievements, rankings, reward centre (TaskHandlers)
+		// Every character in order of creation (the rankings list those of the request's server).
+		public readonly List<Player> RankedPlayers = new List<Player>();
+		public long NextRewardCenterId = 1;
 		// Official events (EventHandlers)
 		// Welfare and festivals (WelfareHandlers)
 		// Shop, VIP, limited packages, recharge (ShopHandlers)
