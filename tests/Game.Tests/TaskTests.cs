@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DataCenter;
 using UnityEngine;
 using Xunit;
 
@@ -9,16 +8,32 @@ using Xunit;
 /// claimed as a user claims them, against the server stand-in.
 /// </summary>
 [Collection("Game")]
-public class TaskTests
+public class TaskTests : IDisposable
 {
 	// LevelLimitManager's TaskLevelLimit: the task button opens from this level of the major character.
 	private const int TaskLevel = 31;
+	// The level of the second character on the boards.
+	private const int RivalLevel = 99;
 
 	private readonly StartedGame game;
 
 	public TaskTests(StartedGame game)
 	{
 		this.game = game;
+	}
+
+	/// <summary>
+	/// Leaves the game where its start leaves it, as the other tests expect: at the login scene with no account stored
+	/// (so that LoginUI logs nobody in by itself).
+	/// </summary>
+	public void Dispose()
+	{
+		LoginData.Instance.SaveUserAccount(string.Empty, string.Empty);
+		if (!(Game.Instance.CurrentScene is LoginScene))
+		{
+			Game.Instance.Logout(true);
+			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready, 600));
+		}
 	}
 
 	// A player of its own: the task button's level gate needs a character below level 31, which the shared
@@ -39,10 +54,12 @@ public class TaskTests
 
 		// At the task level (the data load sends the major hero's level): log in, 20 of 30 points.
 		long silver;
+		int props;
 		lock (game.Server.State.Sync)
 		{
 			player.Heroes.Find(h => h.HeroId == player.MajorHeroId).Level = TaskLevel;
 			silver = player.Silver;
+			player.Items.TryGetValue(10170001, out props);
 		}
 		Enter("taskplayer");
 		TaskModule taskModule = ModuleManager.Instance.GetModule<TaskModule>();
@@ -56,7 +73,7 @@ public class TaskTests
 		Assert.Equal(30, taskModule.DayTaskEntity.TotalScore);
 		Assert.Equal(3, taskModule.DayTaskEntity.TaskInfoList.Count);
 
-		// The first chest (10 points) is claimed: its silver is granted.
+		// The first chest (10 points) is claimed: its silver and prop are granted.
 		TaskUI taskUI = UIManager.Instance.GetUI<TaskUI>(EnumUIType.theTaskUI);
 		Press(taskUI.Button_BaoXiangs[0]);
 		TaskRewardUI rewardUI = Play.Screen<TaskRewardUI>(game, EnumUIType.theTaskRewardUI);
@@ -70,6 +87,7 @@ public class TaskTests
 		lock (game.Server.State.Sync)
 		{
 			Assert.Equal(silver + 500, player.Silver);
+			Assert.Equal(props + 1, player.Items[10170001]);
 			Assert.Contains(10641, player.DayRewardsTaken);
 		}
 
@@ -117,13 +135,218 @@ public class TaskTests
 		}
 		Enter("taskplayer");
 		Assert.Equal((silver + 2000).ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
-		Assert.Equal(1, ModuleManager.Instance.GetModule<BagModule>().GetPropsData(10170001).ItemNum);
+		Assert.Equal(props + 1, ModuleManager.Instance.GetModule<BagModule>().GetPropsData(10170001).ItemNum);
 		Assert.Equal(new List<int> { 11130001 }, ModuleManager.Instance.GetModule<MainTaskModule>().ComplateTaskList);
 		Press(Play.MainUI().button_Task);
 		Play.Screen<TaskUI>(game, EnumUIType.theTaskUI);
 		Assert.True(game.RunUntil(() => ModuleManager.Instance.GetModule<TaskModule>().DayTaskEntity.isReceiveReward(10641), 600));
 
 		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	// A second character (made on the stand-in, above the shared player) so that the board ranks more than one.
+	[Fact]
+	public void RankingsListThePlayersAndRewardCentreRewardsAreClaimedOnce()
+	{
+		int before = game.Exceptions.Count;
+		GameServerStandIn.GameState state = game.Server.State;
+		AddRival();
+		GameServerStandIn.GameState.Player player = Enter(Play.SharedAccount);
+
+		// The campaign board, its answer handed to RankingListModule as PVELevelUI's rank button does (its
+		// screen needs the campaign): the characters of the server, highest level first, the player's own rank.
+		RankingListModule rankingModule = ModuleManager.Instance.GetModule<RankingListModule>();
+		using (Heard.Listen("getDungeonTopList", n => rankingModule.ResponsePveRankingList(n.Content as Dictionary<string, object>)))
+		{
+			rankingModule.SendPveRankingList();
+			RankingListUI rankingUI = Play.Screen<RankingListUI>(game, EnumUIType.theRankingUI);
+			List<DungeonTopInfo> board = rankingModule.GetPveTopIntoList();
+			List<GameServerStandIn.GameState.Player> ranked;
+			lock (state.Sync)
+			{
+				ranked = state.RankedPlayers.FindAll(p => p.ServerId == player.ServerId);
+			}
+			Assert.Equal(ranked.Count, board.Count);
+			Assert.Equal("taskrival", board[0].Name);
+			Assert.Equal(RivalLevel, board[0].Level);
+			int own = board.FindIndex(e => e.PlayerId == LoginData.Instance.PlayerID);
+			Assert.Equal(player.NickName, board[own].Name);
+			Assert.Equal((own + 1).ToString(), rankingUI.ranking_Info.lable_ranking.text);
+			PveRankingCell[] rows = rankingUI.ranking_Info.dragPanel_ListCell.GetComponentsInChildren<PveRankingCell>();
+			Assert.Equal(board.Count, rows.Length);
+			Assert.Equal("taskrival", rows[0].lable_Name.text);
+			Press(rankingUI.ranking_Info.button_Close);
+		}
+
+		// The reward centre (MainUI shows its button while rewards wait): one reward claimed, then the rest.
+		PlayerModule playerModule = ModuleManager.Instance.GetModule<PlayerModule>();
+		long silver;
+		lock (state.Sync)
+		{
+			silver = player.Silver;
+		}
+		Assert.True(Play.MainUI().button_RewardCenter.gameObject.activeSelf);
+		Press(Play.MainUI().button_RewardCenter);
+		RewardCenterUI rewardCenterUI = Play.Screen<RewardCenterUI>(game, EnumUIType.theRewardCenterUI);
+		Assert.Equal(2, playerModule.rewardCenterDic.Count);
+		RewardCenterUICell[] rewardCells = rewardCenterUI.panel_List.GetComponentsInChildren<RewardCenterUICell>();
+		Assert.Equal(2, rewardCells.Length);
+		Press(rewardCells[0].button_Get);
+		Assert.True(game.RunUntil(() => playerModule.rewardCenterDic.Count == 1, 600));
+		Assert.Equal(LanguageManager.Instance.GetText(30119), Play.Tip());
+		lock (state.Sync)
+		{
+			Assert.Single(player.RewardCenter);
+			Assert.Equal(silver + 1000, player.Silver);
+		}
+		Press(rewardCenterUI.button_GetAll);
+		Assert.True(game.RunUntil(() => playerModule.rewardCenterDic.Count == 0, 600));
+		Assert.Equal("0", rewardCenterUI.label_RewardCount.text);
+
+		// Nothing left: "get all" is refused with its tip and asks nothing.
+		int claims = game.Server.RequestCount("getRewardCenterRewrard");
+		Press(rewardCenterUI.button_GetAll);
+		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(30118), 10));
+		Assert.Equal(claims, game.Server.RequestCount("getRewardCenterRewrard"));
+
+		// The next data load shows the silver and the props, and no reward waiting.
+		lock (state.Sync)
+		{
+			Assert.Empty(player.RewardCenter);
+			Assert.Equal(silver + 2000, player.Silver);
+		}
+		Enter(Play.SharedAccount);
+		Assert.Equal((silver + 2000).ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
+		Assert.Equal(0, ModuleManager.Instance.GetModule<PlayerModule>().playerStatusReward);
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	// A player of its own, at level 1: nothing here depends on what other tests gave the shared player.
+	[Fact]
+	public void ClaimsNotReachedOrRepeatedAreRefusedAndGrantNothingAndANewDayOpensTheChestsAgain()
+	{
+		int before = game.Exceptions.Count;
+		GameServerStandIn.GameState.Player player = Enter("taskrules");
+		TaskModule taskModule = ModuleManager.Instance.GetModule<TaskModule>();
+		MainTaskModule mainTaskModule = ModuleManager.Instance.GetModule<MainTaskModule>();
+		AchievementModule achievementModule = ModuleManager.Instance.GetModule<AchievementModule>();
+		long silver;
+		lock (game.Server.State.Sync)
+		{
+			silver = player.Silver;
+		}
+
+		// Not reached: the third chest (30 points of the 10 a level-1 player has), the achievement of level 10.
+		Assert.Equal(GameServerStandIn.TaskHandlers.ErrorNotReached, Refused(() => taskModule.SendGetDayTaskRewardMessage(10643)));
+		Assert.Equal(GameServerStandIn.TaskHandlers.ErrorNotReached, Refused(() => achievementModule.SendGetAchievementRewardMessage(10660001)));
+		// A main task not taken yet (the second of its chain), then the first claimed twice.
+		Assert.Equal(GameServerStandIn.TaskHandlers.ErrorUnknownReward, Refused(() => mainTaskModule.SendGetTaskReward(11130002)));
+		using (Heard claimed = Heard.Listen("refreshTaskList"))
+		{
+			mainTaskModule.SendGetTaskReward(11130001);
+			Assert.True(game.RunUntil(() => claimed.Count > 0, 600));
+		}
+		Assert.Equal(GameServerStandIn.TaskHandlers.ErrorClaimed, Refused(() => mainTaskModule.SendGetTaskReward(11130001)));
+		// Its successor (level 40) is taken but not reached.
+		Assert.Equal(GameServerStandIn.TaskHandlers.ErrorNotReached, Refused(() => mainTaskModule.SendGetTaskReward(11130002)));
+		// The first chest, claimed twice on one day.
+		using (Heard claimed = Heard.Listen("ui_Fresh_Task_baoxiang"))
+		{
+			taskModule.SendGetDayTaskRewardMessage(10641);
+			Assert.True(game.RunUntil(() => claimed.Count > 0, 600));
+		}
+		Assert.Equal(GameServerStandIn.TaskHandlers.ErrorClaimed, Refused(() => taskModule.SendGetDayTaskRewardMessage(10641)));
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(silver + 1000, player.Silver);
+			Assert.Equal(new List<int> { 11130001 }, player.MainTasksDone);
+			Assert.Equal(new List<int> { 11130002 }, player.MainTasks);
+			Assert.Empty(player.AchievementsDone);
+			// The next day (UTC) the chests claimed are forgotten.
+			player.DayRewardsDay--;
+		}
+		using (Heard listed = Heard.Listen("ui_Load_Task_List"))
+		{
+			taskModule.SendGetDayTaskInfoMessage();
+			Assert.True(game.RunUntil(() => listed.Count > 0, 600));
+		}
+		Assert.Empty(taskModule.DayTaskEntity.RewardList);
+		Assert.Equal(10, taskModule.DayTaskEntity.Score);
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	// The world boss's top ten and the power board, handed to RankingListModule as BossUI's and
+	// OfficialEventsWealUI's rank buttons do: by level, the power board numbered in that order.
+	[Fact]
+	public void TheBossAndPowerBoardsRankTheCharactersByLevel()
+	{
+		int before = game.Exceptions.Count;
+		AddRival();
+		GameServerStandIn.GameState.Player player = Enter(Play.SharedAccount);
+		RankingListModule rankingModule = ModuleManager.Instance.GetModule<RankingListModule>();
+		using (Heard.Listen("getWorldBossTopTen", n => rankingModule.ResponseBossRankingList(n.Content as Dictionary<string, object>)))
+		{
+			rankingModule.SendBossRankingList();
+			Assert.True(game.RunUntil(() => rankingModule.GetBossTopIntoList().Count > 0, 600));
+		}
+		List<TopTenInfo> topTen = rankingModule.GetBossTopIntoList();
+		Assert.InRange(topTen.Count, 2, 10);
+		Assert.Equal("taskrival", topTen[0].Name);
+		for (int i = 1; i < topTen.Count; i++)
+		{
+			Assert.True(topTen[i - 1].Level >= topTen[i].Level);
+		}
+		Press(Play.Screen<RankingListUI>(game, EnumUIType.theRankingUI).worldBoss_Info.button_Close);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<RankingListUI>(EnumUIType.theRankingUI) == null, 600));
+
+		using (Heard.Listen("worGodRank", n => rankingModule.ResponseFightValueRankingList(n.Content as Dictionary<string, object>)))
+		{
+			rankingModule.SendFightValueRankingList();
+			Assert.True(game.RunUntil(() => rankingModule.GetFightValueTopIntoList().Count > 0, 600));
+		}
+		RankingListUI rankingUI = Play.Screen<RankingListUI>(game, EnumUIType.theRankingUI);
+		List<FightValueTopInfo> board = rankingModule.GetFightValueTopIntoList();
+		for (int i = 0; i < board.Count; i++)
+		{
+			Assert.Equal(i + 1, board[i].Ranking);
+			Assert.True(i == 0 || board[i - 1].Level >= board[i].Level);
+		}
+		Assert.Equal("taskrival", board[0].Name);
+		FightValueTopInfo own = board.Find(e => e.PlayerID == LoginData.Instance.PlayerID);
+		Assert.Equal(player.NickName, own.Name);
+		Assert.Equal(own.Ranking.ToString(), rankingUI.fightValue_Info.lable_ranking.text);
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	/// <summary>
+	/// A second character on the shared player's server, made on the stand-in above the levels the tests give,
+	/// so that the boards rank more than one.
+	/// </summary>
+	private void AddRival()
+	{
+		GameServerStandIn.GameState state = game.Server.State;
+		lock (state.Sync)
+		{
+			if (state.FindAccount("taskrival") == null)
+			{
+				GameServerStandIn.GameState.Player rival = state.CreatePlayer(state.Servers[0].Id, state.AddAccount("taskrival", Play.Password, null).Id, "taskrival", 1);
+				rival.Heroes[0].Level = RivalLevel;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Sends a claim as its screen does and returns the error code of the refusal; the refusal's message is shown as a tip.
+	/// </summary>
+	private long Refused(System.Action send)
+	{
+		using (Heard error = Heard.Listen(MessageControllerString.notification_message_error))
+		{
+			send();
+			Assert.True(game.RunUntil(() => error.Count > 0, 600));
+			Assert.Equal(error.LastContent["message"], Play.Tip());
+			return (long)error.LastContent["error"];
+		}
 	}
 
 	/// <summary>
@@ -147,12 +370,12 @@ public class TaskTests
 				player.GameLevelId = GameServerStandIn.GameState.StartGameLevelId + 1;
 			}
 		}
-		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
 		if (!(Game.Instance.CurrentScene is LoginScene))
 		{
 			Game.Instance.Logout(true);
 			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
 		}
+		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
 		if (LoginData.Instance.GetAccountName().Length > 0)
 		{
 			Assert.True(game.RunUntil(() => LoginData.Instance.IsUserLoginSuccess && UIManager.Instance.GetUI<TheConnectUI>(EnumUIType.theConnectUI) == null, 600));
