@@ -8,7 +8,7 @@ using GameServerStandIn;
 /// Pets (MainUI's pet button, PetUI and the pet screens), battle souls and divination, as the player uses them.
 /// </summary>
 [Collection("Game")]
-public class PetTests : IDisposable
+public class PetTests
 {
 	private const int FirstPet = 10270001;
 	private const int SecondPet = 10270002;
@@ -28,25 +28,25 @@ public class PetTests : IDisposable
 		// 12 shards of the first pet (10 compose it), the second pet at work. Below level 35 the pet button only shows its tip.
 		GameState.Player player = EnterWithPets(new Dictionary<int, int> { { FirstPetShard, 12 } }, 34,
 			new PetHandlers.Pet { PetId = 1, TemplateId = SecondPet, Worked = true });
-		Click(Play.MainUI().button_Pet);
-		Assert.Equal(string.Format(LanguageManager.Instance.GetText(30074), 35), Tip());
+		Play.Click(Play.MainUI().button_Pet);
+		Assert.Equal(string.Format(LanguageManager.Instance.GetText(30074), 35), Play.Tip());
 		Assert.False(game.RunUntil(() => UIManager.Instance.GetUI<PetUI>(EnumUIType.thePetUI) != null, 30));
-		SetMajorLevel(player, 35);
-		Reload(player);
+		Play.SetLevel(game, player, 35);
+		Play.EnterMainCity(game, reload: true);
 		PetUI petUI = OpenPetUI();
 		PetModule petModule = ModuleManager.Instance.GetModule<PetModule>();
 
 		// The first pet is not owned: feeding it is refused with a tip, nothing is sent.
 		int sent = game.Server.RequestCount("UseItem") + game.Server.RequestCount("CompoundPet");
-		Click(petUI.button_Feed);
-		Assert.Equal("当前宠物未激活", Tip());
+		Play.Click(petUI.button_Feed);
+		Assert.Equal("当前宠物未激活", Play.Tip());
 		Assert.Equal(sent, game.Server.RequestCount("UseItem") + game.Server.RequestCount("CompoundPet"));
 
 		PetInfoItem cell = PetCell(petUI, 0);
 		Assert.True(cell.Btn_Unlock.gameObject.activeSelf);
 		using (Heard composed = Heard.Listen("CompoundPet"))
 		{
-			Click(cell.Btn_Unlock);
+			Play.Click(cell.Btn_Unlock);
 			Assert.True(game.RunUntil(() => composed.Count > 0, 600));
 		}
 		PetItemData pet = petModule.PetList.Find(p => p.TemplateId == FirstPet);
@@ -63,7 +63,7 @@ public class PetTests : IDisposable
 		Assert.True(petUI.button_GoOut.gameObject.activeSelf);
 		using (Heard worked = Heard.Listen("petWork"))
 		{
-			Click(petUI.button_GoOut);
+			Play.Click(petUI.button_GoOut);
 			Assert.True(game.RunUntil(() => worked.Count > 0, 600));
 		}
 		Assert.True(petModule.GetPetItemData(pet.PetItemID).Worked);
@@ -94,7 +94,7 @@ public class PetTests : IDisposable
 		Assert.True(first.Btn_LevelUp.gameObject.activeSelf);
 		using (Heard advanced = Heard.Listen("petAdvanced"))
 		{
-			Click(first.Btn_LevelUp);
+			Play.Click(first.Btn_LevelUp);
 			Assert.True(game.RunUntil(() => advanced.Count > 0, 600));
 		}
 		Assert.Equal(1, petModule.GetPetItemData(1).Rank);
@@ -108,22 +108,22 @@ public class PetTests : IDisposable
 		}
 
 		// The pet's details (a tap on its card) and the skills it can learn (PetSkillPrototype up to its skill quality).
-		Click(first);
+		Play.Click(first);
 		PetMessageUI message = Play.Screen<PetMessageUI>(game, EnumUIType.thePetMessage);
 		Assert.Equal("3", message.LblLevel.text);
-		Click(message.BtnJinegnyulan);
+		Play.Click(message.BtnJinegnyulan);
 		PetSkillViewAllUI skills = Play.Screen<PetSkillViewAllUI>(game, EnumUIType.thePetSkillpreviewUI);
 		Assert.Equal(2, skills.SkillViewTable.transform.childCount);
-		Click(skills.BtnClose);
-		Click(message.BtnClose);
+		Play.Click(skills.BtnClose);
+		Play.Click(message.BtnClose);
 		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<PetMessageUI>(EnumUIType.thePetMessage) == null, 600));
 
 		// Inherit: with no pets chosen it is refused with a tip, nothing is sent.
-		Click(petUI.button_Inherit);
+		Play.Click(petUI.button_Inherit);
 		PetInheritUI inherit = Play.Screen<PetInheritUI>(game, EnumUIType.thePetInherit);
 		int sent = game.Server.RequestCount("eatPet");
-		Click(inherit.BtnInherit);
-		Assert.Equal(LanguageManager.Instance.GetText(1000822), Tip());
+		Play.Click(inherit.BtnInherit);
+		Assert.Equal(LanguageManager.Instance.GetText(1000822), Play.Tip());
 		Assert.Equal(sent, game.Server.RequestCount("eatPet"));
 		// The second pet takes the level of the first (the left one, higher).
 		inherit = ChooseInheritPet(inherit.BtnRightAdd, PetCell(petUI, 1));
@@ -132,7 +132,7 @@ public class PetTests : IDisposable
 		Assert.Equal("LV 1", inherit.LblRightLevel.text);
 		using (Heard eaten = Heard.Listen("eatPet"))
 		{
-			Click(inherit.BtnInherit);
+			Play.Click(inherit.BtnInherit);
 			Assert.True(game.RunUntil(() => eaten.Count > 0, 600));
 		}
 		Assert.Equal(3, petModule.GetPetItemData(2).PetLevel);
@@ -144,18 +144,18 @@ public class PetTests : IDisposable
 			Assert.Equal(350, player.Pets[1].Exp);
 			Assert.Equal(1, player.Pets[0].Level);
 		}
-		Click(inherit.BtnClose);
+		Play.Click(inherit.BtnClose);
 
 		// Train the second pet into the first field: PetUIControlCell opens the chooser for its field (nothing
 		// in PetUI places that cell, so the test holds one).
 		GameObject field = new GameObject("PetField");
 		field.AddComponent<PetUIControlCell>().SetControlCellData(false, 0, null);
-		Click(field.transform);
+		Play.Click(field.transform);
 		PetChoseUI chose = Play.Screen<PetChoseUI>(game, EnumUIType.thePetChoseUI);
 		Assert.Equal(2, chose.grid_PetList.transform.childCount);
 		using (Heard trained = Heard.Listen("trainPet"))
 		{
-			Click(chose.grid_PetList.transform.GetChild(1));
+			Play.Click(chose.grid_PetList.transform.GetChild(1));
 			Assert.True(game.RunUntil(() => trained.Count > 0, 600));
 		}
 		Play.Screen<PetUI>(game, EnumUIType.thePetUI);
@@ -192,7 +192,7 @@ public class PetTests : IDisposable
 		Assert.True(petUI.SpecialSkill.gameObject.activeSelf);
 		using (Heard taken = Heard.Listen("GetSpecialSkillItem"))
 		{
-			Click(petUI.SpecialSkill.BtnReward);
+			Play.Click(petUI.SpecialSkill.BtnReward);
 			Assert.True(game.RunUntil(() => taken.Count > 0, 600));
 		}
 		lock (game.Server.State.Sync)
@@ -201,12 +201,12 @@ public class PetTests : IDisposable
 			Assert.Equal(player.Pets[0].SpecialSkillTime, petModule.GetPetItemData(1).SpecialSkillTime);
 		}
 		int sent = game.Server.RequestCount("GetSpecialSkillItem");
-		Click(petUI.SpecialSkill.BtnReward);
-		Assert.Equal(LanguageManager.Instance.GetText(20052), Tip());
+		Play.Click(petUI.SpecialSkill.BtnReward);
+		Assert.Equal(LanguageManager.Instance.GetText(20052), Play.Tip());
 		Assert.Equal(sent, game.Server.RequestCount("GetSpecialSkillItem"));
 
 		// Learn two skills with the two points: the table's first two skills, in the empty slots.
-		Click(petUI.button_Comprehend);
+		Play.Click(petUI.button_Comprehend);
 		PetComprehendCellUI comprehend = petUI.Go_PetUnderstank.GetComponent<PetComprehendCellUI>();
 		Learn(comprehend);
 		Learn(comprehend);
@@ -218,12 +218,12 @@ public class PetTests : IDisposable
 		Assert.Equal((60 / 5 + 12 + 9 + 9).ToString(), PetCell(petUI, 0).Lbl_FightValue.text);
 
 		// Lock the first skill (its cell opens the skill view).
-		Click(comprehend.grid_Skill.transform.GetChild(0));
+		Play.Click(comprehend.grid_Skill.transform.GetChild(0));
 		PetSkillViewUI view = Play.Screen<PetSkillViewUI>(game, EnumUIType.thePetSkillView);
 		Assert.Equal("100", view.LblLockCost.text);
 		using (Heard locked = Heard.Listen("lockSkill"))
 		{
-			Click(view.BtnLock);
+			Play.Click(view.BtnLock);
 			Assert.True(game.RunUntil(() => locked.Count > 0, 600));
 		}
 		Assert.True(petModule.GetPetItemData(1).PetSkill[0].SkillLock);
@@ -231,7 +231,7 @@ public class PetTests : IDisposable
 		// Forget: the unlocked skill goes, its point comes back; the locked one stays.
 		using (Heard reset = Heard.Listen("ResetPetSkill"))
 		{
-			Click(comprehend.button_Reset);
+			Play.Click(comprehend.button_Reset);
 			Assert.True(game.RunUntil(() => reset.Count > 0, 600));
 		}
 		pet = petModule.GetPetItemData(1);
@@ -246,7 +246,7 @@ public class PetTests : IDisposable
 		}
 
 		// The next data load holds the same pet.
-		Reload(player);
+		Play.EnterMainCity(game, reload: true);
 		pet = ModuleManager.Instance.GetModule<PetModule>().GetPetItemData(1);
 		Assert.Equal(new[] { 10290001, 0 }, pet.PetSkill.ConvertAll(k => k.SkillID));
 		Assert.True(pet.PetSkill[0].SkillLock);
@@ -259,31 +259,31 @@ public class PetTests : IDisposable
 	public void BattleSoulsAndDivinationShowWhatTheirModulesHold()
 	{
 		int before = game.Exceptions.Count;
-		Enter();
+		Play.EnterMainCity(game);
 		// PracticeUI lists both screens; nothing in the main city opens it, so the test opens it as MainUI opens its screens.
 		UIManager.Instance.OpenMutexUI(true, EnumUIType.thePracticeUI);
 		PracticeUI practice = Play.Screen<PracticeUI>(game, EnumUIType.thePracticeUI);
 
 		// Battle souls: the module's souls (none worn) in the hunt list; a soul's info, its upgrade screen and back.
-		Click(PracticeCell(practice, "星魂").button_OpenUI);
+		Play.Click(PracticeCell(practice, "星魂").button_OpenUI);
 		BattleSoulUI souls = Play.Screen<BattleSoulUI>(game, EnumUIType.theBattleSoulUI);
 		BattleSoulModule soulModule = ModuleManager.Instance.GetModule<BattleSoulModule>();
 		List<BattleSoulItemData> hunt = soulModule.GetHuntSoulList();
 		Assert.NotEmpty(hunt);
 		Assert.Equal(hunt.Count, souls.panle_HuntSoulCellList.transform.childCount);
-		Click(souls.panle_HuntSoulCellList.transform.GetChild(1).GetComponent<HuntSoulCellUI>().button_head);
+		Play.Click(souls.panle_HuntSoulCellList.transform.GetChild(1).GetComponent<HuntSoulCellUI>().button_head);
 		BattleSouleInfo info = GameObject.Find("TheZhanHunXinXiUI(Clone)").GetComponent<BattleSouleInfo>();
 		Assert.True(info.gameObject.activeSelf);
 		Assert.Equal(hunt[1].BattleSoulProInfo.Name, info.lable_Name.text);
 		Assert.True(info.button_BattleSoulUIUpgrade.gameObject.activeSelf);
-		Click(info.button_BattleSoulUIUpgrade);
+		Play.Click(info.button_BattleSoulUIUpgrade);
 		BattleSoulUpgradeUI upgrade = Play.Screen<BattleSoulUpgradeUI>(game, EnumUIType.theBattleSoulUpgradeUI);
 		Assert.Equal(hunt[1].Level.ToString(), upgrade.lable_Level.text);
 		Assert.Equal(hunt.Count, upgrade.panel_CellList.transform.childCount);
-		Click(upgrade.button_Back);
+		Play.Click(upgrade.button_Back);
 		souls = Play.Screen<BattleSoulUI>(game, EnumUIType.theBattleSoulUI);
 		// The owned tab: every soul with its aptitude.
-		Click(souls.checkbox_BattleSoul);
+		Play.Click(souls.checkbox_BattleSoul);
 		Assert.True(souls.panle_BattleSoul.gameObject.activeSelf);
 		Assert.False(souls.panel_HuntSoul.gameObject.activeSelf);
 		Assert.Equal(soulModule.GetBattleSoulList().Count, souls.pable_BattleSoulCellList.transform.childCount);
@@ -293,17 +293,17 @@ public class PetTests : IDisposable
 		// Divination: its explanation and its reward window open and close.
 		UIManager.Instance.OpenMutexUI(true, EnumUIType.thePracticeUI);
 		practice = Play.Screen<PracticeUI>(game, EnumUIType.thePracticeUI);
-		Click(PracticeCell(practice, "八卦阵").button_OpenUI);
+		Play.Click(PracticeCell(practice, "八卦阵").button_OpenUI);
 		DivineUI divine = Play.Screen<DivineUI>(game, EnumUIType.theDivineUI);
-		Click(divine.button_Explain);
+		Play.Click(divine.button_Explain);
 		DivineExplainUI explain = divine.MainPanel.transform.Find("ZhanXingShuoMingCell(Clone)").GetComponent<DivineExplainUI>();
 		Assert.True(explain.gameObject.activeSelf);
-		Click(explain.button_Close);
+		Play.Click(explain.button_Close);
 		Assert.False(explain.gameObject.activeSelf);
-		Click(divine.button_Lookreward);
+		Play.Click(divine.button_Lookreward);
 		DivineRewardUI reward = GameObject.Find("TheZhanXingVelnovikLiUI(Clone)").GetComponent<DivineRewardUI>();
 		Assert.True(reward.gameObject.activeSelf);
-		Click(reward.button_Close);
+		Play.Click(reward.button_Close);
 		Assert.False(reward.gameObject.activeSelf);
 		Assert.Equal(before, game.Exceptions.Count);
 	}
@@ -323,7 +323,7 @@ public class PetTests : IDisposable
 	{
 		using (Heard learned = Heard.Listen("LearnPetSkill"))
 		{
-			Click(comprehend.button_Learn);
+			Play.Click(comprehend.button_Learn);
 			Assert.True(game.RunUntil(() => learned.Count > 0, 600));
 		}
 	}
@@ -333,9 +333,9 @@ public class PetTests : IDisposable
 	/// </summary>
 	private PetInheritUI ChooseInheritPet(UIButton add, PetInfoItem cell)
 	{
-		Click(add);
+		Play.Click(add);
 		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<PetInheritUI>(EnumUIType.thePetInherit) == null, 600));
-		Click(cell);
+		Play.Click(cell);
 		return Play.Screen<PetInheritUI>(game, EnumUIType.thePetInherit);
 	}
 
@@ -349,16 +349,8 @@ public class PetTests : IDisposable
 
 	private GameState.Player EnterWithPets(Dictionary<int, int> shards, int level, params PetHandlers.Pet[] pets)
 	{
-		GameState.Player player;
-		lock (game.Server.State.Sync)
-		{
-			GameState.Account account = game.Server.State.FindAccount(Play.SharedAccount);
-			player = account == null ? null : game.Server.State.FindPlayer(game.Server.State.Servers[0].Id, account.Id);
-		}
-		// The first time, Play.EnterMainCity makes the shared player.
-		if (player == null)
-			player = Play.EnterMainCity(game);
-		SetMajorLevel(player, level);
+		GameState.Player player = Play.Player(game);
+		Play.SetLevel(game, player, level);
 		lock (game.Server.State.Sync)
 		{
 			player.Pets.Clear();
@@ -367,97 +359,13 @@ public class PetTests : IDisposable
 			foreach (KeyValuePair<int, int> shard in shards)
 				player.PetShards[shard.Key] = shard.Value;
 		}
-		if (Game.Instance.CurrentScene is LoginScene)
-			Enter();
-		else
-			Reload(player);
+		Play.EnterMainCity(game, reload: true);
 		return player;
-	}
-
-	/// <summary>
-	/// The major hero's level, which the data load gives the player (HeroItemData: MajorLevel).
-	/// </summary>
-	private void SetMajorLevel(GameState.Player player, int level)
-	{
-		lock (game.Server.State.Sync)
-		{
-			player.Heroes.Find(h => h.HeroId == player.MajorHeroId).Level = level;
-		}
-	}
-
-	/// <summary>
-	/// Logs the shared player out and in again, so that the data load shows what the test set up: as
-	/// Play.EnterMainCity with reload, but the login scene logs the stored account in by itself (LoginUI), so this
-	/// waits for that login's server list instead of sending a second login that races it.
-	/// </summary>
-	private void Reload(GameState.Player player)
-	{
-		Game.Instance.Logout(true);
-		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
-		{
-			Assert.True(game.RunUntil(() => listed.Count > 0, 600), "no server list");
-		}
-		LoginData.Instance.currSelectServerId = player.ServerId;
-		ModuleManager.Instance.GetModule<LoginModule>().SendGetPlayerStatusMessage();
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready
-			&& Play.MainUI() != null && Play.MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
-		WaitForMainUI();
-	}
-
-	/// <summary>
-	/// The shared player in the main city (Play.EnterMainCity), ready for clicks.
-	/// </summary>
-	private void Enter()
-	{
-		Play.EnterMainCity(game);
-		WaitForMainUI();
-	}
-
-	/// <summary>
-	/// MainUI takes clicks once its buttons have slid in (StartMainUIEffect locks the screen until then).
-	/// </summary>
-	private void WaitForMainUI()
-	{
-		Assert.True(game.RunUntil(() => !Game.Instance.isLockScreen, 600), "the main city stays locked");
-	}
-
-	/// <summary>
-	/// Back in the login scene after each test, where the tests of the account flow and the start begin; LoginUI logs
-	/// the stored account in again by itself, and this waits for that login's server list.
-	/// </summary>
-	public void Dispose()
-	{
-		if (Game.Instance.CurrentScene is LoginScene)
-			return;
-		Game.Instance.Logout(true);
-		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
-		{
-			game.RunUntil(() => listed.Count > 0, 600);
-		}
-	}
-
-	/// <summary>
-	/// Play.Tip() a frame later: a tip that replaces another is shown at once, the other is destroyed at the frame's end.
-	/// </summary>
-	private string Tip()
-	{
-		game.RunUntil(() => false, 1);
-		return Play.Tip();
-	}
-
-	/// <summary>
-	/// Clicks as Play.Click does, once UIManager takes a click again (it drops those within 0.3 s of the last one).
-	/// </summary>
-	private void Click(Component button)
-	{
-		float until = UIManager.Instance.openUITimeCount + 0.35f;
-		game.RunUntil(() => UIManager.Instance.openUITimeCount >= until, 100);
-		Play.Click(button);
 	}
 
 	private PetUI OpenPetUI()
 	{
-		Click(Play.MainUI().button_Pet);
+		Play.Click(Play.MainUI().button_Pet);
 		return Play.Screen<PetUI>(game, EnumUIType.thePetUI);
 	}
 

@@ -24,21 +24,7 @@ public static class Play
 	/// </summary>
 	public static GameServerStandIn.GameState.Player EnterMainCity(StartedGame game, string account = SharedAccount, bool reload = false)
 	{
-		GameServerStandIn.GameState state = game.Server.State;
-		GameServerStandIn.GameState.Player player;
-		lock (state.Sync)
-		{
-			GameServerStandIn.GameState.Account known = state.FindAccount(account) ?? state.AddAccount(account, Password, null);
-			int serverId = state.Servers[0].Id;
-			player = state.FindPlayer(serverId, known.Id);
-			if (player == null)
-			{
-				player = state.CreatePlayer(serverId, known.Id, account, 0);
-				// The guide finished, its first level (10101) passed.
-				player.GuideFinality = true;
-				player.GameLevelId = GameServerStandIn.GameState.StartGameLevelId + 1;
-			}
-		}
+		GameServerStandIn.GameState.Player player = Player(game, account);
 		if (!reload && Game.Instance.CurrentScene is MainScene && LoginData.Instance.GetAccountName() == account && MainUI() != null)
 			return player;
 
@@ -58,6 +44,29 @@ public static class Play
 	}
 
 	/// <summary>
+	/// The account's character on the stand-in, the account and character made first when it does not hold them
+	/// (the newbie guide finished), as a returning player has them.
+	/// </summary>
+	public static GameServerStandIn.GameState.Player Player(StartedGame game, string account = SharedAccount)
+	{
+		GameServerStandIn.GameState state = game.Server.State;
+		lock (state.Sync)
+		{
+			GameServerStandIn.GameState.Account known = state.FindAccount(account) ?? state.AddAccount(account, Password, null);
+			int serverId = state.Servers[0].Id;
+			GameServerStandIn.GameState.Player player = state.FindPlayer(serverId, known.Id);
+			if (player == null)
+			{
+				player = state.CreatePlayer(serverId, known.Id, account, 0);
+				// The guide finished, its first level (10101) passed.
+				player.GuideFinality = true;
+				player.GameLevelId = GameServerStandIn.GameState.StartGameLevelId + 1;
+			}
+			return player;
+		}
+	}
+
+	/// <summary>
 	/// Logs out (Game.Logout) to the login scene, the device remembering the account given (none: the login screen
 	/// waits for the player to enter one), and runs frames until the login scene is ready.
 	/// </summary>
@@ -66,6 +75,18 @@ public static class Play
 		LoginData.Instance.SaveUserAccount(rememberedAccount ?? string.Empty, rememberedAccount == null ? string.Empty : Password);
 		Game.Instance.Logout(true);
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready, 600), "no login scene");
+	}
+
+	/// <summary>
+	/// Sets the player's level on the stand-in: its major hero's level, which the data load gives the client
+	/// (HeroItemData: MajorLevel). Takes effect at the next data load.
+	/// </summary>
+	public static void SetLevel(StartedGame game, GameServerStandIn.GameState.Player player, int level)
+	{
+		lock (game.Server.State.Sync)
+		{
+			player.Heroes.Find(h => h.HeroId == player.MajorHeroId).Level = level;
+		}
 	}
 
 	public static MainUI MainUI()

@@ -8,7 +8,7 @@ using Xunit;
 /// claimed as a user claims them, against the server stand-in.
 /// </summary>
 [Collection("Game")]
-public class TaskTests : IDisposable
+public class TaskTests
 {
 	// LevelLimitManager's TaskLevelLimit: the task button opens from this level of the major character.
 	private const int TaskLevel = 31;
@@ -22,31 +22,17 @@ public class TaskTests : IDisposable
 		this.game = game;
 	}
 
-	/// <summary>
-	/// Leaves the game where its start leaves it, as the other tests expect: at the login scene with no account stored
-	/// (so that LoginUI logs nobody in by itself).
-	/// </summary>
-	public void Dispose()
-	{
-		LoginData.Instance.SaveUserAccount(string.Empty, string.Empty);
-		if (!(Game.Instance.CurrentScene is LoginScene))
-		{
-			Game.Instance.Logout(true);
-			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready, 600));
-		}
-	}
-
 	// A player of its own: the task button's level gate needs a character below level 31, which the shared
 	// player may have passed.
 	[Fact]
 	public void DailyTasksMainTasksAndAchievementsAreClaimedAndTheirRewardsLoad()
 	{
 		int before = game.Exceptions.Count;
-		GameServerStandIn.GameState.Player player = Enter("taskplayer");
+		GameServerStandIn.GameState.Player player = Play.EnterMainCity(game, "taskplayer", reload: true);
 
 		// Below the task level the button is refused with the level tip and asks nothing.
 		int infoAsked = game.Server.RequestCount("getDayTaskInfo");
-		Press(Play.MainUI().button_Task);
+		Play.Click(Play.MainUI().button_Task);
 		Assert.True(game.RunUntil(() => Play.Tip() != null, 100));
 		Assert.Equal(string.Format(LanguageManager.Instance.GetText(30074), TaskLevel), Play.Tip());
 		Assert.Null(UIManager.Instance.GetUI<TaskUI>(EnumUIType.theTaskUI));
@@ -61,11 +47,11 @@ public class TaskTests : IDisposable
 			silver = player.Silver;
 			player.Items.TryGetValue(10170001, out props);
 		}
-		Enter("taskplayer");
+		Play.EnterMainCity(game, "taskplayer", reload: true);
 		TaskModule taskModule = ModuleManager.Instance.GetModule<TaskModule>();
 		using (Heard listed = Heard.Listen("ui_Load_Task_List"))
 		{
-			Press(Play.MainUI().button_Task);
+			Play.Click(Play.MainUI().button_Task);
 			Play.Screen<TaskUI>(game, EnumUIType.theTaskUI);
 			Assert.True(game.RunUntil(() => listed.Count > 0, 600));
 		}
@@ -75,12 +61,12 @@ public class TaskTests : IDisposable
 
 		// The first chest (10 points) is claimed: its silver and prop are granted.
 		TaskUI taskUI = UIManager.Instance.GetUI<TaskUI>(EnumUIType.theTaskUI);
-		Press(taskUI.Button_BaoXiangs[0]);
+		Play.Click(taskUI.Button_BaoXiangs[0]);
 		TaskRewardUI rewardUI = Play.Screen<TaskRewardUI>(game, EnumUIType.theTaskRewardUI);
 		Assert.True(rewardUI.Button_FaSong.gameObject.activeSelf);
 		using (Heard claimed = Heard.Listen("getDayTaskReward"))
 		{
-			Press(rewardUI.Button_FaSong);
+			Play.Click(rewardUI.Button_FaSong);
 			Assert.True(game.RunUntil(() => claimed.Count > 0, 600));
 		}
 		Assert.True(taskModule.DayTaskEntity.isReceiveReward(10641));
@@ -93,14 +79,14 @@ public class TaskTests : IDisposable
 
 		// The main task of a new player (log in once) is claimed; the next of its chain (level 40) follows.
 		MainTaskModule mainTaskModule = ModuleManager.Instance.GetModule<MainTaskModule>();
-		Press(Play.MainUI().button_MainTask);
+		Play.Click(Play.MainUI().button_MainTask);
 		MainTaskUI mainTaskUI = Play.Screen<MainTaskUI>(game, EnumUIType.theMainTaskUI);
 		MainTaskCell[] cells = null;
 		Assert.True(game.RunUntil(() => (cells = mainTaskUI.Grid.GetComponentsInChildren<MainTaskCell>()).Length == 1 && !cells[0].Btn_Go.gameObject.activeSelf, 600));
 		MainTaskCell cell = cells[0];
 		Assert.Equal(11130001, cell.TaskInfo.TaskPrototype.PrototypeId);
 		Assert.True(cell.Btn_Reward.gameObject.activeSelf);
-		Press(cell.Btn_Reward);
+		Play.Click(cell.Btn_Reward);
 		Assert.True(game.RunUntil(() => mainTaskModule.TaskList.Count == 1 && mainTaskModule.TaskList[0].TaskPrototype.PrototypeId == 11130002, 600));
 		Assert.Equal(new List<int> { 11130001 }, mainTaskModule.ComplateTaskList);
 		lock (game.Server.State.Sync)
@@ -114,15 +100,15 @@ public class TaskTests : IDisposable
 		UIManager.Instance.OpenMutexUI(true, EnumUIType.thePracticeUI);
 		PracticeUI practiceUI = Play.Screen<PracticeUI>(game, EnumUIType.thePracticeUI);
 		PracticeCell achievementsCell = Array.Find(practiceUI.panle_CellList.GetComponentsInChildren<PracticeCell>(), c => c.label_Name.text == "成就");
-		Press(achievementsCell.button_OpenUI);
+		Play.Click(achievementsCell.button_OpenUI);
 		AchievementUI achievementUI = Play.Screen<AchievementUI>(game, EnumUIType.theAchievementUI);
 		Assert.True(game.RunUntil(() => achievementModule.AchievementEntity.AchievementInfoList.Count == 2, 600));
-		Press(achievementUI.checkbox_Card[(int)AchievementType.RenWu - 1]);
+		Play.Click(achievementUI.checkbox_Card[(int)AchievementType.RenWu - 1]);
 		AchievementUICell[] achievementCells = null;
 		Assert.True(game.RunUntil(() => (achievementCells = achievementUI.draggablePanel_Cell.GetComponentsInChildren<AchievementUICell>()).Length == 1, 600));
 		Assert.Equal(10660001, achievementCells[0].getAchievementId());
 		Assert.True(achievementCells[0].button_LingQu.gameObject.activeSelf);
-		Press(achievementCells[0].button_LingQu);
+		Play.Click(achievementCells[0].button_LingQu);
 		Assert.True(game.RunUntil(() => achievementCells[0].getAchievementId() == 10660002, 600));
 		Assert.False(achievementCells[0].button_LingQu.gameObject.activeSelf);
 		Assert.Equal("40", achievementCells[0].lable_JinDu_Total.text);
@@ -133,11 +119,11 @@ public class TaskTests : IDisposable
 			Assert.Equal(silver + 2000, player.Silver);
 			Assert.Equal(new List<int> { 10660001 }, player.AchievementsDone);
 		}
-		Enter("taskplayer");
+		Play.EnterMainCity(game, "taskplayer", reload: true);
 		Assert.Equal((silver + 2000).ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 		Assert.Equal(props + 1, ModuleManager.Instance.GetModule<BagModule>().GetPropsData(10170001).ItemNum);
 		Assert.Equal(new List<int> { 11130001 }, ModuleManager.Instance.GetModule<MainTaskModule>().ComplateTaskList);
-		Press(Play.MainUI().button_Task);
+		Play.Click(Play.MainUI().button_Task);
 		Play.Screen<TaskUI>(game, EnumUIType.theTaskUI);
 		Assert.True(game.RunUntil(() => ModuleManager.Instance.GetModule<TaskModule>().DayTaskEntity.isReceiveReward(10641), 600));
 
@@ -151,7 +137,7 @@ public class TaskTests : IDisposable
 		int before = game.Exceptions.Count;
 		GameServerStandIn.GameState state = game.Server.State;
 		AddRival();
-		GameServerStandIn.GameState.Player player = Enter(Play.SharedAccount);
+		GameServerStandIn.GameState.Player player = Play.EnterMainCity(game, reload: true);
 
 		// The campaign board, its answer handed to RankingListModule as PVELevelUI's rank button does (its
 		// screen needs the campaign): the characters of the server, highest level first, the player's own rank.
@@ -175,7 +161,7 @@ public class TaskTests : IDisposable
 			PveRankingCell[] rows = rankingUI.ranking_Info.dragPanel_ListCell.GetComponentsInChildren<PveRankingCell>();
 			Assert.Equal(board.Count, rows.Length);
 			Assert.Equal("taskrival", rows[0].lable_Name.text);
-			Press(rankingUI.ranking_Info.button_Close);
+			Play.Click(rankingUI.ranking_Info.button_Close);
 		}
 
 		// The reward centre (MainUI shows its button while rewards wait): one reward claimed, then the rest.
@@ -186,12 +172,12 @@ public class TaskTests : IDisposable
 			silver = player.Silver;
 		}
 		Assert.True(Play.MainUI().button_RewardCenter.gameObject.activeSelf);
-		Press(Play.MainUI().button_RewardCenter);
+		Play.Click(Play.MainUI().button_RewardCenter);
 		RewardCenterUI rewardCenterUI = Play.Screen<RewardCenterUI>(game, EnumUIType.theRewardCenterUI);
 		Assert.Equal(2, playerModule.rewardCenterDic.Count);
 		RewardCenterUICell[] rewardCells = rewardCenterUI.panel_List.GetComponentsInChildren<RewardCenterUICell>();
 		Assert.Equal(2, rewardCells.Length);
-		Press(rewardCells[0].button_Get);
+		Play.Click(rewardCells[0].button_Get);
 		Assert.True(game.RunUntil(() => playerModule.rewardCenterDic.Count == 1, 600));
 		Assert.Equal(LanguageManager.Instance.GetText(30119), Play.Tip());
 		lock (state.Sync)
@@ -199,13 +185,13 @@ public class TaskTests : IDisposable
 			Assert.Single(player.RewardCenter);
 			Assert.Equal(silver + 1000, player.Silver);
 		}
-		Press(rewardCenterUI.button_GetAll);
+		Play.Click(rewardCenterUI.button_GetAll);
 		Assert.True(game.RunUntil(() => playerModule.rewardCenterDic.Count == 0, 600));
 		Assert.Equal("0", rewardCenterUI.label_RewardCount.text);
 
 		// Nothing left: "get all" is refused with its tip and asks nothing.
 		int claims = game.Server.RequestCount("getRewardCenterRewrard");
-		Press(rewardCenterUI.button_GetAll);
+		Play.Click(rewardCenterUI.button_GetAll);
 		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(30118), 10));
 		Assert.Equal(claims, game.Server.RequestCount("getRewardCenterRewrard"));
 
@@ -215,7 +201,7 @@ public class TaskTests : IDisposable
 			Assert.Empty(player.RewardCenter);
 			Assert.Equal(silver + 2000, player.Silver);
 		}
-		Enter(Play.SharedAccount);
+		Play.EnterMainCity(game, reload: true);
 		Assert.Equal((silver + 2000).ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 		Assert.Equal(0, ModuleManager.Instance.GetModule<PlayerModule>().playerStatusReward);
 		Assert.Equal(before, game.Exceptions.Count);
@@ -226,7 +212,7 @@ public class TaskTests : IDisposable
 	public void ClaimsNotReachedOrRepeatedAreRefusedAndGrantNothingAndANewDayOpensTheChestsAgain()
 	{
 		int before = game.Exceptions.Count;
-		GameServerStandIn.GameState.Player player = Enter("taskrules");
+		GameServerStandIn.GameState.Player player = Play.EnterMainCity(game, "taskrules", reload: true);
 		TaskModule taskModule = ModuleManager.Instance.GetModule<TaskModule>();
 		MainTaskModule mainTaskModule = ModuleManager.Instance.GetModule<MainTaskModule>();
 		AchievementModule achievementModule = ModuleManager.Instance.GetModule<AchievementModule>();
@@ -282,7 +268,7 @@ public class TaskTests : IDisposable
 	{
 		int before = game.Exceptions.Count;
 		AddRival();
-		GameServerStandIn.GameState.Player player = Enter(Play.SharedAccount);
+		GameServerStandIn.GameState.Player player = Play.EnterMainCity(game, reload: true);
 		RankingListModule rankingModule = ModuleManager.Instance.GetModule<RankingListModule>();
 		using (Heard.Listen("getWorldBossTopTen", n => rankingModule.ResponseBossRankingList(n.Content as Dictionary<string, object>)))
 		{
@@ -296,7 +282,7 @@ public class TaskTests : IDisposable
 		{
 			Assert.True(topTen[i - 1].Level >= topTen[i].Level);
 		}
-		Press(Play.Screen<RankingListUI>(game, EnumUIType.theRankingUI).worldBoss_Info.button_Close);
+		Play.Click(Play.Screen<RankingListUI>(game, EnumUIType.theRankingUI).worldBoss_Info.button_Close);
 		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<RankingListUI>(EnumUIType.theRankingUI) == null, 600));
 
 		using (Heard.Listen("worGodRank", n => rankingModule.ResponseFightValueRankingList(n.Content as Dictionary<string, object>)))
@@ -347,61 +333,5 @@ public class TaskTests : IDisposable
 			Assert.Equal(error.LastContent["message"], Play.Tip());
 			return (long)error.LastContent["error"];
 		}
-	}
-
-	/// <summary>
-	/// Logs the account in and waits for the main city, as Play.EnterMainCity does (the character made on the
-	/// stand-in first, the guide finished), logging out first when the game is past the login scene, so that the
-	/// data load shows the stand-in's state. With an account stored LoginUI logs it in by itself; that login and
-	/// its server list (requests with the connect screen) are let finish first, so that two logins don't cross.
-	/// </summary>
-	private GameServerStandIn.GameState.Player Enter(string account)
-	{
-		GameServerStandIn.GameState state = game.Server.State;
-		GameServerStandIn.GameState.Player player;
-		lock (state.Sync)
-		{
-			GameServerStandIn.GameState.Account known = state.FindAccount(account) ?? state.AddAccount(account, Play.Password, null);
-			player = state.FindPlayer(state.Servers[0].Id, known.Id);
-			if (player == null)
-			{
-				player = state.CreatePlayer(state.Servers[0].Id, known.Id, account, 0);
-				player.GuideFinality = true;
-				player.GameLevelId = GameServerStandIn.GameState.StartGameLevelId + 1;
-			}
-		}
-		if (!(Game.Instance.CurrentScene is LoginScene))
-		{
-			Game.Instance.Logout(true);
-			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
-		}
-		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
-		if (LoginData.Instance.GetAccountName().Length > 0)
-		{
-			Assert.True(game.RunUntil(() => LoginData.Instance.IsUserLoginSuccess && UIManager.Instance.GetUI<TheConnectUI>(EnumUIType.theConnectUI) == null, 600));
-		}
-		if (!LoginData.Instance.IsUserLoginSuccess || LoginData.Instance.GetAccountName() != account)
-		{
-			using (Heard listed = Heard.Listen("login_ServerList_Ok"))
-			{
-				loginModule.SendUserLoginMessage(account, Play.Password);
-				Assert.True(game.RunUntil(() => listed.Count > 0, 600));
-			}
-		}
-		LoginData.Instance.currSelectServerId = player.ServerId;
-		loginModule.SendGetPlayerStatusMessage();
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready
-			&& Play.MainUI() != null && Play.MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
-		return player;
-	}
-
-	/// <summary>
-	/// Clicks a button once UIManager takes clicks again (it drops those within 0.3 s of the last one).
-	/// </summary>
-	private void Press(Component button)
-	{
-		float start = UIManager.Instance.openUITimeCount;
-		Assert.True(game.RunUntil(() => UIManager.Instance.openUITimeCount - start >= 0.3f, 600));
-		Play.Click(button);
 	}
 }
