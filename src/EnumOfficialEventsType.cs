@@ -1,11 +1,12 @@
 /// <summary>
-/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// Each event's value is its ActivePrototype id (OfficialEventsUI and OfficialEventsUICell look the prototype up by
+/// it; the server's "order" list and "events" map carry it); NULL and none are no event.
 /// </summary>
 public enum EnumOfficialEventsType
 {
     NULL,
     none,
-    timeLimit,
+    timeLimit = 10810001,
     firstCharge,
     shop,
     chicken,

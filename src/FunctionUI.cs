@@ -20,6 +20,7 @@ public class FunctionUI : MonoBehaviour
         UIManager.SetButtonEventHandler(button_Achievement.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Achievement, null, null);
         UIManager.SetButtonEventHandler(button_Mail.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Mail, null, null);
         UIManager.SetButtonEventHandler(button_SystemMenu.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_SystemMenu, null, null);
+        UIManager.SetButtonEventHandler(button_Service.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Service, null, null);
         UIManager.SetButtonEventHandler(button_Skin.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Skin, null, null);
         this.father = father;
 
@@ -38,8 +39,8 @@ public class FunctionUI : MonoBehaviour
     }
     void ButtonOnClick_Service(ButtonScript obj, object args, object param1, object param2)
     {
-        // Shows only the tip text 30122, the same message as the achievement button.
-        UIManager.Instance.OpenMessageTips(LanguageManager.Instance.GetText(30122));
+        UIManager.Instance.OpenMutexUI(true, EnumUIType.theServiceUI);
+        SetSelfHide();
     }
     void ButtonOnClick_Friend(ButtonScript obj, object args, object param1, object param2)
     {

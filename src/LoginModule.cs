@@ -262,6 +262,9 @@ public class LoginModule : BaseObject, ILoadServerSourceData, IUpdate
         HangModule hangModule = ModuleManager.Instance.GetModule<HangModule>();
         hangModule.LoadServerSource(jd);
 
+        LimitLevelsToBuyModule limitLevelsToBuyModule = ModuleManager.Instance.GetModule<LimitLevelsToBuyModule>();
+        limitLevelsToBuyModule.LoadServerSource(jd);
+
         LimitLevelsToBuyVipModule limitLevelsToBuyVipModule = ModuleManager.Instance.GetModule<LimitLevelsToBuyVipModule>();
         limitLevelsToBuyVipModule.LoadServerSource(jd);
 

@@ -185,6 +185,7 @@ public class MainUI : BaseUI
         MessageController.Instance.AddNotification("GameTimerCount_OneSecond",ResponseOneSecondData);
         MessageController.Instance.AddNotification("refreshfestival", RefreshOfficialFestival);
         MessageController.Instance.AddNotification("ui_legion_fresh", InitSociatyNewTips);
+        MessageController.Instance.AddNotification("showLimitLevelRewardButton", ShowLimitLevelReward);
 
         systemMenuModule = ModuleManager.Instance.GetModule<SystemMenuModule>();
         officialWelfareModule = ModuleManager.Instance.GetModule<OfficialWelfareModule>();
@@ -321,6 +322,7 @@ public class MainUI : BaseUI
         MessageController.Instance.RemoveNotification("GameTimerCount_OneSecond", ResponseOneSecondData);
         MessageController.Instance.RemoveNotification("refreshfestival", RefreshOfficialFestival);
         MessageController.Instance.RemoveNotification("ui_legion_fresh", InitSociatyNewTips);
+        MessageController.Instance.RemoveNotification("showLimitLevelRewardButton", ShowLimitLevelReward);
 
         // Stops the repeating online-reward timer and any pending announcement invoke.
         CancelInvoke();

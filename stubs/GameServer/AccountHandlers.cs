@@ -58,7 +58,6 @@ namespace GameServerStandIn
 				{ "loginServer", LoginServer },
 				{ "getHeroSkin", GetHeroSkin },
 				{ "getVipInfo", GetVipInfo },
-				{ "welfareAll", WelfareAll },
 				{ "getTowerEntity", GetTowerEntity },
 				{ "getBossInfo", GetBossInfo },
 				{ "payInfo", PayInfo },
@@ -218,7 +217,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The servers, each pointing back at this server's own address, and the account's id (LoginData.LoadServerListData).
 		/// </summary>
-		private JsonObject GetServerList(GameServer.Request request)
+		internal JsonObject GetServerList(GameServer.Request request)
 		{
 			string name = Text(request.Data, "PlatFormID");
 			GameState.Account account = state.FindAccount(name);
@@ -401,9 +400,10 @@ namespace GameServerStandIn
 			answer["newPlayerEntity"] = NewPlayerEntity(player);
 			// LoginData.LoadPlayerInfoData
 			answer["playerEntity"] = PlayerEntity(player);
-			// PlayerEffectModule, LimitLevelsToBuyVipModule
+			// PlayerEffectModule
 			answer["playerEffectEntity"] = new JsonObject { ["effectMap"] = new JsonArray() };
-			answer["actLimitRewardMapEntity"] = new JsonObject { ["actLimitList"] = new JsonArray() };
+			// LimitLevelsToBuyModule, LimitLevelsToBuyVipModule
+			answer["actLimitRewardMapEntity"] = ShopHandlers.ActLimitRewardMapEntity(player);
 			return answer;
 		}
 
@@ -478,18 +478,6 @@ namespace GameServerStandIn
 					["vipLevel"] = player.VipLevel, ["vipLoginReward"] = 0, ["vipReward"] = new JsonArray(), ["permission"] = new JsonObject(),
 				},
 			};
-		}
-
-		/// <summary>
-		/// The welfare kinds open to the player (EnumOfficialWelfareType names); none claimed yet.
-		/// </summary>
-		private JsonObject WelfareAll(GameServer.Request request)
-		{
-			JsonObject error;
-			GameState.Player player = FindPlayer(request, out error);
-			if (player == null)
-				return error;
-			return new JsonObject { ["welfare"] = new JsonArray("login", "level", "month", "online") };
 		}
 
 		/// <summary>

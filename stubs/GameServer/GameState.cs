@@ -98,7 +98,11 @@ namespace GameServerStandIn
 			// Tasks, achievements, rankings, reward centre (TaskHandlers)
 			// Official events (EventHandlers)
 			// Welfare and festivals (WelfareHandlers)
+			// The days (UTC, yyyy-MM-dd) the player logged in on, as its welfare data was asked for.
+			public SortedSet<string> LoginDays = new SortedSet<string>(StringComparer.Ordinal);
 			// Shop, VIP, limited packages, recharge (ShopHandlers)
+			// The time-limited packages offered to the player (LimitLevelsToBuyUI): act id (a dungeon) -> end time (ms).
+			public SortedDictionary<int, long> LimitOffers = new SortedDictionary<int, long>();
 		}
 
 		public class ServerEntry
@@ -132,6 +136,23 @@ namespace GameServerStandIn
 		public readonly List<Notice> Notices = new List<Notice>();
 		// What the game's other parts keep for all players, each part under its heading.
 		// Main city (MainCityHandlers)
+		// The players' suggestions (ServiceUI), in order.
+		public readonly List<MainCityHandlers.Suggestion> Suggestions = new List<MainCityHandlers.Suggestion>();
+		// The CD keys the server holds (CDKeyUI): key -> its rewards (template id -> count); a key once used is refused.
+		public readonly Dictionary<string, SortedDictionary<int, int>> CdKeys = new Dictionary<string, SortedDictionary<int, int>>(StringComparer.Ordinal);
+		public readonly HashSet<string> UsedCdKeys = new HashSet<string>(StringComparer.Ordinal);
+		// The tourists' accounts by their device (phoneID of visitorLogin).
+		public readonly Dictionary<string, MainCityHandlers.Visitor> Visitors = new Dictionary<string, MainCityHandlers.Visitor>(StringComparer.Ordinal);
+
+		/// <summary>
+		/// Gives the account a new name (a tourist's account bound to a name of its own).
+		/// </summary>
+		public void RenameAccount(Account account, string name)
+		{
+			accountsByName.Remove(account.Name);
+			account.Name = name;
+			accountsByName.Add(name, account);
+		}
 		// Campaign and newbie guide (CampaignHandlers)
 		// Heroes, team, recruiting, destiny (HeroHandlers)
 		// Equipment and treasures (GearHandlers)
