@@ -4,7 +4,7 @@
 // field's type, or the child itself for a GameObject field; arrays and lists get ArrayLength such children (or as
 // many as the field's own initial array holds); [Serializable] classes are filled the same way. A blank object that
 // holds no script of the game yet takes the script that the code first asks of it (GetComponent), as a cell prefab
-// carries the script that its screen gets from it; a widget asked of it is added too. Transform.Find on a blank object
+// carries the script that its screen gets from it; a widget or a collider asked of it is added too. Transform.Find on a blank object
 // finds, or makes, a blank child.
 using System;
 using System.Collections;
@@ -28,11 +28,12 @@ namespace UnityEngine
 		}
 
 		// The component that GetComponent asks a blank object for and that it lacks, or null when it takes none:
-		// engine parts, abstract types, and a second script of the game.
+		// engine parts (but a collider, which a cell that takes clicks carries), abstract types, and a second script
+		// of the game.
 		internal static Component Take(GameObject go, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters
-				|| type.Assembly == typeof(Component).Assembly)
+				|| (type.Assembly == typeof(Component).Assembly && !typeof(Collider).IsAssignableFrom(type)))
 				return null;
 			if (IsGameScript(type))
 				foreach (Component c in go.m_Components)
