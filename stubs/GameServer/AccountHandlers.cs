@@ -61,7 +61,6 @@ namespace GameServerStandIn
 				{ "getTowerEntity", GetTowerEntity },
 				{ "getBossInfo", GetBossInfo },
 				{ "payInfo", PayInfo },
-				{ "festivalActive", FestivalActive },
 				{ "legionIsJoin", LegionIsJoin },
 				{ "storeInfo", StoreInfo },
 				{ "getTaskEntity", GetTaskEntity },
@@ -532,18 +531,6 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			return new JsonObject { ["pay"] = new JsonObject { ["payTotal"] = 0, ["firstPayList"] = new JsonArray() } };
-		}
-
-		/// <summary>
-		/// No festival running (OfficialFestivalModule.ResponseGetFestivalInfo: festivalType 0 is NULL).
-		/// </summary>
-		private JsonObject FestivalActive(GameServer.Request request)
-		{
-			JsonObject error;
-			GameState.Player player = FindPlayer(request, out error);
-			if (player == null)
-				return error;
-			return new JsonObject { ["festivalType"] = 0 };
 		}
 
 		private JsonObject LegionIsJoin(GameServer.Request request)

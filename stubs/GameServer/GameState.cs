@@ -93,6 +93,11 @@ namespace GameServerStandIn
 			// Arena and tournament (ArenaHandlers)
 			// Snatch and avoiding war (SnatchHandlers)
 			// World boss, idle hang, monkey (BossHandlers)
+			// The monkey's rescue (WuxingshanModule.rescueSunEntity): when it ends (ms, 0 not begun), the monkey and
+			// the cloud collected.
+			public long RescueOverTime;
+			public bool RescueGet;
+			public bool RescueGetCloud;
 			// Friends, chat, mail (SocialHandlers)
 			// Legion (LegionHandlers)
 			// Tasks, achievements, rankings, reward centre (TaskHandlers)
@@ -167,6 +172,10 @@ namespace GameServerStandIn
 		// Tasks, achievements, rankings, reward centre (TaskHandlers)
 		// Official events (EventHandlers)
 		// Welfare and festivals (WelfareHandlers)
+		// The festival the server runs (a FestivalActivePrototype id, 0 none) and its start and end (ms).
+		public int FestivalId;
+		public long FestivalStartTime;
+		public long FestivalEndTime;
 		// Shop, VIP, limited packages, recharge (ShopHandlers)
 
 		public GameState()

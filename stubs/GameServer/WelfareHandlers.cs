@@ -1,6 +1,7 @@
 // Stand-in for the game server's requests of welfare and festivals: not a rebuilt server.
-// It answers the welfare data (welfareAll: the kinds open, the login days, the month's sign-in, nothing claimed
-// yet); the claims and the festivals' own requests get the error answer.
+// It answers the welfare data (welfareAll: the kinds open, the login days, the month's sign-in, the monkey's rescue,
+// nothing claimed yet) and the festival running (festivalActive); the claims and the festivals' own requests get
+// the error answer.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -23,6 +24,7 @@ namespace GameServerStandIn
 		public void Register(Dictionary<string, Func<GameServer.Request, JsonObject>> handlers)
 		{
 			handlers["welfareAll"] = WelfareAll;
+			handlers["festivalActive"] = FestivalActive;
 		}
 
 		/// <summary>
@@ -63,6 +65,29 @@ namespace GameServerStandIn
 					["currentMonthTotalNum"] = monthRows, ["rewardList"] = new JsonArray(),
 				},
 				["online"] = new JsonObject { ["rewardID"] = 0 },
+				["rescueSun"] = new JsonObject
+				{
+					["overTime"] = player.RescueOverTime, ["get"] = player.RescueGet, ["getCloud"] = player.RescueGetCloud,
+				},
+			};
+		}
+
+		/// <summary>
+		/// The festival the server runs, while it runs (OfficialFestivalModule.ResponseGetFestivalInfo: festivalType 0
+		/// is none); its own events' data are not answered yet.
+		/// </summary>
+		private JsonObject FestivalActive(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			long now = GameState.Now();
+			if (state.FestivalId == 0 || now < state.FestivalStartTime || now >= state.FestivalEndTime)
+				return new JsonObject { ["festivalType"] = 0 };
+			return new JsonObject
+			{
+				["festivalType"] = state.FestivalId, ["startTime"] = state.FestivalStartTime, ["endTime"] = state.FestivalEndTime,
 			};
 		}
 	}

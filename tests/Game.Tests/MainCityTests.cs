@@ -29,6 +29,12 @@ public class MainCityTests : IDisposable
 			player.Heroes.Find(h => h.HeroId == player.MajorHeroId).Level = 20;
 			int actId = int.Parse(game.Server.Tables.Rows("LimitDungeonPackagePrototype")[0]["dungeonID"]);
 			player.LimitOffers[actId] = GameState.Now() + 3600 * 1000;
+			// The monkey rescued, its cloud not collected yet: the cloud button shows. A festival (the first of the
+			// client's table) runs this hour: the festival button shows.
+			player.RescueGet = true;
+			game.Server.State.FestivalId = int.Parse(game.Server.Tables.Rows("FestivalActivePrototype")[0]["pid"]);
+			game.Server.State.FestivalStartTime = GameState.Now() - 3600 * 1000;
+			game.Server.State.FestivalEndTime = GameState.Now() + 3600 * 1000;
 		}
 		LogIn(game, Play.SharedAccount);
 		int before = game.Exceptions.Count;
@@ -47,6 +53,8 @@ public class MainCityTests : IDisposable
 		// The events screen opens on the first-recharge event, the one the stand-in runs, with its panel.
 		Opens(mainUI.button_Activity, EnumUIType.theOfficialEventsUI, EnumUIType.theOfficialEventsFirstChargeUI);
 		Opens(mainUI.button_FirstRecharge, EnumUIType.theOfficialEventsUI, EnumUIType.theOfficialEventsFirstChargeUI);
+		Opens(mainUI.button_OfficialFestival, EnumUIType.theOfficialFestivalEventsUI);
+		Opens(mainUI.button_MonkeyCloud, EnumUIType.theOfficialWelfareJinDouYunUI);
 		OfficialWelfareModule welfare = ModuleManager.Instance.GetModule<OfficialWelfareModule>();
 		Assert.True(welfare.officialWelfareLoginData.LoginNum >= 1);
 
@@ -275,10 +283,12 @@ public class MainCityTests : IDisposable
 
 	/// <summary>
 	/// Leaves the game as a test that starts from the login scene finds it: logged out, the login screen's own login
-	/// of the stored account (the shared player's) done.
+	/// of the stored account (the shared player's) done; no festival running.
 	/// </summary>
 	public void Dispose()
 	{
+		lock (game.Server.State.Sync)
+			game.Server.State.FestivalId = 0;
 		CreatePlayer(game, Play.SharedAccount);
 		LoginData.Instance.SaveUserAccount(Play.SharedAccount, Play.Password);
 		Game.Instance.Logout(true);
