@@ -58,11 +58,9 @@ namespace GameServerStandIn
 				{ "loginServer", LoginServer },
 				{ "getHeroSkin", GetHeroSkin },
 				{ "getVipInfo", GetVipInfo },
-				{ "welfareAll", WelfareAll },
 				{ "getTowerEntity", GetTowerEntity },
 				{ "getBossInfo", GetBossInfo },
 				{ "payInfo", PayInfo },
-				{ "festivalActive", FestivalActive },
 				{ "legionIsJoin", LegionIsJoin },
 				{ "storeInfo", StoreInfo },
 				{ "getVitatlyEntity", GetVitatlyEntity },
@@ -217,7 +215,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The servers, each pointing back at this server's own address, and the account's id (LoginData.LoadServerListData).
 		/// </summary>
-		private JsonObject GetServerList(GameServer.Request request)
+		internal JsonObject GetServerList(GameServer.Request request)
 		{
 			string name = Text(request.Data, "PlatFormID");
 			GameState.Account account = state.FindAccount(name);
@@ -400,9 +398,10 @@ namespace GameServerStandIn
 			answer["newPlayerEntity"] = NewPlayerEntity(player);
 			// LoginData.LoadPlayerInfoData
 			answer["playerEntity"] = PlayerEntity(player);
-			// PlayerEffectModule, LimitLevelsToBuyVipModule
+			// PlayerEffectModule
 			answer["playerEffectEntity"] = new JsonObject { ["effectMap"] = new JsonArray() };
-			answer["actLimitRewardMapEntity"] = new JsonObject { ["actLimitList"] = new JsonArray() };
+			// LimitLevelsToBuyModule, LimitLevelsToBuyVipModule
+			answer["actLimitRewardMapEntity"] = ShopHandlers.ActLimitRewardMapEntity(player);
 			return answer;
 		}
 
@@ -481,18 +480,6 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The welfare kinds open to the player (EnumOfficialWelfareType names); none claimed yet.
-		/// </summary>
-		private JsonObject WelfareAll(GameServer.Request request)
-		{
-			JsonObject error;
-			GameState.Player player = FindPlayer(request, out error);
-			if (player == null)
-				return error;
-			return new JsonObject { ["welfare"] = new JsonArray("login", "level", "month", "online") };
-		}
-
-		/// <summary>
 		/// The trial tower at its first floor, not cleared (TowerEntity.GetTowerEntity), with the player status.
 		/// </summary>
 		private JsonObject GetTowerEntity(GameServer.Request request)
@@ -544,18 +531,6 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			return new JsonObject { ["pay"] = new JsonObject { ["payTotal"] = 0, ["firstPayList"] = new JsonArray() } };
-		}
-
-		/// <summary>
-		/// No festival running (OfficialFestivalModule.ResponseGetFestivalInfo: festivalType 0 is NULL).
-		/// </summary>
-		private JsonObject FestivalActive(GameServer.Request request)
-		{
-			JsonObject error;
-			GameState.Player player = FindPlayer(request, out error);
-			if (player == null)
-				return error;
-			return new JsonObject { ["festivalType"] = 0 };
 		}
 
 		private JsonObject LegionIsJoin(GameServer.Request request)
