@@ -39,8 +39,8 @@ public class FunctionUI : MonoBehaviour
     }
     void ButtonOnClick_Service(ButtonScript obj, object args, object param1, object param2)
     {
-        UIManager.Instance.OpenMutexUI(true, EnumUIType.theServiceUI);
-        SetSelfHide();
+        // Shows only the tip text 30122, the same message as the achievement button.
+        UIManager.Instance.OpenMessageTips(LanguageManager.Instance.GetText(30122));
     }
     void ButtonOnClick_Friend(ButtonScript obj, object args, object param1, object param2)
     {

@@ -21,7 +21,7 @@ public class MainCityTests : IDisposable
 	[Fact]
 	public void MainUIButtonsOpenTheirScreens()
 	{
-		GameState.Player player = Enter(game, Play.SharedAccount);
+		GameState.Player player = Play.EnterMainCity(game, Play.SharedAccount);
 		lock (game.Server.State.Sync)
 		{
 			// Level 20 passes the gates of the melt, shop, sign-in and idle-hang buttons (LevelLimitManager); a package on
@@ -36,7 +36,7 @@ public class MainCityTests : IDisposable
 			game.Server.State.FestivalStartTime = GameState.Now() - 3600 * 1000;
 			game.Server.State.FestivalEndTime = GameState.Now() + 3600 * 1000;
 		}
-		LogIn(game, Play.SharedAccount);
+		Play.EnterMainCity(game, Play.SharedAccount, reload: true);
 		int before = game.Exceptions.Count;
 		MainUI mainUI = Play.MainUI();
 
@@ -59,9 +59,9 @@ public class MainCityTests : IDisposable
 		Assert.True(welfare.officialWelfareLoginData.LoginNum >= 1);
 
 		// The system button shows the function panel and hides it again.
-		Click(mainUI.button_System);
+		Play.Click(mainUI.button_System);
 		Assert.True(mainUI.panel_Function.gameObject.activeSelf);
-		Click(mainUI.button_System);
+		Play.Click(mainUI.button_System);
 		Assert.True(game.RunUntil(() => !mainUI.panel_Function.gameObject.activeSelf, 600));
 		Assert.Equal(before, game.Exceptions.Count);
 	}
@@ -69,38 +69,41 @@ public class MainCityTests : IDisposable
 	[Fact]
 	public void SystemMenuShowsTheNoticesAndTheServiceKeepsASuggestion()
 	{
-		GameState.Player player = Enter(game, Play.SharedAccount);
+		GameState.Player player = Play.EnterMainCity(game, Play.SharedAccount);
 		int before = game.Exceptions.Count;
 		FunctionUI function = OpenFunctionPanel();
 
 		// The system menu: sound off is kept by the module; the notices are those of the data load.
-		Click(function.button_SystemMenu);
+		Play.Click(function.button_SystemMenu);
 		SystemMenuUI menu = Play.Screen<SystemMenuUI>(game, EnumUIType.theSystemMenuUI);
 		SystemMenuModule menuModule = ModuleManager.Instance.GetModule<SystemMenuModule>();
-		Click(menu.button_SoundOpen);
+		Play.Click(menu.button_SoundOpen);
 		Assert.False(menuModule.isSoundOpen);
-		Click(menu.button_SoundClose);
+		Play.Click(menu.button_SoundClose);
 		Assert.True(menuModule.isSoundOpen);
-		Click(menu.button_GongGao);
+		Play.Click(menu.button_GongGao);
 		GongGaoUI notices = Play.Screen<GongGaoUI>(game, EnumUIType.theGongGaoUI);
 		int noticeCount;
 		lock (game.Server.State.Sync)
 			noticeCount = game.Server.State.Notices.Count;
 		Assert.True(game.RunUntil(() => notices.CellParent.GetComponentsInChildren<GongGaoItemInfo>().Length == noticeCount, 200));
-		Click(notices.Button_OK);
+		Play.Click(notices.Button_OK);
 		Assert.True(game.RunUntil(() => UIManager.Instance.GetUIObject(EnumUIType.theGongGaoUI) == null, 200));
 
-		// The service screen: a suggestion without its kind is refused with its tip and not sent.
+		// The function panel's service button says the service is not open (30122); nothing else in the game opens
+		// the service screen, so the test does. A suggestion without its kind is refused with its tip and not sent.
 		function = OpenFunctionPanel();
-		Click(function.button_Service);
+		Play.Click(function.button_Service);
+		Assert.Equal(LanguageManager.Instance.GetText(30122), Play.Tip());
+		UIManager.Instance.OpenMutexUI(true, EnumUIType.theServiceUI);
 		ServiceUI service = Play.Screen<ServiceUI>(game, EnumUIType.theServiceUI);
 		int sent = game.Server.RequestCount("postSuggestHandler");
 		service.Ip_Content.text = "More maps, please";
-		Click(service.Btn_Send);
+		Play.Click(service.Btn_Send);
 		Assert.Equal(LanguageManager.Instance.GetText(30117), Play.Tip());
-		Click(service.CB_Suggest);
+		Play.Click(service.CB_Suggest);
 		service.Ip_Content.text = "More maps, please";
-		Click(service.Btn_Send);
+		Play.Click(service.Btn_Send);
 		Assert.True(game.RunUntil(() => game.Server.RequestCount("postSuggestHandler") == sent + 1, 600));
 		lock (game.Server.State.Sync)
 		{
@@ -109,7 +112,7 @@ public class MainCityTests : IDisposable
 			Assert.Equal((int)EnumServiveType.Suggest, kept.Type);
 			Assert.Equal(player.AccountId, kept.AccountId);
 		}
-		Click(service.Btn_Close);
+		Play.Click(service.Btn_Close);
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
@@ -119,7 +122,7 @@ public class MainCityTests : IDisposable
 		const string account = "mcRename";
 		const string taken = "Taken Name";
 		GameState state = game.Server.State;
-		GameState.Player player = CreatePlayer(game, account);
+		GameState.Player player = Play.Player(game, account);
 		lock (state.Sync)
 		{
 			// Another character holds the taken name; ours has the gold a rename costs.
@@ -127,17 +130,17 @@ public class MainCityTests : IDisposable
 				state.CreatePlayer(state.Servers[0].Id, state.AddAccount("mcTaken", Play.Password, null).Id, taken, 0);
 			player.Gold = MainCityHandlers.RenameGold;
 		}
-		LogIn(game, account);
+		Play.EnterMainCity(game, account, reload: true);
 		int before = game.Exceptions.Count;
 
 		// A gate that refuses at level 1: the melt button tips its level and opens nothing.
-		Click(Play.MainUI().button_Melt);
+		Play.Click(Play.MainUI().button_Melt);
 		Assert.Equal(string.Format(LanguageManager.Instance.GetText(30074), 16), Play.Tip());
 		Assert.Null(UIManager.Instance.GetUIObject(EnumUIType.theMeltUI));
 
-		Click(Play.MainUI().button_PlayerInfo);
+		Play.Click(Play.MainUI().button_PlayerInfo);
 		PlayerInfoUI info = Play.Screen<PlayerInfoUI>(game, EnumUIType.thePlayerInfoUI);
-		Click(info.button_ModifyName);
+		Play.Click(info.button_ModifyName);
 		PlayerModifyNameUI rename = Play.Screen<PlayerModifyNameUI>(game, EnumUIType.thePlayerModifyNameUI);
 		// The dialog fills in a random name (getRandomNameList).
 		Assert.True(game.RunUntil(() => rename.input_Name.text.Length > 0, 600));
@@ -145,13 +148,13 @@ public class MainCityTests : IDisposable
 		// An empty name is not sent; a taken one is refused by the server and changes nothing.
 		int sent = game.Server.RequestCount("changePlayerName");
 		rename.input_Name.text = "  ";
-		Click(rename.button_Confire);
+		Play.Click(rename.button_Confire);
 		game.RunUntil(() => false, 20);
 		Assert.Equal(sent, game.Server.RequestCount("changePlayerName"));
 		using (Heard refused = Heard.Listen(MessageControllerString.notification_message_error))
 		{
 			rename.input_Name.text = taken;
-			Click(rename.button_Confire);
+			Play.Click(rename.button_Confire);
 			Assert.True(game.RunUntil(() => refused.Count > 0, 600));
 		}
 		lock (state.Sync)
@@ -163,7 +166,7 @@ public class MainCityTests : IDisposable
 		using (Heard renamed = Heard.Listen("changePlayerName"))
 		{
 			rename.input_Name.text = "Hero Renamed";
-			Click(rename.button_Confire);
+			Play.Click(rename.button_Confire);
 			Assert.True(game.RunUntil(() => renamed.Count > 0, 600));
 		}
 		Assert.Equal(LanguageManager.Instance.GetText(30125), Play.Tip());
@@ -174,7 +177,7 @@ public class MainCityTests : IDisposable
 			Assert.Equal(0, player.Gold);
 		}
 		// The next data load brings the new name.
-		LogIn(game, account);
+		Play.EnterMainCity(game, account, reload: true);
 		Assert.Equal("Hero Renamed", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.PlayerName));
 		Assert.Equal(before, game.Exceptions.Count);
 	}
@@ -182,17 +185,17 @@ public class MainCityTests : IDisposable
 	[Fact]
 	public void CdKeyGrantsItsRewardsOnce()
 	{
-		GameState.Player player = Enter(game, Play.SharedAccount);
+		GameState.Player player = Play.EnterMainCity(game, Play.SharedAccount);
 		int before = game.Exceptions.Count;
-		Click(OpenFunctionPanel().button_SystemMenu);
+		Play.Click(OpenFunctionPanel().button_SystemMenu);
 		SystemMenuUI menu = Play.Screen<SystemMenuUI>(game, EnumUIType.theSystemMenuUI);
-		Click(menu.button_CDKey);
+		Play.Click(menu.button_CDKey);
 		CDKeyUI cdKey = Play.Screen<CDKeyUI>(game, EnumUIType.theCDKeyUI);
 
 		// An empty key is refused with its tip and not sent.
 		int sent = game.Server.RequestCount("cdk");
 		cdKey.Ip_Content.text = string.Empty;
-		Click(cdKey.Btn_Exchange);
+		Play.Click(cdKey.Btn_Exchange);
 		Assert.Equal(LanguageManager.Instance.GetText(25098), Play.Tip());
 		Assert.Equal(sent, game.Server.RequestCount("cdk"));
 
@@ -218,7 +221,7 @@ public class MainCityTests : IDisposable
 		Exchange(cdKey, key, MessageControllerString.notification_message_error);
 		lock (game.Server.State.Sync)
 			Assert.Equal(had + reward.Value, player.Items[reward.Key]);
-		Click(cdKey.Btn_Close);
+		Play.Click(cdKey.Btn_Close);
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
@@ -229,12 +232,12 @@ public class MainCityTests : IDisposable
 		int before = game.Exceptions.Count;
 		// A device that never logged in: the login screen opens the account input with the tourist button.
 		LoginData.Instance.SaveUserAccount(string.Empty, string.Empty);
-		LeaveToLogin();
+		Play.LogOut(game);
 		LoginUIInputAccount input = Play.Screen<LoginUIInputAccount>(game, EnumUIType.theLoginUIInputAccount);
 		Assert.True(input.button_Tourist.gameObject.activeSelf);
 		using (Heard listed = Heard.Listen("getVisitorServerList"))
 		{
-			Click(input.button_Tourist);
+			Play.Click(input.button_Tourist);
 			Assert.True(game.RunUntil(() => listed.Count > 0, 600));
 		}
 		Assert.True(LoginData.Instance.IsTouristLogion());
@@ -246,22 +249,22 @@ public class MainCityTests : IDisposable
 
 		// Binding: the two passwords must match (tip, nothing sent); then the account takes the name.
 		LoginUI login = Play.Screen<LoginUI>(game, EnumUIType.theLoginUI);
-		Click(login.button_InputAccount);
+		Play.Click(login.button_InputAccount);
 		TouristModifyUI modify = Play.Screen<TouristModifyUI>(game, EnumUIType.theTouristModifyUI);
-		Click(modify.button_Binding);
+		Play.Click(modify.button_Binding);
 		TouristBindingUI binding = Play.Screen<TouristBindingUI>(game, EnumUIType.theTouristBindingUI);
 		string name = "mcTourist";
 		binding.input_Name.text = name;
 		binding.input_Pwd.text = "secret1";
 		binding.input_Pwd2.text = "secret2";
 		int sent = game.Server.RequestCount("visitorRegister");
-		Click(binding.button_Register);
+		Play.Click(binding.button_Register);
 		Assert.Equal(LanguageManager.Instance.GetText(30110), Play.Tip());
 		Assert.Equal(sent, game.Server.RequestCount("visitorRegister"));
 		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
 		{
 			binding.input_Pwd2.text = "secret1";
-			Click(binding.button_Register);
+			Play.Click(binding.button_Register);
 			Assert.True(game.RunUntil(() => listed.Count > 0, 600));
 		}
 		Assert.False(LoginData.Instance.IsTouristLogion());
@@ -275,25 +278,19 @@ public class MainCityTests : IDisposable
 		}
 
 		// The bound account enters the game as the tourist's: a new player on the chosen server.
-		Click(login.button_GotoGame);
+		Play.Click(login.button_GotoGame);
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is CreateMajorScene, 1200));
 		Assert.Equal(LoginData.Instance.currSelectServerId + "-" + touristId, LoginData.Instance.PlayerID);
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
 	/// <summary>
-	/// Leaves the game as a test that starts from the login scene finds it: logged out, the login screen's own login
-	/// of the stored account (the shared player's) done; no festival running.
+	/// No festival running after these tests.
 	/// </summary>
 	public void Dispose()
 	{
 		lock (game.Server.State.Sync)
 			game.Server.State.FestivalId = 0;
-		CreatePlayer(game, Play.SharedAccount);
-		LoginData.Instance.SaveUserAccount(Play.SharedAccount, Play.Password);
-		Game.Instance.Logout(true);
-		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
-			game.RunUntil(() => listed.Count > 0, 600);
 	}
 
 	/// <summary>
@@ -301,31 +298,18 @@ public class MainCityTests : IDisposable
 	/// </summary>
 	private void Opens(UIButton button, params EnumUIType[] screens)
 	{
-		Click(button);
+		Play.Click(button);
 		foreach (EnumUIType screen in screens)
 			Play.Screen<BaseUI>(game, screen);
-		Click(Play.MainUI().button_HomePage);
+		Play.Click(Play.MainUI().button_HomePage);
 		Assert.True(game.RunUntil(() => Array.TrueForAll(screens, s => UIManager.Instance.GetUIObject(s) == null), 200), button.name + " left its screen open");
-	}
-
-	/// <summary>
-	/// Clicks as a player does: at least 0.3 s after the last click (UIManager.CheckButtonOnClieck drops quicker
-	/// ones) and not while the screen is locked (Game.LockScreenMouseAndTouch); then one frame, so that a tip it
-	/// replaced is gone.
-	/// </summary>
-	private void Click(Component button)
-	{
-		float start = UIManager.Instance.openUITimeCount;
-		Assert.True(game.RunUntil(() => UIManager.Instance.openUITimeCount - start >= 0.3f && !Game.Instance.isLockScreen, 600));
-		Play.Click(button);
-		game.RunUntil(() => false, 1);
 	}
 
 	private FunctionUI OpenFunctionPanel()
 	{
 		MainUI mainUI = Play.MainUI();
 		if (!mainUI.isShowFunctionPanel)
-			Click(mainUI.button_System);
+			Play.Click(mainUI.button_System);
 		return mainUI.panel_Function.GetComponent<FunctionUI>();
 	}
 
@@ -337,63 +321,8 @@ public class MainCityTests : IDisposable
 		using (Heard heard = Heard.Listen(answer))
 		{
 			cdKey.Ip_Content.text = key;
-			Click(cdKey.Btn_Exchange);
+			Play.Click(cdKey.Btn_Exchange);
 			Assert.True(game.RunUntil(() => heard.Count > 0, 600));
 		}
-	}
-
-	private void LeaveToLogin()
-	{
-		Game.Instance.Logout(true);
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready, 600));
-	}
-
-	/// <summary>
-	/// The account and its character on the first server, the newbie guide finished (as Play.EnterMainCity makes them).
-	/// </summary>
-	private static GameState.Player CreatePlayer(StartedGame game, string account)
-	{
-		GameState state = game.Server.State;
-		lock (state.Sync)
-		{
-			GameState.Account known = state.FindAccount(account) ?? state.AddAccount(account, Play.Password, null);
-			GameState.Player player = state.FindPlayer(state.Servers[0].Id, known.Id);
-			if (player == null)
-			{
-				player = state.CreatePlayer(state.Servers[0].Id, known.Id, account, 0);
-				player.GuideFinality = true;
-				player.GameLevelId = GameState.StartGameLevelId + 1;
-			}
-			return player;
-		}
-	}
-
-	/// <summary>
-	/// The account's character in the main city: logged in with LogIn unless it is there already.
-	/// </summary>
-	private static GameState.Player Enter(StartedGame game, string account)
-	{
-		GameState.Player player = CreatePlayer(game, account);
-		if (!(Game.Instance.CurrentScene is MainScene) || LoginData.Instance.GetAccountName() != account || Play.MainUI() == null
-			|| LoginData.Instance.PlayerID != player.ServerId + "-" + player.AccountId)
-			LogIn(game, account);
-		return player;
-	}
-
-	/// <summary>
-	/// Logs the account in again as a returning player does: the login screen logs the device's stored account in
-	/// by itself and fetches the server list; then the server and the main city. (Play.EnterMainCity's reload sends
-	/// a second login beside the login screen's own, whose late server list can reset the player id.)
-	/// </summary>
-	private static void LogIn(StartedGame game, string account)
-	{
-		LoginData.Instance.SaveUserAccount(account, Play.Password);
-		Game.Instance.Logout(true);
-		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
-			Assert.True(game.RunUntil(() => listed.Count > 0, 600), "no server list");
-		LoginData.Instance.currSelectServerId = game.Server.State.Servers[0].Id;
-		ModuleManager.Instance.GetModule<LoginModule>().SendGetPlayerStatusMessage();
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready
-			&& Play.MainUI() != null && Play.MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
 	}
 }
