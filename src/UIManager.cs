@@ -269,15 +269,15 @@ public class UIManager
                 if (prefab != null)
                 {
                     uiObject = GameObject.Instantiate(prefab) as GameObject;
+                    // The type becomes "open" only once instantiated. OpenUI's ContainsKey check
+                    // therefore cannot see types still waiting on the stack. It is open before the
+                    // screen loads its data, so the cells it makes then find it (GetUI in their Awake).
+                    dicAllOpenUI.Add(info.UIType, uiObject);
                     BaseUI baseUi = uiObject.GetComponent<BaseUI>();
                     if (baseUi != null)
                     {
                         baseUi.SetUIWhenOpening(info.UIObjParams);
                     }
-
-                    // The type becomes "open" only once instantiated. OpenUI's ContainsKey check
-                    // therefore cannot see types still waiting on the stack.
-                    dicAllOpenUI.Add(info.UIType, uiObject);
                     GameController.Instance.AddOpenUICount(info.UIType);    //界面打开时添加简档统计数据计数
                 }
             }

@@ -95,6 +95,18 @@ namespace GameServerStandIn
 			// World boss, idle hang, monkey (BossHandlers)
 			// Friends, chat, mail (SocialHandlers)
 			// Legion (LegionHandlers)
+			// Contribution to spend in the legion (member "devote") and all earned ("maxDevote").
+			public long LegionDevote;
+			public long LegionDevoteTotal;
+			// The last hall donation: when (ms, 0 none) and its tier (a LegionDevotePrototype id, "" none).
+			public long LegionBuildTime;
+			public string LegionBuildType = "";
+			// Visits paid with contribution still open (member "visit") and visits paid with gold made.
+			public int LegionVisitNum = 1;
+			public int LegionGoldVisits;
+			// Bought in the legion shop: item id -> count (props tab, gem tab).
+			public Dictionary<string, int> LegionBuyProps = new Dictionary<string, int>();
+			public Dictionary<string, int> LegionBuyGems = new Dictionary<string, int>();
 			// Tasks, achievements, rankings, reward centre (TaskHandlers)
 			// Official events (EventHandlers)
 			// Welfare and festivals (WelfareHandlers)
@@ -143,6 +155,8 @@ namespace GameServerStandIn
 		// World boss, idle hang, monkey (BossHandlers)
 		// Friends, chat, mail (SocialHandlers)
 		// Legion (LegionHandlers)
+		public readonly List<LegionHandlers.Legion> Legions = new List<LegionHandlers.Legion>();
+		public long NextLegionId = 1;
 		// Tasks, achievements, rankings, reward centre (TaskHandlers)
 		// Official events (EventHandlers)
 		// Welfare and festivals (WelfareHandlers)

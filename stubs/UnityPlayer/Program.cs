@@ -56,6 +56,9 @@ public static class Program
 		// and main camera.
 		foreach (string battleScene in new[] { "1001", "1004" })
 			PlayerLoop.RegisterScene(battleScene, BuildBattleScene);
+		// newLevel_a (the main city, id 3): its main camera, handed to CameraManager by ManageCamera (Game.ChangeSceneDirect
+		// resets it when the main city is left).
+		PlayerLoop.RegisterScene("newLevel_a", BuildMainCityScene);
 		// MethodEditorScene (GameMethodEditor's scene 5): a battle scene's contents and the editor's hero list.
 		PlayerLoop.RegisterScene("MethodEditorScene", BuildMethodEditorScene);
 		// The fighters' models (HeroPrototype's prefabPath): their render component with its mount points, and a
@@ -114,6 +117,14 @@ public static class Program
 		SetField(render, "positionGroupObj", group);
 		SetField(render, "centerPointCount", 3);
 		go.SetActive(true);
+	}
+
+	static void BuildMainCityScene()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent(s_Game.GetType("ManageCamera", true));
 	}
 
 	// The skill method editor's scene: the battle scene's camera and SceneRender, and MethodEditorSpriteList with its

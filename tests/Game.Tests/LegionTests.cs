@@ -1,0 +1,215 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using GameServerStandIn;
+
+/// <summary>
+/// The legion, from MainUI's legion button: the list, creating one, its screen and texts, applying, the members'
+/// management, leaving, the hall, the history, the shop and the visits, against the server stand-in.
+/// </summary>
+[Collection("Game")]
+public class LegionTests
+{
+	private readonly StartedGame game;
+
+	public LegionTests(StartedGame game)
+	{
+		this.game = game;
+	}
+
+	// From the list of a player in no legion: creating one (silver), its screen again through LegionInfo, the list
+	// of the others, the notice, the password (the two new ones differ first) and disbanding (no password first).
+	[Fact]
+	public void CreateListInfoTextsPasswordAndDisband()
+	{
+		GameState.Player player = Enter(Play.SharedAccount);
+		lock (game.Server.State.Sync)
+		{
+			// Out of any legion, at the legion's level (LevelLimitManager: 20), with the silver a legion costs.
+			OutOfLegion(player);
+			SetLevel(player, 20);
+			player.Silver = LegionHandlers.CreateSilver;
+		}
+		Enter(Play.SharedAccount, true);
+		int before = game.Exceptions.Count;
+		LegionModule module = ModuleManager.Instance.GetModule<LegionModule>();
+
+		Tap(Play.MainUI().button_Legion);
+		LegionListUI list = Play.Screen<LegionListUI>(game, EnumUIType.theLegionListUI);
+		Assert.Equal(EnumLegionListType.special, list.currListType);
+		Tap(list.button_Create);
+		LegionCreateUI create = Play.Screen<LegionCreateUI>(game, EnumUIType.theLegionCreateUI);
+		create.input_LegionName.text = "Iron Wolves";
+		Tap(create.button_CreateSilver);
+		LegionUI legionUI = Play.Screen<LegionUI>(game, EnumUIType.theLegionUI);
+		Assert.Equal("Iron Wolves", module.legionData.LegionName);
+		Assert.Equal(EnumLegionState.legatus, module.legionData.MyLegionState);
+		string legionId;
+		lock (game.Server.State.Sync)
+		{
+			legionId = player.LegionId;
+			Assert.Equal(0, player.Silver);
+			Assert.Equal("Iron Wolves", game.Server.State.Legions.Find(l => l.Id == legionId).Name);
+		}
+		Assert.Equal(legionId, PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.GroupID));
+
+		// Back to the main city, and in again: the legion's screen from LegionInfo.
+		Tap(Controls(legionUI).button_MainPage[0]);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionUI>(EnumUIType.theLegionUI) == null, 100));
+		int infos = game.Server.RequestCount("LegionInfo");
+		Tap(Play.MainUI().button_Legion);
+		legionUI = Play.Screen<LegionUI>(game, EnumUIType.theLegionUI);
+		Assert.Equal(infos + 1, game.Server.RequestCount("LegionInfo"));
+		Assert.Equal("Iron Wolves", legionUI.label_LegionName.text);
+
+		// The other legions.
+		Tap(legionUI.button_OtherLegion);
+		list = Play.Screen<LegionListUI>(game, EnumUIType.theLegionListUI);
+		Assert.Equal(EnumLegionListType.normal, list.currListType);
+		Assert.Contains(legionId, module.GetDicLegionList().Keys);
+		Tap(list.button_Close);
+		legionUI = Play.Screen<LegionUI>(game, EnumUIType.theLegionUI);
+
+		// The notice.
+		Tap(legionUI.button_ModifyNotice);
+		LegionNoticeUI notice = Play.Screen<LegionNoticeUI>(game, EnumUIType.theLegionNoticeUI);
+		notice.input_Text.text = "Gather at eight";
+		Tap(notice.button_Confire);
+		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(1000797), 600));
+		Assert.Equal("Gather at eight", legionUI.label_Notice.text);
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal("Gather at eight", game.Server.State.Legions.Find(l => l.Id == legionId).Notice);
+		}
+
+		// The password: the new ones differ, then they agree.
+		Tap(Controls(legionUI).button_Set[0]);
+		LegionManagerSetUI set = Play.Screen<LegionManagerSetUI>(game, EnumUIType.theLegionManagerSetUI);
+		Tap(set.button_PWD);
+		LegionPWDUI pwd = Play.Screen<LegionPWDUI>(game, EnumUIType.theLegionPWDUI);
+		int updates = game.Server.RequestCount("LegionUpdate");
+		pwd.input_OldPWD.text = "none";
+		pwd.input_NewPWD.text = "wolf1";
+		pwd.input_NewPWD2.text = "wolf2";
+		Tap(pwd.button_Confire);
+		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(30110), 100));
+		Assert.Equal(updates, game.Server.RequestCount("LegionUpdate"));
+		pwd.input_NewPWD2.text = "wolf1";
+		Tap(pwd.button_Confire);
+		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(1000764), 600));
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal("wolf1", game.Server.State.Legions.Find(l => l.Id == legionId).Password);
+		}
+
+		// Disbanding: no password, then the password.
+		Tap(Controls(legionUI).button_Set[0]);
+		set = Play.Screen<LegionManagerSetUI>(game, EnumUIType.theLegionManagerSetUI);
+		Tap(set.button_Remove);
+		LegionRemoveUI remove = Play.Screen<LegionRemoveUI>(game, EnumUIType.theLegionRemoveUI);
+		updates = game.Server.RequestCount("LegionUpdate");
+		remove.input_PWD.text = "";
+		Tap(remove.button_Remove);
+		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(30111), 100));
+		Assert.Equal(updates, game.Server.RequestCount("LegionUpdate"));
+		remove.input_PWD.text = "wolf1";
+		Tap(remove.button_Remove);
+		Assert.True(game.RunUntil(() => PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.GroupID) == "0", 600));
+		Assert.Null(UIManager.Instance.GetUI<LegionUI>(EnumUIType.theLegionUI));
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal("0", player.LegionId);
+			Assert.DoesNotContain(game.Server.State.Legions, l => l.Id == legionId);
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	/// <summary>
+	/// Play.EnterMainCity, but from the main city it lets LoginUI's own log-in with the saved account (made the
+	/// one asked for) do, where Play's sends a second log-in meanwhile and the two answers cross.
+	/// </summary>
+	private GameState.Player Enter(string account, bool reload = false)
+	{
+		GameState state = game.Server.State;
+		GameState.Player player;
+		lock (state.Sync)
+		{
+			GameState.Account known = state.FindAccount(account) ?? state.AddAccount(account, Play.Password, null);
+			player = state.FindPlayer(state.Servers[0].Id, known.Id);
+			if (player == null)
+			{
+				player = state.CreatePlayer(state.Servers[0].Id, known.Id, account, 0);
+				player.GuideFinality = true;
+				player.GameLevelId = GameState.StartGameLevelId + 1;
+			}
+		}
+		if (!reload && Game.Instance.CurrentScene is MainScene && LoginData.Instance.GetAccountName() == account && Play.MainUI() != null)
+			return player;
+		bool atLogin = Game.Instance.CurrentScene is LoginScene;
+		if (!atLogin)
+		{
+			// LoginUI logs the saved account in when the login scene opens.
+			LoginData.Instance.SaveUserAccount(account, Play.Password);
+			Game.Instance.Logout(true);
+			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
+		}
+		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
+		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
+		{
+			if (atLogin)
+				loginModule.SendUserLoginMessage(account, Play.Password);
+			Assert.True(game.RunUntil(() => listed.Count > 0, 600), "no server list");
+		}
+		LoginData.Instance.currSelectServerId = player.ServerId;
+		loginModule.SendGetPlayerStatusMessage();
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready
+			&& Play.MainUI() != null && Play.MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
+		return player;
+	}
+
+	/// <summary>
+	/// Play.Click, after the 0.3 seconds that UIManager.CheckButtonOnClieck wants between two clicks.
+	/// </summary>
+	private void Tap(Component button)
+	{
+		float start = UIManager.Instance.openUITimeCount;
+		Assert.True(game.RunUntil(() => UIManager.Instance.openUITimeCount - start >= 0.3f, 100));
+		Play.Click(button);
+	}
+
+	/// <summary>
+	/// The legion's control bar on a screen.
+	/// </summary>
+	private static LegionControllCell Controls(BaseUI screen)
+	{
+		return screen.GetComponentInChildren<LegionControllCell>();
+	}
+
+	/// <summary>
+	/// Takes the player out of its legion on the stand-in (disbanding it when the player leads it).
+	/// </summary>
+	private void OutOfLegion(GameState.Player player)
+	{
+		GameState state = game.Server.State;
+		LegionHandlers.Legion legion = state.Legions.Find(l => l.Members.Contains(player));
+		if (legion != null && legion.Legatus == player)
+		{
+			foreach (GameState.Player member in legion.Members)
+				member.LegionId = "0";
+			state.Legions.Remove(legion);
+		}
+		else if (legion != null)
+		{
+			legion.Members.Remove(player);
+			legion.ViceLegatus.Remove(player);
+		}
+		foreach (LegionHandlers.Legion other in state.Legions)
+			other.Applys.RemoveAll(a => a.Player == player);
+		player.LegionId = "0";
+	}
+
+	private static void SetLevel(GameState.Player player, int level)
+	{
+		player.Heroes.Find(h => h.HeroId == player.MajorHeroId).Level = level;
+	}
+}
