@@ -32,7 +32,6 @@ public class LegionTests
 		}
 		Enter(Play.SharedAccount, true);
 		int before = game.Exceptions.Count;
-		LegionModule module = ModuleManager.Instance.GetModule<LegionModule>();
 
 		Tap(Play.MainUI().button_Legion);
 		LegionListUI list = Play.Screen<LegionListUI>(game, EnumUIType.theLegionListUI);
@@ -42,8 +41,8 @@ public class LegionTests
 		create.input_LegionName.text = "Iron Wolves";
 		Tap(create.button_CreateSilver);
 		LegionUI legionUI = Play.Screen<LegionUI>(game, EnumUIType.theLegionUI);
-		Assert.Equal("Iron Wolves", module.legionData.LegionName);
-		Assert.Equal(EnumLegionState.legatus, module.legionData.MyLegionState);
+		Assert.Equal("Iron Wolves", Module.legionData.LegionName);
+		Assert.Equal(EnumLegionState.legatus, Module.legionData.MyLegionState);
 		string legionId;
 		lock (game.Server.State.Sync)
 		{
@@ -66,7 +65,7 @@ public class LegionTests
 		Tap(legionUI.button_OtherLegion);
 		list = Play.Screen<LegionListUI>(game, EnumUIType.theLegionListUI);
 		Assert.Equal(EnumLegionListType.normal, list.currListType);
-		Assert.Contains(legionId, module.GetDicLegionList().Keys);
+		Assert.Contains(legionId, Module.GetDicLegionList().Keys);
 		Tap(list.button_Close);
 		legionUI = Play.Screen<LegionUI>(game, EnumUIType.theLegionUI);
 
@@ -124,6 +123,162 @@ public class LegionTests
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
+	// A player at the legion's level applies from the list (the level first too low, creating one then short of
+	// silver), cancels and applies again; the leader refuses one applicant and takes two, appoints one, expels the
+	// other and finds no applications left to refuse; the appointed one leaves by itself.
+	[Fact]
+	public void ApplyAcceptManageAndLeave()
+	{
+		GameState state = game.Server.State;
+		GameState.Player leader = Enter(Play.SharedAccount);
+		LegionHandlers.Legion legion;
+		GameState.Player refused, expelled;
+		lock (state.Sync)
+		{
+			OutOfLegion(leader);
+			SetLevel(leader, 20);
+			legion = LegionHandlers.NewLegion(state, game.Server.Tables, leader, "Red Cliffs");
+			// Two more players' applications, as their clients would have sent them.
+			refused = NewPlayer("legionRefused");
+			expelled = NewPlayer("legionExpelled");
+			legion.Applys.Add(new LegionHandlers.Apply { Player = refused, Time = GameState.Now() });
+			legion.Applys.Add(new LegionHandlers.Apply { Player = expelled, Time = GameState.Now() });
+		}
+		GameState.Player recruit = Enter("legionRecruit");
+		int before = game.Exceptions.Count;
+
+		// Below the legion's level.
+		int asked = game.Server.RequestCount("legionIsJoin");
+		Tap(Play.MainUI().button_Legion);
+		Assert.True(game.RunUntil(() => Play.Tip() == string.Format(LanguageManager.Instance.GetText(30074), 20), 100));
+		Assert.Equal(asked, game.Server.RequestCount("legionIsJoin"));
+		lock (state.Sync)
+		{
+			OutOfLegion(recruit);
+			SetLevel(recruit, 20);
+		}
+		Enter("legionRecruit", true);
+		Tap(Play.MainUI().button_Legion);
+		LegionListUI list = Play.Screen<LegionListUI>(game, EnumUIType.theLegionListUI);
+
+		// Creating one, short of silver.
+		Tap(list.button_Create);
+		LegionCreateUI create = Play.Screen<LegionCreateUI>(game, EnumUIType.theLegionCreateUI);
+		create.input_LegionName.text = "Upstarts";
+		int creates = game.Server.RequestCount("LegionCreate");
+		Tap(create.button_CreateSilver);
+		Assert.True(game.RunUntil(() => Play.Tip() == "[ff0000]" + LanguageManager.Instance.GetText(20004) + "[-]", 100));
+		Assert.Equal(creates, game.Server.RequestCount("LegionCreate"));
+		Tap(create.button_Close);
+
+		// Applying, cancelling, applying again.
+		Tap(ListCell(list, legion.Id).button_Join);
+		Assert.True(game.RunUntil(() => Module.GetLegionItemData(legion.Id).isApply, 600));
+		Tap(ListCell(list, legion.Id).button_Cancel);
+		Assert.True(game.RunUntil(() => !Module.GetLegionItemData(legion.Id).isApply, 600));
+		lock (state.Sync)
+		{
+			Assert.DoesNotContain(legion.Applys, a => a.Player == recruit);
+		}
+		Tap(ListCell(list, legion.Id).button_Join);
+		Assert.True(game.RunUntil(() => Module.GetLegionItemData(legion.Id).isApply, 600));
+		Tap(list.button_Close);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionListUI>(EnumUIType.theLegionListUI) == null, 100));
+
+		// The leader: the applications, refusing one, taking two.
+		Enter(Play.SharedAccount);
+		Tap(Play.MainUI().button_Legion);
+		LegionUI legionUI = Play.Screen<LegionUI>(game, EnumUIType.theLegionUI);
+		Tap(Controls(legionUI).button_Set[0]);
+		LegionManagerSetUI set = Play.Screen<LegionManagerSetUI>(game, EnumUIType.theLegionManagerSetUI);
+		Tap(set.button_Audit);
+		LegionAuditListUI audit = Play.Screen<LegionAuditListUI>(game, EnumUIType.theLegionAuditListUI);
+		Assert.Equal(3, audit.panel_AuditList.GetComponentsInChildren<LegionAuditListUIAuditCell>().Length);
+		Tap(AuditCell(audit, refused).button_Refused);
+		Assert.True(game.RunUntil(() => Module.GetLegionApplyList().Count == 2, 600));
+		Tap(AuditCell(audit, recruit).button_Agreed);
+		Assert.True(game.RunUntil(() => Module.GetLegionApplyList().Count == 1, 600));
+		Tap(AuditCell(audit, expelled).button_Agreed);
+		Assert.True(game.RunUntil(() => Module.GetLegionMembersList().Count == 3, 600));
+		Assert.Empty(audit.panel_AuditList.GetComponentsInChildren<LegionAuditListUIAuditCell>());
+		lock (state.Sync)
+		{
+			Assert.Equal(legion.Id, recruit.LegionId);
+			Assert.Equal(legion.Id, expelled.LegionId);
+			Assert.Equal("0", refused.LegionId);
+			Assert.Empty(legion.Applys);
+		}
+		// None left to refuse.
+		int manages = game.Server.RequestCount("LegionManage");
+		Tap(audit.button_RefusedAll);
+		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(30101), 100));
+		Assert.Equal(manages, game.Server.RequestCount("LegionManage"));
+
+		// The members: appointing one, expelling the other.
+		Tap(audit.checkBox_Members);
+		Tap(MemberCell(audit, recruit).button_Manager);
+		LegionMembersManagerUI manager = Play.Screen<LegionMembersManagerUI>(game, EnumUIType.theLegionMembersManagerUI);
+		Tap(manager.button_Appoint[0]);
+		Assert.True(game.RunUntil(() => Module.legionData.LegionViceLegatusList.Contains(LegionHandlers.PlayerId(recruit)), 600));
+		Assert.Equal("副会长", MemberCell(audit, recruit).label_ZhiWu.text);
+		Tap(MemberCell(audit, expelled).button_Manager);
+		manager = Play.Screen<LegionMembersManagerUI>(game, EnumUIType.theLegionMembersManagerUI);
+		Tap(manager.button_Fired[0]);
+		Assert.True(game.RunUntil(() => Module.GetLegionMembersList().Count == 2, 600));
+		lock (state.Sync)
+		{
+			Assert.Contains(recruit, legion.ViceLegatus);
+			Assert.Equal("0", expelled.LegionId);
+		}
+		Tap(audit.button_Close);
+		Tap(Controls(Play.Screen<LegionUI>(game, EnumUIType.theLegionUI)).button_MainPage[0]);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionUI>(EnumUIType.theLegionUI) == null, 100));
+
+		// The appointed one leaves.
+		Enter("legionRecruit");
+		Tap(Play.MainUI().button_Legion);
+		legionUI = Play.Screen<LegionUI>(game, EnumUIType.theLegionUI);
+		Assert.Equal(EnumLegionState.viceLegatus, Module.legionData.MyLegionState);
+		Tap(Controls(legionUI).button_Members[0]);
+		audit = Play.Screen<LegionAuditListUI>(game, EnumUIType.theLegionAuditListUI);
+		Tap(MemberCell(audit, recruit).button_Manager);
+		manager = Play.Screen<LegionMembersManagerUI>(game, EnumUIType.theLegionMembersManagerUI);
+		Tap(manager.button_Exit[0]);
+		Tap(GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>().button_Confire);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionAuditListUI>(EnumUIType.theLegionAuditListUI) == null, 600));
+		lock (state.Sync)
+		{
+			Assert.Equal("0", recruit.LegionId);
+			Assert.Equal(new[] { leader }, legion.Members);
+			Assert.Equal("exit", legion.Historys[legion.Historys.Count - 1].Type);
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	private GameState.Player NewPlayer(string account)
+	{
+		GameState state = game.Server.State;
+		GameState.Account known = state.FindAccount(account) ?? state.AddAccount(account, Play.Password, null);
+		GameState.Player player = state.FindPlayer(state.Servers[0].Id, known.Id) ?? state.CreatePlayer(state.Servers[0].Id, known.Id, account, 0);
+		OutOfLegion(player);
+		return player;
+	}
+
+	private static LegionListUICell ListCell(LegionListUI list, string legionId)
+	{
+		return System.Array.Find(list.panel_List.GetComponentsInChildren<LegionListUICell>(), c => c.Source.LegionId == legionId);
+	}
+
+	private static LegionAuditListUIAuditCell AuditCell(LegionAuditListUI audit, GameState.Player player)
+	{
+		return System.Array.Find(audit.panel_AuditList.GetComponentsInChildren<LegionAuditListUIAuditCell>(), c => c.Source.PlayerID == LegionHandlers.PlayerId(player));
+	}
+
+	private static LegionAuditListUIMembersCell MemberCell(LegionAuditListUI audit, GameState.Player player)
+	{
+		return System.Array.Find(audit.panel_MembersList.GetComponentsInChildren<LegionAuditListUIMembersCell>(), c => c.Source.PlayerID == LegionHandlers.PlayerId(player));
+	}
+
 	/// <summary>
 	/// Play.EnterMainCity, but from the main city it lets LoginUI's own log-in with the saved account (made the
 	/// one asked for) do, where Play's sends a second log-in meanwhile and the two answers cross.
@@ -175,6 +330,14 @@ public class LegionTests
 		float start = UIManager.Instance.openUITimeCount;
 		Assert.True(game.RunUntil(() => UIManager.Instance.openUITimeCount - start >= 0.3f, 100));
 		Play.Click(button);
+	}
+
+	/// <summary>
+	/// The legion module of the current log-in (a log-out makes the modules anew).
+	/// </summary>
+	private static LegionModule Module
+	{
+		get { return ModuleManager.Instance.GetModule<LegionModule>(); }
 	}
 
 	/// <summary>
