@@ -121,6 +121,7 @@ public class LegionTests
 			Assert.DoesNotContain(game.Server.State.Legions, l => l.Id == legionId);
 		}
 		Assert.Equal(before, game.Exceptions.Count);
+		BackToLogin();
 	}
 
 	// A player at the legion's level applies from the list (the level first too low, creating one then short of
@@ -253,6 +254,119 @@ public class LegionTests
 			Assert.Equal("exit", legion.Historys[legion.Historys.Count - 1].Type);
 		}
 		Assert.Equal(before, game.Exceptions.Count);
+		BackToLogin();
+	}
+
+	// A member without contribution tries a visit; donates silver to the hall (the upgrade first without
+	// construction points) and upgrades it; reads the history; visits; buys in the shop (an item of the shop's next
+	// level first).
+	[Fact]
+	public void HallHistoryVisitsAndShop()
+	{
+		GameState state = game.Server.State;
+		GameState.Player player = Enter(Play.SharedAccount);
+		LegionHandlers.Legion legion;
+		lock (state.Sync)
+		{
+			OutOfLegion(player);
+			SetLevel(player, 20);
+			legion = LegionHandlers.NewLegion(state, game.Server.Tables, player, "Jade Hall");
+			// A new member's legion state, and the silver the silver donation (LegionDevotePrototype 10621) costs.
+			player.LegionDevote = player.LegionDevoteTotal = 0;
+			player.LegionBuildType = "";
+			player.LegionVisitNum = 1;
+			player.LegionBuyProps.Clear();
+			player.Silver = 10000;
+		}
+		int props;
+		lock (state.Sync)
+		{
+			player.Items.TryGetValue(10173, out props);
+		}
+		Enter(Play.SharedAccount, true);
+		int before = game.Exceptions.Count;
+		Tap(Play.MainUI().button_Legion);
+		LegionUI legionUI = Play.Screen<LegionUI>(game, EnumUIType.theLegionUI);
+
+		// A visit without contribution.
+		Tap(legionUI.button_LegionVisits);
+		LegionVisitsUI visits = Play.Screen<LegionVisitsUI>(game, EnumUIType.theLegionVisitsUI);
+		int gg = game.Server.RequestCount("LegionGG");
+		Tap(visits.button_Visits);
+		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(30229), 100));
+		Assert.Equal(gg, game.Server.RequestCount("LegionGG"));
+		Tap(visits.button_Back);
+
+		// The hall: the upgrade without construction points, the silver donation, the upgrade.
+		Tap(Play.Screen<LegionUI>(game, EnumUIType.theLegionUI).button_LegionHall);
+		LegionHallUI hall = Play.Screen<LegionHallUI>(game, EnumUIType.theLegionHallUI);
+		int halls = game.Server.RequestCount("LegionHall");
+		Tap(hall.button_UpLevel);
+		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(30104), 100));
+		Assert.Equal(halls, game.Server.RequestCount("LegionHall"));
+		Tap(hall.button_BuildSilver);
+		Assert.True(game.RunUntil(() => hall.label_Devote.text == "10", 600));
+		Assert.Single(hall.panel_HallPanel.GetComponentsInChildren<LegionHallUICell>());
+		Assert.Equal(100, Module.myLegionMembersItemData.Devote);
+		Tap(hall.button_UpLevel);
+		Assert.True(game.RunUntil(() => hall.label_Level.text == "2", 600));
+		lock (state.Sync)
+		{
+			Assert.Equal(0, player.Silver);
+			Assert.Equal(0, legion.Devote);
+			Assert.Equal(2, Module.legionData.LegionLevel);
+		}
+
+		// The history: created, donated.
+		Tap(Controls(hall).button_Dynamic[0]);
+		LegionHistoryUI history = Play.Screen<LegionHistoryUI>(game, EnumUIType.theLegionHistoryUI);
+		LegionHistoryUICell[] records = history.panel_HistoryList.GetComponentsInChildren<LegionHistoryUICell>();
+		Assert.Equal(new[] { "create", "build" }, System.Array.ConvertAll(records, r => r.Source.Type));
+		Assert.Contains("[00ff00]100[-]", records[1].label_Info.text);
+		Tap(history.button_Close);
+
+		// A visit paid with contribution.
+		Tap(Play.Screen<LegionUI>(game, EnumUIType.theLegionUI).button_LegionVisits);
+		visits = Play.Screen<LegionVisitsUI>(game, EnumUIType.theLegionVisitsUI);
+		Tap(visits.button_Visits);
+		LegionVisitsShowRewardUI reward = Play.Screen<LegionVisitsShowRewardUI>(game, EnumUIType.theLegionVisitsShowRewardUI);
+		Assert.Equal("1000", reward.label_GoodsNum[0].text);
+		Assert.Equal(0, Module.myLegionMembersItemData.VisitNum);
+		lock (state.Sync)
+		{
+			Assert.Equal(50, player.LegionDevote);
+			Assert.Equal(1000, player.Silver);
+			Assert.Equal("visit", legion.Historys[legion.Historys.Count - 1].Type);
+		}
+		Tap(reward.button_Confire);
+		Tap(visits.button_Back);
+
+		// The shop's props: one of the shop's next level, one of this level.
+		Tap(Play.Screen<LegionUI>(game, EnumUIType.theLegionUI).button_LegionShop);
+		LegionShopUI shop = Play.Screen<LegionShopUI>(game, EnumUIType.theLegionShopUI);
+		Tap(shop.checkBox_Props);
+		int shops = game.Server.RequestCount("LegionShop");
+		Tap(ShopCell(shop, 10176).button_Exchange);
+		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(30207), 100));
+		Assert.Equal(shops, game.Server.RequestCount("LegionShop"));
+		Tap(ShopCell(shop, 10173).button_Exchange);
+		Assert.True(game.RunUntil(() => Module.myLegionMembersItemData.Devote == 40, 600));
+		Assert.Equal(1, Module.myLegionMembersItemData.buyPropsDic["10173"]);
+		lock (state.Sync)
+		{
+			Assert.Equal(40, player.LegionDevote);
+			Assert.Equal(props + 1, player.Items[10173]);
+		}
+		Tap(shop.button_Close);
+		Tap(Controls(Play.Screen<LegionUI>(game, EnumUIType.theLegionUI)).button_MainPage[0]);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionUI>(EnumUIType.theLegionUI) == null, 100));
+		Assert.Equal(before, game.Exceptions.Count);
+		BackToLogin();
+	}
+
+	private static LegionShopUICell ShopCell(LegionShopUI shop, int itemId)
+	{
+		return System.Array.Find(shop.panel_List.GetComponentsInChildren<LegionShopUICell>(), c => c.Source.ItemId == itemId);
 	}
 
 	private GameState.Player NewPlayer(string account)
@@ -320,6 +434,20 @@ public class LegionTests
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready
 			&& Play.MainUI() != null && Play.MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
 		return player;
+	}
+
+	/// <summary>
+	/// Logs out to the login scene, where the account flow's tests find the game, and waits for LoginUI's own
+	/// log-in with the saved account.
+	/// </summary>
+	private void BackToLogin()
+	{
+		Game.Instance.Logout(true);
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
+		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
+		{
+			Assert.True(game.RunUntil(() => listed.Count > 0, 600), "no server list");
+		}
 	}
 
 	/// <summary>
