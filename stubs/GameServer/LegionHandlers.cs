@@ -474,8 +474,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Creates a legion paid with silver or gold (LegionCreateUI: legionName, legionType "silver"/"gold"), the
-		/// player its leader; answers all its blocks.
+		/// Creates a legion paid with silver or gold (legionName, legionType "silver"/"gold"), the player its leader;
+		/// answers all its blocks (LegionCreateUI.ResponseCreateLegionData).
 		/// </summary>
 		private JsonObject LegionCreate(GameServer.Request request)
 		{
@@ -503,8 +503,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Applies to a legion, cancels the application, or leaves the player's legion (LegionModule:
-		/// legionID, legionType join/cancal/exit); answers the legion's id.
+		/// Applies to a legion, cancels the application, or leaves the player's legion (legionID, legionType
+		/// join/cancal/exit); answers the legion's id (LegionModule.ResponseLegionJoinOutData).
 		/// </summary>
 		private JsonObject LegionJoinOut(GameServer.Request request)
 		{
@@ -672,8 +672,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Changes the password (password, newPassword: the old one must match once one is set), the declaration or
-		/// the notice, or disbands the legion (kill, with its password) (LegionModule.SendModifyLegionDataMessage).
-		/// The screens read nothing of the answer but its coming; it holds the legion's id.
+		/// the notice, or disbands the legion (kill, with its password). LegionNoticeUI, LegionPWDUI and
+		/// LegionRemoveUI read nothing of the answer but its coming; it holds the legion's id.
 		/// </summary>
 		private JsonObject LegionUpdate(GameServer.Request request)
 		{

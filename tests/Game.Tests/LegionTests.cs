@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 using GameServerStandIn;
@@ -125,8 +124,9 @@ public class LegionTests
 	}
 
 	// A player at the legion's level applies from the list (the level first too low, creating one then short of
-	// silver), cancels and applies again; the leader refuses one applicant and takes two, appoints one, expels the
-	// other and finds no applications left to refuse; the appointed one leaves by itself.
+	// silver), cancels and applies again; the leader refuses one applicant and takes two, finds no applications
+	// left to refuse, appoints one, expels the other, hands the legion over to the appointed one (no password
+	// first) and leaves it.
 	[Fact]
 	public void ApplyAcceptManageAndLeave()
 	{
@@ -139,6 +139,8 @@ public class LegionTests
 			OutOfLegion(leader);
 			SetLevel(leader, 20);
 			legion = LegionHandlers.NewLegion(state, game.Server.Tables, leader, "Red Cliffs");
+			// The password the leader set (LegionPWDUI).
+			legion.Password = "oath";
 			// Two more players' applications, as their clients would have sent them.
 			refused = NewPlayer("legionRefused");
 			expelled = NewPlayer("legionExpelled");
@@ -231,26 +233,33 @@ public class LegionTests
 			Assert.Contains(recruit, legion.ViceLegatus);
 			Assert.Equal("0", expelled.LegionId);
 		}
-		Tap(audit.button_Close);
-		Tap(Controls(Play.Screen<LegionUI>(game, EnumUIType.theLegionUI)).button_MainPage[0]);
-		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionUI>(EnumUIType.theLegionUI) == null, 100));
 
-		// The appointed one leaves.
-		Enter("legionRecruit");
-		Tap(Play.MainUI().button_Legion);
-		legionUI = Play.Screen<LegionUI>(game, EnumUIType.theLegionUI);
-		Assert.Equal(EnumLegionState.viceLegatus, Module.legionData.MyLegionState);
-		Tap(Controls(legionUI).button_Members[0]);
-		audit = Play.Screen<LegionAuditListUI>(game, EnumUIType.theLegionAuditListUI);
+		// Handing the legion over to the appointed one: no password, then the legion's.
 		Tap(MemberCell(audit, recruit).button_Manager);
+		manager = Play.Screen<LegionMembersManagerUI>(game, EnumUIType.theLegionMembersManagerUI);
+		Tap(manager.button_HandOver[0]);
+		LegionTheTransferUI transfer = Play.Screen<LegionTheTransferUI>(game, EnumUIType.theLegionTheTransferUI);
+		manages = game.Server.RequestCount("LegionManage");
+		transfer.input_Pwd.text = "";
+		Tap(transfer.button_Confire);
+		Assert.True(game.RunUntil(() => Play.Tip() == LanguageManager.Instance.GetText(30121), 100));
+		Assert.Equal(manages, game.Server.RequestCount("LegionManage"));
+		transfer.input_Pwd.text = "oath";
+		Tap(transfer.button_Confire);
+		Assert.True(game.RunUntil(() => Module.legionData.MyLegionState == EnumLegionState.normal, 600));
+		Assert.Equal(LegionHandlers.PlayerId(recruit), Module.legionData.LegionLegatus);
+
+		// The former leader, now a member, leaves.
+		Tap(MemberCell(audit, leader).button_Manager);
 		manager = Play.Screen<LegionMembersManagerUI>(game, EnumUIType.theLegionMembersManagerUI);
 		Tap(manager.button_Exit[0]);
 		Tap(GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>().button_Confire);
 		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionAuditListUI>(EnumUIType.theLegionAuditListUI) == null, 600));
 		lock (state.Sync)
 		{
-			Assert.Equal("0", recruit.LegionId);
-			Assert.Equal(new[] { leader }, legion.Members);
+			Assert.Equal("0", leader.LegionId);
+			Assert.Same(recruit, legion.Legatus);
+			Assert.Equal(new[] { recruit }, legion.Members);
 			Assert.Equal("exit", legion.Historys[legion.Historys.Count - 1].Type);
 		}
 		Assert.Equal(before, game.Exceptions.Count);
@@ -310,11 +319,11 @@ public class LegionTests
 		Assert.Equal(100, Module.myLegionMembersItemData.Devote);
 		Tap(hall.button_UpLevel);
 		Assert.True(game.RunUntil(() => hall.label_Level.text == "2", 600));
+		Assert.Equal(2, Module.legionData.LegionLevel);
 		lock (state.Sync)
 		{
 			Assert.Equal(0, player.Silver);
 			Assert.Equal(0, legion.Devote);
-			Assert.Equal(2, Module.legionData.LegionLevel);
 		}
 
 		// The history: created, donated.
@@ -360,6 +369,39 @@ public class LegionTests
 		Tap(shop.button_Close);
 		Tap(Controls(Play.Screen<LegionUI>(game, EnumUIType.theLegionUI)).button_MainPage[0]);
 		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionUI>(EnumUIType.theLegionUI) == null, 100));
+		Assert.Equal(before, game.Exceptions.Count);
+		BackToLogin();
+	}
+
+	// The list searched by name comes a page of 10 at a time; the "more" cell adds the next page to it.
+	[Fact]
+	public void SearchedListComesByPages()
+	{
+		GameState state = game.Server.State;
+		GameState.Player player = Enter(Play.SharedAccount);
+		lock (state.Sync)
+		{
+			OutOfLegion(player);
+			SetLevel(player, 20);
+			// Eleven legions of other players.
+			for (int i = 1; i <= 11; i++)
+				LegionHandlers.NewLegion(state, game.Server.Tables, NewPlayer("legionPaged" + i), "Paged " + i);
+		}
+		Enter(Play.SharedAccount, true);
+		int before = game.Exceptions.Count;
+		Tap(Play.MainUI().button_Legion);
+		LegionListUI list = Play.Screen<LegionListUI>(game, EnumUIType.theLegionListUI);
+		list.input_Search.text = "Paged";
+		Tap(list.button_Search);
+		Assert.True(game.RunUntil(() => Module.GetDicLegionList().Count == 10, 600));
+		Assert.Equal(10, list.panel_List.GetComponentsInChildren<LegionListUICell>().Length);
+		LegionListUICellMore more = Assert.Single(list.panel_List.GetComponentsInChildren<LegionListUICellMore>());
+		Tap(more.button_More);
+		Assert.True(game.RunUntil(() => Module.GetDicLegionList().Count == 11, 600));
+		Assert.Equal(11, list.panel_List.GetComponentsInChildren<LegionListUICell>().Length);
+		Assert.All(Module.GetDicLegionList().Values, l => Assert.StartsWith("Paged ", l.LegionName));
+		Tap(list.button_Close);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionListUI>(EnumUIType.theLegionListUI) == null, 100));
 		Assert.Equal(before, game.Exceptions.Count);
 		BackToLogin();
 	}
@@ -469,11 +511,12 @@ public class LegionTests
 	}
 
 	/// <summary>
-	/// The legion's control bar on a screen.
+	/// The legion's control bar on a screen (GetComponentsInChildren: a blank object would take the script that
+	/// GetComponentInChildren asks of it).
 	/// </summary>
 	private static LegionControllCell Controls(BaseUI screen)
 	{
-		return screen.GetComponentInChildren<LegionControllCell>();
+		return Assert.Single(screen.GetComponentsInChildren<LegionControllCell>());
 	}
 
 	/// <summary>
