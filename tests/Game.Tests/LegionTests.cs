@@ -267,8 +267,8 @@ public class LegionTests
 	}
 
 	// A member without contribution tries a visit; donates silver to the hall (the upgrade first without
-	// construction points) and upgrades it; reads the history; visits; buys in the shop (an item of the shop's next
-	// level first).
+	// construction points) and upgrades it; reads the history; visits and sees the visit rewards; buys in the shop
+	// (an item of the shop's next level first).
 	[Fact]
 	public void HallHistoryVisitsAndShop()
 	{
@@ -348,6 +348,11 @@ public class LegionTests
 			Assert.Equal("visit", legion.Historys[legion.Historys.Count - 1].Type);
 		}
 		Tap(reward.button_Confire);
+		// The visit rewards of each level of the building.
+		Tap(visits.button_RewardView);
+		LegionVisitsRewardsUI rewards = Play.Screen<LegionVisitsRewardsUI>(game, EnumUIType.theLegionVisitsRewardsUI);
+		Assert.Equal(2, rewards.panel_List.GetComponentsInChildren<LegionVisitsRewardsUICell>().Length);
+		Tap(rewards.button_Back);
 		Tap(visits.button_Back);
 
 		// The shop's props: one of the shop's next level, one of this level.
