@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// 界面基类。UIManager 实例化界面预设后调用 SetUIWhenOpening：OnLoad（取模块、绑按钮、加监听），
-/// SetUI（打开参数），OnLoadData（按参数显示数据），再播放打开音效；第一帧前 OnStart，之后每帧 OnUpdate。
+/// SetUI（打开参数）；第一帧 Start 里 OnLoadData（按参数显示数据），再播放打开音效，然后 OnStart，之后每帧 OnUpdate。
 /// 关闭时 UIManager 调 Release：状态变为 Closing（UIManager 收到后把界面移出已打开列表），
 /// OnRelease（去掉监听），播放关闭音效，销毁界面对象，销毁时 OnDoDestroy。
 /// </summary>
@@ -49,17 +49,14 @@ public abstract class BaseUI : MonoBehaviour
     public abstract EnumUIType GetUIType();
 
     /// <summary>
-    /// 打开界面：UIManager 实例化后立刻调用，所以调用 OpenUI 之后马上就能用界面的方法。
+    /// 打开界面：UIManager 实例化后立刻调用（OnLoad、SetUI）；OnLoadData 在第一帧的 Start 里，那时界面已登记在
+    /// UIManager 里，所以数据加载时建出的格子（在 Awake 里 GetUI 取界面）能取到界面。
     /// </summary>
     public void SetUIWhenOpening(params object[] uiParams)
     {
         State = EnumObjectState.Loading;
         OnLoad();
         SetUI(uiParams);
-        OnLoadData();
-        OnPlayOpenUIAudio();
-        OnPlayOpenUIEffectAudio();
-        State = EnumObjectState.Ready;
     }
 
     /// <summary>
@@ -89,6 +86,13 @@ public abstract class BaseUI : MonoBehaviour
         if (state == EnumObjectState.Initial)
         {
             SetUIWhenOpening();
+        }
+        if (state == EnumObjectState.Loading)
+        {
+            OnLoadData();
+            OnPlayOpenUIAudio();
+            OnPlayOpenUIEffectAudio();
+            State = EnumObjectState.Ready;
         }
         OnStart();
         if (isTweenScal && MainPanel != null)

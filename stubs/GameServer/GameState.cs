@@ -103,6 +103,18 @@ namespace GameServerStandIn
 			public bool RescueGetCloud;
 			// Friends, chat, mail (SocialHandlers)
 			// Legion (LegionHandlers)
+			// Contribution to spend in the legion (member "devote") and all earned ("maxDevote").
+			public long LegionDevote;
+			public long LegionDevoteTotal;
+			// The last hall donation: when (ms, 0 none) and its tier (a LegionDevotePrototype id, "" none).
+			public long LegionBuildTime;
+			public string LegionBuildType = "";
+			// Visits paid with contribution still open (member "visit") and visits paid with gold made.
+			public int LegionVisitNum = 1;
+			public int LegionGoldVisits;
+			// Bought in the legion shop: item id -> count (props tab, gem tab).
+			public Dictionary<string, int> LegionBuyProps = new Dictionary<string, int>();
+			public Dictionary<string, int> LegionBuyGems = new Dictionary<string, int>();
 			// Tasks, achievements, rankings, reward centre (TaskHandlers)
 			// Main tasks taken and not yet claimed, and those claimed (QuestPrototype pids).
 			public List<int> MainTasks = new List<int>();
@@ -183,6 +195,8 @@ namespace GameServerStandIn
 		// World boss, idle hang, monkey (BossHandlers)
 		// Friends, chat, mail (SocialHandlers)
 		// Legion (LegionHandlers)
+		public readonly List<LegionHandlers.Legion> Legions = new List<LegionHandlers.Legion>();
+		public long NextLegionId = 1;
 		// Tasks, achievements, rankings, reward centre (TaskHandlers)
 		// Every character in order of creation (the rankings list those of the request's server).
 		public readonly List<Player> RankedPlayers = new List<Player>();
