@@ -115,17 +115,25 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		// Searches this object then its children, depth first; only active objects, as the engine does.
+		// Searches this object then its children, depth first; only active objects, as the engine does. When none
+		// holds one, a blank object takes it (Placeholder.Take), as the widget under a blank button.
 		public T GetComponentInChildren<T>()
+		{
+			T found = FindInChildren<T>();
+			if (found == null && m_Blank && activeInHierarchy)
+				return (T)(object)Placeholder.Take(this, typeof(T));
+			return found;
+		}
+		T FindInChildren<T>()
 		{
 			if (!activeInHierarchy)
 				return default(T);
-			T own = GetComponent<T>();
-			if (own != null)
-				return own;
+			foreach (Component c in m_Components)
+				if (c is T && !c.m_Destroyed)
+					return (T)(object)c;
 			foreach (Transform child in m_Transform.m_Children)
 			{
-				T found = child.m_GameObject.GetComponentInChildren<T>();
+				T found = child.m_GameObject.FindInChildren<T>();
 				if (found != null)
 					return found;
 			}
