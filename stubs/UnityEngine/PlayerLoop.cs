@@ -400,6 +400,7 @@ namespace UnityEngine
 					continue;
 				Component copy = (Component)c.CloneObject();
 				copy.ResetForClone();
+				ResetUnserialized(copy);
 				copy.m_GameObject = clone;
 				clone.m_Components.Add(copy);
 				if (copy is Transform)
@@ -413,6 +414,25 @@ namespace UnityEngine
 				clone.m_Transform.m_Children.Add(childClone.m_Transform);
 			}
 			return clone;
+		}
+
+		// A game script's fields that the engine does not serialize (neither public nor [SerializeField], or [NonSerialized])
+		// are not copied by Instantiate: the clone holds what a new instance of the script holds.
+		static void ResetUnserialized(Component copy)
+		{
+			Type type = copy.GetType();
+			if (!(copy is MonoBehaviour) || !type.Assembly.GetName().Name.StartsWith("Assembly-CSharp", StringComparison.Ordinal))
+				return;
+			object fresh = null;
+			for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (field.IsInitOnly || (!field.IsNotSerialized && (field.IsPublic || field.IsDefined(typeof(SerializeField), true))))
+						continue;
+					if (fresh == null)
+						fresh = Activator.CreateInstance(type, true);
+					field.SetValue(copy, field.GetValue(fresh));
+				}
 		}
 
 		// References into the copied tree point to the copies; lists and arrays get their own copy.
