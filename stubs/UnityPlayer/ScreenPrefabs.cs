@@ -36,7 +36,7 @@ public static class ScreenPrefabs
 		foreach (KeyValuePair<string, Type> screen in scripts)
 		{
 			Type script = screen.Value;
-			Resources.RegisterPrefab(screen.Key, prefab => prefab.AddComponent(script));
+			Resources.RegisterPrefab(screen.Key, prefab => ScreenContents.Put(prefab.AddComponent(script)));
 		}
 	}
 
@@ -52,9 +52,14 @@ public static class ScreenPrefabs
 			{
 				method = module.ResolveMethod(0x2B000000 | row);
 			}
-			catch (ArgumentException)
+			catch (ArgumentOutOfRangeException)
 			{
 				return asked;
+			}
+			catch (ArgumentException)
+			{
+				// An instantiation over a generic method's own type parameters, which resolves only in its context.
+				continue;
 			}
 			if (method.Name == "GetUI" && method.IsGenericMethod && method.DeclaringType.Name == "UIManager")
 				asked.Add(method.GetGenericArguments()[0]);
