@@ -56,6 +56,8 @@ public static class Program
 		// and main camera.
 		foreach (string battleScene in new[] { "1001", "1004" })
 			PlayerLoop.RegisterScene(battleScene, BuildBattleScene);
+		// The main city's scene file (newLevel_a, id 3): its main camera, which ManageCamera hands to CameraManager.
+		PlayerLoop.RegisterScene("newLevel_a", BuildMainCityScene);
 		// MethodEditorScene (GameMethodEditor's scene 5): a battle scene's contents and the editor's hero list.
 		PlayerLoop.RegisterScene("MethodEditorScene", BuildMethodEditorScene);
 		// The fighters' models (HeroPrototype's prefabPath): their render component with its mount points, and a
@@ -65,6 +67,8 @@ public static class Program
 		// The tip and the message box that UIManager shows (server errors, stopped or full servers).
 		Resources.RegisterPrefab("Prefabs/UI/TheXiaoPromptUI", ui => ui.AddComponent(s_Game.GetType("MessageTips", true)));
 		Resources.RegisterPrefab("Prefabs/UI/ThePromptUI", ui => ui.AddComponent(s_Game.GetType("MessageBox", true)));
+		// The team screen's control panel (BattleTeamUI puts it in panel_Control) with its script.
+		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Control", FillTeamControl);
 		// The screens, each with its script.
 		ScreenPrefabs.Register(s_Game);
 
@@ -116,6 +120,16 @@ public static class Program
 		go.SetActive(true);
 	}
 
+	// The main city's scene as its file holds it: the main camera with ManageCamera (Game.ChangeSceneDirect resets the
+	// main camera when the main city is left, e.g. at logout).
+	static void BuildMainCityScene()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent(s_Game.GetType("ManageCamera", true));
+	}
+
 	// The skill method editor's scene: the battle scene's camera and SceneRender, and MethodEditorSpriteList with its
 	// hero list panel (draggable), the hero cell it copies into the panel (a button with a label) and three skill buttons.
 	static void BuildMethodEditorScene()
@@ -141,12 +155,43 @@ public static class Program
 	static void FillModel(GameObject model)
 	{
 		model.AddComponent<CharacterController>();
-		GameObject mesh = Point("Mesh", model, Vector3.zero);
+		// Object1: the model's mesh, as Utilities.CreateUIModel finds it.
+		GameObject mesh = Point("Object1", model, Vector3.zero);
 		Component render = model.AddComponent(s_Game.GetType("BaseRenderComponent", true));
 		SetField(render, "render", mesh.AddComponent<SkinnedMeshRenderer>());
 		SetField(render, "spriteAnimation", model.animation);
 		SetField(render, "chestPoint", Point("ChestPoint", model, new Vector3(0f, 1f, 0f)));
 		SetField(render, "headPoint", Point("HeadPoint", model, new Vector3(0f, 2f, 0f)));
+	}
+
+	// BattleTeamUIControl as its prefab holds it: for each of the six equipment slots (the parts 1000101..1000106) a
+	// button, icons, name, level and signs, the part in the names of the button and of the name label
+	// ("Button_1000101", "Label_EquipName_1000101"); a name label for each slot's bond; the two treasures' refine marks.
+	static void FillTeamControl(GameObject control)
+	{
+		Component script = control.AddComponent(s_Game.GetType("BattleTeamUIControl", true));
+		foreach (string field in new[] { "button_Equips", "sprite_EquipsBackIcon", "sprite_EquipsIcon", "label_EquipsName",
+			"label_EquipsLevel", "sprite_EquipsLevelBack", "animation_EquipSuit", "sprite_EquipLevelUpSign", "label_FriendShip" })
+			Shorten(script, field, 6);
+		Shorten(script, "label_BaowuJinglian", 2);
+		Shorten(script, "sprite_BaowuJinglian", 2);
+		Array buttons = (Array)script.GetType().GetField("button_Equips").GetValue(script);
+		Array names = (Array)script.GetType().GetField("label_EquipsName").GetValue(script);
+		for (int i = 0; i < 6; i++)
+		{
+			((Component)buttons.GetValue(i)).gameObject.name = "Button_" + (1000101 + i);
+			((Component)names.GetValue(i)).gameObject.name = "Label_EquipName_" + (1000101 + i);
+		}
+	}
+
+	// Keeps the first length elements of an array field.
+	static void Shorten(Component component, string name, int length)
+	{
+		FieldInfo field = component.GetType().GetField(name);
+		Array array = (Array)field.GetValue(component);
+		Array shorter = Array.CreateInstance(array.GetType().GetElementType(), length);
+		Array.Copy(array, shorter, length);
+		field.SetValue(component, shorter);
 	}
 
 	static GameObject Point(string name, GameObject parent, Vector3 localPosition)
