@@ -290,6 +290,10 @@ public class MessageController
 			return;
 		}
 
+		// 返回里的 itemMap（得失的装备、宝物、道具、钱包等）先由 FiltrationModules 交给同名的处理类更新模块，监听者再读
+		if (jsonData.ContainsKey("itemMap"))
+			ModuleManager.Instance.GetModule<FiltrationModules>().DecodeItemMap(jsonData["itemMap"] as Dictionary<string, object>);
+
 		// 同一个 Notification 带着请求时放进去的参数（notification_context_parameter 等）发给监听者
 		notify.Content = jsonData;
 		DispatchNotification(notify);
