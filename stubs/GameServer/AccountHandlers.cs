@@ -348,7 +348,7 @@ namespace GameServerStandIn
 				heroList[hero.HeroId.ToString()] = new JsonObject
 				{
 					["heroID"] = hero.HeroId, ["level"] = hero.Level, ["classLevel"] = hero.ClassLevel,
-					["exp"] = hero.Exp, ["templateID"] = hero.TemplateId, ["equipMap"] = new JsonObject(),
+					["exp"] = hero.Exp, ["templateID"] = hero.TemplateId, ["equipMap"] = GearHandlers.EquipMap(server.Tables, player, hero.HeroId),
 				};
 			}
 			answer["heroEntity"] = new JsonObject
@@ -369,13 +369,9 @@ namespace GameServerStandIn
 			};
 			answer["dungeonActiveEntity"] = new JsonObject { ["dungeonList"] = new JsonArray() };
 			// EquipsModule
-			answer["equipMapEntity"] = new JsonObject
-			{
-				["equipMap"] = new JsonObject(), ["shardList"] = new JsonArray(),
-				["maxEquipNum"] = GameState.MaxEquipNum, ["maxFragmentNum"] = GameState.MaxFragmentNum,
-			};
+			answer["equipMapEntity"] = GearHandlers.EquipMapEntity(player);
 			// BagModule
-			answer["talismanMapEntity"] = new JsonObject { ["maxTalismanNum"] = GameState.MaxTalismanNum, ["talismanMap"] = new JsonObject() };
+			answer["talismanMapEntity"] = GearHandlers.TalismanMapEntity(player);
 			JsonArray bagList = new JsonArray();
 			foreach (KeyValuePair<int, int> item in player.Items)
 				bagList.Add(new JsonObject { ["templateID"] = item.Key, ["num"] = item.Value });

@@ -50,6 +50,36 @@ namespace GameServerStandIn
 			public int Exp;
 		}
 
+		/// <summary>
+		/// A piece of equipment (EquipItemData): its template, strengthen level and the silver spent on it, the refine
+		/// values kept and those offered by the last refine and not yet kept or dropped, the hero wearing it (0: none).
+		/// </summary>
+		public class Equipment
+		{
+			public long EquipId;
+			public int TemplateId;
+			public int StrengLevel = 1;
+			public long StrengSilver;
+			public SortedDictionary<int, float> Refine = new SortedDictionary<int, float>();
+			public SortedDictionary<int, float> RefineShow = new SortedDictionary<int, float>();
+			public long HeroId;
+		}
+
+		/// <summary>
+		/// A treasure (TreasureItemData): its template, strengthen level and experience, refine level and values,
+		/// the hero wearing it (0: none).
+		/// </summary>
+		public class Treasure
+		{
+			public long TalismanId;
+			public int TemplateId;
+			public int StrengLevel;
+			public int Exp;
+			public int RefineLevel;
+			public SortedDictionary<int, int> Refine = new SortedDictionary<int, int>();
+			public long HeroId;
+		}
+
 		public class Player
 		{
 			public int ServerId;
@@ -87,6 +117,17 @@ namespace GameServerStandIn
 			// Campaign and newbie guide (CampaignHandlers)
 			// Heroes, team, recruiting, destiny (HeroHandlers)
 			// Equipment and treasures (GearHandlers)
+			public List<Equipment> Equipments = new List<Equipment>();
+			// Equipment shards and treasure shards: template id -> count.
+			public SortedDictionary<int, int> EquipmentShards = new SortedDictionary<int, int>();
+			public List<Treasure> Treasures = new List<Treasure>();
+			public SortedDictionary<int, int> TreasureShards = new SortedDictionary<int, int>();
+			// Bag sizes (grown by expanding).
+			public int EquipBagSize = MaxEquipNum;
+			public int EquipShardBagSize = MaxFragmentNum;
+			public int TreasureBagSize = MaxTalismanNum;
+			// The id the next piece of equipment or treasure gets.
+			public long NextGearId = 1;
 			// Bag, melting, rebirth (BagHandlers)
 			// Pets, battle souls, divination (PetHandlers)
 			// Tower (TowerHandlers)

@@ -1,0 +1,390 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using GameServerStandIn;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Equipment and treasures as the player works them: wearing and taking off from the team screen's slots,
+/// strengthening, refining, composing shards, selling and expanding the bags from the equipment screen and the bag,
+/// and the team screen's auto equip and auto strengthen.
+/// </summary>
+[Collection("Game")]
+public class GearTests
+{
+	private const int Weapon = 1000102;
+	private const int Book = 1000105;
+	private const int WeaponTemplate = 10140102;
+	private const int GoodWeaponTemplate = 10140105;
+	private const int WeaponShard = 10220101;
+	private const int BookTemplate = 10160101;
+	private const int RefineStone = 10176;
+
+	private readonly StartedGame game;
+
+	public GearTests(StartedGame game)
+	{
+		this.game = game;
+	}
+
+	[Fact]
+	public void EquipmentIsWornStrengthenedTakenOffComposedRefinedSoldAndItsBagsExpanded()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player player = Play.EnterMainCity(game);
+		GameState.Equipment weapon;
+		long heroId;
+		lock (game.Server.State.Sync)
+		{
+			heroId = player.MajorHeroId;
+			// Selling opens at level 9 (LevelLimitManager); the hero starts with nothing on.
+			player.Heroes.Find(h => h.HeroId == heroId).Level = 10;
+			player.Equipments.ForEach(e => e.HeroId = 0);
+			weapon = GearHandlers.AddEquipment(player, WeaponTemplate);
+			// Twelve shards: ten compose a 4-star weapon, two are sold. Two stones: one normal refine.
+			player.EquipmentShards[WeaponShard] = 12;
+			player.Items[RefineStone] = 2;
+			// The gold of both bag expansions: (100 - 30) * 5 + 25 and (100 - 50) * 5 + 25.
+			player.Gold = 650;
+		}
+		Reload(player);
+		EquipsModule equips = ModuleManager.Instance.GetModule<EquipsModule>();
+		HeroModule heroes = ModuleManager.Instance.GetModule<HeroModule>();
+
+		// Wear: the team screen's empty weapon slot opens the change screen, whose cell puts the weapon on.
+		BattleTeamUIControl control = OpenTeam();
+		Click(Slot(control, Weapon));
+		EquipChangeUIManager change = Play.Screen<EquipChangeUIManager>(game, EnumUIType.theEquipChangeUI);
+		EquipChangeUICell cell = Cells<EquipChangeUICell>(change.equipTableview).First(c => c.ItemIndex == IndexOf(equips.GetEquipPartList(heroId, EnumEquipPart.Weapon), weapon.EquipId));
+		Answer("DoEquip", () => Click(cell.button_Equiped));
+		Assert.Equal(weapon.EquipId, heroes.GetHeroItemData(heroId).dicHeroEquips[Weapon]);
+		Assert.True(equips.GetEquipItemData(weapon.EquipId).IsEquiped);
+		lock (game.Server.State.Sync)
+			Assert.Equal(heroId, weapon.HeroId);
+
+		// Strengthen: the worn weapon's slot opens its info, its strengthen button the strengthen screen.
+		Play.Screen<BattleTeamUI>(game, EnumUIType.theTeamUI);
+		control = Control();
+		Click(Slot(control, Weapon));
+		EquipInfoUI info = Play.Screen<EquipInfoUI>(game, EnumUIType.theEquipInfoUI);
+		// A weapon below four stars is not refined (its tip, no screen).
+		Click(info.button_Xilian);
+		Assert.Equal(LanguageManager.Instance.GetText(30042), Tip());
+		Assert.Null(UIManager.Instance.GetUI<EquipRinseUI>(EnumUIType.theEquipRinseUI));
+		Click(info.button_Qianghua);
+		EquipUpUI up = Play.Screen<EquipUpUI>(game, EnumUIType.theEquipUpUI);
+		long silver = Silver();
+		Answer("StrengEquip", () => Click(up.button_Up));
+		Assert.Equal(2, equips.GetEquipItemData(weapon.EquipId).StrengLevel);
+		Assert.Equal(silver - 20, Silver());
+		lock (game.Server.State.Sync)
+			Assert.Equal(new[] { 2L, 20L, silver - 20 }, new[] { (long)weapon.StrengLevel, weapon.StrengSilver, player.Silver });
+
+		// Take off, from the info screen of the slot.
+		Click(up.button_Back);
+		Play.Screen<BattleTeamUI>(game, EnumUIType.theTeamUI);
+		control = Control();
+		Click(Slot(control, Weapon));
+		info = Play.Screen<EquipInfoUI>(game, EnumUIType.theEquipInfoUI);
+		Answer("UnEquip", () => Click(info.button_Xiexia));
+		Assert.False(heroes.GetHeroItemData(heroId).dicHeroEquips.ContainsKey(Weapon));
+		Assert.False(equips.GetEquipItemData(weapon.EquipId).IsEquiped);
+		lock (game.Server.State.Sync)
+			Assert.Equal(0, weapon.HeroId);
+
+		// Compose: the equipment screen's shard tab.
+		Click(Play.MainUI().button_Equip);
+		EquipUIManager equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
+		Click(equipUI.checkbox_EquipSoulList);
+		EquipUISoulCell soul = Cells<EquipUISoulCell>(equipUI.equipShardTabView).Single();
+		Answer("EquipShardCompose", () => Click(soul.button_Hechen));
+		Assert.Equal(2, equips.GetEquipShardNum(WeaponShard));
+		EquipItemData composed = equips.GetEquipList().Single(e => e.TemplateId == GoodWeaponTemplate);
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(2, player.EquipmentShards[WeaponShard]);
+			Assert.Contains(player.Equipments, e => e.EquipId == composed.EquipId && e.TemplateId == GoodWeaponTemplate);
+		}
+
+		// Refine the composed weapon: one normal reroll takes both stones and offers its values, which are kept.
+		Click(equipUI.checkbox_EquipList);
+		EquipUICell equipCell = Cells<EquipUICell>(equipUI.equipTableView).First(c => c.ItemIndex == IndexOf(equips.GetEquipList(), composed.EquipId));
+		Click(equipCell.button_Xilian);
+		EquipRinseUI rinse = Play.Screen<EquipRinseUI>(game, EnumUIType.theEquipRinseUI);
+		Answer("EquipmentRefine", () => Click(rinse.button_Rinse[0]));
+		Assert.Equal(0, ModuleManager.Instance.GetModule<BagModule>().GetPropsDataItemNum(RefineStone));
+		Answer("DoRefine", () => Click(rinse.button_DoRinse[2]));
+		Assert.Equal(new Dictionary<int, float> { { 100012, 5f }, { 100011, 20f } }, equips.GetEquipItemData(composed.EquipId).dicRefine);
+		// No stones left: the next reroll is refused with its tip and nothing is sent.
+		int refines = game.Server.RequestCount("EquipmentRefine");
+		Click(rinse.button_Rinse[0]);
+		Assert.Equal(LanguageManager.Instance.GetText(30088), Tip());
+		Assert.Equal(refines, game.Server.RequestCount("EquipmentRefine"));
+		lock (game.Server.State.Sync)
+		{
+			GameState.Equipment refined = player.Equipments.Find(e => e.EquipId == composed.EquipId);
+			Assert.Equal(new[] { 20f, 5f }, refined.Refine.Values);
+			Assert.Empty(refined.RefineShow);
+			Assert.False(player.Items.ContainsKey(RefineStone));
+		}
+
+		// Sell the strengthened weapon: its price and the silver spent on it.
+		Click(rinse.button_Close);
+		equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
+		Click(equipUI.button_Sell);
+		TheItemSellUIManager sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
+		Click(Cells<EquipSellUICell>(sell.selltableView).First(c => c.ItemIndex == IndexOf(equips.GetEquipSellList(), weapon.EquipId)).button_Self);
+		silver = Silver();
+		Answer("SellEquipment", () => Click(sell.button_Sell));
+		Assert.Null(equips.GetEquipItemData(weapon.EquipId));
+		Assert.Equal(silver + 120, Silver());
+		Assert.Equal(string.Format(LanguageManager.Instance.GetText(1000303), 120), Tip());
+
+		// Sell the two shards left.
+		Click(sell.button_Back);
+		equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
+		Click(equipUI.checkbox_EquipSoulList);
+		Click(equipUI.button_Sell);
+		sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
+		Click(Cells<EquipShardSellUICell>(sell.selltableView).Single().checkBox_Select);
+		Answer("SellEquipmentShard", () => Click(sell.button_Sell));
+		Assert.Equal(0, equips.GetEquipShardNum(WeaponShard));
+		Assert.Equal(silver + 160, Silver());
+
+		// Expand both bags, confirming the cost.
+		Click(sell.button_Back);
+		equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
+		Click(equipUI.button_Expand);
+		Answer("ExpandEquipShardBag", () => Click(MessageBox().button_Confire));
+		Click(equipUI.checkbox_EquipList);
+		Click(equipUI.button_Expand);
+		Answer("expandEquipmentBag", () => Click(MessageBox().button_Confire));
+		Assert.Equal(new[] { 105, 105 }, new[] { equips.equipMaxGuidNum, equips.equipShardMaxGuidNum });
+		Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
+		lock (game.Server.State.Sync)
+		{
+			Assert.DoesNotContain(player.Equipments, e => e.EquipId == weapon.EquipId);
+			Assert.Empty(player.EquipmentShards);
+			Assert.Equal(silver + 160, player.Silver);
+			Assert.Equal(new[] { 105, 105, 0 }, new[] { player.EquipBagSize, player.EquipShardBagSize, (int)player.Gold });
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	[Fact]
+	public void TreasuresAreWornRefinedTakenOffStrengthenedSoldAndTheirBagExpanded()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player player = Play.EnterMainCity(game);
+		GameState.Treasure book, forRefine, forStrength;
+		long heroId;
+		lock (game.Server.State.Sync)
+		{
+			heroId = player.MajorHeroId;
+			// Selling opens at level 9; the hero starts with no treasure on.
+			player.Heroes.Find(h => h.HeroId == heroId).Level = 10;
+			player.Treasures.ForEach(t => t.HeroId = 0);
+			player.Treasures.RemoveAll(t => t.TemplateId == BookTemplate);
+			// A book to work on, a copy of it that its first refine takes, another that strengthening feeds it.
+			book = GearHandlers.AddTreasure(player, BookTemplate);
+			forRefine = GearHandlers.AddTreasure(player, BookTemplate);
+			forStrength = GearHandlers.AddTreasure(player, BookTemplate);
+			// The refine's 500 silver and the strengthening's 15 a point of experience (50); the bag expansion's gold.
+			player.Silver = 2000;
+			player.Gold = 375;
+		}
+		Reload(player);
+		BagModule bag = ModuleManager.Instance.GetModule<BagModule>();
+		HeroModule heroes = ModuleManager.Instance.GetModule<HeroModule>();
+
+		// Wear: the team screen's empty book slot opens the treasure change screen.
+		BattleTeamUIControl control = OpenTeam();
+		Click(Slot(control, Book));
+		TreasureChangeUIManager change = Play.Screen<TreasureChangeUIManager>(game, EnumUIType.theTreasureChangeUI);
+		List<TreasureItemData> books = bag.GetTreasureListByPartIndex(heroId, EnumEquipPart.Book);
+		TreasureChangeCellUI cell = Cells<TreasureChangeCellUI>(change.treasuretableView).First(c => c.ItemIndex == books.FindIndex(t => t.ItemId == book.TalismanId));
+		Answer("EquipTalisman", () => Click(cell.button_Equip));
+		Assert.Equal(book.TalismanId, heroes.GetHeroItemData(heroId).dicHeroEquips[Book]);
+		Assert.Equal(heroId, bag.GetTreasureData(book.TalismanId).EquipHeroId);
+
+		// Refine, from the slot's treasure screen: a copy of the book and 500 silver.
+		Play.Screen<BattleTeamUI>(game, EnumUIType.theTeamUI);
+		Click(Slot(Control(), Book));
+		TreasureInfoUI info = Play.Screen<TreasureInfoUI>(game, EnumUIType.theTreasureInfoUI);
+		Click(info.button_TeamRefine);
+		TreasureRefiningUI refining = Play.Screen<TreasureRefiningUI>(game, EnumUIType.theTreasureRefiningUI);
+		Answer("RefineTalisman", () => Click(refining.button_Refining));
+		TreasureItemData refined = bag.GetTreasureData(book.TalismanId);
+		Assert.Equal(1, refined.RefineLevel);
+		Assert.Equal(10, refined.dictRefine[100012]);
+		Assert.Null(bag.GetTreasureData(forRefine.TalismanId));
+		Assert.Equal("1500", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
+
+		// Take off, from the slot's treasure screen.
+		Click(refining.button_Back);
+		Play.Screen<BattleTeamUI>(game, EnumUIType.theTeamUI);
+		Click(Slot(Control(), Book));
+		info = Play.Screen<TreasureInfoUI>(game, EnumUIType.theTreasureInfoUI);
+		Answer("UnEquipTalisman", () => Click(info.button_TeamDisboard));
+		Assert.False(heroes.GetHeroItemData(heroId).dicHeroEquips.ContainsKey(Book));
+		Assert.Equal(0, bag.GetTreasureData(book.TalismanId).EquipHeroId);
+
+		// Strengthen, from the bag's treasure tab: nothing to feed is refused with its tip; the auto fill feeds the copy.
+		Click(Play.MainUI().button_Bag);
+		BagUI bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		Click(bagUI.checkbox_TreasureList);
+		BagTreasureCellUI bagCell = null;
+		Assert.True(game.RunUntil(() => (bagCell = Cells<BagTreasureCellUI>(bagUI.panel_TreasureList).FirstOrDefault(c => c.lable_Refine.text == "1")) != null, 300));
+		Click(bagCell.button_QiangHua);
+		BagTreasureStrengthenUI strengthen = Play.Screen<BagTreasureStrengthenUI>(game, EnumUIType.theTreasureStrengthenUI);
+		int strengthens = game.Server.RequestCount("StrengTalisman");
+		Click(strengthen.button_Strengthen);
+		Assert.Equal(LanguageManager.Instance.GetText(1000785), Tip());
+		Assert.Equal(strengthens, game.Server.RequestCount("StrengTalisman"));
+		Click(strengthen.button_AutoAdd);
+		Assert.Equal(new List<long> { forStrength.TalismanId }, bag.addTreasureExpList);
+		Answer("StrengTalisman", () => Click(strengthen.button_Strengthen));
+		Assert.Equal(new[] { 1, 50 }, new[] { bag.GetTreasureData(book.TalismanId).StrengLevel, bag.GetTreasureData(book.TalismanId).CumulativeExp });
+		Assert.Null(bag.GetTreasureData(forStrength.TalismanId));
+		Assert.Equal("750", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
+
+		// Sell it from the bag: its price and 15 silver a point of its experience.
+		game.RunUntil(() => false, 40);
+		Click(strengthen.button_Back);
+		bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		Click(bagUI.button_Sell);
+		TheItemSellUIManager sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
+		List<TreasureItemData> sellable = bag.GetTreasureSellList();
+		Click(Cells<BagTreasureSellCellUI>(sell.selltableView).First(c => c.ItemIndex == sellable.FindIndex(t => t.ItemId == book.TalismanId)).button_Self);
+		Answer("SellTalisman", () => Click(sell.button_Sell));
+		Assert.Null(bag.GetTreasureData(book.TalismanId));
+		Assert.Equal("1700", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
+
+		// Expand the treasure bag.
+		Click(sell.button_Back);
+		bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		Click(bagUI.button_Expand);
+		Answer("ExpendTalismanBag", () => Click(MessageBox().button_Confire));
+		Assert.Equal(105, bag.maxTreasureMaxNum);
+		lock (game.Server.State.Sync)
+		{
+			Assert.DoesNotContain(player.Treasures, t => t.TemplateId == BookTemplate);
+			Assert.Equal(new long[] { 1700, 0, 105 }, new long[] { player.Silver, player.Gold, player.TreasureBagSize });
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	#region Helpers
+	/// <summary>
+	/// Logs the shared player out and in again, as Play.EnterMainCity with reload does, so that the data load shows what
+	/// the test set up on the stand-in; but the login scene logs the stored account in by itself (LoginUI), so that
+	/// login and its server list are let finish first, and two logins don't cross.
+	/// </summary>
+	private void Reload(GameState.Player player)
+	{
+		Game.Instance.Logout(true);
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
+		if (LoginData.Instance.GetAccountName().Length > 0)
+			Assert.True(game.RunUntil(() => LoginData.Instance.IsUserLoginSuccess && UIManager.Instance.GetUI<TheConnectUI>(EnumUIType.theConnectUI) == null, 600));
+		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
+		if (!LoginData.Instance.IsUserLoginSuccess || LoginData.Instance.GetAccountName() != Play.SharedAccount)
+		{
+			using (Heard listed = Heard.Listen("login_ServerList_Ok"))
+			{
+				loginModule.SendUserLoginMessage(Play.SharedAccount, Play.Password);
+				Assert.True(game.RunUntil(() => listed.Count > 0, 600));
+			}
+		}
+		LoginData.Instance.currSelectServerId = player.ServerId;
+		loginModule.SendGetPlayerStatusMessage();
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready
+			&& Play.MainUI() != null && Play.MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
+	}
+
+	private BattleTeamUIControl OpenTeam()
+	{
+		Click(Play.MainUI().button_Team);
+		Play.Screen<BattleTeamUI>(game, EnumUIType.theTeamUI);
+		return Control();
+	}
+
+	/// <summary>
+	/// The team screen's control panel (its prefab under panel_Control).
+	/// </summary>
+	private BattleTeamUIControl Control()
+	{
+		BattleTeamUI team = UIManager.Instance.GetUI<BattleTeamUI>(EnumUIType.theTeamUI);
+		BattleTeamUIControl control = null;
+		Assert.True(game.RunUntil(() =>
+		{
+			foreach (Transform child in team.panel_Control.transform)
+				if (child.name.StartsWith("TheTeamUI_Control", StringComparison.Ordinal))
+					control = child.GetComponent<BattleTeamUIControl>();
+			return control != null;
+		}, 100));
+		// The panel fills in once it has slid to the chosen hero.
+		game.RunUntil(() => false, 40);
+		return control;
+	}
+
+	private static UIButton Slot(BattleTeamUIControl control, int part)
+	{
+		return control.button_Equips.Single(b => b.name == "Button_" + part);
+	}
+
+	private static T[] Cells<T>(Component list) where T : Component
+	{
+		return list.GetComponentsInChildren<T>();
+	}
+
+	private static int IndexOf(List<EquipItemData> list, long equipId)
+	{
+		return list.FindIndex(e => e.EquipId == equipId);
+	}
+
+	private static long Silver()
+	{
+		return long.Parse(PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
+	}
+
+	/// <summary>
+	/// The tip shown now (a tip replaced in this frame goes at its end).
+	/// </summary>
+	private string Tip()
+	{
+		game.RunUntil(() => false, 1);
+		return Play.Tip();
+	}
+
+	private static MessageBox MessageBox()
+	{
+		return GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>();
+	}
+
+	/// <summary>
+	/// Does the action and runs frames until the answer of the request has been handled.
+	/// </summary>
+	private void Answer(string request, System.Action action)
+	{
+		using (Heard heard = Heard.Listen(request))
+		{
+			action();
+			Assert.True(game.RunUntil(() => heard.Count > 0, 600), "no answer to " + request);
+		}
+		// The screens' effects and refreshes that follow an answer.
+		game.RunUntil(() => false, 40);
+	}
+
+	/// <summary>
+	/// Clicks as a player does: once the screen takes input again (MainUI locks it while sliding in, ButtonScript
+	/// takes one click in 0.3 seconds).
+	/// </summary>
+	private void Click(Component button)
+	{
+		float since = UIManager.Instance.openUITimeCount;
+		Assert.True(game.RunUntil(() => !Game.Instance.isLockScreen && UIManager.Instance.openUITimeCount - since >= 0.35f, 600), "the screen stays locked");
+		Play.Click(button);
+	}
+	#endregion
+}
