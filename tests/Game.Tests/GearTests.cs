@@ -11,7 +11,7 @@ using Xunit;
 /// and the team screen's auto equip and auto strengthen.
 /// </summary>
 [Collection("Game")]
-public class GearTests
+public class GearTests : IDisposable
 {
 	private const int Weapon = 1000102;
 	private const int Book = 1000105;
@@ -26,6 +26,15 @@ public class GearTests
 	public GearTests(StartedGame game)
 	{
 		this.game = game;
+	}
+
+	/// <summary>
+	/// Each test ends at the login scene, as the game starts, the stored account's own login (LoginUI) done.
+	/// </summary>
+	public void Dispose()
+	{
+		if (!(Game.Instance.CurrentScene is LoginScene))
+			LogOut();
 	}
 
 	[Fact]
@@ -98,9 +107,11 @@ public class GearTests
 		EquipUIManager equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
 		Click(equipUI.checkbox_EquipSoulList);
 		EquipUISoulCell soul = Cells<EquipUISoulCell>(equipUI.equipShardTabView).Single();
+		List<long> held = equips.GetEquipList().Select(e => e.EquipId).ToList();
 		Answer("EquipShardCompose", () => Click(soul.button_Hechen));
 		Assert.Equal(2, equips.GetEquipShardNum(WeaponShard));
-		EquipItemData composed = equips.GetEquipList().Single(e => e.TemplateId == GoodWeaponTemplate);
+		EquipItemData composed = equips.GetEquipList().Single(e => !held.Contains(e.EquipId));
+		Assert.Equal(GoodWeaponTemplate, composed.TemplateId);
 		lock (game.Server.State.Sync)
 		{
 			Assert.Equal(2, player.EquipmentShards[WeaponShard]);
@@ -275,6 +286,67 @@ public class GearTests
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
+	[Fact]
+	public void TheTeamScreenEquipsTheBestPiecesAndStrengthensThem()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player player = Play.EnterMainCity(game);
+		GameState.Equipment weapon;
+		GameState.Treasure book;
+		long heroId;
+		lock (game.Server.State.Sync)
+		{
+			heroId = player.MajorHeroId;
+			player.Heroes.Find(h => h.HeroId == heroId).Level = 10;
+			player.Equipments.ForEach(e => e.HeroId = 0);
+			player.Treasures.ForEach(t => t.HeroId = 0);
+			// A 4-star weapon, the best of its part, and the only book; silver for strengthening. VIP stays 0 for now.
+			weapon = GearHandlers.AddEquipment(player, GoodWeaponTemplate);
+			player.Treasures.RemoveAll(t => t.TemplateId == BookTemplate);
+			book = GearHandlers.AddTreasure(player, BookTemplate);
+			player.Silver = 2000;
+			player.VipLevel = 0;
+		}
+		Reload(player);
+
+		// Auto equip: the best free piece on each empty slot.
+		BattleTeamUIControl control = OpenTeam();
+		Answer("atuoEquip", () => Click(control.button_EquipGot));
+		HeroItemData hero = ModuleManager.Instance.GetModule<HeroModule>().GetHeroItemData(heroId);
+		Assert.Equal(weapon.EquipId, hero.dicHeroEquips[Weapon]);
+		Assert.Equal(book.TalismanId, hero.dicHeroEquips[Book]);
+		Assert.Equal(LanguageManager.Instance.GetText(30072), Tip());
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(new[] { heroId, heroId }, new[] { weapon.HeroId, book.HeroId });
+			Assert.Equal(new[] { 1000101, 1000102, 1000103, 1000104 }, player.Equipments.FindAll(e => e.HeroId == heroId)
+				.Select(e => int.Parse(game.Server.Tables.Row("EquipmentPrototype", e.TemplateId)["part"])).OrderBy(p => p));
+		}
+
+		// Auto strengthen opens at VIP 2: below it, its tip and nothing sent.
+		int strengthens = game.Server.RequestCount("AutoStrengEquipment");
+		Click(control.button_Strengthen);
+		Assert.Equal(LanguageManager.Instance.GetText(30178), Tip());
+		Assert.Equal(strengthens, game.Server.RequestCount("AutoStrengEquipment"));
+
+		// At VIP 2 (set on the stand-in, as a paid VIP would be): every worn piece as far as the silver goes.
+		lock (game.Server.State.Sync)
+			player.VipLevel = 2;
+		Reload(player);
+		EquipsModule equips = ModuleManager.Instance.GetModule<EquipsModule>();
+		control = OpenTeam();
+		Answer("AutoStrengEquipment", () => Click(control.button_Strengthen));
+		Assert.True(equips.GetEquipItemData(weapon.EquipId).StrengLevel > 1);
+		lock (game.Server.State.Sync)
+		{
+			foreach (GameState.Equipment worn in player.Equipments.FindAll(e => e.HeroId == heroId))
+				Assert.Equal(worn.StrengLevel, equips.GetEquipItemData(worn.EquipId).StrengLevel);
+			Assert.True(player.Silver < 2000);
+			Assert.Equal(player.Silver.ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
 	#region Helpers
 	/// <summary>
 	/// Logs the shared player out and in again, as Play.EnterMainCity with reload does, so that the data load shows what
@@ -283,10 +355,7 @@ public class GearTests
 	/// </summary>
 	private void Reload(GameState.Player player)
 	{
-		Game.Instance.Logout(true);
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
-		if (LoginData.Instance.GetAccountName().Length > 0)
-			Assert.True(game.RunUntil(() => LoginData.Instance.IsUserLoginSuccess && UIManager.Instance.GetUI<TheConnectUI>(EnumUIType.theConnectUI) == null, 600));
+		LogOut();
 		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
 		if (!LoginData.Instance.IsUserLoginSuccess || LoginData.Instance.GetAccountName() != Play.SharedAccount)
 		{
@@ -300,6 +369,14 @@ public class GearTests
 		loginModule.SendGetPlayerStatusMessage();
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready
 			&& Play.MainUI() != null && Play.MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
+	}
+
+	private void LogOut()
+	{
+		Game.Instance.Logout(true);
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
+		if (LoginData.Instance.GetAccountName().Length > 0)
+			Assert.True(game.RunUntil(() => LoginData.Instance.IsUserLoginSuccess && UIManager.Instance.GetUI<TheConnectUI>(EnumUIType.theConnectUI) == null, 600));
 	}
 
 	private BattleTeamUIControl OpenTeam()
