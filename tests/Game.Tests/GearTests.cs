@@ -146,6 +146,7 @@ public class GearTests : IDisposable
 		Click(equipUI.button_Sell);
 		TheItemSellUIManager sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
 		Click(Cells<EquipSellUICell>(sell.selltableView).First(c => c.ItemIndex == IndexOf(equips.GetEquipSellList(), weapon.EquipId)).button_Self);
+		Assert.Equal("120", sell.label_Silver.text);
 		silver = Silver();
 		Answer("SellEquipment", () => Click(sell.button_Sell));
 		Assert.Null(equips.GetEquipItemData(weapon.EquipId));
@@ -344,6 +345,77 @@ public class GearTests : IDisposable
 			Assert.True(player.Silver < 2000);
 			Assert.Equal(player.Silver.ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	[Fact]
+	public void ANewCharacterHasAPieceOfEquipmentForEachPartAndATreasureForEachTreasurePart()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player player = Play.EnterMainCity(game, "gearnew");
+		List<EquipItemData> equipment = ModuleManager.Instance.GetModule<EquipsModule>().GetEquipList();
+		List<TreasureItemData> treasures = ModuleManager.Instance.GetModule<BagModule>().GetTreasureList();
+		Assert.Equal(new[] { 1000101, 1000102, 1000103, 1000104 }, equipment.Select(e => e.equipmentPrototype.Part).OrderBy(p => p));
+		Assert.Equal(new[] { 1000105, 1000106 }, treasures.Select(t => t.talismanPrototype.Part).OrderBy(p => p));
+		Assert.DoesNotContain(equipment, e => e.IsEquiped);
+		Assert.DoesNotContain(treasures, t => t.EquipHeroId != 0);
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(equipment.Select(e => e.EquipId).OrderBy(id => id), player.Equipments.Select(e => e.EquipId));
+			Assert.Equal(treasures.Select(t => t.ItemId).OrderBy(id => id), player.Treasures.Select(t => t.TalismanId));
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	[Fact]
+	public void StrengtheningAtTheCapSellingNothingAndRefiningWithoutACopyAreRefusedWithTheirTips()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player player = Play.EnterMainCity(game);
+		GameState.Equipment weapon;
+		lock (game.Server.State.Sync)
+		{
+			// Level 10: strengthening stops at 20, selling is open. The only book has no copy for its refine (its silver
+			// is there).
+			player.Heroes.Find(h => h.HeroId == player.MajorHeroId).Level = 10;
+			player.Silver = 2000;
+			weapon = GearHandlers.AddEquipment(player, WeaponTemplate);
+			weapon.StrengLevel = 20;
+			player.Treasures.RemoveAll(t => t.TemplateId == BookTemplate);
+			GearHandlers.AddTreasure(player, BookTemplate);
+		}
+		Reload(player);
+		EquipsModule equips = ModuleManager.Instance.GetModule<EquipsModule>();
+		int strengthens = game.Server.RequestCount("StrengEquip");
+		int sales = game.Server.RequestCount("SellEquipment");
+		int refines = game.Server.RequestCount("RefineTalisman");
+
+		Click(Play.MainUI().button_Equip);
+		EquipUIManager equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
+		Click(Cells<EquipUICell>(equipUI.equipTableView).First(c => c.ItemIndex == IndexOf(equips.GetEquipList(), weapon.EquipId)).button_QiangHua);
+		EquipUpUI up = Play.Screen<EquipUpUI>(game, EnumUIType.theEquipUpUI);
+		Click(up.button_Up);
+		Assert.Equal(LanguageManager.Instance.GetText(30089), Tip());
+
+		Click(up.button_Back);
+		equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
+		Click(equipUI.button_Sell);
+		TheItemSellUIManager sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
+		Click(sell.button_Sell);
+		Assert.Equal(LanguageManager.Instance.GetText(1000759), Tip());
+
+		Click(Play.MainUI().button_Bag);
+		BagUI bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		Click(bagUI.checkbox_TreasureList);
+		BagTreasureCellUI bookCell = null;
+		Assert.True(game.RunUntil(() => (bookCell = Cells<BagTreasureCellUI>(bagUI.panel_TreasureList).FirstOrDefault(c => c.label_Name.text.EndsWith("_" + BookTemplate, StringComparison.Ordinal))) != null, 300));
+		Click(bookCell.button_JinLian);
+		TreasureRefiningUI refining = Play.Screen<TreasureRefiningUI>(game, EnumUIType.theTreasureRefiningUI);
+		Click(refining.button_Refining);
+		Assert.Equal(LanguageManager.Instance.GetText(30069), Tip());
+
+		Assert.Equal(new[] { strengthens, sales, refines },
+			new[] { game.Server.RequestCount("StrengEquip"), game.Server.RequestCount("SellEquipment"), game.Server.RequestCount("RefineTalisman") });
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
