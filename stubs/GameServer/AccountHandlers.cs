@@ -372,6 +372,8 @@ namespace GameServerStandIn
 			answer["equipMapEntity"] = GearHandlers.EquipMapEntity(player);
 			// BagModule
 			answer["talismanMapEntity"] = GearHandlers.TalismanMapEntity(player);
+			// SnatchModule: the treasure shards
+			answer["talismanShardMapEntity"] = GearHandlers.TalismanShardMapEntity(player);
 			JsonArray bagList = new JsonArray();
 			foreach (KeyValuePair<int, int> item in player.Items)
 				bagList.Add(new JsonObject { ["templateID"] = item.Key, ["num"] = item.Value });

@@ -5,7 +5,8 @@
 // EquipmentComposePrototype, EquipLevelUpPrototype, TalismanPrototype, IntensifyPrototype). Answers carry what the
 // client's handlers read, and in "itemMap" the blocks its filtration classes apply (FiltrationModules: equipList,
 // removeEquipmentList, removeEquipmentShardList, removeTalismanList, bagItem, WalletEntity).
-// A new character gets one piece of equipment for each equipment part and one treasure for each treasure part.
+// It also gives the data load's blocks of them (equipment and its shards, treasures and their shards, what each hero
+// wears), and a new character one piece of equipment for each equipment part and one treasure for each treasure part.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -17,7 +18,6 @@ namespace GameServerStandIn
 		public const int ErrorNoGear = 40;
 		public const int ErrorGearRule = 41;
 		public const int ErrorNotEnough = 42;
-		private const int ErrorBadList = AccountHandlers.ErrorBadRequest;
 
 		// Equipment parts and treasure parts: the hero's equipment slots (EnumEquipPart).
 		public static readonly int[] EquipParts = { 1000101, 1000102, 1000103, 1000104 };
@@ -194,6 +194,17 @@ namespace GameServerStandIn
 			foreach (GameState.Treasure treasure in player.Treasures)
 				talismanMap[treasure.TalismanId.ToString()] = TreasureEntity(treasure);
 			return new JsonObject { ["maxTalismanNum"] = player.TreasureBagSize, ["talismanMap"] = talismanMap };
+		}
+
+		/// <summary>
+		/// The data load's treasure shards (SnatchModule's talismanShardMapEntity).
+		/// </summary>
+		public static JsonArray TalismanShardMapEntity(GameState.Player player)
+		{
+			JsonArray shards = new JsonArray();
+			foreach (KeyValuePair<int, int> shard in player.TreasureShards)
+				shards.Add(ShardEntity(shard.Key, shard.Value));
+			return shards;
 		}
 
 		/// <summary>
@@ -469,7 +480,7 @@ namespace GameServerStandIn
 					sold.Add(equipment);
 			}
 			if (sold.Count == 0)
-				return AccountHandlers.Error(ErrorBadList, "SellEquipment: nothing to sell");
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "SellEquipment: nothing to sell");
 			long silver = 0;
 			JsonArray removed = new JsonArray();
 			foreach (GameState.Equipment equipment in sold)
@@ -501,7 +512,7 @@ namespace GameServerStandIn
 					sold.Add((int)id);
 			}
 			if (sold.Count == 0)
-				return AccountHandlers.Error(ErrorBadList, "SellEquipmentShard: nothing to sell");
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "SellEquipmentShard: nothing to sell");
 			long silver = 0;
 			JsonArray removed = new JsonArray();
 			foreach (int shardId in sold)
@@ -650,7 +661,7 @@ namespace GameServerStandIn
 				fed.Add(material);
 			}
 			if (fed.Count == 0)
-				return AccountHandlers.Error(ErrorBadList, "StrengTalisman: nothing to feed");
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengTalisman: nothing to feed");
 			long silver = (long)exp * TreasureExpSilver;
 			if (silver > player.Silver)
 				return AccountHandlers.Error(ErrorNotEnough, "StrengTalisman: not enough silver");
@@ -757,7 +768,7 @@ namespace GameServerStandIn
 					sold.Add(treasure);
 			}
 			if (sold.Count == 0)
-				return AccountHandlers.Error(ErrorBadList, "SellTalisman: nothing to sell");
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "SellTalisman: nothing to sell");
 			long silver = 0;
 			JsonArray removed = new JsonArray();
 			foreach (GameState.Treasure treasure in sold)
