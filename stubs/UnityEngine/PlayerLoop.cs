@@ -424,7 +424,7 @@ namespace UnityEngine
 			if (!(copy is MonoBehaviour) || !type.Assembly.GetName().Name.StartsWith("Assembly-CSharp", StringComparison.Ordinal))
 				return;
 			object fresh = null;
-			for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+			for (Type t = type; t.Assembly == type.Assembly; t = t.BaseType)
 				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (field.IsInitOnly || (!field.IsNotSerialized && (field.IsPublic || field.IsDefined(typeof(SerializeField), true))))
