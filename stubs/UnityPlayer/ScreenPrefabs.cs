@@ -1,7 +1,8 @@
 // Stand-in for the Unity player (the host's part): the screens' prefabs, which the project does not carry.
 // Each screen's prefab (the path UIManager.GetPrefabPathFromType gives an EnumUIType) carries the BaseUI script whose
 // GetUIType() returns that type; the engine stand-in gives its serialized fields their blank widgets (Placeholder).
-// Where several scripts return the same type, the prefab carries the one that the code asks UIManager.GetUI<T> for.
+// Where several scripts return the same type, the prefab carries the one that the code asks UIManager.GetUI<T> for;
+// where two types share a prefab, it carries the script of the first found.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -20,6 +21,7 @@ public static class ScreenPrefabs
 		HashSet<Type> asked = AskedOfGetUI(game);
 
 		Dictionary<string, Type> scripts = new Dictionary<string, Type>();
+		Dictionary<string, object> types = new Dictionary<string, object>();
 		foreach (Type type in game.GetTypes())
 		{
 			if (type.IsAbstract || !baseUI.IsAssignableFrom(type))
@@ -30,13 +32,16 @@ public static class ScreenPrefabs
 			if (string.IsNullOrEmpty(path))
 				continue;
 			Type other;
-			if (!scripts.TryGetValue(path, out other) || (!asked.Contains(other) && asked.Contains(type)))
+			if (!scripts.TryGetValue(path, out other) || (uiType.Equals(types[path]) && !asked.Contains(other) && asked.Contains(type)))
+			{
 				scripts[path] = type;
+				types[path] = uiType;
+			}
 		}
 		foreach (KeyValuePair<string, Type> screen in scripts)
 		{
 			Type script = screen.Value;
-			Resources.RegisterPrefab(screen.Key, prefab => prefab.AddComponent(script));
+			Resources.RegisterPrefab(screen.Key, prefab => ScreenContents.Put(prefab.AddComponent(script)));
 		}
 	}
 
@@ -52,9 +57,14 @@ public static class ScreenPrefabs
 			{
 				method = module.ResolveMethod(0x2B000000 | row);
 			}
-			catch (ArgumentException)
+			catch (ArgumentOutOfRangeException)
 			{
 				return asked;
+			}
+			catch (ArgumentException)
+			{
+				// An instantiation over a generic method's own type parameters, which resolves only in its context.
+				continue;
 			}
 			if (method.Name == "GetUI" && method.IsGenericMethod && method.DeclaringType.Name == "UIManager")
 				asked.Add(method.GetGenericArguments()[0]);
