@@ -1,14 +1,16 @@
 /// <summary>
-/// Challenge fight against another player's team (scene 8, a friend challenge): nothing is sent to
-/// the server, and the result screen leads back to the friend screen.
+/// Challenge fight against another player's team (scene 8, a friend challenge): the result is sent
+/// as friendFight, and the result screen leads back to the friend screen.
 /// </summary>
 public class ChallengeScene : FastEndBattleScene
 {
-    private ArenaModule arenaModule;
+    private FriendModule friendModule;
+    private EnemyTeamModule enemyModule;
 
     protected override void OnLoad()
     {
-        arenaModule = ModuleManager.Instance.GetModule<ArenaModule>();
+        friendModule = ModuleManager.Instance.GetModule<FriendModule>();
+        enemyModule = ModuleManager.Instance.GetModule<EnemyTeamModule>();
         base.OnLoad();
     }
 
@@ -33,12 +35,12 @@ public class ChallengeScene : FastEndBattleScene
     }
 
     /// <summary>
-    /// No request goes out, so the replay is let go as if the server had answered.
+    /// The replay waits for the friendFight answer (FriendModule sends battle_MessageBack).
     /// </summary>
     protected override void SendDungeonStartMessage()
     {
         base.SendDungeonStartMessage();
-        isBattleMessageBack = true;
+        friendModule.SendFriendFightMessage(enemyModule.EnemyID, isVictory);
     }
 
     public override void battleEnd(bool isSuccess)
@@ -76,11 +78,8 @@ public class ChallengeScene : FastEndBattleScene
         }
         else if (camp == EnumCampType.EnumMonsterCamp)
         {
-            string name;
-            if (arenaModule.GetChallengerName(out name))
-            {
-                return name;
-            }
+            // FriendJiaoLiuTiaoZhanUI names the friend before the scene loads.
+            return enemyModule.EnemyName;
         }
         return string.Empty;
     }

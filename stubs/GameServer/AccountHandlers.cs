@@ -640,8 +640,8 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// The chat poll (ChatModule.SendChatReceiveMessage). Channel 5 is the heartbeat: its one message has as
-		/// body the player status (HeartbeatModule.Heartbeat). Chat messages are not kept, so the other channels
-		/// get none. starTime is where the next poll starts; systemTime resyncs the client clock.
+		/// body the player status (HeartbeatModule.Heartbeat). The other channels get the chat messages kept since
+		/// startTime (SocialHandlers). starTime is where the next poll starts; systemTime resyncs the client clock.
 		/// </summary>
 		private JsonObject ChatReceive(GameServer.Request request)
 		{
@@ -651,6 +651,7 @@ namespace GameServerStandIn
 				return error;
 			long now = GameState.Now();
 			long channelId = Number(request.Data, "channelID", 0);
+			long startTime = Number(request.Data, "startTime", 0);
 			long endTime = Number(request.Data, "endTime", 0);
 			JsonArray msgList = new JsonArray();
 			if (channelId == 5)
@@ -663,6 +664,7 @@ namespace GameServerStandIn
 					["senderGroupID"] = "0", ["senderVipLevel"] = 0, ["senderType"] = 5, ["type"] = 1,
 				});
 			}
+			SocialHandlers.AddChatMessages(state, player, channelId, startTime, endTime, msgList);
 			return new JsonObject
 			{
 				["code"] = 0, ["channelType"] = channelId, ["starTime"] = endTime > 0 ? endTime : now,

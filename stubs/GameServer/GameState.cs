@@ -94,6 +94,19 @@ namespace GameServerStandIn
 			// Snatch and avoiding war (SnatchHandlers)
 			// World boss, idle hang, monkey (BossHandlers)
 			// Friends, chat, mail (SocialHandlers)
+			// Friends' player ids ("serverId-accountId", as the client's LoginData.PlayerID).
+			public List<string> Friends = new List<string>();
+			// Friends this player gave energy to, energy gifts waiting to be taken, and how many more it may take.
+			public HashSet<string> EnergyGivenTo = new HashSet<string>();
+			public List<SocialHandlers.Present> Presents = new List<SocialHandlers.Present>();
+			public int NextPresentIndex = 1;
+			public int PresentNum = SocialHandlers.MaxPresentNum;
+			// Friendly fights: this player's against each friend, all of its own, and how often it was challenged.
+			public Dictionary<string, int> FriendAttackNum = new Dictionary<string, int>();
+			public int AttackFriendNum;
+			public int BeAttackNum;
+			public List<SocialHandlers.Mail> Mails = new List<SocialHandlers.Mail>();
+			public int NextMailIndex = 1;
 			// Legion (LegionHandlers)
 			// Tasks, achievements, rankings, reward centre (TaskHandlers)
 			// Official events (EventHandlers)
@@ -142,6 +155,12 @@ namespace GameServerStandIn
 		// Snatch and avoiding war (SnatchHandlers)
 		// World boss, idle hang, monkey (BossHandlers)
 		// Friends, chat, mail (SocialHandlers)
+		// Every character in creation order (recommended friends, search by name, mail and chat receivers).
+		public readonly List<Player> SocialPlayers = new List<Player>();
+		// Chat messages of all channels, oldest first; the battle reports that mail points at (report id -> battle string).
+		public readonly List<SocialHandlers.ChatMessage> ChatMessages = new List<SocialHandlers.ChatMessage>();
+		public readonly Dictionary<long, string> BattleReports = new Dictionary<long, string>();
+		public long NextReportId = 1;
 		// Legion (LegionHandlers)
 		// Tasks, achievements, rankings, reward centre (TaskHandlers)
 		// Official events (EventHandlers)

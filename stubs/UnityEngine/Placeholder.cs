@@ -1,10 +1,10 @@
 // Stand-in for the Unity engine: what a blank placeholder prefab (art the project does not carry) holds.
 // A script on a blank prefab holds what the prefab would for its serialized fields (public or [SerializeField], not
-// [HideInInspector], [NonSerialized] or static): a blank child named after the field, holding a component of the
-// field's type, or the child itself for a GameObject field; arrays and lists get ArrayLength such children (or as
+// [HideInInspector], [NonSerialized] or static): a blank child named after the field (in a blank container of its
+// own), holding a component of the field's type, or the child itself for a GameObject field; arrays and lists get ArrayLength such children (or as
 // many as the field's own initial array holds); [Serializable] classes are filled the same way. A blank object that
 // holds no script of the game yet takes the script that the code first asks of it (GetComponent), as a cell prefab
-// carries the script that its screen gets from it; a widget asked of it is added too. Transform.Find on a blank object
+// carries the script that its screen gets from it; a widget or a collider asked of it is added too. Transform.Find on a blank object
 // finds, or makes, a blank child.
 using System;
 using System.Collections;
@@ -28,11 +28,12 @@ namespace UnityEngine
 		}
 
 		// The component that GetComponent asks a blank object for and that it lacks, or null when it takes none:
-		// engine parts, abstract types, and a second script of the game.
+		// engine parts (but a collider: a prefab's widget carries the collider its clicks reach), abstract types,
+		// and a second script of the game.
 		internal static Component Take(GameObject go, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters
-				|| type.Assembly == typeof(Component).Assembly)
+				|| (type.Assembly == typeof(Component).Assembly && !typeof(Collider).IsAssignableFrom(type)))
 				return null;
 			if (IsGameScript(type))
 				foreach (Component c in go.m_Components)
@@ -101,7 +102,9 @@ namespace UnityEngine
 
 		static object Make(Type type, GameObject owner, string name, int depth)
 		{
-			GameObject child = Child(owner, name);
+			// A prefab's widget sits in a container of its own (a tab's page, a group), not right under the prefab's
+			// root: code that hides a widget's parent (EmailUI's tab pages) hides that container, not the whole prefab.
+			GameObject child = Child(Child(owner, name + "Container"), name);
 			if (type == typeof(GameObject))
 				return child;
 			if (type == typeof(Transform))

@@ -52,6 +52,8 @@ public static class Program
 		// ChangeScene (id 4): Game.AsyncLoadScene looks up "TheLoadingUI" and its ChangeSceneUI.
 		PlayerLoop.RegisterScene("ChangeScene", () => Build("TheLoadingUI", "ChangeSceneUI",
 			"slider_Loading", "sprite_Monkey", "Lbl_Progress", "Lbl_Tips", "Lbl_Content", "Sprite_Content"));
+		// The main city's scene file (scene 3, "newLevel_a"): its main camera, which MainScene hands to CameraManager.
+		PlayerLoop.RegisterScene("newLevel_a", BuildMainCity);
 		// The battle scene files (a dungeon's prefab value, e.g. "1001"; "1004" for the arena-like battles): their SceneRender
 		// and main camera.
 		foreach (string battleScene in new[] { "1001", "1004" })
@@ -77,6 +79,14 @@ public static class Program
 		GameObject go = new GameObject(start);
 		go.AddComponent(startType);
 		return go;
+	}
+
+	// The main city as its file holds it: the main camera.
+	static void BuildMainCity()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
 	}
 
 	// A battle scene as its file holds it: the main camera, and the SceneRender with its prefabs (set before it wakes):
