@@ -286,7 +286,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Takes the gift of the index (FriendModule.ResponseGetFriendEnergyData: presentNum, showMap).
+		/// Takes the gift of the index (FriendModule.ResponseGetFriendEnergyData: presentNum, showMap; the energy in
+		/// itemMap, whose blocks FiltrationModules hands to the classes of their names).
 		/// </summary>
 		private JsonObject GetFriendEnergy(GameServer.Request request)
 		{
@@ -329,7 +330,7 @@ namespace GameServerStandIn
 			{
 				["code"] = 0, ["presentList"] = PresentList(player), ["presentNum"] = player.PresentNum,
 				["showMap"] = new JsonArray(new JsonObject { ["pid"] = 100052, ["num"] = gifts * PresentEnergy }),
-				["vitatlyEntity"] = AccountHandlers.VitatlyEntity(player),
+				["itemMap"] = new JsonObject { ["vitatlyEntity"] = AccountHandlers.VitatlyEntity(player) },
 			};
 		}
 

@@ -68,7 +68,7 @@ public class SocialTests : IDisposable
 		Assert.DoesNotContain(friends.recommendFriendList, f => f.PlayerID == aId);
 
 		// Invite it from its cell, with a postscript: a friend request in its mail box.
-		Click(Cell(friendUI.draggablePanel_Recommend, bId).Button_YaoQing);
+		Click(() => Cell(friendUI.draggablePanel_Recommend, bId).Button_YaoQing);
 		FriendJiaoLiuYaoQingUI invite = Play.Screen<FriendJiaoLiuYaoQingUI>(game, EnumUIType.theFriendJiaoLiuYaoQingUI);
 		invite.Input_Message.text = "Let us be friends";
 		Answered("addFriend", () => Click(invite.Button_FaSong));
@@ -80,7 +80,7 @@ public class SocialTests : IDisposable
 		SwitchTo("friendsB");
 		EmailUI emailUI = OpenFromFunctionPanel<EmailUI>(f => f.button_Mail, EnumUIType.theEmailUI);
 		Assert.True(game.RunUntil(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == aId) != null, 600));
-		Answered("friendHandler", () => Click(MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == aId).Button_Yes));
+		Answered("friendHandler", () => Click(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == aId).Button_Yes));
 		Assert.Equal(SocialHandlers.StatusAgreed, ModuleManager.Instance.GetModule<EmailModule>().allEmailList.Find(m => m.SendPlayerID == aId).Status);
 		lock (game.Server.State.Sync)
 		{
@@ -93,9 +93,9 @@ public class SocialTests : IDisposable
 		friendUI = OpenFriends();
 		friends = ModuleManager.Instance.GetModule<FriendModule>();
 		Assert.Contains(friends.friendList, f => f.PlayerID == aId);
-		Answered("giveFriendEnergy", () => Click(Cell(friendUI.draggablePanel_Friend, aId).Button_SongNai));
+		Answered("giveFriendEnergy", () => Click(() => Cell(friendUI.draggablePanel_Friend, aId).Button_SongNai));
 		Assert.Equal(1, friends.friendList.Find(f => f.PlayerID == aId).Present);
-		Click(Cell(friendUI.draggablePanel_Friend, aId).Button_JiaoLiu);
+		Click(() => Cell(friendUI.draggablePanel_Friend, aId).Button_JiaoLiu);
 		FriendJiaoLiuUI jiaoLiu = Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI);
 		Click(jiaoLiu.Button_LiuYan);
 		FriendJiaoLiuLiuYanUI liuYan = Play.Screen<FriendJiaoLiuLiuYanUI>(game, EnumUIType.theFriendJiaoLiuLiuYanUI);
@@ -106,6 +106,66 @@ public class SocialTests : IDisposable
 		{
 			Assert.Single(a.Presents, p => p.FriendId == bId);
 			Assert.Contains(a.Mails, m => m.SendPlayerId == bId && m.Status == SocialHandlers.StatusMessage && m.Message == "Thanks");
+		}
+
+		// A friendly fight against the shared player's team: the battle scene loads with it, plays its first actions,
+		// the user skips to the end (BattleUI's fast end), the result screen follows and leads back to the friends.
+		Click(() => Cell(friendUI.draggablePanel_Friend, aId).Button_JiaoLiu);
+		jiaoLiu = Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI);
+		Click(jiaoLiu.Button_TiaoZhan);
+		FriendJiaoLiuTiaoZhanUI tiaoZhan = Play.Screen<FriendJiaoLiuTiaoZhanUI>(game, EnumUIType.theFriendJiaoLiuTiaoZhanUI);
+		Answered("friendFight", () =>
+		{
+			Click(tiaoZhan.Button_TiaoZhan);
+			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is ChallengeScene, 1200), "the battle did not load");
+		});
+		ChallengeScene battle = (ChallengeScene)Game.Instance.CurrentScene;
+		Assert.Equal(aId, ModuleManager.Instance.GetModule<EnemyTeamModule>().EnemyID);
+		Assert.True(game.RunUntil(() => battle.CurrentActionSprite != null && battle.CurrentActionSprite.currentMethod != null, 3000), "no action played");
+		Click(UIManager.Instance.GetUI<BattleUI>(EnumUIType.theBattleUI).button_Login);
+		BaseUI result = null;
+		Assert.True(game.RunUntil(() => (result = (BaseUI)UIManager.Instance.GetUI<FriendTiaoZhanWinUI>(EnumUIType.theFriendTiaoZhanWinUI)
+			?? UIManager.Instance.GetUI<FriendTiaoZhanLoseUI>(EnumUIType.theFriendTiaoZhanLoseUI)) != null, 3000), "no result screen");
+		Assert.Equal(battle.IsVictory, result is FriendTiaoZhanWinUI);
+		Assert.Equal(1, ModuleManager.Instance.GetModule<FriendModule>().friendList.Find(f => f.PlayerID == aId).AttackNum);
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(1, b.FriendAttackNum[aId]);
+			Assert.Equal(1, a.BeAttackNum);
+		}
+		Answered("getFriendList", () => Click(result is FriendTiaoZhanWinUI ? ((FriendTiaoZhanWinUI)result).button_Confirm : ((FriendTiaoZhanLoseUI)result).button_Confirm));
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene, 600));
+
+		// The shared player takes the energy its friend gave (its energy lowered on the stand-in, so that it may
+		// take some), then breaks off.
+		lock (game.Server.State.Sync)
+			a.Energy = GameState.StartEnergy - 5;
+		SwitchTo(Play.SharedAccount);
+		friendUI = OpenFriends();
+		friends = ModuleManager.Instance.GetModule<FriendModule>();
+		Click(friendUI.checkbox_Naili);
+		Assert.Single(friends.giftList, g => g.PlayerID == bId);
+		Answered("getFriendEnergy", () => Click(() => Cell(friendUI.draggablePanel_Naili, bId).Button_LingQu));
+		Assert.Empty(friends.giftList);
+		Assert.Equal(LanguageManager.Instance.GetText(30166), Play.Tip());
+		lock (game.Server.State.Sync)
+		{
+			Assert.Empty(a.Presents);
+			Assert.Equal(GameState.StartEnergy - 5 + SocialHandlers.PresentEnergy, a.Energy);
+			Assert.Equal(SocialHandlers.MaxPresentNum - 1, a.PresentNum);
+		}
+		Click(friendUI.checkbox_Friend);
+		Click(() => Cell(friendUI.draggablePanel_Friend, bId).Button_JiaoLiu);
+		jiaoLiu = Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI);
+		Click(jiaoLiu.Button_ShanHaoYou);
+		Answered("breakFriendShip", () => Click(GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>().button_Confire));
+		Assert.Equal(LanguageManager.Instance.GetText(30050), Play.Tip());
+		Assert.Empty(friends.friendList);
+		lock (game.Server.State.Sync)
+		{
+			Assert.Empty(a.Friends);
+			Assert.Empty(b.Friends);
+			Assert.Contains(b.Mails, m => m.SendPlayerId == aId && m.Status == SocialHandlers.StatusBrokenOff);
 		}
 
 		Assert.Equal(before, game.Exceptions.Count);
@@ -231,9 +291,17 @@ public class SocialTests : IDisposable
 	/// </summary>
 	private void Click(Component button)
 	{
+		Click(() => button);
+	}
+
+	/// <summary>
+	/// Clicks the button found when the moment has passed (a list rebuilt meanwhile has new cells).
+	/// </summary>
+	private void Click(Func<Component> button)
+	{
 		float start = UIManager.Instance.openUITimeCount;
 		game.RunUntil(() => UIManager.Instance.openUITimeCount - start > 0.31f, 300);
-		Play.Click(button);
+		Play.Click(button());
 	}
 
 	/// <summary>
