@@ -159,20 +159,18 @@ public class EmailModule : BaseObject, IUpdate
 												Dictionary<string, object> dicMailData = mailList [i] as Dictionary<string, object>;
 												newData = new  EmailData (dicMailData);
 												allEmailList.Add (newData);
-												// Each category is added only while friendEmailList
-												// holds fewer than FriendEmailTotal entries (10).
-												// Mail of any other type goes only into
-												// allEmailList.
+												// Each category keeps at most FriendEmailTotal (10) mails.
+												// Mail of any other type goes only into allEmailList.
 												if (newData.MailType == (int)EmailType.Friend) {
 														if (friendEmailList.Count < FriendEmailTotal) {
 																friendEmailList.Add (newData);
 														}
 												} else if (newData.MailType == (int)EmailType.FightReport) {
-														if (friendEmailList.Count < FriendEmailTotal) {
+														if (battleEmailList.Count < FriendEmailTotal) {
 																battleEmailList.Add (newData);
 														}
 												} else if (newData.MailType == 3) {
-														if (friendEmailList.Count < FriendEmailTotal) {
+														if (systemEmailList.Count < FriendEmailTotal) {
 																systemEmailList.Add (newData);
 														}
 												}

@@ -442,7 +442,7 @@ namespace GameServerStandIn
 			return new JsonObject
 			{
 				["nickName"] = player.NickName, ["sex"] = player.Sex, ["chatPhotoID"] = 0,
-				["groupID"] = player.LegionId, ["attackFriendNum"] = 0,
+				["groupID"] = player.LegionId, ["attackFriendNum"] = player.AttackFriendNum,
 			};
 		}
 

@@ -108,25 +108,8 @@ public class SocialTests : IDisposable
 			Assert.Contains(a.Mails, m => m.SendPlayerId == bId && m.Status == SocialHandlers.StatusMessage && m.Message == "Thanks");
 		}
 
-		// A friendly fight against the shared player's team: the battle scene loads with it, plays its first actions,
-		// the user skips to the end (BattleUI's fast end), the result screen follows and leads back to the friends.
-		Click(() => Cell(friendUI.draggablePanel_Friend, aId).Button_JiaoLiu);
-		jiaoLiu = Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI);
-		Click(jiaoLiu.Button_TiaoZhan);
-		FriendJiaoLiuTiaoZhanUI tiaoZhan = Play.Screen<FriendJiaoLiuTiaoZhanUI>(game, EnumUIType.theFriendJiaoLiuTiaoZhanUI);
-		Answered("friendFight", () =>
-		{
-			Click(tiaoZhan.Button_TiaoZhan);
-			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is ChallengeScene, 1200), "the battle did not load");
-		});
-		ChallengeScene battle = (ChallengeScene)Game.Instance.CurrentScene;
-		Assert.Equal(aId, ModuleManager.Instance.GetModule<EnemyTeamModule>().EnemyID);
-		Assert.True(game.RunUntil(() => battle.CurrentActionSprite != null && battle.CurrentActionSprite.currentMethod != null, 3000), "no action played");
-		Click(UIManager.Instance.GetUI<BattleUI>(EnumUIType.theBattleUI).button_Login);
-		BaseUI result = null;
-		Assert.True(game.RunUntil(() => (result = (BaseUI)UIManager.Instance.GetUI<FriendTiaoZhanWinUI>(EnumUIType.theFriendTiaoZhanWinUI)
-			?? UIManager.Instance.GetUI<FriendTiaoZhanLoseUI>(EnumUIType.theFriendTiaoZhanLoseUI)) != null, 3000), "no result screen");
-		Assert.Equal(battle.IsVictory, result is FriendTiaoZhanWinUI);
+		// A friendly fight against the shared player's team, back to the friends after it.
+		BaseUI result = Fight(friendUI, aId);
 		Assert.Equal(1, ModuleManager.Instance.GetModule<FriendModule>().friendList.Find(f => f.PlayerID == aId).AttackNum);
 		lock (game.Server.State.Sync)
 		{
@@ -169,6 +152,338 @@ public class SocialTests : IDisposable
 		}
 
 		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	/// <summary>
+	/// One player talks on the world channel and privately to another; the other, logging in, hears both and
+	/// answers on the world channel, and its own poll brings its answer back once (after the poll's time). An
+	/// empty message is refused with its tip. Both are level 10, the level the chat channels ask for.
+	/// </summary>
+	[Fact]
+	public void ChatMessagesReachThePlayersOfTheirChannel()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player a = MakePlayer("chatA", 10);
+		GameState.Player b = MakePlayer("chatB", 10);
+		SwitchTo("chatA");
+		Click(Play.MainUI().button_Chat);
+		ChatUI chatUI = Play.Screen<ChatUI>(game, EnumUIType.theChatUI);
+
+		// An empty message is refused with its tip, and nothing is sent.
+		int sent = game.Server.RequestCount("CHAT_USER_SEND");
+		chatUI.chatInput.text = " ";
+		Click(chatUI.button_FaSong);
+		Assert.Equal(LanguageManager.Instance.GetText(30081), Play.Tip());
+		Assert.Equal(sent, game.Server.RequestCount("CHAT_USER_SEND"));
+
+		// On the world channel, then privately to chatB.
+		chatUI.chatInput.text = "Hello all";
+		Answered("CHAT_USER_SEND", () => Click(chatUI.button_FaSong));
+		ChatModule chat = ModuleManager.Instance.GetModule<ChatModule>();
+		Assert.Contains(chat.getChatChannel((int)EnumChannelType.World).GetMessageList(), m => (string)m.body == "Hello all");
+		Assert.Contains(ChatCells(chatUI.draggablePanel_ShiJie), c => c.label_Msg.text == "Hello all");
+		Click(chatUI.checkbox_SiLiao);
+		chatUI.receiverNametInput.text = "chatB";
+		chatUI.chatInput.text = "Just for you";
+		Answered("CHAT_USER_SEND", () => Click(chatUI.button_FaSong));
+		lock (game.Server.State.Sync)
+			Assert.Equal(2, game.Server.State.ChatMessages.FindAll(m => m.Sender == a).Count);
+
+		// chatB hears both when it logs in, and its chat screen shows the world message.
+		SwitchTo("chatB");
+		chat = ModuleManager.Instance.GetModule<ChatModule>();
+		Assert.True(game.RunUntil(() => chat.getChatChannel((int)EnumChannelType.Person).GetMessageList().Count > 0
+			&& chat.getChatChannel((int)EnumChannelType.World).GetMessageList().Count > 0, 600), "the messages did not arrive");
+		ChatMessageData heard = chat.getChatChannel((int)EnumChannelType.World).GetMessageList().Find(m => (string)m.body == "Hello all");
+		Assert.Equal("chatA", heard.senderName);
+		Assert.Equal(SocialPlayerId(a), heard.senderID);
+		Assert.Contains(chat.getChatChannel((int)EnumChannelType.Person).GetMessageList(), m => (string)m.body == "Just for you");
+		Click(Play.MainUI().button_Chat);
+		chatUI = Play.Screen<ChatUI>(game, EnumUIType.theChatUI);
+		Assert.Contains(ChatCells(chatUI.draggablePanel_ShiJie), c => c.label_Msg.text == "Hello all");
+
+		// Its answer comes back to it in the next poll of the world channel, once, and the older message not again.
+		using (Heard polled = Heard.Listen("CHAT_RECEIVE"))
+		{
+			chatUI.chatInput.text = "Hi chatA";
+			Answered("CHAT_USER_SEND", () => Click(chatUI.button_FaSong));
+			int from = polled.Count;
+			Assert.True(game.RunUntil(() => WorldBodies(polled, from).Contains("Hi chatA"), 6000), "the poll did not bring the answer");
+			int after = polled.All.Count;
+			Assert.True(game.RunUntil(() => WorldPolls(polled, after) > 0, 6000), "no later poll");
+			Assert.Equal(new List<string> { "Hi chatA" }, WorldBodies(polled, from));
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	/// <summary>
+	/// A player's mail box: a message answered from it (an empty answer refused with its tip), one friend request
+	/// refused and one agreed; the new friend fights it, and the battle report of that fight, in the friend's mail
+	/// box, replays the battle.
+	/// </summary>
+	[Fact]
+	public void MailAnswersFriendRequestsAndMessagesAndReplaysBattleReports()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player a = MakePlayer("mailA"), b = MakePlayer("mailB"), c = MakePlayer("mailC");
+		string aId = SocialPlayerId(a), bId = SocialPlayerId(b), cId = SocialPlayerId(c);
+		// In mailB's mail box, as addFriend and leaveFriendMessage leave them: requests of mailA and mailC, a message of mailC.
+		lock (game.Server.State.Sync)
+		{
+			GiveMail(b, a, SocialHandlers.StatusRequest, "Be my friend");
+			GiveMail(b, c, SocialHandlers.StatusRequest, "Me too");
+			GiveMail(b, c, SocialHandlers.StatusMessage, "Hello there");
+		}
+		SwitchTo("mailB");
+		EmailUI emailUI = OpenFromFunctionPanel<EmailUI>(f => f.button_Mail, EnumUIType.theEmailUI);
+		Assert.True(game.RunUntil(() => ModuleManager.Instance.GetModule<EmailModule>().friendEmailList.Count == 3, 600), "no mail");
+		EmailModule mail = ModuleManager.Instance.GetModule<EmailModule>();
+		Assert.Equal("Hello there", mail.friendEmailList[0].Message);
+
+		// Answering the message: an empty answer is refused with its tip and nothing is sent; then a real one.
+		Click(() => MailCell(emailUI.draggablePanel_All, m => m.Status == SocialHandlers.StatusMessage).Button_HuiFu);
+		FriendJiaoLiuLiuYanUI answer = Play.Screen<FriendJiaoLiuLiuYanUI>(game, EnumUIType.theFriendJiaoLiuLiuYanUI);
+		int left = game.Server.RequestCount("leaveFriendMessage");
+		answer.Input_Message.text = "";
+		Click(answer.Button_FaSong);
+		Assert.Equal(LanguageManager.Instance.GetText(30090), Play.Tip());
+		Assert.Equal(left, game.Server.RequestCount("leaveFriendMessage"));
+		answer.Input_Message.text = "Hello you";
+		Answered("leaveFriendMessage", () => Click(answer.Button_FaSong));
+
+		// mailC's request refused, mailA's agreed: the cells show it, the askers hear of it by mail.
+		Answered("friendHandler", () => Click(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == cId && m.Status == SocialHandlers.StatusRequest).Button_No));
+		Answered("friendHandler", () => Click(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == aId && m.Status == SocialHandlers.StatusRequest).Button_Yes));
+		EmailUICell refused = MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == cId && m.Status == SocialHandlers.StatusRefused);
+		Assert.True(refused.Label_TongYi.gameObject.activeSelf);
+		Assert.False(refused.Button_Yes.gameObject.activeSelf);
+		Assert.NotNull(MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == aId && m.Status == SocialHandlers.StatusAgreed));
+		lock (game.Server.State.Sync)
+		{
+			Assert.Contains(c.Mails, m => m.SendPlayerId == bId && m.Status == SocialHandlers.StatusMessage && m.Message == "Hello you");
+			Assert.Contains(c.Mails, m => m.SendPlayerId == bId && m.Status == SocialHandlers.StatusWasRefused);
+			Assert.Contains(a.Mails, m => m.SendPlayerId == bId && m.Status == SocialHandlers.StatusWasAgreed);
+			Assert.Equal(new List<string> { aId }, b.Friends);
+			Assert.Empty(c.Friends);
+		}
+		Click(emailUI.button_Close);
+
+		// mailB fights its new friend; the report of that fight goes to mailA's mail box (as the battles that send
+		// their battle string leave one).
+		Fight(OpenFriends(), aId);
+		BattleDataManager battles = ModuleManager.Instance.GetModule<BattleDataManager>();
+		string battleString = battles.LastBattleData + "$" + (battles.LastBattleIsWin ? "1" : "0");
+		lock (game.Server.State.Sync)
+			SocialHandlers.AddBattleReport(game.Server.State, a, b, battleString);
+
+		// mailA sees the agreement and the report, and replays the battle from it, back to the main city after.
+		SwitchTo("mailA");
+		emailUI = OpenFromFunctionPanel<EmailUI>(f => f.button_Mail, EnumUIType.theEmailUI);
+		Assert.True(game.RunUntil(() => ModuleManager.Instance.GetModule<EmailModule>().battleEmailList.Count == 1, 600), "no battle report");
+		mail = ModuleManager.Instance.GetModule<EmailModule>();
+		Assert.Contains(mail.friendEmailList, m => m.SendPlayerID == bId && m.Status == SocialHandlers.StatusWasAgreed);
+		Click(emailUI.checkbox_Battle);
+		EmailUICell report = MailCell(emailUI.draggablePanel_Battle, m => m.ReportID > 0);
+		Assert.True(report.Button_ChaKan.gameObject.activeSelf);
+		Answered("getBattleReportHandler", () => Click(report.Button_ChaKan));
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is PlayBackScene, 1200), "the replay did not load");
+		battles = ModuleManager.Instance.GetModule<BattleDataManager>();
+		Assert.Equal(EnumBattleType.PVP_REPORT, battles.LastBattleType);
+		Assert.Equal(battleString.EndsWith("$1"), battles.LastBattleIsWin);
+		SkipToTheEnd((BattleScene)Game.Instance.CurrentScene);
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Play.MainUI() != null, 3000), "the replay did not end");
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	/// <summary>
+	/// What the friend screens refuse without asking the stand-in: taking energy at full energy (one gift or all),
+	/// a sixth fight against the same friend, inviting oneself.
+	/// </summary>
+	[Fact]
+	public void FriendsRefuseTakingEnergyWhenFullASixthFightAndInvitingOneself()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player a = MakePlayer("refuseA"), b = MakePlayer("refuseB");
+		string aId = SocialPlayerId(a), bId = SocialPlayerId(b);
+		// Friends, a gift of refuseB waiting for refuseA (whose energy is full, as a new character's), five fights fought.
+		lock (game.Server.State.Sync)
+		{
+			a.Friends.Add(bId);
+			b.Friends.Add(aId);
+			a.Presents.Add(new SocialHandlers.Present { FriendId = bId, CreateTime = GameState.Now(), Index = a.NextPresentIndex++ });
+			a.FriendAttackNum[bId] = 5;
+			a.AttackFriendNum = 5;
+		}
+		SwitchTo("refuseA");
+		FriendUI friendUI = OpenFriends();
+		int requestsBefore = game.Server.RequestCount("getFriendEnergy") + game.Server.RequestCount("getAllFriendEnergy")
+			+ game.Server.RequestCount("getPkInfo") + game.Server.RequestCount("addFriend");
+		Click(friendUI.checkbox_Naili);
+		Assert.Equal(LanguageManager.Instance.GetText(30092), TipAfter(() => Cell(friendUI.draggablePanel_Naili, bId).Button_LingQu));
+		Assert.Equal(LanguageManager.Instance.GetText(30092), TipAfter(() => friendUI.button_Lingqu));
+
+		Click(friendUI.checkbox_Friend);
+		Click(() => Cell(friendUI.draggablePanel_Friend, bId).Button_JiaoLiu);
+		Click(Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI).Button_TiaoZhan);
+		FriendJiaoLiuTiaoZhanUI tiaoZhan = Play.Screen<FriendJiaoLiuTiaoZhanUI>(game, EnumUIType.theFriendJiaoLiuTiaoZhanUI);
+		Assert.Equal("5", tiaoZhan.Label_HadKeTiaoZhanTimes.text);
+		Assert.Equal("5", tiaoZhan.Label_MyKeTiaoZhanTimes.text);
+		Assert.Equal(LanguageManager.Instance.GetText(30091), TipAfter(() => tiaoZhan.Button_TiaoZhan));
+		Click(tiaoZhan.Button_Close);
+
+		AddRecommendCells(friendUI);
+		friendUI.input_SearchName.text = "refuseA";
+		Answered("findPlayerByName", () => Click(friendUI.button_Search));
+		Assert.Equal(LanguageManager.Instance.GetText(30096), TipAfter(() => Cell(friendUI.draggablePanel_Recommend, aId).Button_YaoQing));
+		Assert.Null(UIManager.Instance.GetUI<FriendJiaoLiuYaoQingUI>(EnumUIType.theFriendJiaoLiuYaoQingUI));
+
+		Assert.Equal(0, game.Server.RequestCount("getFriendEnergy") + game.Server.RequestCount("getAllFriendEnergy")
+			+ game.Server.RequestCount("getPkInfo") + game.Server.RequestCount("addFriend") - requestsBefore);
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	/// <summary>
+	/// Clicks the button and answers the tip it shows (a frame later, when the tip before it is gone).
+	/// </summary>
+	private string TipAfter(Func<Component> button)
+	{
+		Click(button);
+		game.RunUntil(() => false, 1);
+		return Play.Tip();
+	}
+
+	/// <summary>
+	/// The mail box's tabs: the friend tab keeps ten friend mails, the battle tab still shows a battle report that
+	/// comes after them.
+	/// </summary>
+	[Fact]
+	public void MailShowsBattleReportsBesideAFullFriendTab()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player a = MakePlayer("tabsA"), b = MakePlayer("tabsB");
+		// An older battle report (its battle string is not opened here), then eleven messages.
+		lock (game.Server.State.Sync)
+		{
+			SocialHandlers.AddBattleReport(game.Server.State, a, b, "1$$0");
+			for (int i = 0; i < 11; i++)
+				GiveMail(a, b, SocialHandlers.StatusMessage, "Message " + i);
+		}
+		SwitchTo("tabsA");
+		EmailUI emailUI = OpenFromFunctionPanel<EmailUI>(f => f.button_Mail, EnumUIType.theEmailUI);
+		Assert.True(game.RunUntil(() => ModuleManager.Instance.GetModule<EmailModule>().allEmailList.Count == 12, 600), "no mail");
+		EmailModule mail = ModuleManager.Instance.GetModule<EmailModule>();
+		Assert.Equal(10, mail.friendEmailList.Count);
+		Assert.Single(mail.battleEmailList);
+		Click(emailUI.checkbox_Battle);
+		Assert.True(MailCell(emailUI.draggablePanel_Battle, m => m.ReportID > 0).Button_ChaKan.gameObject.activeSelf);
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	/// <summary>
+	/// Puts a friend mail from the sender in the receiver's mail box on the stand-in.
+	/// </summary>
+	private static void GiveMail(GameState.Player receiver, GameState.Player sender, int status, string message)
+	{
+		receiver.Mails.Add(new SocialHandlers.Mail
+		{
+			Index = receiver.NextMailIndex++, MailType = SocialHandlers.MailFriend, Status = status, SendPlayerId = SocialPlayerId(sender),
+			Name = sender.NickName, Message = message, CreateTime = GameState.Now(),
+		});
+	}
+
+	/// <summary>
+	/// What the chat screen refuses without sending: a private message without a receiver, the legion channel
+	/// without a legion, talking below the channels' level (10).
+	/// </summary>
+	[Fact]
+	public void ChatRefusesAMessageWithoutReceiverOrLegionOrBelowItsLevel()
+	{
+		int before = game.Exceptions.Count;
+		MakePlayer("chatLow");
+		SwitchTo("chatLow");
+		int sent = game.Server.RequestCount("CHAT_USER_SEND");
+		Click(Play.MainUI().button_Chat);
+		ChatUI chatUI = Play.Screen<ChatUI>(game, EnumUIType.theChatUI);
+		chatUI.chatInput.text = "Hello";
+		Assert.Equal(LanguageManager.Instance.GetText(30084), TipAfter(() => chatUI.button_FaSong));
+		Click(chatUI.checkbox_JunTuan);
+		Assert.Equal(LanguageManager.Instance.GetText(30083), TipAfter(() => chatUI.button_FaSong));
+		Click(chatUI.checkbox_SiLiao);
+		chatUI.receiverNametInput.text = "";
+		Assert.Equal(LanguageManager.Instance.GetText(30082), TipAfter(() => chatUI.button_FaSong));
+		Assert.Equal(sent, game.Server.RequestCount("CHAT_USER_SEND"));
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	/// <summary>
+	/// The bodies of the world channel's messages that the polls heard from the index on.
+	/// </summary>
+	private static List<string> WorldBodies(Heard polled, int from)
+	{
+		List<string> bodies = new List<string>();
+		for (int i = from; i < polled.All.Count; i++)
+		{
+			Dictionary<string, object> content = polled.All[i].Content as Dictionary<string, object>;
+			if (content["channelType"].ToString() == ((int)EnumChannelType.World).ToString())
+				foreach (object message in (List<object>)content["msgList"])
+					bodies.Add(((Dictionary<string, object>)message)["body"].ToString());
+		}
+		return bodies;
+	}
+
+	private static int WorldPolls(Heard polled, int from)
+	{
+		int count = 0;
+		for (int i = from; i < polled.All.Count; i++)
+			if ((polled.All[i].Content as Dictionary<string, object>)["channelType"].ToString() == ((int)EnumChannelType.World).ToString())
+				count++;
+		return count;
+	}
+
+	private static List<ChatUICell> ChatCells(UIDraggablePanel panel)
+	{
+		List<ChatUICell> cells = new List<ChatUICell>();
+		foreach (Transform child in panel.transform)
+		{
+			ChatUICell cell = child.GetComponent<ChatUICell>();
+			if (cell != null)
+				cells.Add(cell);
+		}
+		return cells;
+	}
+
+	/// <summary>
+	/// A friendly fight from the friend's cell: the battle scene loads with the friend's team, plays its first
+	/// actions, the user skips to the end (BattleUI's fast end) and the result screen follows; returns it.
+	/// </summary>
+	private BaseUI Fight(FriendUI friendUI, string friendId)
+	{
+		Click(() => Cell(friendUI.draggablePanel_Friend, friendId).Button_JiaoLiu);
+		FriendJiaoLiuUI jiaoLiu = Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI);
+		Click(jiaoLiu.Button_TiaoZhan);
+		FriendJiaoLiuTiaoZhanUI tiaoZhan = Play.Screen<FriendJiaoLiuTiaoZhanUI>(game, EnumUIType.theFriendJiaoLiuTiaoZhanUI);
+		Answered("friendFight", () =>
+		{
+			Click(tiaoZhan.Button_TiaoZhan);
+			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is ChallengeScene, 1200), "the battle did not load");
+		});
+		ChallengeScene battle = (ChallengeScene)Game.Instance.CurrentScene;
+		Assert.Equal(friendId, ModuleManager.Instance.GetModule<EnemyTeamModule>().EnemyID);
+		SkipToTheEnd(battle);
+		BaseUI result = null;
+		Assert.True(game.RunUntil(() => (result = (BaseUI)UIManager.Instance.GetUI<FriendTiaoZhanWinUI>(EnumUIType.theFriendTiaoZhanWinUI)
+			?? UIManager.Instance.GetUI<FriendTiaoZhanLoseUI>(EnumUIType.theFriendTiaoZhanLoseUI)) != null, 3000), "no result screen");
+		Assert.Equal(battle.IsVictory, result is FriendTiaoZhanWinUI);
+		return result;
+	}
+
+	/// <summary>
+	/// Lets the battle play its first action, then skips to its end as the user does (BattleUI's fast end).
+	/// </summary>
+	private void SkipToTheEnd(BattleScene battle)
+	{
+		Assert.True(game.RunUntil(() => battle.CurrentActionSprite != null && battle.CurrentActionSprite.currentMethod != null, 3000), "no action played");
+		Click(UIManager.Instance.GetUI<BattleUI>(EnumUIType.theBattleUI).button_Login);
 	}
 
 	/// <summary>
@@ -233,9 +548,10 @@ public class SocialTests : IDisposable
 	}
 
 	/// <summary>
-	/// Makes an account and its character on the stand-in (as Play.EnterMainCity does), without logging in.
+	/// Makes an account and its character on the stand-in (as Play.EnterMainCity does), without logging in; its major
+	/// hero at the level.
 	/// </summary>
-	private GameState.Player MakePlayer(string account)
+	private GameState.Player MakePlayer(string account, int level = 1)
 	{
 		GameState state = game.Server.State;
 		lock (state.Sync)
@@ -247,6 +563,7 @@ public class SocialTests : IDisposable
 				player = state.CreatePlayer(state.Servers[0].Id, known.Id, account, 0);
 				player.GuideFinality = true;
 				player.GameLevelId = GameState.StartGameLevelId + 1;
+				player.Heroes[0].Level = level;
 			}
 			return player;
 		}
