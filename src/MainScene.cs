@@ -1,12 +1,11 @@
 /// <summary>
-/// Main city scene (scene 3): registers its main camera (Game resets that camera when the main city
-/// is left) and opens the main screen; other screens asked for by the scene change open over it.
+/// Main city scene (scene 3): opens the main screen; other screens asked for by the scene change
+/// open over it.
 /// </summary>
 public class MainScene : BaseScene
 {
     protected override void OnLoad()
     {
-        CameraManager.Instance.InitCamera();
         UIManager.Instance.OpenUI(EnumUIType.theMainUI);
         base.OnLoad();
     }

@@ -128,9 +128,10 @@ namespace GameServerStandIn
 			string id = AccountHandlers.Text(request.Data, field);
 			GameState.Player other = id == null ? null : ById(id);
 			error = null;
-			if (other == null || other == player)
-				error = AccountHandlers.Error(AccountHandlers.ErrorBadRequest, request.Name + ": no other player " + id);
-			return other;
+			if (other != null && other != player)
+				return other;
+			error = AccountHandlers.Error(AccountHandlers.ErrorBadRequest, request.Name + ": no other player " + id);
+			return null;
 		}
 
 		private static int Level(GameState.Player player)
@@ -189,7 +190,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The first players of the server that are neither the player nor its friends
+		/// The newest players of the server that are neither the player nor its friends
 		/// (FriendModule.ResponseGetRecommendFriendListData).
 		/// </summary>
 		private JsonObject GetRecommendFriendList(GameServer.Request request)
@@ -199,9 +200,10 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			JsonArray list = new JsonArray();
-			foreach (GameState.Player other in state.SocialPlayers)
+			for (int i = state.SocialPlayers.Count - 1; i >= 0 && list.Count < RecommendNum; i--)
 			{
-				if (list.Count < RecommendNum && other != player && other.ServerId == player.ServerId && !player.Friends.Contains(PlayerId(other)))
+				GameState.Player other = state.SocialPlayers[i];
+				if (other != player && other.ServerId == player.ServerId && !player.Friends.Contains(PlayerId(other)))
 					list.Add(FriendEntry(player, other));
 			}
 			return new JsonObject { ["code"] = 0, ["friendList"] = list };

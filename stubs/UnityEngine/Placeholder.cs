@@ -28,8 +28,8 @@ namespace UnityEngine
 		}
 
 		// The component that GetComponent asks a blank object for and that it lacks, or null when it takes none:
-		// engine parts (but a collider: a prefab's widget carries the collider its clicks reach), abstract types,
-		// and a second script of the game.
+		// engine parts (but a collider, which a cell that takes clicks carries), abstract types, and a second script
+		// of the game.
 		internal static Component Take(GameObject go, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters

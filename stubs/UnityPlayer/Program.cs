@@ -52,8 +52,8 @@ public static class Program
 		// ChangeScene (id 4): Game.AsyncLoadScene looks up "TheLoadingUI" and its ChangeSceneUI.
 		PlayerLoop.RegisterScene("ChangeScene", () => Build("TheLoadingUI", "ChangeSceneUI",
 			"slider_Loading", "sprite_Monkey", "Lbl_Progress", "Lbl_Tips", "Lbl_Content", "Sprite_Content"));
-		// The main city's scene file (scene 3, "newLevel_a"): its main camera, which MainScene hands to CameraManager.
-		PlayerLoop.RegisterScene("newLevel_a", BuildMainCity);
+		// newLevel_a (the main city, id 3): its main camera, which ManageCamera hands to CameraManager.
+		PlayerLoop.RegisterScene("newLevel_a", BuildMainCityScene);
 		// The battle scene files (a dungeon's prefab value, e.g. "1001"; "1004" for the arena-like battles): their SceneRender
 		// and main camera.
 		foreach (string battleScene in new[] { "1001", "1004" })
@@ -79,14 +79,6 @@ public static class Program
 		GameObject go = new GameObject(start);
 		go.AddComponent(startType);
 		return go;
-	}
-
-	// The main city as its file holds it: the main camera.
-	static void BuildMainCity()
-	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
 	}
 
 	// A battle scene as its file holds it: the main camera, and the SceneRender with its prefabs (set before it wakes):
@@ -124,6 +116,15 @@ public static class Program
 		SetField(render, "positionGroupObj", group);
 		SetField(render, "centerPointCount", 3);
 		go.SetActive(true);
+	}
+
+	// The main city's scene as its file holds it: the main camera with ManageCamera.
+	static void BuildMainCityScene()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent(s_Game.GetType("ManageCamera", true));
 	}
 
 	// The skill method editor's scene: the battle scene's camera and SceneRender, and MethodEditorSpriteList with its

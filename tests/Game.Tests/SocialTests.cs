@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using UnityEngine;
 using Xunit;
 using GameServerStandIn;
@@ -52,18 +51,10 @@ public class SocialTests : IDisposable
 
 		// Find by name, then the recommended players: both list the other player.
 		AddRecommendCells(friendUI);
-		using (Heard found = Heard.Listen("findPlayerByName"))
-		{
-			friendUI.input_SearchName.text = "friendsB";
-			Click(friendUI.button_Search);
-			Assert.True(game.RunUntil(() => found.Count > 0, 600));
-		}
+		friendUI.input_SearchName.text = "friendsB";
+		Answered("findPlayerByName", () => Click(friendUI.button_Search));
 		Assert.Contains(friends.recommendFriendList, f => f.PlayerID == bId && f.PlayerName == "friendsB");
-		using (Heard recommended = Heard.Listen("getRecommendFriendList"))
-		{
-			Click(friendUI.checkbox_Recommend);
-			Assert.True(game.RunUntil(() => recommended.Count > 0, 600));
-		}
+		Answered("getRecommendFriendList", () => Click(friendUI.checkbox_Recommend));
 		Assert.Contains(friends.recommendFriendList, f => f.PlayerID == bId);
 		Assert.DoesNotContain(friends.recommendFriendList, f => f.PlayerID == aId);
 
@@ -297,7 +288,7 @@ public class SocialTests : IDisposable
 
 	/// <summary>
 	/// What the friend screens refuse without asking the stand-in: taking energy at full energy (one gift or all),
-	/// a sixth fight against the same friend, inviting oneself.
+	/// a sixth fight against the same friend, inviting oneself. Below full energy, all gifts are taken at once.
 	/// </summary>
 	[Fact]
 	public void FriendsRefuseTakingEnergyWhenFullASixthFightAndInvitingOneself()
@@ -305,12 +296,13 @@ public class SocialTests : IDisposable
 		int before = game.Exceptions.Count;
 		GameState.Player a = MakePlayer("refuseA"), b = MakePlayer("refuseB");
 		string aId = SocialPlayerId(a), bId = SocialPlayerId(b);
-		// Friends, a gift of refuseB waiting for refuseA (whose energy is full, as a new character's), five fights fought.
+		// Friends, two gifts of refuseB waiting for refuseA (whose energy is full, as a new character's), five fights fought.
 		lock (game.Server.State.Sync)
 		{
 			a.Friends.Add(bId);
 			b.Friends.Add(aId);
-			a.Presents.Add(new SocialHandlers.Present { FriendId = bId, CreateTime = GameState.Now(), Index = a.NextPresentIndex++ });
+			for (int i = 0; i < 2; i++)
+				a.Presents.Add(new SocialHandlers.Present { FriendId = bId, CreateTime = GameState.Now(), Index = a.NextPresentIndex++ });
 			a.FriendAttackNum[bId] = 5;
 			a.AttackFriendNum = 5;
 		}
@@ -339,6 +331,24 @@ public class SocialTests : IDisposable
 
 		Assert.Equal(0, game.Server.RequestCount("getFriendEnergy") + game.Server.RequestCount("getAllFriendEnergy")
 			+ game.Server.RequestCount("getPkInfo") + game.Server.RequestCount("addFriend") - requestsBefore);
+
+		// With its energy spent (on the stand-in, then logging in again), refuseA takes both gifts at once.
+		lock (game.Server.State.Sync)
+			a.Energy = GameState.StartEnergy - 5;
+		LogOut();
+		Play.EnterMainCity(game, "refuseA");
+		friendUI = OpenFriends();
+		Click(friendUI.checkbox_Naili);
+		Assert.Equal(2, ModuleManager.Instance.GetModule<FriendModule>().giftList.Count);
+		Answered("getAllFriendEnergy", () => Click(friendUI.button_Lingqu));
+		Assert.Empty(ModuleManager.Instance.GetModule<FriendModule>().giftList);
+		Assert.Equal(LanguageManager.Instance.GetText(30166), Play.Tip());
+		lock (game.Server.State.Sync)
+		{
+			Assert.Empty(a.Presents);
+			Assert.Equal(GameState.StartEnergy - 5 + 2 * SocialHandlers.PresentEnergy, a.Energy);
+			Assert.Equal(SocialHandlers.MaxPresentNum - 2, a.PresentNum);
+		}
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
