@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: what a blank placeholder prefab (art the project does not carry) holds.
 // A script on a blank prefab holds what the prefab would for its serialized fields (public or [SerializeField], not
-// [HideInInspector], [NonSerialized] or static): a blank child named after the field, holding a component of the
-// field's type, or the child itself for a GameObject field; arrays and lists get ArrayLength such children (or as
+// [HideInInspector], [NonSerialized] or static): a blank child named after the field (in a blank container of its
+// own), holding a component of the field's type, or the child itself for a GameObject field; arrays and lists get ArrayLength such children (or as
 // many as the field's own initial array holds); [Serializable] classes are filled the same way. A blank object that
 // holds no script of the game yet takes the script that the code first asks of it (GetComponent), as a cell prefab
 // carries the script that its screen gets from it; a widget or a collider asked of it is added too. Transform.Find on a blank object
@@ -102,7 +102,9 @@ namespace UnityEngine
 
 		static object Make(Type type, GameObject owner, string name, int depth)
 		{
-			GameObject child = Child(owner, name);
+			// A prefab's widget sits in a container of its own (a tab's page, a group), not right under the prefab's
+			// root: code that hides a widget's parent (EmailUI's tab pages) hides that container, not the whole prefab.
+			GameObject child = Child(Child(owner, name + "Container"), name);
 			if (type == typeof(GameObject))
 				return child;
 			if (type == typeof(Transform))
