@@ -11,7 +11,7 @@ using Xunit;
 /// and the team screen's auto equip and auto strengthen.
 /// </summary>
 [Collection("Game")]
-public class GearTests : IDisposable
+public class GearTests
 {
 	private const int Weapon = 1000102;
 	private const int Book = 1000105;
@@ -26,15 +26,6 @@ public class GearTests : IDisposable
 	public GearTests(StartedGame game)
 	{
 		this.game = game;
-	}
-
-	/// <summary>
-	/// Each test ends at the login scene, as the game starts, the stored account's own login (LoginUI) done.
-	/// </summary>
-	public void Dispose()
-	{
-		if (!(Game.Instance.CurrentScene is LoginScene))
-			LogOut();
 	}
 
 	[Fact]
@@ -57,16 +48,16 @@ public class GearTests : IDisposable
 			// The gold of both bag expansions: (100 - 30) * 5 + 25 and (100 - 50) * 5 + 25.
 			player.Gold = 650;
 		}
-		Reload(player);
+		Play.EnterMainCity(game, reload: true);
 		EquipsModule equips = ModuleManager.Instance.GetModule<EquipsModule>();
 		HeroModule heroes = ModuleManager.Instance.GetModule<HeroModule>();
 
 		// Wear: the team screen's empty weapon slot opens the change screen, whose cell puts the weapon on.
 		BattleTeamUIControl control = OpenTeam();
-		Click(Slot(control, Weapon));
+		Play.Click(Slot(control, Weapon));
 		EquipChangeUIManager change = Play.Screen<EquipChangeUIManager>(game, EnumUIType.theEquipChangeUI);
 		EquipChangeUICell cell = Cells<EquipChangeUICell>(change.equipTableview).First(c => c.ItemIndex == IndexOf(equips.GetEquipPartList(heroId, EnumEquipPart.Weapon), weapon.EquipId));
-		Answer("DoEquip", () => Click(cell.button_Equiped));
+		Answer("DoEquip", () => Play.Click(cell.button_Equiped));
 		Assert.Equal(weapon.EquipId, heroes.GetHeroItemData(heroId).dicHeroEquips[Weapon]);
 		Assert.True(equips.GetEquipItemData(weapon.EquipId).IsEquiped);
 		lock (game.Server.State.Sync)
@@ -75,40 +66,40 @@ public class GearTests : IDisposable
 		// Strengthen: the worn weapon's slot opens its info, its strengthen button the strengthen screen.
 		Play.Screen<BattleTeamUI>(game, EnumUIType.theTeamUI);
 		control = Control();
-		Click(Slot(control, Weapon));
+		Play.Click(Slot(control, Weapon));
 		EquipInfoUI info = Play.Screen<EquipInfoUI>(game, EnumUIType.theEquipInfoUI);
 		// A weapon below four stars is not refined (its tip, no screen).
-		Click(info.button_Xilian);
-		Assert.Equal(LanguageManager.Instance.GetText(30042), Tip());
+		Play.Click(info.button_Xilian);
+		Assert.Equal(LanguageManager.Instance.GetText(30042), Play.Tip());
 		Assert.Null(UIManager.Instance.GetUI<EquipRinseUI>(EnumUIType.theEquipRinseUI));
-		Click(info.button_Qianghua);
+		Play.Click(info.button_Qianghua);
 		EquipUpUI up = Play.Screen<EquipUpUI>(game, EnumUIType.theEquipUpUI);
 		long silver = Silver();
-		Answer("StrengEquip", () => Click(up.button_Up));
+		Answer("StrengEquip", () => Play.Click(up.button_Up));
 		Assert.Equal(2, equips.GetEquipItemData(weapon.EquipId).StrengLevel);
 		Assert.Equal(silver - 20, Silver());
 		lock (game.Server.State.Sync)
 			Assert.Equal(new[] { 2L, 20L, silver - 20 }, new[] { (long)weapon.StrengLevel, weapon.StrengSilver, player.Silver });
 
 		// Take off, from the info screen of the slot.
-		Click(up.button_Back);
+		Play.Click(up.button_Back);
 		Play.Screen<BattleTeamUI>(game, EnumUIType.theTeamUI);
 		control = Control();
-		Click(Slot(control, Weapon));
+		Play.Click(Slot(control, Weapon));
 		info = Play.Screen<EquipInfoUI>(game, EnumUIType.theEquipInfoUI);
-		Answer("UnEquip", () => Click(info.button_Xiexia));
+		Answer("UnEquip", () => Play.Click(info.button_Xiexia));
 		Assert.False(heroes.GetHeroItemData(heroId).dicHeroEquips.ContainsKey(Weapon));
 		Assert.False(equips.GetEquipItemData(weapon.EquipId).IsEquiped);
 		lock (game.Server.State.Sync)
 			Assert.Equal(0, weapon.HeroId);
 
 		// Compose: the equipment screen's shard tab.
-		Click(Play.MainUI().button_Equip);
+		Play.Click(Play.MainUI().button_Equip);
 		EquipUIManager equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
-		Click(equipUI.checkbox_EquipSoulList);
+		Play.Click(equipUI.checkbox_EquipSoulList);
 		EquipUISoulCell soul = Cells<EquipUISoulCell>(equipUI.equipShardTabView).Single();
 		List<long> held = equips.GetEquipList().Select(e => e.EquipId).ToList();
-		Answer("EquipShardCompose", () => Click(soul.button_Hechen));
+		Answer("EquipShardCompose", () => Play.Click(soul.button_Hechen));
 		Assert.Equal(2, equips.GetEquipShardNum(WeaponShard));
 		EquipItemData composed = equips.GetEquipList().Single(e => !held.Contains(e.EquipId));
 		Assert.Equal(GoodWeaponTemplate, composed.TemplateId);
@@ -119,18 +110,18 @@ public class GearTests : IDisposable
 		}
 
 		// Refine the composed weapon: one normal reroll takes both stones and offers its values, which are kept.
-		Click(equipUI.checkbox_EquipList);
+		Play.Click(equipUI.checkbox_EquipList);
 		EquipUICell equipCell = Cells<EquipUICell>(equipUI.equipTableView).First(c => c.ItemIndex == IndexOf(equips.GetEquipList(), composed.EquipId));
-		Click(equipCell.button_Xilian);
+		Play.Click(equipCell.button_Xilian);
 		EquipRinseUI rinse = Play.Screen<EquipRinseUI>(game, EnumUIType.theEquipRinseUI);
-		Answer("EquipmentRefine", () => Click(rinse.button_Rinse[0]));
+		Answer("EquipmentRefine", () => Play.Click(rinse.button_Rinse[0]));
 		Assert.Equal(0, ModuleManager.Instance.GetModule<BagModule>().GetPropsDataItemNum(RefineStone));
-		Answer("DoRefine", () => Click(rinse.button_DoRinse[2]));
+		Answer("DoRefine", () => Play.Click(rinse.button_DoRinse[2]));
 		Assert.Equal(new Dictionary<int, float> { { 100012, 5f }, { 100011, 20f } }, equips.GetEquipItemData(composed.EquipId).dicRefine);
 		// No stones left: the next reroll is refused with its tip and nothing is sent.
 		int refines = game.Server.RequestCount("EquipmentRefine");
-		Click(rinse.button_Rinse[0]);
-		Assert.Equal(LanguageManager.Instance.GetText(30088), Tip());
+		Play.Click(rinse.button_Rinse[0]);
+		Assert.Equal(LanguageManager.Instance.GetText(30088), Play.Tip());
 		Assert.Equal(refines, game.Server.RequestCount("EquipmentRefine"));
 		lock (game.Server.State.Sync)
 		{
@@ -141,37 +132,37 @@ public class GearTests : IDisposable
 		}
 
 		// Sell the strengthened weapon: its price and the silver spent on it.
-		Click(rinse.button_Close);
+		Play.Click(rinse.button_Close);
 		equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
-		Click(equipUI.button_Sell);
+		Play.Click(equipUI.button_Sell);
 		TheItemSellUIManager sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
-		Click(Cells<EquipSellUICell>(sell.selltableView).First(c => c.ItemIndex == IndexOf(equips.GetEquipSellList(), weapon.EquipId)).button_Self);
+		Play.Click(Cells<EquipSellUICell>(sell.selltableView).First(c => c.ItemIndex == IndexOf(equips.GetEquipSellList(), weapon.EquipId)).button_Self);
 		Assert.Equal("120", sell.label_Silver.text);
 		silver = Silver();
-		Answer("SellEquipment", () => Click(sell.button_Sell));
+		Answer("SellEquipment", () => Play.Click(sell.button_Sell));
 		Assert.Null(equips.GetEquipItemData(weapon.EquipId));
 		Assert.Equal(silver + 120, Silver());
-		Assert.Equal(string.Format(LanguageManager.Instance.GetText(1000303), 120), Tip());
+		Assert.Equal(string.Format(LanguageManager.Instance.GetText(1000303), 120), Play.Tip());
 
 		// Sell the two shards left.
-		Click(sell.button_Back);
+		Play.Click(sell.button_Back);
 		equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
-		Click(equipUI.checkbox_EquipSoulList);
-		Click(equipUI.button_Sell);
+		Play.Click(equipUI.checkbox_EquipSoulList);
+		Play.Click(equipUI.button_Sell);
 		sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
-		Click(Cells<EquipShardSellUICell>(sell.selltableView).Single().checkBox_Select);
-		Answer("SellEquipmentShard", () => Click(sell.button_Sell));
+		Play.Click(Cells<EquipShardSellUICell>(sell.selltableView).Single().checkBox_Select);
+		Answer("SellEquipmentShard", () => Play.Click(sell.button_Sell));
 		Assert.Equal(0, equips.GetEquipShardNum(WeaponShard));
 		Assert.Equal(silver + 160, Silver());
 
 		// Expand both bags, confirming the cost.
-		Click(sell.button_Back);
+		Play.Click(sell.button_Back);
 		equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
-		Click(equipUI.button_Expand);
-		Answer("ExpandEquipShardBag", () => Click(MessageBox().button_Confire));
-		Click(equipUI.checkbox_EquipList);
-		Click(equipUI.button_Expand);
-		Answer("expandEquipmentBag", () => Click(MessageBox().button_Confire));
+		Play.Click(equipUI.button_Expand);
+		Answer("ExpandEquipShardBag", () => Play.Click(MessageBox().button_Confire));
+		Play.Click(equipUI.checkbox_EquipList);
+		Play.Click(equipUI.button_Expand);
+		Answer("expandEquipmentBag", () => Play.Click(MessageBox().button_Confire));
 		Assert.Equal(new[] { 105, 105 }, new[] { equips.equipMaxGuidNum, equips.equipShardMaxGuidNum });
 		Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
 		lock (game.Server.State.Sync)
@@ -206,27 +197,27 @@ public class GearTests : IDisposable
 			player.Silver = 2000;
 			player.Gold = 375;
 		}
-		Reload(player);
+		Play.EnterMainCity(game, reload: true);
 		BagModule bag = ModuleManager.Instance.GetModule<BagModule>();
 		HeroModule heroes = ModuleManager.Instance.GetModule<HeroModule>();
 
 		// Wear: the team screen's empty book slot opens the treasure change screen.
 		BattleTeamUIControl control = OpenTeam();
-		Click(Slot(control, Book));
+		Play.Click(Slot(control, Book));
 		TreasureChangeUIManager change = Play.Screen<TreasureChangeUIManager>(game, EnumUIType.theTreasureChangeUI);
 		List<TreasureItemData> books = bag.GetTreasureListByPartIndex(heroId, EnumEquipPart.Book);
 		TreasureChangeCellUI cell = Cells<TreasureChangeCellUI>(change.treasuretableView).First(c => c.ItemIndex == books.FindIndex(t => t.ItemId == book.TalismanId));
-		Answer("EquipTalisman", () => Click(cell.button_Equip));
+		Answer("EquipTalisman", () => Play.Click(cell.button_Equip));
 		Assert.Equal(book.TalismanId, heroes.GetHeroItemData(heroId).dicHeroEquips[Book]);
 		Assert.Equal(heroId, bag.GetTreasureData(book.TalismanId).EquipHeroId);
 
 		// Refine, from the slot's treasure screen: a copy of the book and 500 silver.
 		Play.Screen<BattleTeamUI>(game, EnumUIType.theTeamUI);
-		Click(Slot(Control(), Book));
+		Play.Click(Slot(Control(), Book));
 		TreasureInfoUI info = Play.Screen<TreasureInfoUI>(game, EnumUIType.theTreasureInfoUI);
-		Click(info.button_TeamRefine);
+		Play.Click(info.button_TeamRefine);
 		TreasureRefiningUI refining = Play.Screen<TreasureRefiningUI>(game, EnumUIType.theTreasureRefiningUI);
-		Answer("RefineTalisman", () => Click(refining.button_Refining));
+		Answer("RefineTalisman", () => Play.Click(refining.button_Refining));
 		TreasureItemData refined = bag.GetTreasureData(book.TalismanId);
 		Assert.Equal(1, refined.RefineLevel);
 		Assert.Equal(10, refined.dictRefine[100012]);
@@ -234,50 +225,50 @@ public class GearTests : IDisposable
 		Assert.Equal("1500", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 
 		// Take off, from the slot's treasure screen.
-		Click(refining.button_Back);
+		Play.Click(refining.button_Back);
 		Play.Screen<BattleTeamUI>(game, EnumUIType.theTeamUI);
-		Click(Slot(Control(), Book));
+		Play.Click(Slot(Control(), Book));
 		info = Play.Screen<TreasureInfoUI>(game, EnumUIType.theTreasureInfoUI);
-		Answer("UnEquipTalisman", () => Click(info.button_TeamDisboard));
+		Answer("UnEquipTalisman", () => Play.Click(info.button_TeamDisboard));
 		Assert.False(heroes.GetHeroItemData(heroId).dicHeroEquips.ContainsKey(Book));
 		Assert.Equal(0, bag.GetTreasureData(book.TalismanId).EquipHeroId);
 
 		// Strengthen, from the bag's treasure tab: nothing to feed is refused with its tip; the auto fill feeds the copy.
-		Click(Play.MainUI().button_Bag);
+		Play.Click(Play.MainUI().button_Bag);
 		BagUI bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
-		Click(bagUI.checkbox_TreasureList);
+		Play.Click(bagUI.checkbox_TreasureList);
 		BagTreasureCellUI bagCell = null;
 		Assert.True(game.RunUntil(() => (bagCell = Cells<BagTreasureCellUI>(bagUI.panel_TreasureList).FirstOrDefault(c => c.lable_Refine.text == "1")) != null, 300));
-		Click(bagCell.button_QiangHua);
+		Play.Click(bagCell.button_QiangHua);
 		BagTreasureStrengthenUI strengthen = Play.Screen<BagTreasureStrengthenUI>(game, EnumUIType.theTreasureStrengthenUI);
 		int strengthens = game.Server.RequestCount("StrengTalisman");
-		Click(strengthen.button_Strengthen);
-		Assert.Equal(LanguageManager.Instance.GetText(1000785), Tip());
+		Play.Click(strengthen.button_Strengthen);
+		Assert.Equal(LanguageManager.Instance.GetText(1000785), Play.Tip());
 		Assert.Equal(strengthens, game.Server.RequestCount("StrengTalisman"));
-		Click(strengthen.button_AutoAdd);
+		Play.Click(strengthen.button_AutoAdd);
 		Assert.Equal(new List<long> { forStrength.TalismanId }, bag.addTreasureExpList);
-		Answer("StrengTalisman", () => Click(strengthen.button_Strengthen));
+		Answer("StrengTalisman", () => Play.Click(strengthen.button_Strengthen));
 		Assert.Equal(new[] { 1, 50 }, new[] { bag.GetTreasureData(book.TalismanId).StrengLevel, bag.GetTreasureData(book.TalismanId).CumulativeExp });
 		Assert.Null(bag.GetTreasureData(forStrength.TalismanId));
 		Assert.Equal("750", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 
 		// Sell it from the bag: its price and 15 silver a point of its experience.
 		game.RunUntil(() => false, 40);
-		Click(strengthen.button_Back);
+		Play.Click(strengthen.button_Back);
 		bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
-		Click(bagUI.button_Sell);
+		Play.Click(bagUI.button_Sell);
 		TheItemSellUIManager sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
 		List<TreasureItemData> sellable = bag.GetTreasureSellList();
-		Click(Cells<BagTreasureSellCellUI>(sell.selltableView).First(c => c.ItemIndex == sellable.FindIndex(t => t.ItemId == book.TalismanId)).button_Self);
-		Answer("SellTalisman", () => Click(sell.button_Sell));
+		Play.Click(Cells<BagTreasureSellCellUI>(sell.selltableView).First(c => c.ItemIndex == sellable.FindIndex(t => t.ItemId == book.TalismanId)).button_Self);
+		Answer("SellTalisman", () => Play.Click(sell.button_Sell));
 		Assert.Null(bag.GetTreasureData(book.TalismanId));
 		Assert.Equal("1700", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 
 		// Expand the treasure bag.
-		Click(sell.button_Back);
+		Play.Click(sell.button_Back);
 		bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
-		Click(bagUI.button_Expand);
-		Answer("ExpendTalismanBag", () => Click(MessageBox().button_Confire));
+		Play.Click(bagUI.button_Expand);
+		Answer("ExpendTalismanBag", () => Play.Click(MessageBox().button_Confire));
 		Assert.Equal(105, bag.maxTreasureMaxNum);
 		lock (game.Server.State.Sync)
 		{
@@ -308,15 +299,15 @@ public class GearTests : IDisposable
 			player.Silver = 2000;
 			player.VipLevel = 0;
 		}
-		Reload(player);
+		Play.EnterMainCity(game, reload: true);
 
 		// Auto equip: the best free piece on each empty slot.
 		BattleTeamUIControl control = OpenTeam();
-		Answer("atuoEquip", () => Click(control.button_EquipGot));
+		Answer("atuoEquip", () => Play.Click(control.button_EquipGot));
 		HeroItemData hero = ModuleManager.Instance.GetModule<HeroModule>().GetHeroItemData(heroId);
 		Assert.Equal(weapon.EquipId, hero.dicHeroEquips[Weapon]);
 		Assert.Equal(book.TalismanId, hero.dicHeroEquips[Book]);
-		Assert.Equal(LanguageManager.Instance.GetText(30072), Tip());
+		Assert.Equal(LanguageManager.Instance.GetText(30072), Play.Tip());
 		lock (game.Server.State.Sync)
 		{
 			Assert.Equal(new[] { heroId, heroId }, new[] { weapon.HeroId, book.HeroId });
@@ -326,17 +317,17 @@ public class GearTests : IDisposable
 
 		// Auto strengthen opens at VIP 2: below it, its tip and nothing sent.
 		int strengthens = game.Server.RequestCount("AutoStrengEquipment");
-		Click(control.button_Strengthen);
-		Assert.Equal(LanguageManager.Instance.GetText(30178), Tip());
+		Play.Click(control.button_Strengthen);
+		Assert.Equal(LanguageManager.Instance.GetText(30178), Play.Tip());
 		Assert.Equal(strengthens, game.Server.RequestCount("AutoStrengEquipment"));
 
 		// At VIP 2 (set on the stand-in, as a paid VIP would be): every worn piece as far as the silver goes.
 		lock (game.Server.State.Sync)
 			player.VipLevel = 2;
-		Reload(player);
+		Play.EnterMainCity(game, reload: true);
 		EquipsModule equips = ModuleManager.Instance.GetModule<EquipsModule>();
 		control = OpenTeam();
-		Answer("AutoStrengEquipment", () => Click(control.button_Strengthen));
+		Answer("AutoStrengEquipment", () => Play.Click(control.button_Strengthen));
 		Assert.True(equips.GetEquipItemData(weapon.EquipId).StrengLevel > 1);
 		lock (game.Server.State.Sync)
 		{
@@ -384,35 +375,35 @@ public class GearTests : IDisposable
 			player.Treasures.RemoveAll(t => t.TemplateId == BookTemplate);
 			GearHandlers.AddTreasure(player, BookTemplate);
 		}
-		Reload(player);
+		Play.EnterMainCity(game, reload: true);
 		EquipsModule equips = ModuleManager.Instance.GetModule<EquipsModule>();
 		int strengthens = game.Server.RequestCount("StrengEquip");
 		int sales = game.Server.RequestCount("SellEquipment");
 		int refines = game.Server.RequestCount("RefineTalisman");
 
-		Click(Play.MainUI().button_Equip);
+		Play.Click(Play.MainUI().button_Equip);
 		EquipUIManager equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
-		Click(Cells<EquipUICell>(equipUI.equipTableView).First(c => c.ItemIndex == IndexOf(equips.GetEquipList(), weapon.EquipId)).button_QiangHua);
+		Play.Click(Cells<EquipUICell>(equipUI.equipTableView).First(c => c.ItemIndex == IndexOf(equips.GetEquipList(), weapon.EquipId)).button_QiangHua);
 		EquipUpUI up = Play.Screen<EquipUpUI>(game, EnumUIType.theEquipUpUI);
-		Click(up.button_Up);
-		Assert.Equal(LanguageManager.Instance.GetText(30089), Tip());
+		Play.Click(up.button_Up);
+		Assert.Equal(LanguageManager.Instance.GetText(30089), Play.Tip());
 
-		Click(up.button_Back);
+		Play.Click(up.button_Back);
 		equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
-		Click(equipUI.button_Sell);
+		Play.Click(equipUI.button_Sell);
 		TheItemSellUIManager sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
-		Click(sell.button_Sell);
-		Assert.Equal(LanguageManager.Instance.GetText(1000759), Tip());
+		Play.Click(sell.button_Sell);
+		Assert.Equal(LanguageManager.Instance.GetText(1000759), Play.Tip());
 
-		Click(Play.MainUI().button_Bag);
+		Play.Click(Play.MainUI().button_Bag);
 		BagUI bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
-		Click(bagUI.checkbox_TreasureList);
+		Play.Click(bagUI.checkbox_TreasureList);
 		BagTreasureCellUI bookCell = null;
 		Assert.True(game.RunUntil(() => (bookCell = Cells<BagTreasureCellUI>(bagUI.panel_TreasureList).FirstOrDefault(c => c.label_Name.text.EndsWith("_" + BookTemplate, StringComparison.Ordinal))) != null, 300));
-		Click(bookCell.button_JinLian);
+		Play.Click(bookCell.button_JinLian);
 		TreasureRefiningUI refining = Play.Screen<TreasureRefiningUI>(game, EnumUIType.theTreasureRefiningUI);
-		Click(refining.button_Refining);
-		Assert.Equal(LanguageManager.Instance.GetText(30069), Tip());
+		Play.Click(refining.button_Refining);
+		Assert.Equal(LanguageManager.Instance.GetText(30069), Play.Tip());
 
 		Assert.Equal(new[] { strengthens, sales, refines },
 			new[] { game.Server.RequestCount("StrengEquip"), game.Server.RequestCount("SellEquipment"), game.Server.RequestCount("RefineTalisman") });
@@ -420,40 +411,9 @@ public class GearTests : IDisposable
 	}
 
 	#region Helpers
-	/// <summary>
-	/// Logs the shared player out and in again, as Play.EnterMainCity with reload does, so that the data load shows what
-	/// the test set up on the stand-in; but the login scene logs the stored account in by itself (LoginUI), so that
-	/// login and its server list are let finish first, and two logins don't cross.
-	/// </summary>
-	private void Reload(GameState.Player player)
-	{
-		LogOut();
-		LoginModule loginModule = ModuleManager.Instance.GetModule<LoginModule>();
-		if (!LoginData.Instance.IsUserLoginSuccess || LoginData.Instance.GetAccountName() != Play.SharedAccount)
-		{
-			using (Heard listed = Heard.Listen("login_ServerList_Ok"))
-			{
-				loginModule.SendUserLoginMessage(Play.SharedAccount, Play.Password);
-				Assert.True(game.RunUntil(() => listed.Count > 0, 600));
-			}
-		}
-		LoginData.Instance.currSelectServerId = player.ServerId;
-		loginModule.SendGetPlayerStatusMessage();
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready
-			&& Play.MainUI() != null && Play.MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
-	}
-
-	private void LogOut()
-	{
-		Game.Instance.Logout(true);
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene, 600));
-		if (LoginData.Instance.GetAccountName().Length > 0)
-			Assert.True(game.RunUntil(() => LoginData.Instance.IsUserLoginSuccess && UIManager.Instance.GetUI<TheConnectUI>(EnumUIType.theConnectUI) == null, 600));
-	}
-
 	private BattleTeamUIControl OpenTeam()
 	{
-		Click(Play.MainUI().button_Team);
+		Play.Click(Play.MainUI().button_Team);
 		Play.Screen<BattleTeamUI>(game, EnumUIType.theTeamUI);
 		return Control();
 	}
@@ -497,15 +457,6 @@ public class GearTests : IDisposable
 		return long.Parse(PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 	}
 
-	/// <summary>
-	/// The tip shown now (a tip replaced in this frame goes at its end).
-	/// </summary>
-	private string Tip()
-	{
-		game.RunUntil(() => false, 1);
-		return Play.Tip();
-	}
-
 	private static MessageBox MessageBox()
 	{
 		return GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>();
@@ -516,24 +467,10 @@ public class GearTests : IDisposable
 	/// </summary>
 	private void Answer(string request, System.Action action)
 	{
-		using (Heard heard = Heard.Listen(request))
-		{
-			action();
-			Assert.True(game.RunUntil(() => heard.Count > 0, 600), "no answer to " + request);
-		}
+		Play.Answered(game, request, action);
 		// The screens' effects and refreshes that follow an answer.
 		game.RunUntil(() => false, 40);
 	}
 
-	/// <summary>
-	/// Clicks as a player does: once the screen takes input again (MainUI locks it while sliding in, ButtonScript
-	/// takes one click in 0.3 seconds).
-	/// </summary>
-	private void Click(Component button)
-	{
-		float since = UIManager.Instance.openUITimeCount;
-		Assert.True(game.RunUntil(() => !Game.Instance.isLockScreen && UIManager.Instance.openUITimeCount - since >= 0.35f, 600), "the screen stays locked");
-		Play.Click(button);
-	}
 	#endregion
 }

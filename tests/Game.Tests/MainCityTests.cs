@@ -318,11 +318,7 @@ public class MainCityTests : IDisposable
 	/// </summary>
 	private void Exchange(CDKeyUI cdKey, string key, string answer)
 	{
-		using (Heard heard = Heard.Listen(answer))
-		{
-			cdKey.Ip_Content.text = key;
-			Play.Click(cdKey.Btn_Exchange);
-			Assert.True(game.RunUntil(() => heard.Count > 0, 600));
-		}
+		cdKey.Ip_Content.text = key;
+		Play.Answered(game, answer, () => Play.Click(cdKey.Btn_Exchange));
 	}
 }

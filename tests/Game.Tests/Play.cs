@@ -116,10 +116,30 @@ public static class Play
 	/// </summary>
 	public static void Click(Component button)
 	{
+		Click(() => button);
+	}
+
+	/// <summary>
+	/// Clicks the button found when the game takes taps again (a list rebuilt meanwhile has new cells).
+	/// </summary>
+	public static void Click(Func<Component> button)
+	{
 		for (int i = 0; i < 300 && (Game.Instance.isLockScreen || Math.Abs(UIManager.Instance.openUITimeCount - lastClick) < 0.3f); i++)
 			PlayerLoop.RunFrame();
 		lastClick = UIManager.Instance.openUITimeCount;
-		button.gameObject.SendMessage("OnClick");
+		button().gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>
+	/// Does the action (a click) and runs frames until the answer of the request has come and been handled.
+	/// </summary>
+	public static void Answered(StartedGame game, string request, System.Action action)
+	{
+		using (Heard heard = Heard.Listen(request))
+		{
+			action();
+			Assert.True(game.RunUntil(() => heard.Count > 0, 600), request + " was not answered");
+		}
 	}
 
 	/// <summary>

@@ -9,21 +9,13 @@ using GameServerStandIn;
 /// players of this file's own.
 /// </summary>
 [Collection("Game")]
-public class SocialTests : IDisposable
+public class SocialTests
 {
 	private readonly StartedGame game;
 
 	public SocialTests(StartedGame game)
 	{
 		this.game = game;
-	}
-
-	/// <summary>
-	/// Back at the login screen, as the game starts: the tests here log in as several players.
-	/// </summary>
-	public void Dispose()
-	{
-		LogOut();
 	}
 
 	/// <summary>
@@ -36,7 +28,7 @@ public class SocialTests : IDisposable
 	{
 		int before = game.Exceptions.Count;
 		GameState.Player b = MakePlayer("friendsB");
-		GameState.Player a = SwitchTo(Play.SharedAccount);
+		GameState.Player a = Play.EnterMainCity(game);
 		string aId = SocialPlayerId(a), bId = SocialPlayerId(b);
 		FriendUI friendUI = OpenFriends();
 		FriendModule friends = ModuleManager.Instance.GetModule<FriendModule>();
@@ -45,53 +37,53 @@ public class SocialTests : IDisposable
 		// An empty search is refused with its tip, and nothing is sent.
 		int finds = game.Server.RequestCount("findPlayerByName");
 		friendUI.input_SearchName.text = "  ";
-		Click(friendUI.button_Search);
+		Play.Click(friendUI.button_Search);
 		Assert.Equal(LanguageManager.Instance.GetText(30093), Play.Tip());
 		Assert.Equal(finds, game.Server.RequestCount("findPlayerByName"));
 
 		// Find by name, then the recommended players: both list the other player.
 		AddRecommendCells(friendUI);
 		friendUI.input_SearchName.text = "friendsB";
-		Answered("findPlayerByName", () => Click(friendUI.button_Search));
+		Play.Answered(game, "findPlayerByName", () => Play.Click(friendUI.button_Search));
 		Assert.Contains(friends.recommendFriendList, f => f.PlayerID == bId && f.PlayerName == "friendsB");
-		Answered("getRecommendFriendList", () => Click(friendUI.checkbox_Recommend));
+		Play.Answered(game, "getRecommendFriendList", () => Play.Click(friendUI.checkbox_Recommend));
 		Assert.Contains(friends.recommendFriendList, f => f.PlayerID == bId);
 		Assert.DoesNotContain(friends.recommendFriendList, f => f.PlayerID == aId);
 
 		// Invite it from its cell, with a postscript: a friend request in its mail box.
-		Click(() => Cell(friendUI.draggablePanel_Recommend, bId).Button_YaoQing);
+		Play.Click(() => Cell(friendUI.draggablePanel_Recommend, bId).Button_YaoQing);
 		FriendJiaoLiuYaoQingUI invite = Play.Screen<FriendJiaoLiuYaoQingUI>(game, EnumUIType.theFriendJiaoLiuYaoQingUI);
 		invite.Input_Message.text = "Let us be friends";
-		Answered("addFriend", () => Click(invite.Button_FaSong));
+		Play.Answered(game, "addFriend", () => Play.Click(invite.Button_FaSong));
 		Assert.Equal(LanguageManager.Instance.GetText(30046), Play.Tip());
 		lock (game.Server.State.Sync)
 			Assert.Contains(b.Mails, m => m.SendPlayerId == aId && m.Status == SocialHandlers.StatusRequest && m.Message == "Let us be friends");
 
 		// The other player agrees in its mail box; both are friends now.
-		SwitchTo("friendsB");
+		Play.EnterMainCity(game, "friendsB");
 		EmailUI emailUI = OpenFromFunctionPanel<EmailUI>(f => f.button_Mail, EnumUIType.theEmailUI);
 		Assert.True(game.RunUntil(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == aId) != null, 600));
-		Answered("friendHandler", () => Click(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == aId).Button_Yes));
+		Play.Answered(game, "friendHandler", () => Play.Click(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == aId).Button_Yes));
 		Assert.Equal(SocialHandlers.StatusAgreed, ModuleManager.Instance.GetModule<EmailModule>().allEmailList.Find(m => m.SendPlayerID == aId).Status);
 		lock (game.Server.State.Sync)
 		{
 			Assert.Contains(bId, a.Friends);
 			Assert.Contains(aId, b.Friends);
 		}
-		Click(emailUI.button_Close);
+		Play.Click(emailUI.button_Close);
 
 		// Its friend list holds the shared player: give it energy, leave it a message.
 		friendUI = OpenFriends();
 		friends = ModuleManager.Instance.GetModule<FriendModule>();
 		Assert.Contains(friends.friendList, f => f.PlayerID == aId);
-		Answered("giveFriendEnergy", () => Click(() => Cell(friendUI.draggablePanel_Friend, aId).Button_SongNai));
+		Play.Answered(game, "giveFriendEnergy", () => Play.Click(() => Cell(friendUI.draggablePanel_Friend, aId).Button_SongNai));
 		Assert.Equal(1, friends.friendList.Find(f => f.PlayerID == aId).Present);
-		Click(() => Cell(friendUI.draggablePanel_Friend, aId).Button_JiaoLiu);
+		Play.Click(() => Cell(friendUI.draggablePanel_Friend, aId).Button_JiaoLiu);
 		FriendJiaoLiuUI jiaoLiu = Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI);
-		Click(jiaoLiu.Button_LiuYan);
+		Play.Click(jiaoLiu.Button_LiuYan);
 		FriendJiaoLiuLiuYanUI liuYan = Play.Screen<FriendJiaoLiuLiuYanUI>(game, EnumUIType.theFriendJiaoLiuLiuYanUI);
 		liuYan.Input_Message.text = "Thanks";
-		Answered("leaveFriendMessage", () => Click(liuYan.Button_FaSong));
+		Play.Answered(game, "leaveFriendMessage", () => Play.Click(liuYan.Button_FaSong));
 		Assert.Equal(LanguageManager.Instance.GetText(30049), Play.Tip());
 		lock (game.Server.State.Sync)
 		{
@@ -107,19 +99,19 @@ public class SocialTests : IDisposable
 			Assert.Equal(1, b.FriendAttackNum[aId]);
 			Assert.Equal(1, a.BeAttackNum);
 		}
-		Answered("getFriendList", () => Click(result is FriendTiaoZhanWinUI ? ((FriendTiaoZhanWinUI)result).button_Confirm : ((FriendTiaoZhanLoseUI)result).button_Confirm));
+		Play.Answered(game, "getFriendList", () => Play.Click(result is FriendTiaoZhanWinUI ? ((FriendTiaoZhanWinUI)result).button_Confirm : ((FriendTiaoZhanLoseUI)result).button_Confirm));
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene, 600));
 
 		// The shared player takes the energy its friend gave (its energy lowered on the stand-in, so that it may
 		// take some), then breaks off.
 		lock (game.Server.State.Sync)
 			a.Energy = GameState.StartEnergy - 5;
-		SwitchTo(Play.SharedAccount);
+		Play.EnterMainCity(game);
 		friendUI = OpenFriends();
 		friends = ModuleManager.Instance.GetModule<FriendModule>();
-		Click(friendUI.checkbox_Naili);
+		Play.Click(friendUI.checkbox_Naili);
 		Assert.Single(friends.giftList, g => g.PlayerID == bId);
-		Answered("getFriendEnergy", () => Click(() => Cell(friendUI.draggablePanel_Naili, bId).Button_LingQu));
+		Play.Answered(game, "getFriendEnergy", () => Play.Click(() => Cell(friendUI.draggablePanel_Naili, bId).Button_LingQu));
 		Assert.Empty(friends.giftList);
 		Assert.Equal(LanguageManager.Instance.GetText(30166), Play.Tip());
 		lock (game.Server.State.Sync)
@@ -128,11 +120,11 @@ public class SocialTests : IDisposable
 			Assert.Equal(GameState.StartEnergy - 5 + SocialHandlers.PresentEnergy, a.Energy);
 			Assert.Equal(SocialHandlers.MaxPresentNum - 1, a.PresentNum);
 		}
-		Click(friendUI.checkbox_Friend);
-		Click(() => Cell(friendUI.draggablePanel_Friend, bId).Button_JiaoLiu);
+		Play.Click(friendUI.checkbox_Friend);
+		Play.Click(() => Cell(friendUI.draggablePanel_Friend, bId).Button_JiaoLiu);
 		jiaoLiu = Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI);
-		Click(jiaoLiu.Button_ShanHaoYou);
-		Answered("breakFriendShip", () => Click(GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>().button_Confire));
+		Play.Click(jiaoLiu.Button_ShanHaoYou);
+		Play.Answered(game, "breakFriendShip", () => Play.Click(GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>().button_Confire));
 		Assert.Equal(LanguageManager.Instance.GetText(30050), Play.Tip());
 		Assert.Empty(friends.friendList);
 		lock (game.Server.State.Sync)
@@ -156,32 +148,32 @@ public class SocialTests : IDisposable
 		int before = game.Exceptions.Count;
 		GameState.Player a = MakePlayer("chatA", 10);
 		GameState.Player b = MakePlayer("chatB", 10);
-		SwitchTo("chatA");
-		Click(Play.MainUI().button_Chat);
+		Play.EnterMainCity(game, "chatA");
+		Play.Click(Play.MainUI().button_Chat);
 		ChatUI chatUI = Play.Screen<ChatUI>(game, EnumUIType.theChatUI);
 
 		// An empty message is refused with its tip, and nothing is sent.
 		int sent = game.Server.RequestCount("CHAT_USER_SEND");
 		chatUI.chatInput.text = " ";
-		Click(chatUI.button_FaSong);
+		Play.Click(chatUI.button_FaSong);
 		Assert.Equal(LanguageManager.Instance.GetText(30081), Play.Tip());
 		Assert.Equal(sent, game.Server.RequestCount("CHAT_USER_SEND"));
 
 		// On the world channel, then privately to chatB.
 		chatUI.chatInput.text = "Hello all";
-		Answered("CHAT_USER_SEND", () => Click(chatUI.button_FaSong));
+		Play.Answered(game, "CHAT_USER_SEND", () => Play.Click(chatUI.button_FaSong));
 		ChatModule chat = ModuleManager.Instance.GetModule<ChatModule>();
 		Assert.Contains(chat.getChatChannel((int)EnumChannelType.World).GetMessageList(), m => (string)m.body == "Hello all");
 		Assert.Contains(ChatCells(chatUI.draggablePanel_ShiJie), c => c.label_Msg.text == "Hello all");
-		Click(chatUI.checkbox_SiLiao);
+		Play.Click(chatUI.checkbox_SiLiao);
 		chatUI.receiverNametInput.text = "chatB";
 		chatUI.chatInput.text = "Just for you";
-		Answered("CHAT_USER_SEND", () => Click(chatUI.button_FaSong));
+		Play.Answered(game, "CHAT_USER_SEND", () => Play.Click(chatUI.button_FaSong));
 		lock (game.Server.State.Sync)
 			Assert.Equal(2, game.Server.State.ChatMessages.FindAll(m => m.Sender == a).Count);
 
 		// chatB hears both when it logs in, and its chat screen shows the world message.
-		SwitchTo("chatB");
+		Play.EnterMainCity(game, "chatB");
 		chat = ModuleManager.Instance.GetModule<ChatModule>();
 		Assert.True(game.RunUntil(() => chat.getChatChannel((int)EnumChannelType.Person).GetMessageList().Count > 0
 			&& chat.getChatChannel((int)EnumChannelType.World).GetMessageList().Count > 0, 600), "the messages did not arrive");
@@ -189,7 +181,7 @@ public class SocialTests : IDisposable
 		Assert.Equal("chatA", heard.senderName);
 		Assert.Equal(SocialPlayerId(a), heard.senderID);
 		Assert.Contains(chat.getChatChannel((int)EnumChannelType.Person).GetMessageList(), m => (string)m.body == "Just for you");
-		Click(Play.MainUI().button_Chat);
+		Play.Click(Play.MainUI().button_Chat);
 		chatUI = Play.Screen<ChatUI>(game, EnumUIType.theChatUI);
 		Assert.Contains(ChatCells(chatUI.draggablePanel_ShiJie), c => c.label_Msg.text == "Hello all");
 
@@ -197,7 +189,7 @@ public class SocialTests : IDisposable
 		using (Heard polled = Heard.Listen("CHAT_RECEIVE"))
 		{
 			chatUI.chatInput.text = "Hi chatA";
-			Answered("CHAT_USER_SEND", () => Click(chatUI.button_FaSong));
+			Play.Answered(game, "CHAT_USER_SEND", () => Play.Click(chatUI.button_FaSong));
 			int from = polled.Count;
 			Assert.True(game.RunUntil(() => WorldBodies(polled, from).Contains("Hi chatA"), 6000), "the poll did not bring the answer");
 			int after = polled.All.Count;
@@ -225,26 +217,26 @@ public class SocialTests : IDisposable
 			GiveMail(b, c, SocialHandlers.StatusRequest, "Me too");
 			GiveMail(b, c, SocialHandlers.StatusMessage, "Hello there");
 		}
-		SwitchTo("mailB");
+		Play.EnterMainCity(game, "mailB");
 		EmailUI emailUI = OpenFromFunctionPanel<EmailUI>(f => f.button_Mail, EnumUIType.theEmailUI);
 		Assert.True(game.RunUntil(() => ModuleManager.Instance.GetModule<EmailModule>().friendEmailList.Count == 3, 600), "no mail");
 		EmailModule mail = ModuleManager.Instance.GetModule<EmailModule>();
 		Assert.Equal("Hello there", mail.friendEmailList[0].Message);
 
 		// Answering the message: an empty answer is refused with its tip and nothing is sent; then a real one.
-		Click(() => MailCell(emailUI.draggablePanel_All, m => m.Status == SocialHandlers.StatusMessage).Button_HuiFu);
+		Play.Click(() => MailCell(emailUI.draggablePanel_All, m => m.Status == SocialHandlers.StatusMessage).Button_HuiFu);
 		FriendJiaoLiuLiuYanUI answer = Play.Screen<FriendJiaoLiuLiuYanUI>(game, EnumUIType.theFriendJiaoLiuLiuYanUI);
 		int left = game.Server.RequestCount("leaveFriendMessage");
 		answer.Input_Message.text = "";
-		Click(answer.Button_FaSong);
+		Play.Click(answer.Button_FaSong);
 		Assert.Equal(LanguageManager.Instance.GetText(30090), Play.Tip());
 		Assert.Equal(left, game.Server.RequestCount("leaveFriendMessage"));
 		answer.Input_Message.text = "Hello you";
-		Answered("leaveFriendMessage", () => Click(answer.Button_FaSong));
+		Play.Answered(game, "leaveFriendMessage", () => Play.Click(answer.Button_FaSong));
 
 		// mailC's request refused, mailA's agreed: the cells show it, the askers hear of it by mail.
-		Answered("friendHandler", () => Click(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == cId && m.Status == SocialHandlers.StatusRequest).Button_No));
-		Answered("friendHandler", () => Click(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == aId && m.Status == SocialHandlers.StatusRequest).Button_Yes));
+		Play.Answered(game, "friendHandler", () => Play.Click(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == cId && m.Status == SocialHandlers.StatusRequest).Button_No));
+		Play.Answered(game, "friendHandler", () => Play.Click(() => MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == aId && m.Status == SocialHandlers.StatusRequest).Button_Yes));
 		EmailUICell refused = MailCell(emailUI.draggablePanel_All, m => m.SendPlayerID == cId && m.Status == SocialHandlers.StatusRefused);
 		Assert.True(refused.Label_TongYi.gameObject.activeSelf);
 		Assert.False(refused.Button_Yes.gameObject.activeSelf);
@@ -257,7 +249,7 @@ public class SocialTests : IDisposable
 			Assert.Equal(new List<string> { aId }, b.Friends);
 			Assert.Empty(c.Friends);
 		}
-		Click(emailUI.button_Close);
+		Play.Click(emailUI.button_Close);
 
 		// mailB fights its new friend; the report of that fight goes to mailA's mail box (as the battles that send
 		// their battle string leave one).
@@ -268,15 +260,15 @@ public class SocialTests : IDisposable
 			SocialHandlers.AddBattleReport(game.Server.State, a, b, battleString);
 
 		// mailA sees the agreement and the report, and replays the battle from it, back to the main city after.
-		SwitchTo("mailA");
+		Play.EnterMainCity(game, "mailA");
 		emailUI = OpenFromFunctionPanel<EmailUI>(f => f.button_Mail, EnumUIType.theEmailUI);
 		Assert.True(game.RunUntil(() => ModuleManager.Instance.GetModule<EmailModule>().battleEmailList.Count == 1, 600), "no battle report");
 		mail = ModuleManager.Instance.GetModule<EmailModule>();
 		Assert.Contains(mail.friendEmailList, m => m.SendPlayerID == bId && m.Status == SocialHandlers.StatusWasAgreed);
-		Click(emailUI.checkbox_Battle);
+		Play.Click(emailUI.checkbox_Battle);
 		EmailUICell report = MailCell(emailUI.draggablePanel_Battle, m => m.ReportID > 0);
 		Assert.True(report.Button_ChaKan.gameObject.activeSelf);
-		Answered("getBattleReportHandler", () => Click(report.Button_ChaKan));
+		Play.Answered(game, "getBattleReportHandler", () => Play.Click(report.Button_ChaKan));
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is PlayBackScene, 1200), "the replay did not load");
 		battles = ModuleManager.Instance.GetModule<BattleDataManager>();
 		Assert.Equal(EnumBattleType.PVP_REPORT, battles.LastBattleType);
@@ -306,26 +298,26 @@ public class SocialTests : IDisposable
 			a.FriendAttackNum[bId] = 5;
 			a.AttackFriendNum = 5;
 		}
-		SwitchTo("refuseA");
+		Play.EnterMainCity(game, "refuseA");
 		FriendUI friendUI = OpenFriends();
 		int requestsBefore = game.Server.RequestCount("getFriendEnergy") + game.Server.RequestCount("getAllFriendEnergy")
 			+ game.Server.RequestCount("getPkInfo") + game.Server.RequestCount("addFriend");
-		Click(friendUI.checkbox_Naili);
+		Play.Click(friendUI.checkbox_Naili);
 		Assert.Equal(LanguageManager.Instance.GetText(30092), TipAfter(() => Cell(friendUI.draggablePanel_Naili, bId).Button_LingQu));
 		Assert.Equal(LanguageManager.Instance.GetText(30092), TipAfter(() => friendUI.button_Lingqu));
 
-		Click(friendUI.checkbox_Friend);
-		Click(() => Cell(friendUI.draggablePanel_Friend, bId).Button_JiaoLiu);
-		Click(Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI).Button_TiaoZhan);
+		Play.Click(friendUI.checkbox_Friend);
+		Play.Click(() => Cell(friendUI.draggablePanel_Friend, bId).Button_JiaoLiu);
+		Play.Click(Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI).Button_TiaoZhan);
 		FriendJiaoLiuTiaoZhanUI tiaoZhan = Play.Screen<FriendJiaoLiuTiaoZhanUI>(game, EnumUIType.theFriendJiaoLiuTiaoZhanUI);
 		Assert.Equal("5", tiaoZhan.Label_HadKeTiaoZhanTimes.text);
 		Assert.Equal("5", tiaoZhan.Label_MyKeTiaoZhanTimes.text);
 		Assert.Equal(LanguageManager.Instance.GetText(30091), TipAfter(() => tiaoZhan.Button_TiaoZhan));
-		Click(tiaoZhan.Button_Close);
+		Play.Click(tiaoZhan.Button_Close);
 
 		AddRecommendCells(friendUI);
 		friendUI.input_SearchName.text = "refuseA";
-		Answered("findPlayerByName", () => Click(friendUI.button_Search));
+		Play.Answered(game, "findPlayerByName", () => Play.Click(friendUI.button_Search));
 		Assert.Equal(LanguageManager.Instance.GetText(30096), TipAfter(() => Cell(friendUI.draggablePanel_Recommend, aId).Button_YaoQing));
 		Assert.Null(UIManager.Instance.GetUI<FriendJiaoLiuYaoQingUI>(EnumUIType.theFriendJiaoLiuYaoQingUI));
 
@@ -335,12 +327,12 @@ public class SocialTests : IDisposable
 		// With its energy spent (on the stand-in, then logging in again), refuseA takes both gifts at once.
 		lock (game.Server.State.Sync)
 			a.Energy = GameState.StartEnergy - 5;
-		LogOut();
+		Play.LogOut(game);
 		Play.EnterMainCity(game, "refuseA");
 		friendUI = OpenFriends();
-		Click(friendUI.checkbox_Naili);
+		Play.Click(friendUI.checkbox_Naili);
 		Assert.Equal(2, ModuleManager.Instance.GetModule<FriendModule>().giftList.Count);
-		Answered("getAllFriendEnergy", () => Click(friendUI.button_Lingqu));
+		Play.Answered(game, "getAllFriendEnergy", () => Play.Click(friendUI.button_Lingqu));
 		Assert.Empty(ModuleManager.Instance.GetModule<FriendModule>().giftList);
 		Assert.Equal(LanguageManager.Instance.GetText(30166), Play.Tip());
 		lock (game.Server.State.Sync)
@@ -357,7 +349,7 @@ public class SocialTests : IDisposable
 	/// </summary>
 	private string TipAfter(Func<Component> button)
 	{
-		Click(button);
+		Play.Click(button);
 		game.RunUntil(() => false, 1);
 		return Play.Tip();
 	}
@@ -378,13 +370,13 @@ public class SocialTests : IDisposable
 			for (int i = 0; i < 11; i++)
 				GiveMail(a, b, SocialHandlers.StatusMessage, "Message " + i);
 		}
-		SwitchTo("tabsA");
+		Play.EnterMainCity(game, "tabsA");
 		EmailUI emailUI = OpenFromFunctionPanel<EmailUI>(f => f.button_Mail, EnumUIType.theEmailUI);
 		Assert.True(game.RunUntil(() => ModuleManager.Instance.GetModule<EmailModule>().allEmailList.Count == 12, 600), "no mail");
 		EmailModule mail = ModuleManager.Instance.GetModule<EmailModule>();
 		Assert.Equal(10, mail.friendEmailList.Count);
 		Assert.Single(mail.battleEmailList);
-		Click(emailUI.checkbox_Battle);
+		Play.Click(emailUI.checkbox_Battle);
 		Assert.True(MailCell(emailUI.draggablePanel_Battle, m => m.ReportID > 0).Button_ChaKan.gameObject.activeSelf);
 		Assert.Equal(before, game.Exceptions.Count);
 	}
@@ -410,15 +402,15 @@ public class SocialTests : IDisposable
 	{
 		int before = game.Exceptions.Count;
 		MakePlayer("chatLow");
-		SwitchTo("chatLow");
+		Play.EnterMainCity(game, "chatLow");
 		int sent = game.Server.RequestCount("CHAT_USER_SEND");
-		Click(Play.MainUI().button_Chat);
+		Play.Click(Play.MainUI().button_Chat);
 		ChatUI chatUI = Play.Screen<ChatUI>(game, EnumUIType.theChatUI);
 		chatUI.chatInput.text = "Hello";
 		Assert.Equal(LanguageManager.Instance.GetText(30084), TipAfter(() => chatUI.button_FaSong));
-		Click(chatUI.checkbox_JunTuan);
+		Play.Click(chatUI.checkbox_JunTuan);
 		Assert.Equal(LanguageManager.Instance.GetText(30083), TipAfter(() => chatUI.button_FaSong));
-		Click(chatUI.checkbox_SiLiao);
+		Play.Click(chatUI.checkbox_SiLiao);
 		chatUI.receiverNametInput.text = "";
 		Assert.Equal(LanguageManager.Instance.GetText(30082), TipAfter(() => chatUI.button_FaSong));
 		Assert.Equal(sent, game.Server.RequestCount("CHAT_USER_SEND"));
@@ -468,13 +460,13 @@ public class SocialTests : IDisposable
 	/// </summary>
 	private BaseUI Fight(FriendUI friendUI, string friendId)
 	{
-		Click(() => Cell(friendUI.draggablePanel_Friend, friendId).Button_JiaoLiu);
+		Play.Click(() => Cell(friendUI.draggablePanel_Friend, friendId).Button_JiaoLiu);
 		FriendJiaoLiuUI jiaoLiu = Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI);
-		Click(jiaoLiu.Button_TiaoZhan);
+		Play.Click(jiaoLiu.Button_TiaoZhan);
 		FriendJiaoLiuTiaoZhanUI tiaoZhan = Play.Screen<FriendJiaoLiuTiaoZhanUI>(game, EnumUIType.theFriendJiaoLiuTiaoZhanUI);
-		Answered("friendFight", () =>
+		Play.Answered(game, "friendFight", () =>
 		{
-			Click(tiaoZhan.Button_TiaoZhan);
+			Play.Click(tiaoZhan.Button_TiaoZhan);
 			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is ChallengeScene, 1200), "the battle did not load");
 		});
 		ChallengeScene battle = (ChallengeScene)Game.Instance.CurrentScene;
@@ -493,7 +485,7 @@ public class SocialTests : IDisposable
 	private void SkipToTheEnd(BattleScene battle)
 	{
 		Assert.True(game.RunUntil(() => battle.CurrentActionSprite != null && battle.CurrentActionSprite.currentMethod != null, 3000), "no action played");
-		Click(UIManager.Instance.GetUI<BattleUI>(EnumUIType.theBattleUI).button_Login);
+		Play.Click(UIManager.Instance.GetUI<BattleUI>(EnumUIType.theBattleUI).button_Login);
 	}
 
 	/// <summary>
@@ -502,20 +494,8 @@ public class SocialTests : IDisposable
 	private FriendUI OpenFriends()
 	{
 		FriendUI friendUI = null;
-		Answered("getFriendList", () => friendUI = OpenFromFunctionPanel<FriendUI>(f => f.button_Friend, EnumUIType.theFriendUI));
+		Play.Answered(game, "getFriendList", () => friendUI = OpenFromFunctionPanel<FriendUI>(f => f.button_Friend, EnumUIType.theFriendUI));
 		return friendUI;
-	}
-
-	/// <summary>
-	/// Runs the action and frames until the request of that name is answered.
-	/// </summary>
-	private void Answered(string request, System.Action action)
-	{
-		using (Heard heard = Heard.Listen(request))
-		{
-			action();
-			Assert.True(game.RunUntil(() => heard.Count > 0, 600), request + " was not answered");
-		}
 	}
 
 	/// <summary>
@@ -557,78 +537,9 @@ public class SocialTests : IDisposable
 			NGUITools.AddChild(friendUI.draggablePanel_Recommend.gameObject, cellPrefab).GetComponent<FriendUICell>();
 	}
 
-	/// <summary>
-	/// Makes an account and its character on the stand-in (as Play.EnterMainCity does), without logging in; its major
-	/// hero at the level.
-	/// </summary>
-	private GameState.Player MakePlayer(string account, int level = 1)
-	{
-		GameState state = game.Server.State;
-		lock (state.Sync)
-		{
-			GameState.Account known = state.FindAccount(account) ?? state.AddAccount(account, Play.Password, null);
-			GameState.Player player = state.FindPlayer(state.Servers[0].Id, known.Id);
-			if (player == null)
-			{
-				player = state.CreatePlayer(state.Servers[0].Id, known.Id, account, 0);
-				player.GuideFinality = true;
-				player.GameLevelId = GameState.StartGameLevelId + 1;
-				player.Heroes[0].Level = level;
-			}
-			return player;
-		}
-	}
-
 	private static string SocialPlayerId(GameState.Player player)
 	{
 		return SocialHandlers.PlayerId(player);
-	}
-
-	/// <summary>
-	/// Logs in as the account (Play.EnterMainCity), first logging out and letting the login screen's own
-	/// login of the remembered account finish, so that it does not overtake the new one.
-	/// </summary>
-	private GameState.Player SwitchTo(string account)
-	{
-		if (LoginData.Instance.GetAccountName() != account)
-			LogOut();
-		return Play.EnterMainCity(game, account);
-	}
-
-	/// <summary>
-	/// Logs out to the login screen and lets its own login of the remembered account finish.
-	/// </summary>
-	private void LogOut()
-	{
-		if (Game.Instance.CurrentScene is LoginScene)
-			return;
-		Assert.True(game.RunUntil(() => Game.Instance.State == EnumObjectState.Ready && Game.Instance.CurrentScene != null
-			&& Game.Instance.CurrentScene.State == EnumObjectState.Ready, 3000), "no scene to log out from");
-		// Logout drops every listener, so this one is added after it.
-		Game.Instance.Logout(true);
-		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
-		{
-			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene && listed.Count > 0, 600), "the login screen did not log in");
-		}
-	}
-
-	/// <summary>
-	/// Clicks a button as a user does, a moment after the last click (ButtonScript ignores clicks that
-	/// come within 0.3 seconds of the one before: UIManager.CheckButtonOnClieck).
-	/// </summary>
-	private void Click(Component button)
-	{
-		Click(() => button);
-	}
-
-	/// <summary>
-	/// Clicks the button found when the moment has passed (a list rebuilt meanwhile has new cells).
-	/// </summary>
-	private void Click(Func<Component> button)
-	{
-		float start = UIManager.Instance.openUITimeCount;
-		game.RunUntil(() => UIManager.Instance.openUITimeCount - start > 0.31f, 300);
-		Play.Click(button());
 	}
 
 	/// <summary>
@@ -637,8 +548,18 @@ public class SocialTests : IDisposable
 	private T OpenFromFunctionPanel<T>(Func<FunctionUI, UIButton> button, EnumUIType type) where T : BaseUI
 	{
 		MainUI mainUI = Play.MainUI();
-		Click(mainUI.button_System);
-		Click(button(mainUI.panel_Function.GetComponent<FunctionUI>()));
+		Play.Click(mainUI.button_System);
+		Play.Click(button(mainUI.panel_Function.GetComponent<FunctionUI>()));
 		return Play.Screen<T>(game, type);
+	}
+
+	/// <summary>
+	/// The account's character on the stand-in (Play.Player), its major hero at the level.
+	/// </summary>
+	private GameState.Player MakePlayer(string account, int level = 1)
+	{
+		GameState.Player player = Play.Player(game, account);
+		Play.SetLevel(game, player, level);
+		return player;
 	}
 }
