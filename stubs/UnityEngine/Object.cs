@@ -29,8 +29,8 @@ namespace UnityEngine
 				go.transform.root.gameObject.m_DontDestroyOnLoad = true;
 		}
 
-		// A GameObject (or a component's GameObject) is cloned with its components and children;
-		// any other object is copied field by field.
+		// A GameObject (or a component's GameObject) is cloned with its components and children (a game script with
+		// the fields the engine serializes); any other object is copied field by field.
 		public static Object Instantiate(Object original) { return PlayerLoop.Instantiate(original); }
 
 		// The first component of the type on an active object of the scene, or null.

@@ -4,7 +4,7 @@
 // field's type, or the child itself for a GameObject field; arrays and lists get ArrayLength such children (or as
 // many as the field's own initial array holds); [Serializable] classes are filled the same way. A blank object that
 // holds no script of the game yet takes the script that the code first asks of it (GetComponent), as a cell prefab
-// carries the script that its screen gets from it; a widget asked of it is added too. Transform.Find on a blank object
+// carries the script that its screen gets from it; a widget or a box collider asked of it is added too. Transform.Find on a blank object
 // finds, or makes, a blank child.
 using System;
 using System.Collections;
@@ -28,11 +28,12 @@ namespace UnityEngine
 		}
 
 		// The component that GetComponent asks a blank object for and that it lacks, or null when it takes none:
-		// engine parts, abstract types, and a second script of the game.
+		// engine parts (but the box collider that NGUI's objects take input with), abstract types, and a second
+		// script of the game.
 		internal static Component Take(GameObject go, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters
-				|| type.Assembly == typeof(Component).Assembly)
+				|| (type.Assembly == typeof(Component).Assembly && type != typeof(BoxCollider)))
 				return null;
 			if (IsGameScript(type))
 				foreach (Component c in go.m_Components)
@@ -41,13 +42,13 @@ namespace UnityEngine
 			return go.AddComponent(type, component => Fill(component, go, 0));
 		}
 
-		static bool IsGameScript(Type type)
+		internal static bool IsGameScript(Type type)
 		{
 			return typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameAssembly(type.Assembly);
 		}
 
 		// The game's scripts are compiled into Assembly-CSharp, as in the engine.
-		static bool IsGameAssembly(Assembly assembly)
+		internal static bool IsGameAssembly(Assembly assembly)
 		{
 			return assembly.GetName().Name.StartsWith("Assembly-CSharp", StringComparison.Ordinal);
 		}

@@ -400,6 +400,8 @@ namespace UnityEngine
 					continue;
 				Component copy = (Component)c.CloneObject();
 				copy.ResetForClone();
+				if (Placeholder.IsGameScript(copy.GetType()))
+					ResetUnserialized(copy);
 				copy.m_GameObject = clone;
 				clone.m_Components.Add(copy);
 				if (copy is Transform)
@@ -413,6 +415,36 @@ namespace UnityEngine
 				clone.m_Transform.m_Children.Add(childClone.m_Transform);
 			}
 			return clone;
+		}
+
+		// Like the engine, a clone of a game script has only the fields the engine serializes copied; the others hold what
+		// a new instance of the script holds (its field initializers).
+		static void ResetUnserialized(Component copy)
+		{
+			object fresh = null;
+			for (Type t = copy.GetType(); t != null && Placeholder.IsGameAssembly(t.Assembly); t = t.BaseType)
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (IsSerializedField(field))
+						continue;
+					if (fresh == null)
+						fresh = Activator.CreateInstance(copy.GetType(), true);
+					field.SetValue(copy, field.GetValue(fresh));
+				}
+		}
+
+		static bool IsSerializedField(FieldInfo field)
+		{
+			if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), true)))
+				return false;
+			Type type = field.FieldType;
+			if (type.IsArray)
+				type = type.GetElementType();
+			else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+				type = type.GetGenericArguments()[0];
+			return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
+				|| (type.IsValueType && type.Assembly == typeof(Object).Assembly)
+				|| (type.IsSerializable && !type.IsGenericType && !typeof(Delegate).IsAssignableFrom(type));
 		}
 
 		// References into the copied tree point to the copies; lists and arrays get their own copy.

@@ -52,6 +52,9 @@ public static class Program
 		// ChangeScene (id 4): Game.AsyncLoadScene looks up "TheLoadingUI" and its ChangeSceneUI.
 		PlayerLoop.RegisterScene("ChangeScene", () => Build("TheLoadingUI", "ChangeSceneUI",
 			"slider_Loading", "sprite_Monkey", "Lbl_Progress", "Lbl_Tips", "Lbl_Content", "Sprite_Content"));
+		// The main city's scene file (id 3): its main camera, which ManageCamera hands to CameraManager (Game.ChangeSceneDirect
+		// resets that camera when the main city is left).
+		PlayerLoop.RegisterScene("newLevel_a", BuildMainCityScene);
 		// The battle scene files (a dungeon's prefab value, e.g. "1001"; "1004" for the arena-like battles): their SceneRender
 		// and main camera.
 		foreach (string battleScene in new[] { "1001", "1004" })
@@ -114,6 +117,17 @@ public static class Program
 		SetField(render, "positionGroupObj", group);
 		SetField(render, "centerPointCount", 3);
 		go.SetActive(true);
+	}
+
+	// The main city as its file holds it: the main camera with ManageCamera.
+	static void BuildMainCityScene()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.SetActive(false);
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent(s_Game.GetType("ManageCamera", true));
+		camera.SetActive(true);
 	}
 
 	// The skill method editor's scene: the battle scene's camera and SceneRender, and MethodEditorSpriteList with its

@@ -2,6 +2,7 @@
 // Each screen's prefab (the path UIManager.GetPrefabPathFromType gives an EnumUIType) carries the BaseUI script whose
 // GetUIType() returns that type; the engine stand-in gives its serialized fields their blank widgets (Placeholder).
 // Where several scripts return the same type, the prefab carries the one that the code asks UIManager.GetUI<T> for.
+// A list's item template (a field typed as the cells' base script) holds the screen's cell script (Templates).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -36,7 +37,55 @@ public static class ScreenPrefabs
 		foreach (KeyValuePair<string, Type> screen in scripts)
 		{
 			Type script = screen.Value;
-			Resources.RegisterPrefab(screen.Key, prefab => prefab.AddComponent(script));
+			Resources.RegisterPrefab(screen.Key, prefab =>
+			{
+				Component ui = prefab.AddComponent(script);
+				FillTemplates(game, ui);
+				FillTables(game, prefab);
+			});
+		}
+	}
+
+	// A list (TableView) shows the rows its clip holds; the prefab sets the clip and the row height. Here: the clip that
+	// TableView.Awake gives a list without a drag panel (640 x 800, from the top) and rows 70 high.
+	static void FillTables(Assembly game, GameObject prefab)
+	{
+		Type tableView = game.GetType("TableView", true);
+		foreach (MonoBehaviour table in prefab.GetComponentsInChildren<MonoBehaviour>(true))
+		{
+			if (!tableView.IsInstanceOfType(table))
+				continue;
+			FieldInfo cellHeight = tableView.GetField("cellHeight");
+			if ((float)cellHeight.GetValue(table) == 0f)
+				cellHeight.SetValue(table, 70f);
+			Component dragPanel = (Component)tableView.GetField("dragPanel").GetValue(table);
+			UIPanel clip = dragPanel.GetComponent<UIPanel>();
+			if (clip.clipRange.w == 0f)
+				clip.clipRange = new Vector4(320f, -400f, 640f, 800f);
+		}
+	}
+
+	// Item templates that a screen's prefab holds as its own cells: the list field (typed as the cells' base script) holds
+	// the cell script whose rows the screen shows (screen script, field, cell script).
+	static readonly string[][] Templates =
+	{
+		new[] { "HeroUIManager", "heroitemTemplate", "HeroUICell" },
+		new[] { "HeroUIManager", "herosoulitemTemplate", "HeroUISoulCell" },
+		new[] { "HeroChangeManagerUI", "heroItemTemplate", "HeroChangeUICell" },
+		new[] { "TheItemSellUIManager", "heroItemTemplate", "HeroSellUICell" },
+	};
+
+	static void FillTemplates(Assembly game, Component ui)
+	{
+		foreach (string[] template in Templates)
+		{
+			if (ui.GetType().Name != template[0])
+				continue;
+			FieldInfo field = ui.GetType().GetField(template[1]);
+			Component blank = (Component)field.GetValue(ui);
+			GameObject cell = blank.gameObject;
+			UnityEngine.Object.DestroyImmediate(blank);
+			field.SetValue(ui, cell.AddComponent(game.GetType(template[2], true)));
 		}
 	}
 
@@ -52,9 +101,14 @@ public static class ScreenPrefabs
 			{
 				method = module.ResolveMethod(0x2B000000 | row);
 			}
-			catch (ArgumentException)
+			catch (ArgumentOutOfRangeException)
 			{
 				return asked;
+			}
+			catch (ArgumentException)
+			{
+				// An instantiation that needs its generic context (inside a generic type or method): not GetUI's.
+				continue;
 			}
 			if (method.Name == "GetUI" && method.IsGenericMethod && method.DeclaringType.Name == "UIManager")
 				asked.Add(method.GetGenericArguments()[0]);
