@@ -9,7 +9,8 @@ public enum EnumHeroType
     monster,
     hero,
     NPC,
-    machiner,
-    Hero,
-    generalHero,
+    // The screens of the hero list, the hero change list and the hero sell list name an ordinary hero so.
+    machiner = hero,
+    Hero = hero,
+    generalHero = hero,
 }

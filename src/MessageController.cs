@@ -290,6 +290,11 @@ public class MessageController
 			return;
 		}
 
+		// 返回里的物品变化（itemMap：钱包、增删的英雄、碎片、道具……）先交给 FiltrationModules，监听者读到的是更新后的数据
+		Dictionary<string, object> itemMap = jsonData.ContainsKey("itemMap") ? jsonData["itemMap"] as Dictionary<string, object> : null;
+		if (itemMap != null)
+			ModuleManager.Instance.GetModule<FiltrationModules>().DecodeItemMap(itemMap);
+
 		// 同一个 Notification 带着请求时放进去的参数（notification_context_parameter 等）发给监听者
 		notify.Content = jsonData;
 		DispatchNotification(notify);

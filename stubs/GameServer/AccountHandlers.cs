@@ -344,16 +344,10 @@ namespace GameServerStandIn
 			// HeroModule, BattleTeamModule
 			JsonObject heroList = new JsonObject();
 			foreach (GameState.Hero hero in player.Heroes)
-			{
-				heroList[hero.HeroId.ToString()] = new JsonObject
-				{
-					["heroID"] = hero.HeroId, ["level"] = hero.Level, ["classLevel"] = hero.ClassLevel,
-					["exp"] = hero.Exp, ["templateID"] = hero.TemplateId, ["equipMap"] = new JsonObject(),
-				};
-			}
+				heroList[hero.HeroId.ToString()] = HeroHandlers.HeroEntry(hero);
 			answer["heroEntity"] = new JsonObject
 			{
-				["heroList"] = heroList, ["shardMap"] = new JsonArray(), ["maxHeroNum"] = GameState.MaxHeroNum,
+				["heroList"] = heroList, ["shardMap"] = HeroHandlers.ShardMap(player), ["maxHeroNum"] = player.HeroBagSize,
 				["teamList"] = IdArray(player.Team),
 			};
 			answer["heroTroopsEntity"] = new JsonObject { ["troops"] = IdArray(player.Troops) };
@@ -461,8 +455,8 @@ namespace GameServerStandIn
 			GameState.Player player = FindPlayer(request, out error);
 			if (player == null)
 				return error;
-			// No skin changed or bought: empty maps (HeroSkinModule.LoadHeroSkinData).
-			return new JsonObject { ["heroSkinEntity"] = new JsonObject { ["heroSkin"] = new JsonObject(), ["allHeroSkin"] = new JsonObject() } };
+			// The skins worn and owned (HeroSkinModule.LoadHeroSkinData).
+			return new JsonObject { ["heroSkinEntity"] = HeroHandlers.HeroSkinEntity(player) };
 		}
 
 		private JsonObject GetVipInfo(GameServer.Request request)

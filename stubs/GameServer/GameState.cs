@@ -12,7 +12,8 @@ namespace GameServerStandIn
 		public const int StartVitatly = 60;
 		public const int StartEnergy = 30;
 		public const long StartSilver = 1000;
-		public const int MaxHeroNum = 50;
+		// The hero bag of a new character: HeroModule.HeroBagExpandCost prices its first expansion at 25 gold from 100.
+		public const int MaxHeroNum = 100;
 		public const int MaxEquipNum = 100;
 		public const int MaxFragmentNum = 100;
 		public const int MaxTalismanNum = 100;
@@ -86,6 +87,13 @@ namespace GameServerStandIn
 			// Main city (MainCityHandlers)
 			// Campaign and newbie guide (CampaignHandlers)
 			// Heroes, team, recruiting, destiny (HeroHandlers)
+			public int HeroBagSize = MaxHeroNum;
+			public long NextHeroId = HeroHandlers.FirstHeroId;
+			// Hero shards: shard id (HeroComposePrototype) -> count.
+			public SortedDictionary<int, int> HeroShards = new SortedDictionary<int, int>();
+			// Skins by character id: the one worn, and those owned.
+			public SortedDictionary<int, int> HeroSkins = new SortedDictionary<int, int>();
+			public SortedDictionary<int, List<int>> OwnedHeroSkins = new SortedDictionary<int, List<int>>();
 			// Equipment and treasures (GearHandlers)
 			// Bag, melting, rebirth (BagHandlers)
 			// Pets, battle souls, divination (PetHandlers)

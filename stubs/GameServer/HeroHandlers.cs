@@ -1,5 +1,9 @@
 // Stand-in for the game server's requests of heroes, battle team, recruiting, destiny, great soldiers and talents: not a rebuilt server.
-// (No answers yet: these requests get the error answer.)
+// It answers the hero screens (strengthen, advance, compose shards, sell, expand the bag, skins, the major's level-up),
+// from the player's heroes, shards, items and wallet in GameState, with the fields the client's handlers read; what an
+// answer changes in the client's modules comes in its itemMap (FiltrationModules: WalletEntity, addHeroList,
+// removeHeroList, bagItem). The costs and gains are the ones the client shows: the tables' prices and the hero
+// experience of HeroItemData.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -8,6 +12,25 @@ namespace GameServerStandIn
 {
 	public class HeroHandlers
 	{
+		// Ids of the heroes a player gets (the major heroes have theirs, 10431 and 10432).
+		public const long FirstHeroId = 20001;
+		// Item ids of the currencies and of a hero's feeding experience (EnumBaseProperties, HeroPrototype.GetBaseExp).
+		public const int SilverId = 100053;
+		public const int HeroExpId = 100062;
+		// A hero in an advance requirement that stands for copies of the advancing hero (HeroAdvanceUI.selfPropsId).
+		public const int SelfHeroReq = 9999;
+		// Slots one expansion of the hero bag adds.
+		public const int HeroBagStep = 5;
+		// Hero experience per level and quality (HeroItemData.expMultipleValue).
+		private static readonly int[] expMultiple = { 0, 4, 6, 8, 10, 12 };
+
+		// The character creation and the guide's first draw give (tables: HeroPrototype, HeroComposePrototype,
+		// PropsItemPrototype): a hero to raise, two plain heroes to feed or sell, the shards of one hero and an advance pill.
+		private static readonly int[] startHeroes = { 10020411, 10020511, 10020511 };
+		private const int StartShardId = 10210003;
+		private const int StartShardNum = 10;
+		private const int StartAdvanceItem = 10170011;
+
 		private readonly GameServer server;
 		private readonly AccountHandlers account;
 		private readonly GameState state;
@@ -17,10 +40,487 @@ namespace GameServerStandIn
 			this.server = server;
 			this.account = account;
 			state = server.State;
+			state.PlayerCreated += GiveStartingGoods;
 		}
 
 		public void Register(Dictionary<string, Func<GameServer.Request, JsonObject>> handlers)
 		{
+			handlers["StrengHero"] = StrengHero;
+			handlers["AddHeroExp"] = AddHeroExp;
+			handlers["AdvanceHero"] = AdvanceHero;
+			handlers["CompoundHero"] = CompoundHero;
+			handlers["SellHero"] = SellHero;
+			handlers["ExpandHeroBag"] = ExpandHeroBag;
+			handlers["ChangeHeroSkin"] = ChangeHeroSkin;
 		}
+
+		private void GiveStartingGoods(GameState.Player player)
+		{
+			foreach (int templateId in startHeroes)
+				AddHero(player, templateId);
+			player.HeroShards[StartShardId] = StartShardNum;
+			int items;
+			player.Items.TryGetValue(StartAdvanceItem, out items);
+			player.Items[StartAdvanceItem] = items + 1;
+		}
+
+		#region Player's heroes
+		public static GameState.Hero AddHero(GameState.Player player, int templateId)
+		{
+			GameState.Hero hero = new GameState.Hero { HeroId = player.NextHeroId++, TemplateId = templateId };
+			player.Heroes.Add(hero);
+			return hero;
+		}
+
+		public static GameState.Hero FindHero(GameState.Player player, long heroId)
+		{
+			return player.Heroes.Find(h => h.HeroId == heroId);
+		}
+
+		public static GameState.Hero Major(GameState.Player player)
+		{
+			return FindHero(player, player.MajorHeroId);
+		}
+
+		/// <summary>
+		/// A hero as HeroItemData.GetHeroItemData reads it.
+		/// </summary>
+		public static JsonObject HeroEntry(GameState.Hero hero)
+		{
+			return new JsonObject
+			{
+				["heroID"] = hero.HeroId, ["level"] = hero.Level, ["classLevel"] = hero.ClassLevel,
+				["exp"] = hero.Exp, ["templateID"] = hero.TemplateId, ["equipMap"] = new JsonObject(),
+			};
+		}
+
+		/// <summary>
+		/// The shards as HeroShardItemData.GetHeroShardItemData reads them.
+		/// </summary>
+		public static JsonArray ShardMap(GameState.Player player)
+		{
+			JsonArray shards = new JsonArray();
+			foreach (KeyValuePair<int, int> shard in player.HeroShards)
+				shards.Add(new JsonObject { ["shardID"] = shard.Key, ["num"] = shard.Value });
+			return shards;
+		}
+
+		/// <summary>
+		/// The wallet as PlayerModule.LoadPlayerWalletEntity reads it.
+		/// </summary>
+		public static JsonObject Wallet(GameState.Player player)
+		{
+			return new JsonObject
+			{
+				["gold"] = player.Gold, ["heroSoul"] = player.HeroSoul, ["jewelSoul"] = player.JewelSoul,
+				["silver"] = player.Silver, ["reputation"] = player.Reputation,
+			};
+		}
+
+		private static bool InTeam(GameState.Player player, long heroId)
+		{
+			return player.Team.Contains(heroId) || player.Troops.Contains(heroId);
+		}
+
+		private static int HeroesOutsideTeam(GameState.Player player)
+		{
+			int count = 0;
+			foreach (GameState.Hero hero in player.Heroes)
+			{
+				if (!InTeam(player, hero.HeroId))
+					count++;
+			}
+			return count;
+		}
+
+		private static List<long> IdList(JsonObject data, string key)
+		{
+			List<long> ids = new List<long>();
+			JsonArray array = data[key] as JsonArray;
+			if (array != null)
+			{
+				foreach (JsonNode node in array)
+				{
+					long id;
+					if (node != null && long.TryParse(node.ToString(), out id))
+						ids.Add(id);
+				}
+			}
+			return ids;
+		}
+
+		private static int Int(Dictionary<string, string> row, string key)
+		{
+			string text;
+			int value;
+			return row != null && row.TryGetValue(key, out text) && int.TryParse(text, out value) ? value : 0;
+		}
+
+		/// <summary>
+		/// A "k=v,k=v" column of a table row (BasePrototype.GetPrototypeDictionary).
+		/// </summary>
+		private static Dictionary<int, int> Pairs(Dictionary<string, string> row, string key)
+		{
+			Dictionary<int, int> pairs = new Dictionary<int, int>();
+			string text;
+			if (row == null || !row.TryGetValue(key, out text))
+				return pairs;
+			foreach (string pair in text.Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] parts = pair.Split('=');
+				int k, v;
+				if (parts.Length >= 2 && int.TryParse(parts[0], out k) && int.TryParse(parts[1], out v))
+					pairs[k] = v;
+			}
+			return pairs;
+		}
+
+		private Dictionary<string, string> HeroRow(GameState.Hero hero)
+		{
+			return server.Tables.Row("HeroPrototype", hero.TemplateId) ?? server.Tables.Row("HeroMajorPrototype", hero.TemplateId);
+		}
+
+		private int Quality(GameState.Hero hero)
+		{
+			int quality = Int(HeroRow(hero), "quality");
+			return quality >= 0 && quality < expMultiple.Length ? quality : 0;
+		}
+
+		/// <summary>
+		/// The experience a hero gives when fed to another: its own and its table's (ItemData.AllExp).
+		/// </summary>
+		private int FeedExp(GameState.Hero hero)
+		{
+			int baseExp;
+			Pairs(HeroRow(hero), "swallowExp").TryGetValue(HeroExpId, out baseExp);
+			return hero.Exp + baseExp;
+		}
+
+		/// <summary>
+		/// The total experience at which a hero of the quality stands at the level (HeroItemData.GetNextHasExp: the sum of
+		/// k*k for k up to the level, times the quality's multiple).
+		/// </summary>
+		private static int LevelExp(int level, int quality)
+		{
+			return level * (level + 1) * (2 * level + 1) / 6 * expMultiple[quality];
+		}
+
+		/// <summary>
+		/// Raises the hero's level as far as its experience reaches, up to the major's level.
+		/// </summary>
+		private void ApplyHeroLevel(GameState.Player player, GameState.Hero hero)
+		{
+			int quality = Quality(hero);
+			int cap = Major(player).Level;
+			while (hero.Level < cap && quality > 0 && hero.Exp >= LevelExp(hero.Level + 1, quality))
+				hero.Level++;
+		}
+		#endregion
+
+		#region Hero screens
+		/// <summary>
+		/// Strengthens a hero (HeroUpUI.SendStrengthenHeroMessage): type 1 feeds it the heroes of strengList, type 2 buys the
+		/// rest of its level and type 3 up to five levels with hero soul; each point of experience costs a silver (the
+		/// screen's cost labels). HeroUpUI.ResponseStrengthenHeroData reads "hero"; the fed heroes and the wallet come in
+		/// the itemMap.
+		/// </summary>
+		private JsonObject StrengHero(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			GameState.Hero hero = FindHero(player, AccountHandlers.Number(request.Data, "heroID", 0));
+			if (hero == null || hero.HeroId == player.MajorHeroId)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: no hero " + AccountHandlers.Text(request.Data, "heroID") + " to strengthen");
+			if (hero.Level >= Major(player).Level)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: the hero is at the major's level");
+			long type = AccountHandlers.Number(request.Data, "strengType", 0);
+			JsonObject itemMap = new JsonObject();
+			int exp = 0;
+			if (type == 1)
+			{
+				List<GameState.Hero> fed = new List<GameState.Hero>();
+				foreach (long id in IdList(request.Data, "strengList"))
+				{
+					GameState.Hero food = FindHero(player, id);
+					if (food == null || food == hero || id == player.MajorHeroId || InTeam(player, id) || fed.Contains(food))
+						return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: hero " + id + " cannot be fed");
+					fed.Add(food);
+					exp += FeedExp(food);
+				}
+				if (fed.Count == 0)
+					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: no hero to feed");
+				if (player.Silver < exp)
+					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: not enough silver");
+				JsonArray removed = new JsonArray();
+				foreach (GameState.Hero food in fed)
+				{
+					player.Heroes.Remove(food);
+					removed.Add(food.HeroId);
+				}
+				itemMap["removeHeroList"] = removed;
+			}
+			else if (type == 2 || type == 3)
+			{
+				int quality = Quality(hero);
+				int level = hero.Level;
+				for (int step = 0; step < (type == 2 ? 1 : 5) && level < Major(player).Level; step++)
+				{
+					int need = LevelExp(level + 1, quality) - hero.Exp - exp;
+					if (need <= 0 || player.HeroSoul < exp + need || player.Silver < exp + need)
+						break;
+					exp += need;
+					level++;
+				}
+				if (exp == 0)
+					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: not enough hero soul");
+				player.HeroSoul -= exp;
+			}
+			else
+			{
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: unknown strengType " + type);
+			}
+			player.Silver -= exp;
+			hero.Exp += exp;
+			ApplyHeroLevel(player, hero);
+			itemMap["WalletEntity"] = Wallet(player);
+			return new JsonObject { ["hero"] = HeroEntry(hero), ["itemMap"] = itemMap };
+		}
+
+		/// <summary>
+		/// The major takes the levels its experience reaches (PlayerModule.SendMajorUpLevelMessage): each level uses up the
+		/// experience MajorExpPrototype names for it. PlayerModule.ResponseAddHeroExpData reads "expResponse".
+		/// </summary>
+		private JsonObject AddHeroExp(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			GameState.Hero major = Major(player);
+			bool levelUp = false;
+			while (true)
+			{
+				int need = Int(server.Tables.Row("MajorExpPrototype", 10470000 + 1000 + major.Level), "exp");
+				Dictionary<string, string> next = server.Tables.Row("MajorExpPrototype", 10470000 + 1000 + major.Level + 1);
+				if (need <= 0 || next == null || major.Exp < need)
+					break;
+				major.Exp -= need;
+				major.Level++;
+				levelUp = true;
+			}
+			return new JsonObject { ["expResponse"] = new JsonObject { ["exp"] = major.Exp, ["level"] = major.Level, ["levelUp"] = levelUp } };
+		}
+
+		/// <summary>
+		/// Advances a hero to its table's next form (HeroAdvanceUI): the requirement's level, silver, items and copies of the
+		/// hero are used up. HeroAdvanceUI.ResponseAdvanceHeroData reads "hero".
+		/// </summary>
+		private JsonObject AdvanceHero(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			GameState.Hero hero = FindHero(player, AccountHandlers.Number(request.Data, "heroID", 0));
+			if (hero == null)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AdvanceHero: no hero " + AccountHandlers.Text(request.Data, "heroID"));
+			Dictionary<string, string> row = HeroRow(hero);
+			int nextId = Int(row, "nextID");
+			Dictionary<string, string> req = server.Tables.Row("AdvancedRequestPrototype", Int(row, "nextReq"));
+			if (nextId == 0 || req == null)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AdvanceHero: the hero cannot advance further");
+			if (hero.Level < Int(req, "levelReq"))
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AdvanceHero: the hero's level is too low");
+			Dictionary<int, int> needs = Pairs(req, "itemReq");
+			List<GameState.Hero> copies = player.Heroes.FindAll(h => h != hero && h.TemplateId == hero.TemplateId && h.Exp == 0 && !InTeam(player, h.HeroId));
+			foreach (KeyValuePair<int, int> need in needs)
+			{
+				int have;
+				if (need.Key == SilverId)
+					have = (int)Math.Min(player.Silver, int.MaxValue);
+				else if (need.Key == SelfHeroReq)
+					have = copies.Count;
+				else
+					player.Items.TryGetValue(need.Key, out have);
+				if (have < need.Value)
+					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AdvanceHero: not enough of " + need.Key);
+			}
+			JsonObject itemMap = new JsonObject();
+			JsonArray bagItems = new JsonArray();
+			JsonArray removed = new JsonArray();
+			foreach (KeyValuePair<int, int> need in needs)
+			{
+				if (need.Key == SilverId)
+				{
+					player.Silver -= need.Value;
+				}
+				else if (need.Key == SelfHeroReq)
+				{
+					for (int i = 0; i < need.Value; i++)
+					{
+						player.Heroes.Remove(copies[i]);
+						removed.Add(copies[i].HeroId);
+					}
+				}
+				else
+				{
+					int left = player.Items[need.Key] - need.Value;
+					if (left > 0)
+						player.Items[need.Key] = left;
+					else
+						player.Items.Remove(need.Key);
+					bagItems.Add(new JsonObject { ["templateID"] = need.Key, ["num"] = left });
+				}
+			}
+			hero.TemplateId = nextId;
+			hero.ClassLevel++;
+			itemMap["WalletEntity"] = Wallet(player);
+			if (bagItems.Count > 0)
+				itemMap["bagItem"] = bagItems;
+			if (removed.Count > 0)
+				itemMap["removeHeroList"] = removed;
+			return new JsonObject { ["hero"] = HeroEntry(hero), ["itemMap"] = itemMap };
+		}
+
+		/// <summary>
+		/// Composes the hero of a shard (HeroUIManager.SendCompoundHeroMessage) from HeroComposePrototype's number of
+		/// shards. HeroModule.GotCompoundHeroData reads "heroShard" (the shards left); the hero comes in the itemMap.
+		/// </summary>
+		private JsonObject CompoundHero(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			int shardId = (int)AccountHandlers.Number(request.Data, "shardID", 0);
+			Dictionary<string, string> row = server.Tables.Row("HeroComposePrototype", shardId);
+			int have;
+			player.HeroShards.TryGetValue(shardId, out have);
+			int need = Int(row, "composeNum");
+			if (row == null || need <= 0 || have < need)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "CompoundHero: not enough shards " + shardId);
+			if (HeroesOutsideTeam(player) >= player.HeroBagSize)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "CompoundHero: the hero bag is full");
+			int left = have - need;
+			if (left > 0)
+				player.HeroShards[shardId] = left;
+			else
+				player.HeroShards.Remove(shardId);
+			GameState.Hero hero = AddHero(player, Int(row, "targetID"));
+			return new JsonObject
+			{
+				["heroShard"] = new JsonObject { ["shardID"] = shardId, ["num"] = left },
+				["itemMap"] = new JsonObject { ["addHeroList"] = new JsonArray(HeroEntry(hero)) },
+			};
+		}
+
+		/// <summary>
+		/// Sells the heroes of sellList for their tables' silver price (HeroModule.SendSellHeroMessage). The heroes and the
+		/// wallet come in the itemMap; TheItemSellUIManager shows the silver of "showMap".
+		/// </summary>
+		private JsonObject SellHero(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			List<GameState.Hero> sold = new List<GameState.Hero>();
+			int silver = 0;
+			foreach (long id in IdList(request.Data, "sellList"))
+			{
+				GameState.Hero hero = FindHero(player, id);
+				Dictionary<string, string> row = hero == null ? null : HeroRow(hero);
+				if (hero == null || InTeam(player, id) || Int(row, "canSell") != 1 || sold.Contains(hero))
+					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "SellHero: hero " + id + " cannot be sold");
+				sold.Add(hero);
+				int price;
+				Pairs(row, "salePrice").TryGetValue(SilverId, out price);
+				silver += price;
+			}
+			if (sold.Count == 0)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "SellHero: no hero to sell");
+			JsonArray removed = new JsonArray();
+			foreach (GameState.Hero hero in sold)
+			{
+				player.Heroes.Remove(hero);
+				removed.Add(hero.HeroId);
+			}
+			player.Silver += silver;
+			return new JsonObject
+			{
+				["showMap"] = new JsonArray(new JsonObject { ["pid"] = SilverId, ["num"] = silver }),
+				["itemMap"] = new JsonObject { ["removeHeroList"] = removed, ["WalletEntity"] = Wallet(player) },
+			};
+		}
+
+		/// <summary>
+		/// Adds HeroBagStep slots to the hero bag for the gold HeroModule.HeroBagExpandCost names. HeroUIManager reads the new
+		/// size as "maxSellNum"; the wallet comes in the itemMap.
+		/// </summary>
+		private JsonObject ExpandHeroBag(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			int cost = (player.HeroBagSize - 100) * 5 + 25;
+			if (cost < 0 || player.Gold < cost)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "ExpandHeroBag: not enough gold");
+			player.Gold -= cost;
+			player.HeroBagSize += HeroBagStep;
+			return new JsonObject { ["maxSellNum"] = player.HeroBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = Wallet(player) } };
+		}
+
+		/// <summary>
+		/// The skins as HeroSkinModule.LoadHeroSkinData reads them: the one worn and those owned, by character id.
+		/// </summary>
+		public static JsonObject HeroSkinEntity(GameState.Player player)
+		{
+			JsonObject worn = new JsonObject();
+			foreach (KeyValuePair<int, int> skin in player.HeroSkins)
+				worn[skin.Key.ToString()] = skin.Value;
+			JsonObject owned = new JsonObject();
+			foreach (KeyValuePair<int, List<int>> skins in player.OwnedHeroSkins)
+			{
+				JsonArray list = new JsonArray();
+				foreach (int skinId in skins.Value)
+					list.Add(skinId);
+				owned[skins.Key.ToString()] = list;
+			}
+			return new JsonObject { ["heroSkin"] = worn, ["allHeroSkin"] = owned };
+		}
+
+		/// <summary>
+		/// Wears a skin (HeroSkinModule.SendChangeHeroSkinData): skinType 1 is a skin won (SpecialHideScene), which is owned
+		/// from then on; skinType 0 puts on an owned one (SkinSetUI), skin 0 being the hero's own look.
+		/// ResponseChangeHeroSkinData reads "heroSkinEntity".
+		/// </summary>
+		private JsonObject ChangeHeroSkin(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			int charId = (int)AccountHandlers.Number(request.Data, "charID", 0);
+			int skinId = (int)AccountHandlers.Number(request.Data, "skinID", 0);
+			List<int> owned;
+			player.OwnedHeroSkins.TryGetValue(charId, out owned);
+			if (AccountHandlers.Number(request.Data, "skinType", 0) == 1)
+			{
+				if (owned == null)
+					player.OwnedHeroSkins[charId] = owned = new List<int>();
+				if (!owned.Contains(skinId))
+					owned.Add(skinId);
+			}
+			else if (skinId != 0 && (owned == null || !owned.Contains(skinId)))
+			{
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "ChangeHeroSkin: skin " + skinId + " of " + charId + " is not owned");
+			}
+			player.HeroSkins[charId] = skinId;
+			return new JsonObject { ["heroSkinEntity"] = HeroSkinEntity(player) };
+		}
+		#endregion
 	}
 }

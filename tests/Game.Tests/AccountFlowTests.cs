@@ -53,8 +53,10 @@ public class AccountFlowTests
 		create["nickName"] = nickName;
 		create["platform"] = Utilities.GetPlatformType();
 		create.Send(true, true, null);
-		// The notice (getNotice) is the last request of LoginModule's data load.
-		Assert.True(game.RunUntil(() => created.Count > 0 && loginModule.GongGaoList != null, 1200));
+		// The notice (getNotice) is the last request of LoginModule's data load (heard from now on: an earlier test may
+		// have loaded another player's notices).
+		using Heard noticed = Listen("getNotice");
+		Assert.True(game.RunUntil(() => created.Count > 0 && noticed.Count > 0, 1200));
 
 		PlayerModule playerModule = ModuleManager.Instance.GetModule<PlayerModule>();
 		Assert.Equal(nickName, PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.PlayerName));
