@@ -68,6 +68,10 @@ public static class Program
 		// The tip and the message box that UIManager shows (server errors, stopped or full servers).
 		Resources.RegisterPrefab("Prefabs/UI/TheXiaoPromptUI", ui => ui.AddComponent(s_Game.GetType("MessageTips", true)));
 		Resources.RegisterPrefab("Prefabs/UI/ThePromptUI", ui => ui.AddComponent(s_Game.GetType("MessageBox", true)));
+		// The battle team screen's parts (BattleTeamUI), each with its script.
+		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Select", p => p.AddComponent(s_Game.GetType("BattleTeamUISelect", true)));
+		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Control", FillTeamControl);
+		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Partner", p => p.AddComponent(s_Game.GetType("BattleTeamUIPartner", true)));
 		// The screens, each with its script.
 		ScreenPrefabs.Register(s_Game);
 
@@ -119,6 +123,24 @@ public static class Program
 		go.SetActive(true);
 	}
 
+	// The battle team's hero panel (BattleTeamUIControl): six equipment slots, whose buttons and name labels are named after
+	// their parts as the script reads them (Button_1000101.., Label_EquipName_1000101..: weapon, clothes, helmet, shoes and
+	// the two treasures).
+	static void FillTeamControl(GameObject prefab)
+	{
+		Component control = prefab.AddComponent(s_Game.GetType("BattleTeamUIControl", true));
+		UIButton[] buttons = (UIButton[])control.GetType().GetField("button_Equips").GetValue(control);
+		UILabel[] labels = (UILabel[])control.GetType().GetField("label_EquipsName").GetValue(control);
+		UIButton[] slots = new UIButton[6];
+		for (int i = 0; i < slots.Length; i++)
+		{
+			slots[i] = buttons[i];
+			slots[i].name = "Button_" + (1000101 + i);
+			labels[i].name = "Label_EquipName_" + (1000101 + i);
+		}
+		SetField(control, "button_Equips", slots);
+	}
+
 	// The main city as its file holds it: the main camera with ManageCamera.
 	static void BuildMainCityScene()
 	{
@@ -155,7 +177,8 @@ public static class Program
 	static void FillModel(GameObject model)
 	{
 		model.AddComponent<CharacterController>();
-		GameObject mesh = Point("Mesh", model, Vector3.zero);
+		// The mesh object, by the name Utilities.CreateUIModel finds it under.
+		GameObject mesh = Point("Object1", model, Vector3.zero);
 		Component render = model.AddComponent(s_Game.GetType("BaseRenderComponent", true));
 		SetField(render, "render", mesh.AddComponent<SkinnedMeshRenderer>());
 		SetField(render, "spriteAnimation", model.animation);

@@ -42,7 +42,28 @@ public static class ScreenPrefabs
 				Component ui = prefab.AddComponent(script);
 				FillTemplates(game, ui);
 				FillTables(game, prefab);
+				LayOut(ui);
 			});
+		}
+	}
+
+	// Slots that a screen's code tells apart by where they stand (a drop on one): laid out in rows on the prefab (screen
+	// script, field, slots a row, distance between slots and between rows).
+	static readonly object[][] Layouts =
+	{
+		new object[] { "BattleTeamUIBuzhen", "button_Hero", 3, 100f, 120f },
+	};
+
+	static void LayOut(Component ui)
+	{
+		foreach (object[] layout in Layouts)
+		{
+			if (ui.GetType().Name != (string)layout[0])
+				continue;
+			Component[] slots = (Component[])ui.GetType().GetField((string)layout[1]).GetValue(ui);
+			int columns = (int)layout[2];
+			for (int i = 0; i < slots.Length; i++)
+				slots[i].transform.localPosition = new Vector3((i % columns) * (float)layout[3], -(i / columns) * (float)layout[4], 0f);
 		}
 	}
 
