@@ -21,6 +21,8 @@ namespace GameServerStandIn
 		public const int SelfHeroReq = 9999;
 		// Slots one expansion of the hero bag adds.
 		public const int HeroBagStep = 5;
+		// Partner slots of the team (HeroPostionPrototype's rows after the six that fight).
+		public const int PartnerSlots = 6;
 		// Hero experience per level and quality (HeroItemData.expMultipleValue).
 		private static readonly int[] expMultiple = { 0, 4, 6, 8, 10, 12 };
 
@@ -52,10 +54,16 @@ namespace GameServerStandIn
 			handlers["SellHero"] = SellHero;
 			handlers["ExpandHeroBag"] = ExpandHeroBag;
 			handlers["ChangeHeroSkin"] = ChangeHeroSkin;
+			handlers["HeroAddToTeam"] = HeroAddToTeam;
+			handlers["ChangeTroops"] = ChangeTroops;
+			handlers["DischargeHero"] = DischargeHero;
 		}
 
 		private void GiveStartingGoods(GameState.Player player)
 		{
+			// The team's slots after the six that fight are the partners' (BattleTeamUIPartner: slot 6 on).
+			while (player.Team.Count < GameState.TeamSize + PartnerSlots)
+				player.Team.Add(0);
 			foreach (int templateId in startHeroes)
 				AddHero(player, templateId);
 			player.HeroShards[StartShardId] = StartShardNum;
@@ -520,6 +528,97 @@ namespace GameServerStandIn
 			}
 			player.HeroSkins[charId] = skinId;
 			return new JsonObject { ["heroSkinEntity"] = HeroSkinEntity(player) };
+		}
+		#endregion
+
+		#region Battle team
+		/// <summary>
+		/// The team and the formation as BaseTeamModule.LoadHeroTeamData and LoadHeroTroopsData read them.
+		/// </summary>
+		private static JsonObject TeamEntity(GameState.Player player)
+		{
+			return new JsonObject { ["teamList"] = AccountHandlers.IdArray(player.Team), ["troops"] = AccountHandlers.IdArray(player.Troops) };
+		}
+
+		/// <summary>
+		/// The major's level that opens a team slot (HeroPostionPrototype's row of that slot, in table order).
+		/// </summary>
+		private int SlotLevel(int slot)
+		{
+			List<Dictionary<string, string>> rows = server.Tables.Rows("HeroPostionPrototype");
+			return slot < rows.Count ? Int(rows[slot], "level") : int.MaxValue;
+		}
+
+		/// <summary>
+		/// Puts a hero in a team slot (HeroChangeManagerUI.SendHeroAddToTeamMessage: heroID, postion), in place of the one
+		/// there; a slot of the six that fight also holds the hero in the formation, where the one replaced stood or in the
+		/// first free place. HeroChangeManagerUI.ResponseHeroAddToTeamData reads the team and the formation.
+		/// </summary>
+		private JsonObject HeroAddToTeam(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			long heroId = AccountHandlers.Number(request.Data, "heroID", 0);
+			int slot = (int)AccountHandlers.Number(request.Data, "postion", -1);
+			GameState.Hero hero = FindHero(player, heroId);
+			if (hero == null || player.Team.Contains(heroId))
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "HeroAddToTeam: hero " + heroId + " cannot join the team");
+			if (slot < 0 || slot >= player.Team.Count || Major(player).Level < SlotLevel(slot) || player.Team[slot] == player.MajorHeroId)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "HeroAddToTeam: slot " + slot + " is not open");
+			long replaced = player.Team[slot];
+			player.Team[slot] = heroId;
+			if (slot < GameState.TeamSize)
+			{
+				int place = replaced != 0 ? player.Troops.IndexOf(replaced) : -1;
+				if (place < 0)
+					place = player.Troops.IndexOf(0);
+				if (place >= 0)
+					player.Troops[place] = heroId;
+			}
+			return TeamEntity(player);
+		}
+
+		/// <summary>
+		/// Moves a hero of the formation to a place (BattleTeamUIBuzhen: heroID, postion), changing places with the one
+		/// there. BattleTeamUIBuzhen.ResponseTroopsData reads "troops".
+		/// </summary>
+		private JsonObject ChangeTroops(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			long heroId = AccountHandlers.Number(request.Data, "heroID", 0);
+			int to = (int)AccountHandlers.Number(request.Data, "postion", -1);
+			int from = heroId == 0 ? -1 : player.Troops.IndexOf(heroId);
+			if (from < 0 || to < 0 || to >= player.Troops.Count)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "ChangeTroops: hero " + heroId + " cannot move to " + to);
+			player.Troops[from] = player.Troops[to];
+			player.Troops[to] = heroId;
+			return new JsonObject { ["troops"] = AccountHandlers.IdArray(player.Troops) };
+		}
+
+		/// <summary>
+		/// Takes a hero out of the team (HeroInfoUI's discharge of a partner: heroID). HeroInfoUI.ResponseHeroXiexiaData reads
+		/// the team and the formation.
+		/// </summary>
+		private JsonObject DischargeHero(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			long heroId = AccountHandlers.Number(request.Data, "heroID", 0);
+			int slot = heroId == 0 ? -1 : player.Team.IndexOf(heroId);
+			if (slot < 0 || heroId == player.MajorHeroId)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "DischargeHero: hero " + heroId + " is not in the team");
+			player.Team[slot] = 0;
+			int place = player.Troops.IndexOf(heroId);
+			if (place >= 0)
+				player.Troops[place] = 0;
+			return TeamEntity(player);
 		}
 		#endregion
 	}
