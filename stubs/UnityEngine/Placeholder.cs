@@ -17,6 +17,7 @@ namespace UnityEngine
 	{
 		internal const int ArrayLength = 10;
 		const int MaxDepth = 4;
+		internal static readonly HashSet<Type> s_NotCarried = new HashSet<Type>();
 
 		// A blank child of a blank object (an asset below an asset).
 		internal static GameObject Child(GameObject parent, string name)
@@ -30,14 +31,16 @@ namespace UnityEngine
 		// The component that GetComponent asks a blank object for and that it lacks, or null when it takes none:
 		// engine parts (but the box collider that NGUI's objects take input with), abstract types, and a second
 		// script of the game.
+		// Scripts that no prefab carries (the code adds them itself, Resources.RegisterNotCarried) are not taken either,
+		// and one held does not stop the object from taking another.
 		internal static Component Take(GameObject go, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters
-				|| (type.Assembly == typeof(Component).Assembly && type != typeof(BoxCollider)))
+				|| (type.Assembly == typeof(Component).Assembly && type != typeof(BoxCollider)) || s_NotCarried.Contains(type))
 				return null;
 			if (IsGameScript(type))
 				foreach (Component c in go.m_Components)
-					if (!c.m_Destroyed && IsGameScript(c.GetType()))
+					if (!c.m_Destroyed && IsGameScript(c.GetType()) && !s_NotCarried.Contains(c.GetType()))
 						return null;
 			return go.AddComponent(type, component => Fill(component, go, 0));
 		}

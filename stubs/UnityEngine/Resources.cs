@@ -17,6 +17,9 @@ namespace UnityEngine
 		// that art holds; a script it adds holds blank widgets for its serialized fields (Placeholder).
 		public static void RegisterPrefab(string folder, Action<GameObject> fill) { s_Prefabs[folder] = fill; }
 
+		// The host names a script that no prefab carries, as the code adds it itself (Placeholder.Take).
+		public static void RegisterNotCarried(Type script) { Placeholder.s_NotCarried.Add(script); }
+
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		public static Object Load(string path, Type systemTypeInstance)
@@ -86,6 +89,7 @@ namespace UnityEngine
 		{
 			s_Loaded.Clear();
 			s_Prefabs.Clear();
+			Placeholder.s_NotCarried.Clear();
 		}
 	}
 }

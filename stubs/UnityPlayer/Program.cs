@@ -61,6 +61,8 @@ public static class Program
 			PlayerLoop.RegisterScene(battleScene, BuildBattleScene);
 		// MethodEditorScene (GameMethodEditor's scene 5): a battle scene's contents and the editor's hero list.
 		PlayerLoop.RegisterScene("MethodEditorScene", BuildMethodEditorScene);
+		// The hero draw's scene (SelectionScence_Final, id 6): BuyHeroControll with its single and ten-draw places.
+		PlayerLoop.RegisterScene("SelectionScence_Final", BuildDrawScene);
 		// The fighters' models (HeroPrototype's prefabPath): their render component with its mount points, and a
 		// character controller for the walks between stages.
 		Resources.RegisterPrefab("Prefabs/Hero/", FillModel);
@@ -68,6 +70,8 @@ public static class Program
 		// The tip and the message box that UIManager shows (server errors, stopped or full servers).
 		Resources.RegisterPrefab("Prefabs/UI/TheXiaoPromptUI", ui => ui.AddComponent(s_Game.GetType("MessageTips", true)));
 		Resources.RegisterPrefab("Prefabs/UI/ThePromptUI", ui => ui.AddComponent(s_Game.GetType("MessageBox", true)));
+		// The pool's marker, which ObjectPoolManager adds to what it spawns; no prefab carries it.
+		Resources.RegisterNotCarried(s_Game.GetType("PreLoadObject", true));
 		// The battle team screen's parts (BattleTeamUI), each with its script.
 		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Select", p => p.AddComponent(s_Game.GetType("BattleTeamUISelect", true)));
 		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Control", FillTeamControl);
@@ -139,6 +143,30 @@ public static class Program
 			labels[i].name = "Label_EquipName_" + (1000101 + i);
 		}
 		SetField(control, "button_Equips", slots);
+	}
+
+	// The hero draw's scene: BuyHeroControll with the single draw's place (objSingle) and the ten-draw's ten (objMore), a
+	// hero's stand and its parent at each.
+	static void BuildDrawScene()
+	{
+		GameObject go = new GameObject("BuyHeroControll");
+		go.SetActive(false);
+		Component control = go.AddComponent(s_Game.GetType("BuyHeroControll", true));
+		GameObject single = Point("objSingle", go, Vector3.zero);
+		GameObject more = Point("objMore", go, Vector3.zero);
+		SetField(control, "objSingle", single);
+		SetField(control, "objMore", more);
+		SetField(control, "heroSingleObjparent", Point("heroSingleObjparent", single, Vector3.zero));
+		SetField(control, "heroSingleObj", Point("heroSingleObj", single, Vector3.zero));
+		GameObject[] parents = new GameObject[10], stands = new GameObject[10];
+		for (int i = 0; i < parents.Length; i++)
+		{
+			parents[i] = Point("heroMoreObjParent" + i, more, new Vector3((i % 5 - 2) * 2f, 0f, i / 5 * 2f));
+			stands[i] = Point("heroMoreObj" + i, more, parents[i].transform.localPosition);
+		}
+		SetField(control, "heroMoreObjParent", parents);
+		SetField(control, "heroMoreObj", stands);
+		go.SetActive(true);
 	}
 
 	// The main city as its file holds it: the main camera with ManageCamera.
