@@ -386,11 +386,8 @@ namespace GameServerStandIn
 				["destinyID"] = 0, ["nextPoint"] = 1, ["destinyNum"] = 0, ["point"] = 0, ["nextSilver"] = 0,
 				["nextPrototype"] = new JsonArray(), ["prototype"] = new JsonArray(),
 			};
-			// ShopModule.LoadShopBuyHeroData: no draw made yet, so both free draws are due now.
-			answer["heroDrawEntity"] = new JsonObject
-			{
-				["drawNum"] = 0, ["firstBule"] = 0, ["firstPurple"] = 0, ["lastBetterDrawTime"] = 0, ["lastBestDrawTime"] = 0,
-			};
+			// ShopModule.LoadShopBuyHeroData: the draws made and when the free ones are due.
+			answer["heroDrawEntity"] = HeroHandlers.HeroDrawEntity(player);
 			// NewbieGuideModule
 			answer["newPlayerEntity"] = NewPlayerEntity(player);
 			// LoginData.LoadPlayerInfoData

@@ -94,6 +94,13 @@ namespace GameServerStandIn
 			// Skins by character id: the one worn, and those owned.
 			public SortedDictionary<int, int> HeroSkins = new SortedDictionary<int, int>();
 			public SortedDictionary<int, List<int>> OwnedHeroSkins = new SortedDictionary<int, List<int>>();
+			// Recruiting (DrawHero): when the free middle and high draws are due (ms; 0: now), whether the first paid
+			// middle and high draws were made, the high draws made.
+			public long NextMiddleFreeDraw;
+			public long NextHighFreeDraw;
+			public bool FirstMiddleDrawn;
+			public bool FirstHighDrawn;
+			public int HighDraws;
 			// Equipment and treasures (GearHandlers)
 			// Bag, melting, rebirth (BagHandlers)
 			// Pets, battle souls, divination (PetHandlers)

@@ -21,6 +21,16 @@ namespace GameServerStandIn
 		public const int SelfHeroReq = 9999;
 		// Slots one expansion of the hero bag adds.
 		public const int HeroBagStep = 5;
+		// Recruiting: the item a plain draw uses (ShopUIBuyHeroCell), the gold of the paid draws (BuyHeroItemData), the
+		// time until a free draw is due again (the client reads only the time), the heroes of a ten-draw.
+		public const int RecruitItemId = 10173;
+		public const int MiddleDrawGold = 80;
+		public const int HighDrawGold = 280;
+		public const int TenDrawGold = 2680;
+		public const long FreeDrawInterval = 24L * 3600 * 1000;
+		public const int TenDrawHeroes = 10;
+		// The draw types as ShopModule.SendBuyHeroMessage sends them (EnumBuyHeroType; 7: the guide's middle draw).
+		public const int DrawLow = 0, DrawMiddle = 1, DrawHigh = 2, DrawFirstMiddle = 3, DrawFirstHigh = 4, DrawTen = 5, DrawGuideMiddle = 7;
 		// Partner slots of the team (HeroPostionPrototype's rows after the six that fight).
 		public const int PartnerSlots = 6;
 		// Hero experience per level and quality (HeroItemData.expMultipleValue).
@@ -57,6 +67,7 @@ namespace GameServerStandIn
 			handlers["HeroAddToTeam"] = HeroAddToTeam;
 			handlers["ChangeTroops"] = ChangeTroops;
 			handlers["DischargeHero"] = DischargeHero;
+			handlers["DrawHero"] = DrawHero;
 		}
 
 		private void GiveStartingGoods(GameState.Player player)
@@ -528,6 +539,101 @@ namespace GameServerStandIn
 			}
 			player.HeroSkins[charId] = skinId;
 			return new JsonObject { ["heroSkinEntity"] = HeroSkinEntity(player) };
+		}
+		#endregion
+
+		#region Recruiting
+		/// <summary>
+		/// The draws as ShopModule.LoadShopBuyHeroData reads them: the high draws left to the tenth, the first paid draws
+		/// made, and when each free draw is due.
+		/// </summary>
+		public static JsonObject HeroDrawEntity(GameState.Player player)
+		{
+			return new JsonObject
+			{
+				["drawNum"] = (10 - player.HighDraws % 10) % 10, ["firstBule"] = player.FirstMiddleDrawn ? 1 : 0,
+				["firstPurple"] = player.FirstHighDrawn ? 1 : 0, ["lastBetterDrawTime"] = player.NextMiddleFreeDraw,
+				["lastBestDrawTime"] = player.NextHighFreeDraw,
+			};
+		}
+
+		/// <summary>
+		/// Draws heroes (ShopModule.SendBuyHeroMessage: drawType). A plain draw uses a recruit item; a middle or high draw
+		/// is free when due (then due again a day later) and else costs its gold, as do the first paid ones and the
+		/// ten-draw. The hero is the first of HeroPrototype that the tier's buySign names (BuyHeroViewUI: low, middle,
+		/// high). ShopModule.ResponseBuyHeroData reads heroDrawEntity and showMap; the heroes, the wallet and the bag come
+		/// in the itemMap.
+		/// </summary>
+		private JsonObject DrawHero(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			long type = AccountHandlers.Number(request.Data, "drawType", -1);
+			long now = GameState.Now();
+			int tier = type == DrawLow ? 0 : type == DrawMiddle || type == DrawFirstMiddle || type == DrawGuideMiddle ? 1 : 2;
+			int count = type == DrawTen ? TenDrawHeroes : 1;
+			int gold = 0;
+			if (type == DrawMiddle && now < player.NextMiddleFreeDraw || type == DrawFirstMiddle)
+				gold = MiddleDrawGold;
+			else if (type == DrawHigh && now < player.NextHighFreeDraw || type == DrawFirstHigh)
+				gold = HighDrawGold;
+			else if (type == DrawTen)
+				gold = TenDrawGold;
+			else if (type != DrawLow && type != DrawMiddle && type != DrawHigh && type != DrawGuideMiddle)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "DrawHero: unknown drawType " + type);
+			int items;
+			player.Items.TryGetValue(RecruitItemId, out items);
+			if (type == DrawLow && items < 1)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "DrawHero: no recruit item");
+			if (player.Gold < gold)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "DrawHero: not enough gold");
+			if (HeroesOutsideTeam(player) + count > player.HeroBagSize)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "DrawHero: the hero bag is full");
+			Dictionary<string, string> drawn = server.Tables.Rows("HeroPrototype").Find(row =>
+			{
+				string[] signs = row.ContainsKey("buySign") ? row["buySign"].Split(',') : new string[0];
+				return tier < signs.Length && signs[tier].Trim() != "0" && signs[tier].Trim() != string.Empty;
+			});
+			if (drawn == null)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "DrawHero: no hero of that draw in HeroPrototype");
+
+			JsonObject itemMap = new JsonObject();
+			if (type == DrawLow)
+			{
+				if (items > 1)
+					player.Items[RecruitItemId] = items - 1;
+				else
+					player.Items.Remove(RecruitItemId);
+				itemMap["bagItem"] = new JsonArray(new JsonObject { ["templateID"] = RecruitItemId, ["num"] = items - 1 });
+			}
+			player.Gold -= gold;
+			if (gold == 0 && (type == DrawMiddle || type == DrawHigh))
+			{
+				if (type == DrawMiddle)
+					player.NextMiddleFreeDraw = now + FreeDrawInterval;
+				else
+					player.NextHighFreeDraw = now + FreeDrawInterval;
+			}
+			if (type == DrawFirstMiddle)
+				player.FirstMiddleDrawn = true;
+			if (type == DrawFirstHigh)
+				player.FirstHighDrawn = true;
+			if (tier == 2)
+				player.HighDraws += count;
+			JsonArray added = new JsonArray();
+			int templateId = Int(drawn, "pid");
+			for (int i = 0; i < count; i++)
+				added.Add(HeroEntry(AddHero(player, templateId)));
+			itemMap["addHeroList"] = added;
+			itemMap["WalletEntity"] = Wallet(player);
+			return new JsonObject
+			{
+				["heroDrawEntity"] = HeroDrawEntity(player),
+				["showMap"] = new JsonArray(new JsonObject { ["pid"] = templateId, ["num"] = count }),
+				["itemMap"] = itemMap,
+			};
 		}
 		#endregion
 
