@@ -376,16 +376,12 @@ namespace GameServerStandIn
 			answer["bagEntity"] = new JsonObject { ["maxBagSellNum"] = GameState.MaxBagSellNum, ["bagList"] = bagList };
 			// PetModule, GreatSoldierModule
 			answer["petEntity"] = new JsonObject { ["petMap"] = new JsonArray(), ["shardMap"] = new JsonArray() };
-			answer["heroManualsEntity"] = new JsonObject { ["heroList"] = new JsonArray() };
+			answer["heroManualsEntity"] = HeroHandlers.HeroManualsEntity(server.Tables, player);
 			// ArenaModule
 			answer["luckRankList"] = new JsonObject { ["nextRankList"] = new JsonArray(), ["lastRankList"] = new JsonArray() };
 			answer["arenaShop"] = new JsonObject { ["shopList"] = new JsonArray() };
 			// DestinyModule
-			answer["leadDesitnyEntity"] = new JsonObject
-			{
-				["destinyID"] = 0, ["nextPoint"] = 1, ["destinyNum"] = 0, ["point"] = 0, ["nextSilver"] = 0,
-				["nextPrototype"] = new JsonArray(), ["prototype"] = new JsonArray(),
-			};
+			answer["leadDesitnyEntity"] = HeroHandlers.DestinyEntity(server.Tables, player);
 			// ShopModule.LoadShopBuyHeroData: the draws made and when the free ones are due.
 			answer["heroDrawEntity"] = HeroHandlers.HeroDrawEntity(player);
 			// NewbieGuideModule

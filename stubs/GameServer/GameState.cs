@@ -101,6 +101,12 @@ namespace GameServerStandIn
 			public bool FirstMiddleDrawn;
 			public bool FirstHighDrawn;
 			public int HighDraws;
+			// Destiny: the last destiny lit (DestinyPrototype; 0: none), how many, the destiny points owned.
+			public int DestinyId;
+			public int DestinyNum;
+			public int DestinyPoints;
+			// Great soldiers (hero manuals): by character id.
+			public List<HeroHandlers.Manual> Manuals = new List<HeroHandlers.Manual>();
 			// Equipment and treasures (GearHandlers)
 			// Bag, melting, rebirth (BagHandlers)
 			// Pets, battle souls, divination (PetHandlers)

@@ -31,6 +31,11 @@ namespace GameServerStandIn
 		public const int TenDrawHeroes = 10;
 		// The draw types as ShopModule.SendBuyHeroMessage sends them (EnumBuyHeroType; 7: the guide's middle draw).
 		public const int DrawLow = 0, DrawMiddle = 1, DrawHigh = 2, DrawFirstMiddle = 3, DrawFirstHigh = 4, DrawTen = 5, DrawGuideMiddle = 7;
+		// The use of a gift to a great soldier (PropsItemPrototype useFunc: EnumUseType.IncreaseGeneralLike).
+		public const int GiftUseType = 5;
+		// Destiny: what lighting the next destiny costs (the client reads the costs from the server only).
+		public const int DestinyPointCost = 3;
+		public const int DestinySilverCost = 1000;
 		// Partner slots of the team (HeroPostionPrototype's rows after the six that fight).
 		public const int PartnerSlots = 6;
 		// Hero experience per level and quality (HeroItemData.expMultipleValue).
@@ -68,6 +73,20 @@ namespace GameServerStandIn
 			handlers["ChangeTroops"] = ChangeTroops;
 			handlers["DischargeHero"] = DischargeHero;
 			handlers["DrawHero"] = DrawHero;
+			handlers["getDestinyNum"] = GetDestinyNum;
+			handlers["destinyAdd"] = DestinyAdd;
+			handlers["AddManualExp"] = AddManualExp;
+		}
+
+		/// <summary>
+		/// A great soldier of the player (GreatSoldierItemData): a character's affection level and experience.
+		/// </summary>
+		public class Manual
+		{
+			public int CharactorId;
+			public int Level = 1;
+			public int Exp;
+			public int Order;
 		}
 
 		private void GiveStartingGoods(GameState.Player player)
@@ -634,6 +653,186 @@ namespace GameServerStandIn
 				["showMap"] = new JsonArray(new JsonObject { ["pid"] = templateId, ["num"] = count }),
 				["itemMap"] = itemMap,
 			};
+		}
+		#endregion
+
+		#region Destiny
+		/// <summary>
+		/// The destiny after the last one lit: DestinyPrototype's first row, then each row's nextID; null after the last.
+		/// </summary>
+		private static Dictionary<string, string> NextDestiny(GameTables tables, GameState.Player player)
+		{
+			if (player.DestinyId == 0)
+			{
+				List<Dictionary<string, string>> rows = tables.Rows("DestinyPrototype");
+				return rows.Count > 0 ? rows[0] : null;
+			}
+			int next = Int(tables.Row("DestinyPrototype", player.DestinyId), "nextID");
+			return next == 0 ? null : tables.Row("DestinyPrototype", next);
+		}
+
+		private static JsonArray Properties(Dictionary<int, int> properties)
+		{
+			JsonArray list = new JsonArray();
+			foreach (KeyValuePair<int, int> property in properties)
+				list.Add(new JsonObject { ["pid"] = property.Key, ["value"] = property.Value });
+			return list;
+		}
+
+		/// <summary>
+		/// The destiny as DestinyModule.LoadDestinyData reads it: the last one lit, how many, the points owned, the next
+		/// one's cost and properties, and the properties of all those lit (summed by property).
+		/// </summary>
+		public static JsonObject DestinyEntity(GameTables tables, GameState.Player player)
+		{
+			Dictionary<int, int> all = new Dictionary<int, int>();
+			for (int id = player.DestinyId; id != 0; )
+			{
+				Dictionary<string, string> row = tables.Row("DestinyPrototype", id);
+				foreach (KeyValuePair<int, int> property in Pairs(row, "addition"))
+				{
+					int value;
+					all.TryGetValue(property.Key, out value);
+					all[property.Key] = value + property.Value;
+				}
+				id = Int(row, "backID");
+			}
+			Dictionary<string, string> next = NextDestiny(tables, player);
+			return new JsonObject
+			{
+				["destinyID"] = player.DestinyId, ["destinyNum"] = player.DestinyNum, ["point"] = player.DestinyPoints,
+				["nextPoint"] = next == null ? 0 : DestinyPointCost, ["nextSilver"] = next == null ? 0 : DestinySilverCost,
+				["nextPrototype"] = Properties(Pairs(next, "addition")), ["prototype"] = Properties(all),
+			};
+		}
+
+		/// <summary>
+		/// The destiny points owned (DestinyUI on opening). DestinyModule.ResponseGetDestinyNum reads "num".
+		/// </summary>
+		private JsonObject GetDestinyNum(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			return new JsonObject { ["num"] = player.DestinyPoints };
+		}
+
+		/// <summary>
+		/// Lights the next destiny for its points and silver (DestinyUI's light-up). DestinyModule.ResponseActiveDestiny
+		/// reads the major ("lead") and "destinyEntity"; the wallet comes in the itemMap.
+		/// </summary>
+		private JsonObject DestinyAdd(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			Dictionary<string, string> next = NextDestiny(server.Tables, player);
+			if (next == null)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "destinyAdd: every destiny is lit");
+			if (player.DestinyPoints < DestinyPointCost || player.Silver < DestinySilverCost)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "destinyAdd: not enough destiny points or silver");
+			player.DestinyPoints -= DestinyPointCost;
+			player.Silver -= DestinySilverCost;
+			player.DestinyId = Int(next, "pid");
+			player.DestinyNum++;
+			return new JsonObject
+			{
+				["lead"] = HeroEntry(Major(player)), ["destinyEntity"] = DestinyEntity(server.Tables, player),
+				["itemMap"] = new JsonObject { ["WalletEntity"] = Wallet(player) },
+			};
+		}
+		#endregion
+
+		#region Great soldiers
+		/// <summary>
+		/// A great soldier as GreatSoldierItemData reads it, with the upgrade rate of its level (CelebrityPrototype).
+		/// </summary>
+		private static JsonObject ManualEntry(GameTables tables, Manual manual)
+		{
+			return new JsonObject
+			{
+				["templateID"] = manual.CharactorId, ["level"] = manual.Level, ["exp"] = manual.Exp, ["order"] = manual.Order,
+				["rate"] = CelebrityRate(tables, manual.Level),
+			};
+		}
+
+		private static Dictionary<string, string> Celebrity(GameTables tables, int level)
+		{
+			return tables.Rows("CelebrityPrototype").Find(row => Int(row, "level") == level);
+		}
+
+		private static double CelebrityRate(GameTables tables, int level)
+		{
+			string text;
+			double rate;
+			Dictionary<string, string> row = Celebrity(tables, level);
+			return row != null && row.TryGetValue("rate", out text) && double.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out rate) ? rate : 0;
+		}
+
+		/// <summary>
+		/// The great soldiers as GreatSoldierModule.LoadGreatSoldierData reads them.
+		/// </summary>
+		public static JsonObject HeroManualsEntity(GameTables tables, GameState.Player player)
+		{
+			JsonArray list = new JsonArray();
+			foreach (Manual manual in player.Manuals)
+				list.Add(ManualEntry(tables, manual));
+			return new JsonObject { ["heroList"] = list };
+		}
+
+		/// <summary>
+		/// Gives gifts to a great soldier (GreatSoldierUI.SendGivinggift: useIDList, targetID, useType 0 one of each item,
+		/// 1 all of them): each gives the affection its useFunc names; the soldier takes the levels its experience
+		/// reaches (CelebrityPrototype: the experience that ends a level). GreatSoldierUI reads nothing of the answer; the
+		/// soldier (manualAddExpInfo) and the gifts (bagItem) come in the itemMap.
+		/// </summary>
+		private JsonObject AddManualExp(GameServer.Request request)
+		{
+			JsonObject error;
+			GameState.Player player = account.FindPlayer(request, out error);
+			if (player == null)
+				return error;
+			int charactorId = (int)AccountHandlers.Number(request.Data, "targetID", 0);
+			Manual manual = player.Manuals.Find(m => m.CharactorId == charactorId);
+			if (manual == null)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AddManualExp: no great soldier " + charactorId);
+			bool all = AccountHandlers.Number(request.Data, "useType", 0) == 1;
+			int exp = 0;
+			JsonArray bagItems = new JsonArray();
+			foreach (long id in IdList(request.Data, "useIDList"))
+			{
+				int have;
+				player.Items.TryGetValue((int)id, out have);
+				int gain;
+				Pairs(server.Tables.Row("PropsItemPrototype", id), "useFunc").TryGetValue(GiftUseType, out gain);
+				if (have < 1 || gain <= 0)
+					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AddManualExp: no gift " + id);
+				int used = all ? have : 1;
+				exp += used * gain;
+				if (have > used)
+					player.Items[(int)id] = have - used;
+				else
+					player.Items.Remove((int)id);
+				bagItems.Add(new JsonObject { ["templateID"] = id, ["num"] = have - used });
+			}
+			if (bagItems.Count == 0)
+				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AddManualExp: no gift");
+			manual.Exp += exp;
+			while (true)
+			{
+				Dictionary<string, string> level = Celebrity(server.Tables, manual.Level);
+				if (level == null || Celebrity(server.Tables, manual.Level + 1) == null || manual.Exp < Int(level, "exp"))
+					break;
+				manual.Level++;
+			}
+			JsonObject info = new JsonObject
+			{
+				["templateID"] = manual.CharactorId, ["level"] = manual.Level, ["exp"] = manual.Exp, ["crit"] = false,
+				["rate"] = CelebrityRate(server.Tables, manual.Level),
+			};
+			return new JsonObject { ["itemMap"] = new JsonObject { ["manualAddExpInfo"] = info, ["bagItem"] = bagItems } };
 		}
 		#endregion
 
