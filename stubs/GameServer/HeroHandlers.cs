@@ -1,9 +1,11 @@
 // Stand-in for the game server's requests of heroes, battle team, recruiting, destiny, great soldiers and talents: not a rebuilt server.
 // It answers the hero screens (strengthen, advance, compose shards, sell, expand the bag, skins, the major's level-up),
-// from the player's heroes, shards, items and wallet in GameState, with the fields the client's handlers read; what an
-// answer changes in the client's modules comes in its itemMap (FiltrationModules: WalletEntity, addHeroList,
-// removeHeroList, bagItem). The costs and gains are the ones the client shows: the tables' prices and the hero
-// experience of HeroItemData.
+// the battle team (a hero into a slot, the formation, a partner discharged), the shop's hero draws, destiny and the
+// great soldiers' gifts, from the player's heroes, shards, items, wallet, team and the rest of this part in GameState,
+// with the fields the client's handlers read; what an answer changes in the client's other modules comes in its itemMap
+// (FiltrationModules: WalletEntity, addHeroList, removeHeroList, bagItem, manualAddExpInfo). The costs and gains are
+// the ones the client shows (the tables' prices, the hero experience of HeroItemData, the draws' gold); talents are
+// the client's own (TalentModule, from the hero's advance). It also gives a new character its starting heroes.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;

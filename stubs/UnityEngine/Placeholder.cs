@@ -4,8 +4,8 @@
 // field's type, or the child itself for a GameObject field; arrays and lists get ArrayLength such children (or as
 // many as the field's own initial array holds); [Serializable] classes are filled the same way. A blank object that
 // holds no script of the game yet takes the script that the code first asks of it (GetComponent), as a cell prefab
-// carries the script that its screen gets from it; a widget or a box collider asked of it is added too. Transform.Find on a blank object
-// finds, or makes, a blank child.
+// carries the script that its screen gets from it; a widget or a box collider asked of it is added too. Transform.Find
+// on a blank object finds, or makes, a blank child.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,10 +29,9 @@ namespace UnityEngine
 		}
 
 		// The component that GetComponent asks a blank object for and that it lacks, or null when it takes none:
-		// engine parts (but the box collider that NGUI's objects take input with), abstract types, and a second
-		// script of the game.
-		// Scripts that no prefab carries (the code adds them itself, Resources.RegisterNotCarried) are not taken either,
-		// and one held does not stop the object from taking another.
+		// engine parts (but the box collider that NGUI's objects take input with), abstract types, a second script of
+		// the game, and a script that no prefab carries (the code adds it itself: Resources.RegisterNotCarried), which
+		// does not stop the object from taking another either.
 		internal static Component Take(GameObject go, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters

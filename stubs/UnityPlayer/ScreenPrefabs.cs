@@ -2,7 +2,8 @@
 // Each screen's prefab (the path UIManager.GetPrefabPathFromType gives an EnumUIType) carries the BaseUI script whose
 // GetUIType() returns that type; the engine stand-in gives its serialized fields their blank widgets (Placeholder).
 // Where several scripts return the same type, the prefab carries the one that the code asks UIManager.GetUI<T> for.
-// A list's item template (a field typed as the cells' base script) holds the screen's cell script (Templates).
+// A list's item template (a field typed as the cells' base script) holds the screen's cell script (Templates); a list
+// (TableView) has a clip and a row height; slots told apart by where they stand are laid out (Layouts).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
