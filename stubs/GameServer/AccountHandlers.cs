@@ -341,16 +341,10 @@ namespace GameServerStandIn
 			// HeroModule, BattleTeamModule
 			JsonObject heroList = new JsonObject();
 			foreach (GameState.Hero hero in player.Heroes)
-			{
-				heroList[hero.HeroId.ToString()] = new JsonObject
-				{
-					["heroID"] = hero.HeroId, ["level"] = hero.Level, ["classLevel"] = hero.ClassLevel,
-					["exp"] = hero.Exp, ["templateID"] = hero.TemplateId, ["equipMap"] = GearHandlers.EquipMap(server.Tables, player, hero.HeroId),
-				};
-			}
+				heroList[hero.HeroId.ToString()] = HeroHandlers.HeroEntry(server.Tables, player, hero);
 			answer["heroEntity"] = new JsonObject
 			{
-				["heroList"] = heroList, ["shardMap"] = new JsonArray(), ["maxHeroNum"] = GameState.MaxHeroNum,
+				["heroList"] = heroList, ["shardMap"] = HeroHandlers.ShardMap(player), ["maxHeroNum"] = player.HeroBagSize,
 				["teamList"] = IdArray(player.Team),
 			};
 			answer["heroTroopsEntity"] = new JsonObject { ["troops"] = IdArray(player.Troops) };
@@ -377,21 +371,14 @@ namespace GameServerStandIn
 			answer["bagEntity"] = new JsonObject { ["maxBagSellNum"] = GameState.MaxBagSellNum, ["bagList"] = bagList };
 			// PetModule, GreatSoldierModule
 			answer["petEntity"] = PetHandlers.PetEntity(server.Tables, player);
-			answer["heroManualsEntity"] = new JsonObject { ["heroList"] = new JsonArray() };
+			answer["heroManualsEntity"] = HeroHandlers.HeroManualsEntity(server.Tables, player);
 			// ArenaModule
 			answer["luckRankList"] = new JsonObject { ["nextRankList"] = new JsonArray(), ["lastRankList"] = new JsonArray() };
 			answer["arenaShop"] = new JsonObject { ["shopList"] = new JsonArray() };
 			// DestinyModule
-			answer["leadDesitnyEntity"] = new JsonObject
-			{
-				["destinyID"] = 0, ["nextPoint"] = 1, ["destinyNum"] = 0, ["point"] = 0, ["nextSilver"] = 0,
-				["nextPrototype"] = new JsonArray(), ["prototype"] = new JsonArray(),
-			};
-			// ShopModule.LoadShopBuyHeroData: no draw made yet, so both free draws are due now.
-			answer["heroDrawEntity"] = new JsonObject
-			{
-				["drawNum"] = 0, ["firstBule"] = 0, ["firstPurple"] = 0, ["lastBetterDrawTime"] = 0, ["lastBestDrawTime"] = 0,
-			};
+			answer["leadDesitnyEntity"] = HeroHandlers.DestinyEntity(server.Tables, player);
+			// ShopModule.LoadShopBuyHeroData: the draws made and when the free ones are due.
+			answer["heroDrawEntity"] = HeroHandlers.HeroDrawEntity(player);
 			// NewbieGuideModule
 			answer["newPlayerEntity"] = NewPlayerEntity(player);
 			// LoginData.LoadPlayerInfoData
@@ -458,8 +445,8 @@ namespace GameServerStandIn
 			GameState.Player player = FindPlayer(request, out error);
 			if (player == null)
 				return error;
-			// No skin changed or bought: empty maps (HeroSkinModule.LoadHeroSkinData).
-			return new JsonObject { ["heroSkinEntity"] = new JsonObject { ["heroSkin"] = new JsonObject(), ["allHeroSkin"] = new JsonObject() } };
+			// The skins worn and owned (HeroSkinModule.LoadHeroSkinData).
+			return new JsonObject { ["heroSkinEntity"] = HeroHandlers.HeroSkinEntity(player) };
 		}
 
 		private JsonObject GetVipInfo(GameServer.Request request)

@@ -12,7 +12,8 @@ namespace GameServerStandIn
 		public const int StartVitatly = 60;
 		public const int StartEnergy = 30;
 		public const long StartSilver = 1000;
-		public const int MaxHeroNum = 50;
+		// The hero bag of a new character: HeroModule.HeroBagExpandCost prices its first expansion at 25 gold from 100.
+		public const int MaxHeroNum = 100;
 		public const int MaxEquipNum = 100;
 		public const int MaxFragmentNum = 100;
 		public const int MaxTalismanNum = 100;
@@ -116,6 +117,26 @@ namespace GameServerStandIn
 			// Main city (MainCityHandlers)
 			// Campaign and newbie guide (CampaignHandlers)
 			// Heroes, team, recruiting, destiny (HeroHandlers)
+			public int HeroBagSize = MaxHeroNum;
+			public long NextHeroId = HeroHandlers.FirstHeroId;
+			// Hero shards: shard id (HeroComposePrototype) -> count.
+			public SortedDictionary<int, int> HeroShards = new SortedDictionary<int, int>();
+			// Skins by character id: the one worn, and those owned.
+			public SortedDictionary<int, int> HeroSkins = new SortedDictionary<int, int>();
+			public SortedDictionary<int, List<int>> OwnedHeroSkins = new SortedDictionary<int, List<int>>();
+			// Recruiting (DrawHero): when the free middle and high draws are due (ms; 0: now), whether the first paid
+			// middle and high draws were made, the high draws made.
+			public long NextMiddleFreeDraw;
+			public long NextHighFreeDraw;
+			public bool FirstMiddleDrawn;
+			public bool FirstHighDrawn;
+			public int HighDraws;
+			// Destiny: the last destiny lit (DestinyPrototype; 0: none), how many, the destiny points owned.
+			public int DestinyId;
+			public int DestinyNum;
+			public int DestinyPoints;
+			// Great soldiers (hero manuals): by character id.
+			public List<HeroHandlers.Manual> Manuals = new List<HeroHandlers.Manual>();
 			// Equipment and treasures (GearHandlers)
 			public List<Equipment> Equipments = new List<Equipment>();
 			// Equipment shards and treasure shards: template id -> count.

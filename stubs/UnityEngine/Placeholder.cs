@@ -4,8 +4,8 @@
 // own), holding a component of the field's type, or the child itself for a GameObject field; arrays and lists get ArrayLength such children (or as
 // many as the field's own initial array holds); [Serializable] classes are filled the same way. A blank object that
 // holds no script of the game yet takes the script that the code first asks of it (GetComponent), as a cell prefab
-// carries the script that its screen gets from it; a widget or a collider asked of it is added too. Transform.Find on a blank object
-// finds, or makes, a blank child.
+// carries the script that its screen gets from it; a widget or a box collider asked of it is added too. Transform.Find
+// on a blank object finds, or makes, a blank child.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,6 +17,7 @@ namespace UnityEngine
 	{
 		internal const int ArrayLength = 10;
 		const int MaxDepth = 4;
+		internal static readonly HashSet<Type> s_NotCarried = new HashSet<Type>();
 
 		// A blank child of a blank object (an asset below an asset).
 		internal static GameObject Child(GameObject parent, string name)
@@ -28,27 +29,28 @@ namespace UnityEngine
 		}
 
 		// The component that GetComponent asks a blank object for and that it lacks, or null when it takes none:
-		// engine parts (but a collider, which a cell that takes clicks carries), abstract types, and a second script
-		// of the game.
+		// engine parts (but the box collider that NGUI's objects take input with), abstract types, a second script of
+		// the game, and a script that no prefab carries (the code adds it itself: Resources.RegisterNotCarried), which
+		// does not stop the object from taking another either.
 		internal static Component Take(GameObject go, Type type)
 		{
 			if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.ContainsGenericParameters
-				|| (type.Assembly == typeof(Component).Assembly && !typeof(Collider).IsAssignableFrom(type)))
+				|| (type.Assembly == typeof(Component).Assembly && type != typeof(BoxCollider)) || s_NotCarried.Contains(type))
 				return null;
 			if (IsGameScript(type))
 				foreach (Component c in go.m_Components)
-					if (!c.m_Destroyed && IsGameScript(c.GetType()))
+					if (!c.m_Destroyed && IsGameScript(c.GetType()) && !s_NotCarried.Contains(c.GetType()))
 						return null;
 			return go.AddComponent(type, component => Fill(component, go, 0));
 		}
 
-		static bool IsGameScript(Type type)
+		internal static bool IsGameScript(Type type)
 		{
 			return typeof(MonoBehaviour).IsAssignableFrom(type) && IsGameAssembly(type.Assembly);
 		}
 
 		// The game's scripts are compiled into Assembly-CSharp, as in the engine.
-		static bool IsGameAssembly(Assembly assembly)
+		internal static bool IsGameAssembly(Assembly assembly)
 		{
 			return assembly.GetName().Name.StartsWith("Assembly-CSharp", StringComparison.Ordinal);
 		}

@@ -400,7 +400,8 @@ namespace UnityEngine
 					continue;
 				Component copy = (Component)c.CloneObject();
 				copy.ResetForClone();
-				ResetUnserialized(copy);
+				if (Placeholder.IsGameScript(copy.GetType()))
+					ResetUnserialized(copy);
 				copy.m_GameObject = clone;
 				clone.m_Components.Add(copy);
 				if (copy is Transform)
@@ -416,23 +417,34 @@ namespace UnityEngine
 			return clone;
 		}
 
-		// A game script's fields that the engine does not serialize (neither public nor [SerializeField], or [NonSerialized])
-		// are not copied by Instantiate: the clone holds what a new instance of the script holds.
+		// Like the engine, a clone of a game script has only the fields the engine serializes copied; the others hold what
+		// a new instance of the script holds (its field initializers).
 		static void ResetUnserialized(Component copy)
 		{
-			Type type = copy.GetType();
-			if (!(copy is MonoBehaviour) || !type.Assembly.GetName().Name.StartsWith("Assembly-CSharp", StringComparison.Ordinal))
-				return;
 			object fresh = null;
-			for (Type t = type; t.Assembly == type.Assembly; t = t.BaseType)
+			for (Type t = copy.GetType(); t != null && Placeholder.IsGameAssembly(t.Assembly); t = t.BaseType)
 				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (field.IsInitOnly || (!field.IsNotSerialized && (field.IsPublic || field.IsDefined(typeof(SerializeField), true))))
+					if (IsSerializedField(field))
 						continue;
 					if (fresh == null)
-						fresh = Activator.CreateInstance(type, true);
+						fresh = Activator.CreateInstance(copy.GetType(), true);
 					field.SetValue(copy, field.GetValue(fresh));
 				}
+		}
+
+		static bool IsSerializedField(FieldInfo field)
+		{
+			if (field.IsInitOnly || field.IsNotSerialized || !(field.IsPublic || field.IsDefined(typeof(SerializeField), true)))
+				return false;
+			Type type = field.FieldType;
+			if (type.IsArray)
+				type = type.GetElementType();
+			else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+				type = type.GetGenericArguments()[0];
+			return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
+				|| (type.IsValueType && type.Assembly == typeof(Object).Assembly)
+				|| (type.IsSerializable && !type.IsGenericType && !typeof(Delegate).IsAssignableFrom(type));
 		}
 
 		// References into the copied tree point to the copies; lists and arrays get their own copy.

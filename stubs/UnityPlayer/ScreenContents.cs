@@ -5,6 +5,7 @@
 // - A few screens' objects carry a second script that the screen gets from itself. Listed by screen script.
 // - A list (TableView) has its row height and its drag panel's clip set on the prefab; zero, no row is made. Each list
 //   gets rows 100 high and TableView's own default clip (640 x 800 below its top left corner).
+// - Slots that the code tells apart by where they stand (a drop on one) are laid out in rows. Listed by script and field.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -22,6 +23,18 @@ public static class ScreenContents
 		{ "TheItemSellUIManager.equipItemTemplate", "EquipSellUICell" },
 		{ "TheItemSellUIManager.equipShardItemTemplate", "EquipShardSellUICell" },
 		{ "TheItemSellUIManager.treasureItemTemplate", "BagTreasureSellCellUI" },
+		// Heroes.
+		{ "HeroUIManager.heroitemTemplate", "HeroUICell" },
+		{ "HeroUIManager.herosoulitemTemplate", "HeroUISoulCell" },
+		{ "HeroChangeManagerUI.heroItemTemplate", "HeroChangeUICell" },
+		{ "TheItemSellUIManager.heroItemTemplate", "HeroSellUICell" },
+	};
+
+	// Slots that a screen's code tells apart by where they stand (a drop on one): laid out in rows on the prefab (screen
+	// script.field: slots a row, distance between slots and between rows).
+	static readonly Dictionary<string, float[]> s_Rows = new Dictionary<string, float[]>(StringComparer.Ordinal)
+	{
+		{ "BattleTeamUIBuzhen.button_Hero", new[] { 3f, 100f, 120f } },
 	};
 
 	static readonly Dictionary<string, string> s_Beside = new Dictionary<string, string>(StringComparer.Ordinal)
@@ -38,6 +51,13 @@ public static class ScreenContents
 		foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 		{
 			string cell;
+			float[] rows;
+			if (s_Rows.TryGetValue(type.Name + "." + field.Name, out rows))
+			{
+				Component[] slots = (Component[])field.GetValue(screen);
+				for (int i = 0; i < slots.Length; i++)
+					slots[i].transform.localPosition = new Vector3(i % (int)rows[0] * rows[1], -(i / (int)rows[0]) * rows[2], 0f);
+			}
 			Component template = field.GetValue(screen) as Component;
 			if (template != null && template.GetType().Name == "TableView")
 				LayOut(template);
@@ -54,10 +74,13 @@ public static class ScreenContents
 
 	static void LayOut(Component table)
 	{
-		table.GetType().GetField("cellHeight").SetValue(table, 100f);
+		FieldInfo cellHeight = table.GetType().GetField("cellHeight");
+		if ((float)cellHeight.GetValue(table) == 0f)
+			cellHeight.SetValue(table, 100f);
 		Component drag = (Component)table.GetType().GetField("dragPanel").GetValue(table);
 		UIPanel clip = drag.GetComponent<UIPanel>();
 		clip.clipping = UIDrawCall.Clipping.HardClip;
-		clip.clipRange = new Vector4(320f, -400f, 640f, 800f);
+		if (clip.clipRange.w == 0f)
+			clip.clipRange = new Vector4(320f, -400f, 640f, 800f);
 	}
 }
