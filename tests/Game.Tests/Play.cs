@@ -131,14 +131,15 @@ public static class Play
 	}
 
 	/// <summary>
-	/// Does the action (a click) and runs frames until the answer of the request has come and been handled.
+	/// Does the action (a click) and runs frames until the answer of the request has come and been handled; returns it.
 	/// </summary>
-	public static void Answered(StartedGame game, string request, System.Action action)
+	public static Dictionary<string, object> Answered(StartedGame game, string request, System.Action action)
 	{
 		using (Heard heard = Heard.Listen(request))
 		{
 			action();
 			Assert.True(game.RunUntil(() => heard.Count > 0, 600), request + " was not answered");
+			return heard.LastContent;
 		}
 	}
 
