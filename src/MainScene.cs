@@ -1,11 +1,12 @@
 /// <summary>
 /// Main city scene (scene 3): opens the main screen; other screens asked for by the scene change
-/// open over it.
+/// open over it. Its property 0 (EnumIsInPlot) tells the stage cells whether a story is playing.
 /// </summary>
 public class MainScene : BaseScene
 {
     protected override void OnLoad()
     {
+        AddProperty((int)EnumBaseProperties.EnumIsInPlot, false);
         UIManager.Instance.OpenUI(EnumUIType.theMainUI);
         base.OnLoad();
     }

@@ -290,6 +290,10 @@ public class MessageController
 			return;
 		}
 
+		// 物品、钱包、体力等的变化（itemMap）先交给 FiltrationModules 逐项处理，监听者读到的已是新数据
+		if (jsonData.ContainsKey("itemMap"))
+			ModuleManager.Instance.GetModule<FiltrationModules>().DecodeItemMap(jsonData["itemMap"] as Dictionary<string, object>);
+
 		// 同一个 Notification 带着请求时放进去的参数（notification_context_parameter 等）发给监听者
 		notify.Content = jsonData;
 		DispatchNotification(notify);

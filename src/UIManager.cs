@@ -269,16 +269,17 @@ public class UIManager
                 if (prefab != null)
                 {
                     uiObject = GameObject.Instantiate(prefab) as GameObject;
+
+                    // The type becomes "open" only once instantiated. OpenUI's ContainsKey check
+                    // therefore cannot see types still waiting on the stack. It is listed before it
+                    // loads, so that the cells it builds while loading find it (GetUI in their Awake).
+                    dicAllOpenUI.Add(info.UIType, uiObject);
+                    GameController.Instance.AddOpenUICount(info.UIType);    //界面打开时添加简档统计数据计数
                     BaseUI baseUi = uiObject.GetComponent<BaseUI>();
                     if (baseUi != null)
                     {
                         baseUi.SetUIWhenOpening(info.UIObjParams);
                     }
-
-                    // The type becomes "open" only once instantiated. OpenUI's ContainsKey check
-                    // therefore cannot see types still waiting on the stack.
-                    dicAllOpenUI.Add(info.UIType, uiObject);
-                    GameController.Instance.AddOpenUICount(info.UIType);    //界面打开时添加简档统计数据计数
                 }
             }
             while (stackOpenUI.Count > 0);  //必须循坏到执行为空，不然下面的将永远打不开

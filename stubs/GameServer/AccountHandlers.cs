@@ -358,11 +358,7 @@ namespace GameServerStandIn
 			};
 			answer["heroTroopsEntity"] = new JsonObject { ["troops"] = IdArray(player.Troops) };
 			// PVEModule
-			answer["dungeonActMapEntity"] = new JsonObject { ["dungeActList"] = new JsonArray() };
-			answer["dungeonMapEntity"] = new JsonObject
-			{
-				["starNum"] = 0, ["continuousPayNum"] = 0, ["lastContinuousTime"] = 0, ["dungeonMap"] = new JsonObject(),
-			};
+			CampaignHandlers.AddDataLoad(player, answer);
 			answer["dungeonEliteEntity"] = new JsonObject
 			{
 				["eliteList"] = new JsonArray(), ["attackNum"] = 0, ["maxPayNum"] = 0, ["payNum"] = 0, ["maxEliteID"] = 0,

@@ -85,6 +85,12 @@ namespace GameServerStandIn
 			// What the game's other parts keep of the player, each part under its heading.
 			// Main city (MainCityHandlers)
 			// Campaign and newbie guide (CampaignHandlers)
+			// The story stages open to the player (stage id -> stars won, fights today) and the chapters open
+			// (chapter id -> stars in it, chapter rewards taken); the repeat-fight cooldown and its paid resets.
+			public SortedDictionary<int, CampaignHandlers.Stage> Stages = new SortedDictionary<int, CampaignHandlers.Stage>();
+			public SortedDictionary<int, CampaignHandlers.Chapter> Chapters = new SortedDictionary<int, CampaignHandlers.Chapter>();
+			public long LastContinuousTime;
+			public int ContinuousPayNum;
 			// Heroes, team, recruiting, destiny (HeroHandlers)
 			// Equipment and treasures (GearHandlers)
 			// Bag, melting, rebirth (BagHandlers)
