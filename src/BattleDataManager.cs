@@ -278,12 +278,8 @@ public class BattleDataManager : BaseObject {
         turnDataList.Clear();
         turnDataList = null;
 
-        // Needs at least one NewTurn and one NewAction since the last init; otherwise these
-        // temporaries are null.
-        singleActionDataTmp.Release();
+        // The temporaries are the last turn and action of turnDataList, released above with it.
         singleActionDataTmp = null;
-
-        singleTurnDataTmp.Release();
         singleTurnDataTmp = null;
 
         currentSingleActionData = null;

@@ -118,14 +118,15 @@ public class PVEActivityTreeScene : FastEndBattleScene
         HeroPrototype treePrototype = PrototypeManager.Instance.GetPrototype<HeroPrototype>(1019289);
         int treeDamage = 0;
         // The damage sent is capped at the tree's BaseHP, taken from hero prototype 1019289 and
-        // the enemy damage entry for position 4.
-        if ((int)this.battleDataManager.selfBeDamageLists[0][4] > treePrototype.BaseHP)
+        // the damage the tree (the monster camp's position 4) took.
+        int monsterCamp = (int)EnumCampType.EnumMonsterCamp;
+        if ((int)this.battleDataManager.selfBeDamageLists[monsterCamp][4] > treePrototype.BaseHP)
         {
             treeDamage = (int)treePrototype.BaseHP;
         }
         else
         {
-            treeDamage = (int)this.battleDataManager.selfBeDamageLists[0][4];
+            treeDamage = (int)this.battleDataManager.selfBeDamageLists[monsterCamp][4];
         }
         // Always reports a win on round 1 with the capped damage, whatever isVictory holds.
         this.pveModule.SendDungeonActivityStartMessage(true, 1, treeDamage);

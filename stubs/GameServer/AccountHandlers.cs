@@ -358,12 +358,7 @@ namespace GameServerStandIn
 			};
 			answer["heroTroopsEntity"] = new JsonObject { ["troops"] = IdArray(player.Troops) };
 			// PVEModule
-			CampaignHandlers.AddDataLoad(player, answer);
-			answer["dungeonEliteEntity"] = new JsonObject
-			{
-				["eliteList"] = new JsonArray(), ["attackNum"] = 0, ["maxPayNum"] = 0, ["payNum"] = 0, ["maxEliteID"] = 0,
-			};
-			answer["dungeonActiveEntity"] = new JsonObject { ["dungeonList"] = new JsonArray() };
+			CampaignHandlers.AddDataLoad(server.Tables, player, answer);
 			// EquipsModule
 			answer["equipMapEntity"] = new JsonObject
 			{

@@ -91,6 +91,13 @@ namespace GameServerStandIn
 			public SortedDictionary<int, CampaignHandlers.Chapter> Chapters = new SortedDictionary<int, CampaignHandlers.Chapter>();
 			public long LastContinuousTime;
 			public int ContinuousPayNum;
+			// The elite stages open, the elite fights left today and bought, the furthest elite won; the activity
+			// dungeons (id -> fights left, fights bought).
+			public SortedSet<int> EliteStages = new SortedSet<int>();
+			public int EliteAttackNum;
+			public int ElitePayNum;
+			public int MaxEliteId;
+			public SortedDictionary<int, CampaignHandlers.Activity> Activities = new SortedDictionary<int, CampaignHandlers.Activity>();
 			// Heroes, team, recruiting, destiny (HeroHandlers)
 			// Equipment and treasures (GearHandlers)
 			// Bag, melting, rebirth (BagHandlers)
@@ -139,6 +146,13 @@ namespace GameServerStandIn
 		// What the game's other parts keep for all players, each part under its heading.
 		// Main city (MainCityHandlers)
 		// Campaign and newbie guide (CampaignHandlers)
+		/// <summary>
+		/// Every character on every server (the stage top list ranks those of one server).
+		/// </summary>
+		public IEnumerable<Player> AllPlayers
+		{
+			get { return players.Values; }
+		}
 		// Heroes, team, recruiting, destiny (HeroHandlers)
 		// Equipment and treasures (GearHandlers)
 		// Bag, melting, rebirth (BagHandlers)

@@ -56,6 +56,9 @@ public static class Program
 		// and main camera.
 		foreach (string battleScene in new[] { "1001", "1004" })
 			PlayerLoop.RegisterScene(battleScene, BuildBattleScene);
+		// The main city (newLevel_a, scene 3): its camera, which ManageCamera gives CameraManager as the main camera (a scene
+		// change from the city resets its clipping planes).
+		PlayerLoop.RegisterScene("newLevel_a", BuildMainCityScene);
 		// MethodEditorScene (GameMethodEditor's scene 5): a battle scene's contents and the editor's hero list.
 		PlayerLoop.RegisterScene("MethodEditorScene", BuildMethodEditorScene);
 		// The fighters' models (HeroPrototype's prefabPath): their render component with its mount points, and a
@@ -114,6 +117,17 @@ public static class Program
 		SetField(render, "positionGroupObj", group);
 		SetField(render, "centerPointCount", 3);
 		go.SetActive(true);
+	}
+
+	// The main city's scene: its main camera with the ManageCamera script (it wakes with its camera there).
+	static void BuildMainCityScene()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.SetActive(false);
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent(s_Game.GetType("ManageCamera", true));
+		camera.SetActive(true);
 	}
 
 	// The skill method editor's scene: the battle scene's camera and SceneRender, and MethodEditorSpriteList with its

@@ -114,33 +114,15 @@ public class NewbieGuideTests
 		Assert.Equal(GameServerStandIn.GameState.StartVitatly - 6, ModuleManager.Instance.GetModule<PlayerModule>().Vitatly);
 		Assert.Equal(10102, guide.gameLevelID);
 
-		// Having finished the guide, the player logs in straight to the main city, with no guide step left. The
-		// login screen logs the stored account in by itself (LoginUI); the player enters the game on the first server.
-		LogOut();
-		LoginData.Instance.currSelectServerId = game.Server.State.Servers[0].Id;
-		ModuleManager.Instance.GetModule<LoginModule>().SendGetPlayerStatusMessage();
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Play.MainUI() != null
-			&& Play.MainUI().State == EnumObjectState.Ready, 3000), "the main city did not open");
+		// Having finished the guide, the player logs in straight to the main city, with no guide step left.
+		CampaignPlay.LogInAgain(game);
 		guide = ModuleManager.Instance.GetModule<NewbieGuideModule>();
 		Assert.True(guide.isFinality);
 		Assert.Equal(NewbieGuideState.NewbieGuide_End, Game.Instance.GuideScene.guidState);
 		Assert.Equal(before, game.Exceptions.Count);
 
 		// Back to the login screen, settled, for the tests that start there.
-		LogOut();
-	}
-
-	/// <summary>
-	/// Logs out to the login screen and waits until it has logged the stored account in again by itself (LoginUI)
-	/// and shown the server list.
-	/// </summary>
-	private void LogOut()
-	{
-		Game.Instance.Logout(true);
-		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
-		{
-			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene && listed.Count > 0, 600));
-		}
+		CampaignPlay.LogOut(game);
 	}
 
 	/// <summary>
