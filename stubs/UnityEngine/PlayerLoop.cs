@@ -415,7 +415,8 @@ namespace UnityEngine
 			return clone;
 		}
 
-		// References into the copied tree point to the copies; lists and arrays get their own copy.
+		// References into the copied tree point to the copies; lists, arrays and dictionaries get their own copy (the
+		// engine gives each instance its own, dictionaries being fresh as the script's initializer makes them).
 		static void RemapFields(object copy, Dictionary<object, object> map)
 		{
 			for (Type t = copy.GetType(); t != null && t != typeof(Component); t = t.BaseType)
@@ -451,6 +452,8 @@ namespace UnityEngine
 						}
 						field.SetValue(copy, list);
 					}
+					else if (value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(Dictionary<,>))
+						field.SetValue(copy, Activator.CreateInstance(value.GetType(), value));
 				}
 		}
 

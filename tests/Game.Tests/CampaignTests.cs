@@ -10,13 +10,21 @@ using StandIn = GameServerStandIn;
 /// dungeons, continuous fights, bought fights, chapter rewards, the top list and revives.
 /// </summary>
 [Collection("Game")]
-public class CampaignTests
+public class CampaignTests : IDisposable
 {
 	private readonly StartedGame game;
 
 	public CampaignTests(StartedGame game)
 	{
 		this.game = game;
+	}
+
+	/// <summary>
+	/// Each test ends on the login screen, settled, for the tests that start there.
+	/// </summary>
+	public void Dispose()
+	{
+		CampaignPlay.LogOut(game);
 	}
 
 	[Fact]
@@ -28,6 +36,7 @@ public class CampaignTests
 		{
 			PassStages(p, 10101);
 			p.Vitatly = p.MaxVitatly;
+			p.Items.Remove(10170001);
 		});
 		long silver, soul;
 		int exp, stamina;
@@ -84,7 +93,9 @@ public class CampaignTests
 		{
 			PassStages(p, 10103);
 			Major(p).Level = 15;
+			OpenElites(p, 10121);
 			p.EliteAttackNum = 1;
+			p.Items.Remove(10170002);
 		});
 		try
 		{
@@ -186,7 +197,307 @@ public class CampaignTests
 		}
 	}
 
+	[Fact]
+	public void ContinuousFightOfAWonStageAndItsCooldownEndedForGold()
+	{
+		int before = game.Exceptions.Count;
+		// The first stage won with two of its fights left today; level 15, which continuous fights need.
+		StandIn.GameState.Player player = SetUp(p =>
+		{
+			PassStages(p, 10101);
+			p.Stages[10101].AttackNum = 8;
+			p.Vitatly = p.MaxVitatly;
+			Major(p).Level = 15;
+			Major(p).Exp = 0;
+			p.VipLevel = 0;
+			p.LastContinuousTime = 0;
+			p.ContinuousPayNum = 0;
+		});
+		try
+		{
+			// Without VIP the continuous fight is refused with its tip, nothing sent.
+			PVEBeginUI begin = OpenStage(10111, 10101);
+			int sent = game.Server.RequestCount("ContinuousFight");
+			Click(StarRow(begin, 1).button_AttackMore);
+			Assert.Equal(LanguageManager.Instance.GetText(30176), Play.Tip());
+			game.RunUntil(() => false, 20);
+			Assert.Equal(sent, game.Server.RequestCount("ContinuousFight"));
+
+			// A VIP player with ten gold (the test's own setting, as a paid purchase would leave it).
+			long silver;
+			lock (game.Server.State.Sync)
+			{
+				player.VipLevel = 1;
+				player.Gold = 10;
+				silver = player.Silver;
+			}
+			CampaignPlay.LogInAgain(game);
+			begin = OpenStage(10111, 10101);
+			Click(StarRow(begin, 1).button_AttackMore);
+			Play.Screen<PVEContinuousFIghtRewardUI>(game, EnumUIType.thePVEContinuousFIghtRewardUI);
+			PVEModule pve = ModuleManager.Instance.GetModule<PVEModule>();
+			lock (game.Server.State.Sync)
+			{
+				Assert.Equal(10, player.Stages[10101].AttackNum);
+				Assert.Equal(player.MaxVitatly - 12, player.Vitatly);
+				Assert.Equal(silver + 200, player.Silver);
+				Assert.Equal(300, Major(player).Exp);
+				Assert.True(player.LastContinuousTime > StandIn.GameState.Now());
+				Assert.Equal(player.LastContinuousTime, pve.LastContinuousTime);
+			}
+			Assert.Equal(10, pve.GetPVESmallItemData(10101).AttackNum);
+
+			// The cooldown shows on the stage's begin screen; ending it costs ten gold.
+			Click(UIManager.Instance.GetUI<PVEContinuousFIghtRewardUI>(EnumUIType.thePVEContinuousFIghtRewardUI).button_Close);
+			Click(StageCell(10101).button_Self);
+			begin = Play.Screen<PVEBeginUI>(game, EnumUIType.thePVEBeginUI);
+			Assert.True(StarRow(begin, 1).button_CountDown.gameObject.activeSelf);
+			Click(StarRow(begin, 1).button_CountDown);
+			Assert.Equal(string.Format(LanguageManager.Instance.GetText(30154), 10), Play.Tip());
+			ConfirmMessageBox("clearContinuousCooldown");
+			lock (game.Server.State.Sync)
+			{
+				Assert.Equal(0, player.Gold);
+				Assert.Equal(1, player.ContinuousPayNum);
+				Assert.Equal(0, player.LastContinuousTime);
+			}
+			Assert.Equal(0, pve.LastContinuousTime);
+			Assert.Equal(1, pve.ContinuousPayNum);
+			Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
+			Assert.Equal(before, game.Exceptions.Count);
+		}
+		finally
+		{
+			lock (game.Server.State.Sync)
+			{
+				Major(player).Level = 1;
+				player.VipLevel = 0;
+			}
+		}
+	}
+
+	[Fact]
+	public void FightsAreBoughtForAStageAnEliteStageAndAnActivityDungeon()
+	{
+		int before = game.Exceptions.Count;
+		// Level 25 (elite and activity tabs); the first stage's fights, the elite fights and the money tree's fights
+		// used up today; one reset item; forty gold (the test's own setting, as a paid purchase would leave it).
+		StandIn.GameState.Player player = SetUp(p =>
+		{
+			PassStages(p, 10103);
+			p.Stages[10101].AttackNum = 10;
+			Major(p).Level = 25;
+			p.VipLevel = 0;
+			OpenElites(p, 10121);
+			p.EliteAttackNum = 0;
+			p.ElitePayNum = 0;
+			p.Activities[10512] = new StandIn.CampaignHandlers.Activity { AttackNum = 1 };
+			p.Activities[10513] = new StandIn.CampaignHandlers.Activity { AttackNum = 0 };
+			p.Items[10170001] = 1;
+			p.Gold = 40;
+		});
+		try
+		{
+			// A stage with no fight left offers a reset, paid with the reset item.
+			PVEBeginUI begin = OpenStage(10111, 10101);
+			Click(StarRow(begin, 1).button_Attack);
+			Assert.Equal(LanguageManager.Instance.GetText(30155), Play.Tip());
+			ConfirmMessageBox("recoverDungeonNum");
+			Assert.Equal("10/10", begin.label_Count.text);
+			PVEModule pve = ModuleManager.Instance.GetModule<PVEModule>();
+			Assert.Equal(0, pve.GetPVESmallItemData(10101).AttackNum);
+			Assert.Equal(0, ModuleManager.Instance.GetModule<BagModule>().GetPropsDataItemNum(10170001));
+			lock (game.Server.State.Sync)
+			{
+				Assert.Equal(0, player.Stages[10101].AttackNum);
+				Assert.False(player.Items.ContainsKey(10170001));
+			}
+
+			// An elite fight bought on the elite tab, at the price the buy screen shows.
+			Click(begin.button_Close);
+			Click(UIManager.Instance.GetUI<PVELevelUI>(EnumUIType.thePVELevelUI).button_Back);
+			PVEUI chapters = Play.Screen<PVEUI>(game, EnumUIType.thePVEUI);
+			Click(chapters.checkbox_Elite);
+			Click(chapters.button_buyEliteNum);
+			PVEBuyCountUI buy = Play.Screen<PVEBuyCountUI>(game, EnumUIType.thePVEBuyCountUI);
+			Assert.Equal("20", buy.label_Money.text);
+			using (Heard bought = Heard.Listen("recoverDungeonEliteNum"))
+			{
+				Click(buy.button_Confire);
+				Assert.True(game.RunUntil(() => bought.Count > 0, 600));
+			}
+			Assert.Equal(1, pve.pveEliteAttackNum);
+			Assert.Equal(1, pve.pveElitePayNum);
+			Assert.Equal("1", chapters.label_EliteNum.text);
+
+			// On the activity tab, a dungeon with a fight left sells none: refused with its tip, nothing sent.
+			Click(chapters.checkbox_Activity);
+			Assert.True(game.RunUntil(() => ActivityCell(10512) != null, 200));
+			int asked = game.Server.RequestCount("getActiveDungeonInfo");
+			Click(ActivityCell(10512).button_ActivityBuy);
+			Assert.Equal(LanguageManager.Instance.GetText(30145), Play.Tip());
+			game.RunUntil(() => false, 20);
+			Assert.Equal(asked, game.Server.RequestCount("getActiveDungeonInfo"));
+
+			// The money tree's used-up fights: one bought.
+			Click(ActivityCell(10513).button_ActivityBuy);
+			buy = Play.Screen<PVEBuyCountUI>(game, EnumUIType.thePVEBuyCountUI);
+			Assert.Equal("20", buy.label_Money.text);
+			using (Heard bought = Heard.Listen("dungeonActiveRecover"))
+			{
+				Click(buy.button_Confire);
+				Assert.True(game.RunUntil(() => bought.Count > 0, 600));
+			}
+			Assert.Equal(1, pve.GetPVEActivityItemData(10513).AttackNum);
+			Assert.Equal(1, pve.GetPVEActivityItemData(10513).PayNum);
+			lock (game.Server.State.Sync)
+			{
+				Assert.Equal(1, player.EliteAttackNum);
+				Assert.Equal(1, player.ElitePayNum);
+				Assert.Equal(1, player.Activities[10513].AttackNum);
+				Assert.Equal(1, player.Activities[10513].PayNum);
+				Assert.Equal(0, player.Gold);
+			}
+			Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
+			Assert.Equal(before, game.Exceptions.Count);
+		}
+		finally
+		{
+			lock (game.Server.State.Sync)
+			{
+				Major(player).Level = 1;
+			}
+		}
+	}
+
+	[Fact]
+	public void ChapterStarRewardIsTakenAndTheStarsTopListShown()
+	{
+		int before = game.Exceptions.Count;
+		// The first chapter's three stages won with one star each: three stars, the first chest's point.
+		StandIn.GameState.Player player = SetUp(p =>
+		{
+			PassStages(p, 10103);
+			p.Chapters[10111].Rewards = new SortedDictionary<int, int> { { 3, 0 }, { 6, 0 }, { 9, 0 } };
+			p.Items.Remove(10170001);
+		});
+		OpenChapter(10111);
+		PVELevelUIRewardCell chests = UIManager.Instance.GetUI<PVELevelUI>(EnumUIType.thePVELevelUI).panel_List.GetComponentsInChildren<PVELevelUIRewardCell>()[0];
+		Assert.Equal("3", chests.label_StarNum1.text);
+
+		// The six-star chest is not reached: its screen's take button is off, nothing is sent.
+		int sent = game.Server.RequestCount("getActReward");
+		Click(chests.button_Reward[1]);
+		PVERewardUI reward = Play.Screen<PVERewardUI>(game, EnumUIType.thePVERewardUI);
+		Assert.False(reward.button_Confire.isEnabled);
+		Click(reward.button_Close);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<PVERewardUI>(EnumUIType.thePVERewardUI) == null, 200));
+		Assert.Equal(sent, game.Server.RequestCount("getActReward"));
+
+		// The three-star chest is taken: its goods go to the bag, the chest shows taken.
+		Click(chests.button_Reward[0]);
+		reward = Play.Screen<PVERewardUI>(game, EnumUIType.thePVERewardUI);
+		using (Heard taken = Heard.Listen("getActReward"))
+		{
+			Click(reward.button_Confire);
+			Assert.True(game.RunUntil(() => taken.Count > 0, 600));
+		}
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(1, player.Chapters[10111].Rewards[3]);
+			Assert.Equal(1, player.Items[10170001]);
+		}
+		PVEModule pve = ModuleManager.Instance.GetModule<PVEModule>();
+		Assert.Equal(1, pve.GetPVEBigItemData(10111).rewardList[3].State);
+		Assert.Equal(1, ModuleManager.Instance.GetModule<BagModule>().GetPropsDataItemNum(10170001));
+
+		// The top list ranks the server's players by their stars.
+		Click(UIManager.Instance.GetUI<PVELevelUI>(EnumUIType.thePVELevelUI).button_PaiHang);
+		Play.Screen<BaseUI>(game, EnumUIType.theRankingUI);
+		List<DungeonTopInfo> top = ModuleManager.Instance.GetModule<RankingListModule>().GetPveTopIntoList();
+		DungeonTopInfo mine = top.Find(info => info.PlayerId == LoginData.Instance.PlayerID);
+		Assert.Equal(3, mine.StarNum);
+		Assert.Equal(10111, mine.LevelId);
+		for (int i = 1; i < top.Count; i++)
+			Assert.True(top[i - 1].StarNum >= top[i].StarNum);
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	[Fact]
+	public void HeroDeadInAnEliteFightIsRevivedBeforeItsNextRound()
+	{
+		int before = game.Exceptions.Count;
+		// The second elite stage (two rounds, a strong foe first) open; level 15; a weak second fighter (the tables'
+		// weakest, 10190004) behind the major hero, who falls in the first round; one elite fight left.
+		StandIn.GameState.Player player = SetUp(p =>
+		{
+			PassStages(p, 10103);
+			Major(p).Level = 15;
+			OpenElites(p, 10121, 10122);
+			p.EliteAttackNum = 1;
+			p.Heroes.RemoveAll(h => h.HeroId == WeakHeroId);
+			p.Heroes.Add(new StandIn.GameState.Hero { HeroId = WeakHeroId, TemplateId = 10190004 });
+			p.Team[1] = WeakHeroId;
+			p.Troops[3] = WeakHeroId;
+		});
+		try
+		{
+			long silver;
+			lock (game.Server.State.Sync)
+			{
+				silver = player.Silver;
+			}
+			PVEBeginEliteUI begin = OpenElite(10122);
+			Click(begin.button_Confire);
+			// The fight out of the player's hands (BattleDataManager.isTrusteeship), so that it stops between rounds.
+			BattleTrusteeshipUI battle = Play.Screen<BattleTrusteeshipUI>(game, EnumUIType.theBattleTrusteeshipUI);
+			Click(battle.button_Trusteeship);
+			Assert.True(game.RunUntil(() => battle.button_Begin.gameObject.activeSelf && ((TrusteeshipBattleScene)Game.Instance.CurrentScene).GetCurrentRoundCount() == 2, 2000),
+				"the second round did not wait");
+			TrusteeshipBattleScene scene = (TrusteeshipBattleScene)Game.Instance.CurrentScene;
+			Assert.True(scene.GetSpriteByPositionIndex(3, EnumCampType.EnumHeroCamp).IsDead());
+
+			// A living hero takes no revive: nothing offered, nothing sent.
+			int revives = game.Server.RequestCount("resurgenceHero");
+			Click(battle.button_Position[0]);
+			Assert.Null(Play.Tip());
+			// The fallen one: revived for the silver its message box names.
+			Click(battle.button_Position[3]);
+			Assert.Equal(string.Format(LanguageManager.Instance.GetText(1000752), "200"), Play.Tip());
+			ConfirmMessageBox("resurgenceHero");
+			Assert.Equal(revives + 1, game.Server.RequestCount("resurgenceHero"));
+			Assert.False(scene.GetSpriteByPositionIndex(3, EnumCampType.EnumHeroCamp).IsDead());
+			lock (game.Server.State.Sync)
+			{
+				Assert.Equal(silver - 200, player.Silver);
+			}
+
+			Click(battle.button_Begin);
+			Click(battle.button_Trusteeship);
+			Play.Screen<BattleOverWinUI>(game, EnumUIType.theBattleOverWinUI);
+			lock (game.Server.State.Sync)
+			{
+				Assert.Equal(10122, player.MaxEliteId);
+				Assert.Equal(silver - 200 + 200, player.Silver);
+			}
+			Assert.Equal(before, game.Exceptions.Count);
+		}
+		finally
+		{
+			lock (game.Server.State.Sync)
+			{
+				Major(player).Level = 1;
+				player.Heroes.RemoveAll(h => h.HeroId == WeakHeroId);
+				player.Team[1] = 0;
+				player.Troops[3] = 0;
+			}
+			BattleDataManager.isTrusteeship = true;
+		}
+	}
+
 	#region Helpers
+	private const long WeakHeroId = 900001;
+
 	private void Click(Component button)
 	{
 		CampaignPlay.Click(game, button);
@@ -197,9 +508,18 @@ public class CampaignTests
 	/// </summary>
 	private StandIn.GameState.Player SetUp(Action<StandIn.GameState.Player> setUp)
 	{
-		StandIn.GameState.Player player = Play.EnterMainCity(game);
+		// The login screen logs the account it stores in by itself; the shared player's first login goes from a settled
+		// login screen (Play.EnterMainCity logs in beside it), later ones let the login screen do it.
+		if (LoginData.Instance.GetAccountName() != Play.SharedAccount)
+		{
+			if (!(Game.Instance.CurrentScene is LoginScene))
+				CampaignPlay.LogOut(game);
+			Play.EnterMainCity(game);
+		}
+		StandIn.GameState.Player player;
 		lock (game.Server.State.Sync)
 		{
+			player = game.Server.State.FindPlayer(game.Server.State.Servers[0].Id, game.Server.State.FindAccount(Play.SharedAccount).Id);
 			setUp(player);
 		}
 		CampaignPlay.LogInAgain(game);
@@ -223,6 +543,15 @@ public class CampaignTests
 			player.Stages[lastStage + 1] = new StandIn.CampaignHandlers.Stage();
 	}
 
+	/// <summary>
+	/// The elite stages open, the ones before the last won, as fights would leave them.
+	/// </summary>
+	private static void OpenElites(StandIn.GameState.Player player, params int[] open)
+	{
+		player.EliteStages = new SortedSet<int>(open);
+		player.MaxEliteId = open.Length > 1 ? open[open.Length - 2] : 0;
+	}
+
 	private static StandIn.GameState.Hero Major(StandIn.GameState.Player player)
 	{
 		return player.Heroes.Find(h => h.HeroId == player.MajorHeroId);
@@ -233,14 +562,22 @@ public class CampaignTests
 	/// </summary>
 	private PVEBeginUI OpenStage(int chapterId, int stageId)
 	{
+		OpenChapter(chapterId);
+		Click(StageCell(stageId).button_Self);
+		return Play.Screen<PVEBeginUI>(game, EnumUIType.thePVEBeginUI);
+	}
+
+	/// <summary>
+	/// MainUI's campaign button and the chapter's cell: the chapter's stages.
+	/// </summary>
+	private void OpenChapter(int chapterId)
+	{
 		Click(Play.MainUI().button_PVE);
 		PVEUI chapters = Play.Screen<PVEUI>(game, EnumUIType.thePVEUI);
 		PVEUICell chapter = Array.Find(chapters.panel_FuBenList.GetComponentsInChildren<PVEUICell>(),
 			cell => cell.label_NormalName.text == PrototypeManager.Instance.GetPrototype<DungeonActPrototype>(chapterId).Name);
 		Click(chapter.button_Self);
 		Play.Screen<PVELevelUI>(game, EnumUIType.thePVELevelUI);
-		Click(StageCell(stageId).button_Self);
-		return Play.Screen<PVEBeginUI>(game, EnumUIType.thePVEBeginUI);
 	}
 
 	/// <summary>
@@ -285,6 +622,18 @@ public class CampaignTests
 		string name = PrototypeManager.Instance.GetPrototype<ActiveDungeonPrototype>(activityId).Name;
 		return Array.Find(chapters.panel_FuBenList.GetComponentsInChildren<PVEUICell>(),
 			cell => cell.panel_Activity.activeSelf && cell.label_ActivityName.text == name);
+	}
+
+	/// <summary>
+	/// Confirms the message box on screen and waits for the answer of the request it sends.
+	/// </summary>
+	private void ConfirmMessageBox(string request)
+	{
+		using (Heard answered = Heard.Listen(request))
+		{
+			Click(GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>().button_Confire);
+			Assert.True(game.RunUntil(() => answered.Count > 0, 600), request + " was not answered");
+		}
 	}
 
 	private static PVELevelUICell StageCell(int stageId)
@@ -340,14 +689,16 @@ internal static class CampaignPlay
 	}
 
 	/// <summary>
-	/// Logs out to the login screen and waits until it has logged the stored account in again and shown the servers.
+	/// Logs out to the login screen and waits until it has logged the stored account (if any) in again and shown the
+	/// servers.
 	/// </summary>
 	public static void LogOut(StartedGame game)
 	{
+		bool stored = LoginData.Instance.GetAccountName().Length > 0;
 		Game.Instance.Logout(true);
 		using (Heard listed = Heard.Listen("login_ServerList_Ok"))
 		{
-			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene && listed.Count > 0, 600));
+			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene && (listed.Count > 0 || !stored), 600));
 		}
 	}
 }

@@ -10,7 +10,7 @@ using Xunit;
 /// step back in the main city.
 /// </summary>
 [Collection("Game")]
-public class NewbieGuideTests
+public class NewbieGuideTests : IDisposable
 {
 	// Frames between two clicks: more than UIManager's 0.3 seconds at the game's 40 frames a second.
 	private const int ClickPause = 14;
@@ -120,8 +120,13 @@ public class NewbieGuideTests
 		Assert.True(guide.isFinality);
 		Assert.Equal(NewbieGuideState.NewbieGuide_End, Game.Instance.GuideScene.guidState);
 		Assert.Equal(before, game.Exceptions.Count);
+	}
 
-		// Back to the login screen, settled, for the tests that start there.
+	/// <summary>
+	/// The test ends on the login screen, settled, for the tests that start there.
+	/// </summary>
+	public void Dispose()
+	{
 		CampaignPlay.LogOut(game);
 	}
 
