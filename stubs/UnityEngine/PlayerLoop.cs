@@ -416,7 +416,7 @@ namespace UnityEngine
 		}
 
 		// References into the copied tree point to the copies; lists, arrays and dictionaries get their own copy (the
-		// engine gives each instance its own, dictionaries being fresh as the script's initializer makes them).
+		// engine gives each instance its own).
 		static void RemapFields(object copy, Dictionary<object, object> map)
 		{
 			for (Type t = copy.GetType(); t != null && t != typeof(Component); t = t.BaseType)
