@@ -116,6 +116,19 @@ namespace GameServerStandIn
 			// What the game's other parts keep of the player, each part under its heading.
 			// Main city (MainCityHandlers)
 			// Campaign and newbie guide (CampaignHandlers)
+			// The story stages open to the player (stage id -> stars won, fights today) and the chapters open
+			// (chapter id -> stars in it, chapter rewards taken); the repeat-fight cooldown and its paid resets.
+			public SortedDictionary<int, CampaignHandlers.Stage> Stages = new SortedDictionary<int, CampaignHandlers.Stage>();
+			public SortedDictionary<int, CampaignHandlers.Chapter> Chapters = new SortedDictionary<int, CampaignHandlers.Chapter>();
+			public long LastContinuousTime;
+			public int ContinuousPayNum;
+			// The elite stages open, the elite fights left today and bought, the furthest elite won; the activity
+			// dungeons (id -> fights left, fights bought).
+			public SortedSet<int> EliteStages = new SortedSet<int>();
+			public int EliteAttackNum;
+			public int ElitePayNum;
+			public int MaxEliteId;
+			public SortedDictionary<int, CampaignHandlers.Activity> Activities = new SortedDictionary<int, CampaignHandlers.Activity>();
 			// Heroes, team, recruiting, destiny (HeroHandlers)
 			public int HeroBagSize = MaxHeroNum;
 			public long NextHeroId = HeroHandlers.FirstHeroId;
@@ -231,6 +244,7 @@ namespace GameServerStandIn
 		private readonly Dictionary<string, Account> accountsByName = new Dictionary<string, Account>(StringComparer.Ordinal);
 		private readonly Dictionary<long, Account> accountsById = new Dictionary<long, Account>();
 		private readonly Dictionary<string, Player> players = new Dictionary<string, Player>(StringComparer.Ordinal);
+		private readonly List<Player> playersInOrder = new List<Player>();
 		private long nextAccountId = 10001;
 
 		/// <summary>
@@ -269,8 +283,6 @@ namespace GameServerStandIn
 		// Snatch and avoiding war (SnatchHandlers)
 		// World boss, idle hang, monkey (BossHandlers)
 		// Friends, chat, mail (SocialHandlers)
-		// Every character in creation order (recommended friends, search by name, mail and chat receivers).
-		public readonly List<Player> SocialPlayers = new List<Player>();
 		// Chat messages of all channels, oldest first; the battle reports that mail points at (report id -> battle string).
 		public readonly List<SocialHandlers.ChatMessage> ChatMessages = new List<SocialHandlers.ChatMessage>();
 		public readonly Dictionary<long, string> BattleReports = new Dictionary<long, string>();
@@ -279,8 +291,6 @@ namespace GameServerStandIn
 		public readonly List<LegionHandlers.Legion> Legions = new List<LegionHandlers.Legion>();
 		public long NextLegionId = 1;
 		// Tasks, achievements, rankings, reward centre (TaskHandlers)
-		// Every character in order of creation (the rankings list those of the request's server).
-		public readonly List<Player> RankedPlayers = new List<Player>();
 		public long NextRewardCenterId = 1;
 		// Official events (EventHandlers)
 		// Welfare and festivals (WelfareHandlers)
@@ -346,6 +356,14 @@ namespace GameServerStandIn
 			return players.TryGetValue(PlayerKey(serverId, accountId), out player) ? player : null;
 		}
 
+		/// <summary>
+		/// Every character on every server, in the order they were created (the top lists, friends, chat and mail).
+		/// </summary>
+		public List<Player> AllPlayers
+		{
+			get { return playersInOrder; }
+		}
+
 		public bool IsNickNameTaken(int serverId, string nickName)
 		{
 			foreach (Player p in players.Values)
@@ -388,6 +406,7 @@ namespace GameServerStandIn
 				player.Troops.Add(i == 0 ? major.HeroId : 0);
 			}
 			players.Add(PlayerKey(serverId, accountId), player);
+			playersInOrder.Add(player);
 			if (PlayerCreated != null)
 				PlayerCreated(player);
 			return player;

@@ -84,7 +84,6 @@ namespace GameServerStandIn
 			this.server = server;
 			this.account = account;
 			state = server.State;
-			state.PlayerCreated += player => state.SocialPlayers.Add(player);
 		}
 
 		public void Register(Dictionary<string, Func<GameServer.Request, JsonObject>> handlers)
@@ -117,7 +116,7 @@ namespace GameServerStandIn
 
 		private GameState.Player ById(string playerId)
 		{
-			return state.SocialPlayers.Find(p => PlayerId(p) == playerId);
+			return state.AllPlayers.Find(p => PlayerId(p) == playerId);
 		}
 
 		/// <summary>
@@ -200,9 +199,9 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			JsonArray list = new JsonArray();
-			for (int i = state.SocialPlayers.Count - 1; i >= 0 && list.Count < RecommendNum; i--)
+			for (int i = state.AllPlayers.Count - 1; i >= 0 && list.Count < RecommendNum; i--)
 			{
-				GameState.Player other = state.SocialPlayers[i];
+				GameState.Player other = state.AllPlayers[i];
 				if (other != player && other.ServerId == player.ServerId && !player.Friends.Contains(PlayerId(other)))
 					list.Add(FriendEntry(player, other));
 			}
@@ -222,7 +221,7 @@ namespace GameServerStandIn
 			if (string.IsNullOrWhiteSpace(name))
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "findPlayerByName: no name");
 			JsonArray list = new JsonArray();
-			foreach (GameState.Player other in state.SocialPlayers)
+			foreach (GameState.Player other in state.AllPlayers)
 			{
 				if (other.ServerId == player.ServerId && other.NickName.IndexOf(name.Trim(), StringComparison.OrdinalIgnoreCase) >= 0)
 					list.Add(FriendEntry(player, other));
@@ -443,7 +442,7 @@ namespace GameServerStandIn
 			if (string.IsNullOrWhiteSpace(body) || channel <= 0 || channel == ChannelHeartbeat)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "CHAT_USER_SEND: no text or no channel");
 			string receiverName = AccountHandlers.Text(message, "receiverName");
-			if (channel == ChannelPerson && state.SocialPlayers.Find(p => p.ServerId == player.ServerId && p.NickName == receiverName) == null)
+			if (channel == ChannelPerson && state.AllPlayers.Find(p => p.ServerId == player.ServerId && p.NickName == receiverName) == null)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "no player named " + receiverName);
 			if (channel == ChannelLegion && player.LegionId == "0")
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "no legion to talk to");

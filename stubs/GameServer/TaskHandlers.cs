@@ -59,7 +59,6 @@ namespace GameServerStandIn
 			handlers.Add("getTaskReward", GetTaskReward);
 			handlers.Add("getAchievementInfo", GetAchievementInfo);
 			handlers.Add("getAchievementReward", GetAchievementReward);
-			handlers.Add("getDungeonTopList", GetDungeonTopList);
 			handlers.Add("getTowerTopList", GetTowerTopList);
 			handlers.Add("getWorldBossTopTen", GetWorldBossTopTen);
 			handlers.Add("worGodRank", WorGodRank);
@@ -73,7 +72,6 @@ namespace GameServerStandIn
 		/// </summary>
 		private void GiveStart(GameState.Player player)
 		{
-			state.RankedPlayers.Add(player);
 			foreach (Dictionary<string, string> row in server.Tables.Rows("QuestPrototype"))
 			{
 				if (Int(row, "backID") == 0)
@@ -397,7 +395,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private List<GameState.Player> Ranked(GameState.Player player, int max)
 		{
-			List<GameState.Player> ranked = state.RankedPlayers.FindAll(p => p.ServerId == player.ServerId);
+			List<GameState.Player> ranked = state.AllPlayers.FindAll(p => p.ServerId == player.ServerId);
 			List<GameState.Player> sorted = new List<GameState.Player>();
 			foreach (GameState.Player p in ranked)
 			{
@@ -421,28 +419,6 @@ namespace GameServerStandIn
 				["playerID"] = player.ServerId + "-" + player.AccountId, ["name"] = player.NickName, ["level"] = MajorLevel(player),
 				["photoID"] = major == null ? 0 : major.TemplateId, ["vipLevel"] = player.VipLevel, ["groupName"] = string.Empty,
 			};
-		}
-
-		/// <summary>
-		/// The campaign board (RankingListModule.ResponsePveRankingList): each character in the first chapter
-		/// with no stars, as the data load has it.
-		/// </summary>
-		private JsonObject GetDungeonTopList(GameServer.Request request)
-		{
-			JsonObject error;
-			GameState.Player player = account.FindPlayer(request, out error);
-			if (player == null)
-				return error;
-			List<Dictionary<string, string>> acts = server.Tables.Rows("DungeonActPrototype");
-			JsonArray topList = new JsonArray();
-			foreach (GameState.Player p in Ranked(player, 50))
-			{
-				JsonObject entry = RankEntry(p);
-				entry["actID"] = acts.Count > 0 ? Int(acts[0], "pid") : 0;
-				entry["starNum"] = 0;
-				topList.Add(entry);
-			}
-			return new JsonObject { ["topList"] = topList };
 		}
 
 		/// <summary>

@@ -447,7 +447,8 @@ namespace UnityEngine
 				|| (type.IsSerializable && !type.IsGenericType && !typeof(Delegate).IsAssignableFrom(type));
 		}
 
-		// References into the copied tree point to the copies; lists and arrays get their own copy.
+		// References into the copied tree point to the copies; lists, arrays and dictionaries get their own copy (the
+		// engine gives each instance its own).
 		static void RemapFields(object copy, Dictionary<object, object> map)
 		{
 			for (Type t = copy.GetType(); t != null && t != typeof(Component); t = t.BaseType)
@@ -483,6 +484,8 @@ namespace UnityEngine
 						}
 						field.SetValue(copy, list);
 					}
+					else if (value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(Dictionary<,>))
+						field.SetValue(copy, Activator.CreateInstance(value.GetType(), value));
 				}
 		}
 

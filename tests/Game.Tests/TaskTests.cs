@@ -150,7 +150,7 @@ public class TaskTests
 			List<GameServerStandIn.GameState.Player> ranked;
 			lock (state.Sync)
 			{
-				ranked = state.RankedPlayers.FindAll(p => p.ServerId == player.ServerId);
+				ranked = state.AllPlayers.FindAll(p => p.ServerId == player.ServerId);
 			}
 			Assert.Equal(ranked.Count, board.Count);
 			Assert.Equal("taskrival", board[0].Name);
