@@ -1,7 +1,7 @@
 /// <summary>
-/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// Festival pages (FestivalActiveDetailPrototype ids), as the festival screens read their rows.
 /// </summary>
 public enum EnumOfficialFestivalDetail
 {
-    officialFestivalDetail_fenhongdahe,
+    officialFestivalDetail_fenhongdahe = 1106004,
 }
