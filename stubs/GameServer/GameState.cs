@@ -185,6 +185,29 @@ namespace GameServerStandIn
 			// Welfare and festivals (WelfareHandlers)
 			// The days (UTC, yyyy-MM-dd) the player logged in on, as its welfare data was asked for.
 			public SortedSet<string> LoginDays = new SortedSet<string>(StringComparer.Ordinal);
+			// Level and login rewards claimed (LevelRewardPrototype, LoginRewardPrototype pids).
+			public SortedSet<int> LevelRewards = new SortedSet<int>();
+			public SortedSet<int> LoginRewards = new SortedSet<int>();
+			// The month (yyyy-MM) of the sign-in rewards claimed (MonthRewardPrototype pids) in it.
+			public string SignMonth = string.Empty;
+			public SortedSet<int> SignRewards = new SortedSet<int>();
+			// The day (yyyy-MM-dd) of the last online reward claimed (OnlineTimeRewardPrototype pid, 0 none that day).
+			public string OnlineDay = string.Empty;
+			public int OnlineReward;
+			// The festival these festival values belong to ("id:start", as the server ran it).
+			public string Festival = string.Empty;
+			// Recharge paid in the festival and its tiers claimed (SpringChargePrototype pids); recharged gold not yet
+			// exchanged and all of it (the gift boxes). Only a paid purchase raises them.
+			public long FestivalPay;
+			public SortedSet<int> FestivalPayRewards = new SortedSet<int>();
+			public long FestivalGold;
+			public long FestivalGoldAll;
+			// Gold spent on recruiting in the festival (the ten-draw pages show it; recruiting would raise it).
+			public long FestivalDrawGold;
+			// Firecrackers (or likes) of each kind left on the day FireDay (yyyy-MM-dd).
+			public string FireDay = string.Empty;
+			public int CopperFires;
+			public int GoldFires;
 			// Shop, VIP, limited packages, recharge (ShopHandlers)
 			// The time-limited packages offered to the player (LimitLevelsToBuyUI): act id (a dungeon) -> end time (ms).
 			public SortedDictionary<int, long> LimitOffers = new SortedDictionary<int, long>();
