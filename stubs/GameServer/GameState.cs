@@ -182,6 +182,11 @@ namespace GameServerStandIn
 			// Rewards waiting in the reward centre, by reward id.
 			public SortedDictionary<long, TaskHandlers.RewardCenterEntry> RewardCenter = new SortedDictionary<long, TaskHandlers.RewardCenterEntry>();
 			// Official events (EventHandlers)
+			// What the player did in the events, by key (an event's word and the reward's id, a daily one with its day
+			// UTC): claims (1), draws, buys, points, the gold spent.
+			public Dictionary<string, int> EventCounts = new Dictionary<string, int>(StringComparer.Ordinal);
+			// When the next fortune gift is due (ms).
+			public long EventMammonTime;
 			// Welfare and festivals (WelfareHandlers)
 			// The days (UTC, yyyy-MM-dd) the player logged in on, as its welfare data was asked for.
 			public SortedSet<string> LoginDays = new SortedSet<string>(StringComparer.Ordinal);

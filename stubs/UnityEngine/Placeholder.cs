@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: what a blank placeholder prefab (art the project does not carry) holds.
 // A script on a blank prefab holds what the prefab would for its serialized fields (public or [SerializeField], not
 // [HideInInspector], [NonSerialized] or static): a blank child named after the field (in a blank container of its
-// own), holding a component of the field's type, or the child itself for a GameObject field; arrays and lists get ArrayLength such children (or as
+// own; a plug-in widget's beside it, in its container), holding a component of the field's type, or the child itself
+// for a GameObject field; arrays and lists get ArrayLength such children (or as
 // many as the field's own initial array holds); [Serializable] classes are filled the same way. A blank object that
 // holds no script of the game yet takes the script that the code first asks of it (GetComponent), as a cell prefab
 // carries the script that its screen gets from it; a widget or a collider asked of it is added too. Transform.Find on a blank object
@@ -59,6 +60,11 @@ namespace UnityEngine
 			if (depth > MaxDepth)
 				return;
 			Type stop = target is Component ? typeof(Component) : typeof(object);
+			// A plug-in's widget (NGUI) that a field holds names other widgets of the prefab, which sit beside it (in its
+			// container), not in it: a list panel's children are its rows (OfficialEventsExchangeUI counts them).
+			Transform container = owner.transform.parent;
+			GameObject holder = target is Component && !IsGameAssembly(target.GetType().Assembly) && container != null
+				&& container.gameObject.m_Blank && container.name == owner.name + "Container" ? container.gameObject : owner;
 			for (Type t = target.GetType(); t != null && t != stop && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
 				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -70,18 +76,18 @@ namespace UnityEngine
 						Array old = field.GetValue(target) as Array;
 						Array array = Array.CreateInstance(fieldType.GetElementType(), old != null ? old.Length : ArrayLength);
 						for (int i = 0; i < array.Length; i++)
-							array.SetValue(Make(fieldType.GetElementType(), owner, field.Name + i, depth), i);
+							array.SetValue(Make(fieldType.GetElementType(), holder, field.Name + i, depth), i);
 						field.SetValue(target, array);
 					}
 					else if (fieldType.IsGenericType && fieldType.GetGenericTypeDefinition() == typeof(List<>) && CanHold(fieldType.GetGenericArguments()[0]))
 					{
 						IList list = (IList)Activator.CreateInstance(fieldType);
 						for (int i = 0; i < ArrayLength; i++)
-							list.Add(Make(fieldType.GetGenericArguments()[0], owner, field.Name + i, depth));
+							list.Add(Make(fieldType.GetGenericArguments()[0], holder, field.Name + i, depth));
 						field.SetValue(target, list);
 					}
 					else if (CanHold(fieldType) && field.GetValue(target) == null)
-						field.SetValue(target, Make(fieldType, owner, field.Name, depth));
+						field.SetValue(target, Make(fieldType, holder, field.Name, depth));
 				}
 		}
 

@@ -28,6 +28,9 @@ public static class ScreenContents
 	{
 		// The strengthen effect (EquipUpUI gets it from its own transform).
 		{ "EquipUpUI", "UISpriteAnimaStrengthen" },
+		// Official events: the shop's and the trader's bag check (their cells get it from the screen).
+		{ "OfficialEventsShopUI", "BagCheckFull" },
+		{ "OfficialEventsTraderUI", "BagCheckFull" },
 	};
 
 	// Puts the listed cell scripts on the templates of a screen script on its (blank) prefab, the listed script beside
