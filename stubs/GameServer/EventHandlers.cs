@@ -174,7 +174,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The refusal of an event not in the table, or of a request naming nothing the event holds.
+		/// A refusal by the event's terms (claimed, not reached, not due, none left), or of a request naming nothing the
+		/// event holds.
 		/// </summary>
 		private static JsonObject Refused(GameServer.Request request, string why)
 		{

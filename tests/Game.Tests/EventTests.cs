@@ -58,6 +58,7 @@ public class EventTests
 	[Fact]
 	public void TheDrawsGiveTheirPrizesAndThePayDrawIsRefusedUnpaid()
 	{
+		// 40 gold (as a paid purchase would give it): a lucky draw for gold, and some left.
 		GameState.Player player = Play.Player(game, "eventdraws");
 		lock (game.Server.State.Sync)
 			player.Gold = 40;
@@ -107,7 +108,7 @@ public class EventTests
 		lock (game.Server.State.Sync)
 			Assert.Equal(vitatly + EventHandlers.ChickenVitatly, player.Vitatly);
 
-		// The time-limited heroes: the board and today's free draw.
+		// The time-limited heroes: the board (no score yet) and today's free draw offered.
 		OfficialEventsTimeLimitUI timeLimit = Open<OfficialEventsTimeLimitUI>(events, EnumOfficialEventsType.timeLimit, EnumUIType.theOfficialEventsTimeLimitUI);
 		Assert.True(game.RunUntil(() => game.Server.RequestCount("TimeLimitScoreList") > 0 && timeLimit.Label_JiFen.text == "0", 600));
 		Assert.True(timeLimit.Label_MianFei.gameObject.activeSelf);
@@ -138,6 +139,7 @@ public class EventTests
 	[Fact]
 	public void TheShopsSellOnceAndTheGoldSpentEarnsTheExpenseRewards()
 	{
+		// Level 20 (the shop and the trader open at 16) and 500 gold (as a paid purchase would give it) for the buys.
 		GameState.Player player = Play.Player(game, "eventshops");
 		Play.SetLevel(game, player, 20);
 		lock (game.Server.State.Sync)
