@@ -57,12 +57,10 @@ namespace GameServerStandIn
 				{ "PlayerInfoInit", PlayerInfoInit },
 				{ "loginServer", LoginServer },
 				{ "getHeroSkin", GetHeroSkin },
-				{ "getVipInfo", GetVipInfo },
 				{ "getTowerEntity", GetTowerEntity },
 				{ "getBossInfo", GetBossInfo },
 				{ "payInfo", PayInfo },
 				{ "legionIsJoin", LegionIsJoin },
-				{ "storeInfo", StoreInfo },
 				{ "getVitatlyEntity", GetVitatlyEntity },
 				{ "saveNewPlayerState", SaveNewPlayerState },
 				{ "analyInfo", AnalyInfo },
@@ -462,21 +460,6 @@ namespace GameServerStandIn
 			return new JsonObject { ["heroSkinEntity"] = new JsonObject { ["heroSkin"] = new JsonObject(), ["allHeroSkin"] = new JsonObject() } };
 		}
 
-		private JsonObject GetVipInfo(GameServer.Request request)
-		{
-			JsonObject error;
-			GameState.Player player = FindPlayer(request, out error);
-			if (player == null)
-				return error;
-			return new JsonObject
-			{
-				["vipInfo"] = new JsonObject
-				{
-					["vipLevel"] = player.VipLevel, ["vipLoginReward"] = 0, ["vipReward"] = new JsonArray(), ["permission"] = new JsonObject(),
-				},
-			};
-		}
-
 		/// <summary>
 		/// The trial tower at its first floor, not cleared (TowerEntity.GetTowerEntity), with the player status.
 		/// </summary>
@@ -538,16 +521,6 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			return new JsonObject { ["legionID"] = player.LegionId };
-		}
-
-		private JsonObject StoreInfo(GameServer.Request request)
-		{
-			JsonObject error;
-			GameState.Player player = FindPlayer(request, out error);
-			if (player == null)
-				return error;
-			// Nothing bought yet (ShopModule.ResponseShopInfo).
-			return new JsonObject { ["storeInfo"] = new JsonObject { ["buyItems"] = new JsonObject(), ["vipGiftList"] = new JsonArray() } };
 		}
 		#endregion
 

@@ -188,6 +188,13 @@ namespace GameServerStandIn
 			// Shop, VIP, limited packages, recharge (ShopHandlers)
 			// The time-limited packages offered to the player (LimitLevelsToBuyUI): act id (a dungeon) -> end time (ms).
 			public SortedDictionary<int, long> LimitOffers = new SortedDictionary<int, long>();
+			// The VIP packages bought of each offer (LimitLevelsToBuyVipUI): act id -> the packages' VIP levels.
+			public SortedDictionary<int, List<int>> LimitVipBought = new SortedDictionary<int, List<int>>();
+			// Shop goods bought on the day ShopBuyDay (days since 1970, UTC): item id -> count; the VIP gift packages
+			// bought (VIPPackagePrototype pids, once each).
+			public Dictionary<string, int> ShopBuys = new Dictionary<string, int>(StringComparer.Ordinal);
+			public long ShopBuyDay;
+			public List<int> VipGifts = new List<int>();
 		}
 
 		public class ServerEntry

@@ -14,6 +14,8 @@ namespace UnityEngine
 		internal bool m_IsAsset;
 		// Blank art (a placeholder prefab, its copies and its children): see Placeholder.
 		internal bool m_Blank;
+		// A blank copy that was active when Instantiate made it: a script it takes later was on the prefab and woke then.
+		internal bool m_AwokeAtCopy;
 
 		public int layer;
 		public string tag = "Untagged";

@@ -4,7 +4,8 @@
 // own), holding a component of the field's type, or the child itself for a GameObject field; arrays and lists get ArrayLength such children (or as
 // many as the field's own initial array holds); [Serializable] classes are filled the same way. A blank object that
 // holds no script of the game yet takes the script that the code first asks of it (GetComponent), as a cell prefab
-// carries the script that its screen gets from it; a widget or a collider asked of it is added too. Transform.Find on a blank object
+// carries the script that its screen gets from it (and its Awake has run if the copy was active when Instantiate made it,
+// as the prefab's script woke then); a widget or a collider asked of it is added too. Transform.Find on a blank object
 // finds, or makes, a blank child.
 using System;
 using System.Collections;
@@ -39,7 +40,9 @@ namespace UnityEngine
 				foreach (Component c in go.m_Components)
 					if (!c.m_Destroyed && IsGameScript(c.GetType()))
 						return null;
-			return go.AddComponent(type, component => Fill(component, go, 0));
+			Component taken = go.AddComponent(type, component => Fill(component, go, 0));
+			PlayerLoop.AwokeAtCopy(taken);
+			return taken;
 		}
 
 		static bool IsGameScript(Type type)

@@ -199,6 +199,17 @@ namespace UnityEngine
 			EnableIfNeeded(b);
 		}
 
+		// A script taken by a blank copy that woke when it was made (Placeholder.Take): Awake as the prefab's script had it,
+		// even when the copy is inactive now (a cell put under a hidden list).
+		internal static void AwokeAtCopy(Component component)
+		{
+			MonoBehaviour b = component as MonoBehaviour;
+			if ((object)b == null || b.m_Awoken || !component.gameObject.m_AwokeAtCopy)
+				return;
+			b.m_Awoken = true;
+			CallMessage(b, "Awake", null, false);
+		}
+
 		static void EnableIfNeeded(MonoBehaviour b)
 		{
 			if (!b.m_Destroyed && b.m_Awoken && !b.m_OnEnableCalled && b.enabled && b.gameObject.activeInHierarchy)
@@ -384,6 +395,8 @@ namespace UnityEngine
 						s_Behaviours.Add((MonoBehaviour)c);
 			}
 			Activate(clone);
+			foreach (GameObject g in clones)
+				g.m_AwokeAtCopy = g.m_Blank && g.activeInHierarchy;
 			if (original is Component)
 				return (Object)map[original];
 			return clone;
