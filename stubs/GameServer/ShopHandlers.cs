@@ -61,14 +61,9 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The goods bought today by item id and the VIP gift packages bought (ShopModule.ResponseShopInfo).
 		/// </summary>
-		private JsonObject StoreInfoEntity(GameState.Player player)
+		private static JsonObject StoreInfoEntity(GameState.Player player)
 		{
-			long today = GameState.Now() / (24L * 3600 * 1000);
-			if (player.ShopBuyDay != today)
-			{
-				player.ShopBuys.Clear();
-				player.ShopBuyDay = today;
-			}
+			NewShopDay(player);
 			JsonObject buyItems = new JsonObject();
 			foreach (KeyValuePair<string, int> bought in player.ShopBuys)
 				buyItems[bought.Key] = bought.Value;
@@ -76,6 +71,19 @@ namespace GameServerStandIn
 			foreach (int gift in player.VipGifts)
 				gifts.Add(gift);
 			return new JsonObject { ["buyItems"] = buyItems, ["vipGiftList"] = gifts };
+		}
+
+		/// <summary>
+		/// The counts of an earlier day are dropped.
+		/// </summary>
+		private static void NewShopDay(GameState.Player player)
+		{
+			long today = GameState.Now() / (24L * 3600 * 1000);
+			if (player.ShopBuyDay != today)
+			{
+				player.ShopBuys.Clear();
+				player.ShopBuyDay = today;
+			}
 		}
 
 		/// <summary>
@@ -108,7 +116,7 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "storeBuy: itemNum " + num);
 			JsonObject itemMap = new JsonObject();
 			JsonArray showMap = new JsonArray();
-			StoreInfoEntity(player);
+			NewShopDay(player);
 			if (AccountHandlers.Text(request.Data, "storeType") == "gift")
 			{
 				Dictionary<string, string> gift = server.Tables.Row("VIPPackagePrototype", AccountHandlers.Number(request.Data, "itemID", 0));
@@ -131,10 +139,12 @@ namespace GameServerStandIn
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "storeBuy: the shop sells no " + itemText);
 				int bought;
 				player.ShopBuys.TryGetValue(itemText, out bought);
-				List<KeyValuePair<int, int>> limits = Pairs(goods, "vipLimit");
-				if (limits.Count > 0)
+				string limitText;
+				goods.TryGetValue("vipLimit", out limitText);
+				string[] limits = (limitText ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries);
+				if (limits.Length > 0)
 				{
-					long limit = player.VipLevel < limits.Count ? limits[player.VipLevel].Key : 0;
+					long limit = player.VipLevel < limits.Length ? long.Parse(limits[player.VipLevel]) : 0;
 					if (bought + num > limit)
 						return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "storeBuy: " + (limit - bought) + " more of " + itemText + " may be bought today");
 				}
@@ -325,7 +335,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// A column of "id=num" pairs (or plain numbers, each with num 0) split by ','.
+		/// A column of "id=num" pairs split by ','.
 		/// </summary>
 		private static List<KeyValuePair<int, int>> Pairs(Dictionary<string, string> row, string key)
 		{
@@ -341,7 +351,7 @@ namespace GameServerStandIn
 			foreach (string part in text.Split(',', StringSplitOptions.RemoveEmptyEntries))
 			{
 				string[] pair = part.Split('=');
-				pairs.Add(new KeyValuePair<int, int>(int.Parse(pair[0]), pair.Length > 1 ? int.Parse(pair[1]) : 0));
+				pairs.Add(new KeyValuePair<int, int>(int.Parse(pair[0]), int.Parse(pair[1])));
 			}
 			return pairs;
 		}
