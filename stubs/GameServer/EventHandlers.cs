@@ -327,7 +327,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private List<GameState.Player> TimeLimitRanked(GameState.Player player)
 		{
-			List<GameState.Player> ranked = state.RankedPlayers.FindAll(p => p.ServerId == player.ServerId && Count(p, "timeLimit:score") > 0);
+			List<GameState.Player> ranked = state.AllPlayers.FindAll(p => p.ServerId == player.ServerId && Count(p, "timeLimit:score") > 0);
 			ranked.Sort((a, b) => Count(b, "timeLimit:score").CompareTo(Count(a, "timeLimit:score")));
 			return ranked;
 		}
@@ -1182,14 +1182,14 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The props of PropsItemPrototype that GameGoods keeps, in table order: the goods of the draws and shops.
+		/// The goods of the draws and shops: the first two props of PropsItemPrototype that GameGoods keeps, in table order.
 		/// </summary>
 		private List<int> Props()
 		{
 			List<int> props = new List<int>();
 			foreach (Dictionary<string, string> row in server.Tables.Rows("PropsItemPrototype"))
 			{
-				if (GameGoods.Kind(Int(row, "pid")) == 1017)
+				if (GameGoods.Kind(Int(row, "pid")) == 1017 && props.Count < 2)
 					props.Add(Int(row, "pid"));
 			}
 			return props;

@@ -1,12 +1,13 @@
 // Stand-in for the Unity engine: what a blank placeholder prefab (art the project does not carry) holds.
 // A script on a blank prefab holds what the prefab would for its serialized fields (public or [SerializeField], not
-// [HideInInspector], [NonSerialized] or static): a blank child named after the field (in a blank container of its
-// own; a plug-in widget's beside it, in its container), holding a component of the field's type, or the child itself
-// for a GameObject field; arrays and lists get ArrayLength such children (or as
-// many as the field's own initial array holds); [Serializable] classes are filled the same way. A blank object that
-// holds no script of the game yet takes the script that the code first asks of it (GetComponent), as a cell prefab
-// carries the script that its screen gets from it; a widget or a box collider asked of it is added too. Transform.Find
-// on a blank object finds, or makes, a blank child.
+// [HideInInspector], [NonSerialized] or static): a blank child named after the field, in a blank container of its own
+// (a plug-in widget's fields beside the widget, in its container), holding a component of the field's type, or the
+// child itself for a GameObject field; arrays and lists get ArrayLength such children (or as many as the field's own
+// initial array holds); [Serializable] classes are filled the same way. A blank object that holds no script of the game
+// yet takes the script that the code first asks of it (GetComponent), as a cell prefab carries the script that its
+// screen gets from it (its Awake has run if the copy was active when Instantiate made it, as the prefab's script woke
+// then); a widget or a box collider asked of it is added too. Transform.Find on a blank object finds, or makes, a blank
+// child.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,7 +43,9 @@ namespace UnityEngine
 				foreach (Component c in go.m_Components)
 					if (!c.m_Destroyed && IsGameScript(c.GetType()) && !s_NotCarried.Contains(c.GetType()))
 						return null;
-			return go.AddComponent(type, component => Fill(component, go, 0));
+			Component taken = go.AddComponent(type, component => Fill(component, go, 0));
+			PlayerLoop.AwokeAtCopy(taken);
+			return taken;
 		}
 
 		internal static bool IsGameScript(Type type)

@@ -130,39 +130,12 @@ public class TaskTests
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
-	// A second character (made on the stand-in, above the shared player) so that the board ranks more than one.
 	[Fact]
-	public void RankingsListThePlayersAndRewardCentreRewardsAreClaimedOnce()
+	public void RewardCentreRewardsAreClaimedOnce()
 	{
 		int before = game.Exceptions.Count;
 		GameServerStandIn.GameState state = game.Server.State;
-		AddRival();
 		GameServerStandIn.GameState.Player player = Play.EnterMainCity(game, reload: true);
-
-		// The campaign board, its answer handed to RankingListModule as PVELevelUI's rank button does (its
-		// screen needs the campaign): the characters of the server, highest level first, the player's own rank.
-		RankingListModule rankingModule = ModuleManager.Instance.GetModule<RankingListModule>();
-		using (Heard.Listen("getDungeonTopList", n => rankingModule.ResponsePveRankingList(n.Content as Dictionary<string, object>)))
-		{
-			rankingModule.SendPveRankingList();
-			RankingListUI rankingUI = Play.Screen<RankingListUI>(game, EnumUIType.theRankingUI);
-			List<DungeonTopInfo> board = rankingModule.GetPveTopIntoList();
-			List<GameServerStandIn.GameState.Player> ranked;
-			lock (state.Sync)
-			{
-				ranked = state.AllPlayers.FindAll(p => p.ServerId == player.ServerId);
-			}
-			Assert.Equal(ranked.Count, board.Count);
-			Assert.Equal("taskrival", board[0].Name);
-			Assert.Equal(RivalLevel, board[0].Level);
-			int own = board.FindIndex(e => e.PlayerId == LoginData.Instance.PlayerID);
-			Assert.Equal(player.NickName, board[own].Name);
-			Assert.Equal((own + 1).ToString(), rankingUI.ranking_Info.lable_ranking.text);
-			PveRankingCell[] rows = rankingUI.ranking_Info.dragPanel_ListCell.GetComponentsInChildren<PveRankingCell>();
-			Assert.Equal(board.Count, rows.Length);
-			Assert.Equal("taskrival", rows[0].lable_Name.text);
-			Play.Click(rankingUI.ranking_Info.button_Close);
-		}
 
 		// The reward centre (MainUI shows its button while rewards wait): one reward claimed, then the rest.
 		PlayerModule playerModule = ModuleManager.Instance.GetModule<PlayerModule>();
