@@ -374,7 +374,7 @@ namespace GameServerStandIn
 			JsonArray bagList = new JsonArray();
 			foreach (KeyValuePair<int, int> item in player.Items)
 				bagList.Add(new JsonObject { ["templateID"] = item.Key, ["num"] = item.Value });
-			answer["bagEntity"] = new JsonObject { ["maxBagSellNum"] = GameState.MaxBagSellNum, ["bagList"] = bagList };
+			answer["bagEntity"] = new JsonObject { ["maxBagSellNum"] = player.BagSize, ["bagList"] = bagList };
 			// PetModule, GreatSoldierModule
 			answer["petEntity"] = PetHandlers.PetEntity(server.Tables, player);
 			answer["heroManualsEntity"] = new JsonObject { ["heroList"] = new JsonArray() };

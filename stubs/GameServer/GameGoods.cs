@@ -25,7 +25,7 @@ namespace GameServerStandIn
 		public static int Kind(int id)
 		{
 			string text = id.ToString();
-			return id < 1000000 || text.Length < 4 ? 0 : int.Parse(text.Substring(0, 4));
+			return text.Length < 4 ? 0 : int.Parse(text.Substring(0, 4));
 		}
 
 		/// <summary>

@@ -129,6 +129,8 @@ namespace GameServerStandIn
 			// The id the next piece of equipment or treasure gets.
 			public long NextGearId = 1;
 			// Bag, melting, rebirth (BagHandlers)
+			// The props bag's size (grown by expanding).
+			public int BagSize = MaxBagSellNum;
 			// Pets, battle souls, divination (PetHandlers)
 			public List<PetHandlers.Pet> Pets = new List<PetHandlers.Pet>();
 			// Pet shards: shard id (PetComposePrototype) -> count.

@@ -90,7 +90,7 @@ namespace GameServerStandIn
 			return new JsonObject { ["petMap"] = petMap, ["shardMap"] = shardMap };
 		}
 
-		private static JsonObject PetJson(GameTables tables, Pet pet)
+		internal static JsonObject PetJson(GameTables tables, Pet pet)
 		{
 			JsonArray skillList = new JsonArray();
 			foreach (PetSkill skill in pet.Skills)

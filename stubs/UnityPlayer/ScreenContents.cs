@@ -22,6 +22,13 @@ public static class ScreenContents
 		{ "TheItemSellUIManager.equipItemTemplate", "EquipSellUICell" },
 		{ "TheItemSellUIManager.equipShardItemTemplate", "EquipShardSellUICell" },
 		{ "TheItemSellUIManager.treasureItemTemplate", "BagTreasureSellCellUI" },
+		// Bag, melting, rebirth.
+		{ "BagUIManager.propsItemTemplate", "BagPropsCellUI" },
+		{ "BagUIManager.treasureItemTemplate", "BagTreasureCellUI" },
+		{ "TheItemSellUIManager.propsItemTemplate", "BagPropsSellCellUI" },
+		{ "MeltChoseUIManager.heroItemTemplate", "HeroSellUICell" },
+		{ "MeltChoseUIManager.equipItemTemplate", "EquipSellUICell" },
+		{ "MeltChoseUIManager.treasureItemTemplate", "BagTreasureSellCellUI" },
 	};
 
 	static readonly Dictionary<string, string> s_Beside = new Dictionary<string, string>(StringComparer.Ordinal)

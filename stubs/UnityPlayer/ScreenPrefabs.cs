@@ -2,7 +2,8 @@
 // Each screen's prefab (the path UIManager.GetPrefabPathFromType gives an EnumUIType) carries the BaseUI script whose
 // GetUIType() returns that type; the engine stand-in gives its serialized fields their blank widgets (Placeholder).
 // Where several scripts return the same type, the prefab carries the one that the code asks UIManager.GetUI<T> for;
-// where two types share a prefab, it carries the script of the first found.
+// where two types share a prefab, it carries the script of the first found. Where the code asks for none of them, the
+// prefab carries the script named in s_Unasked.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -11,6 +12,15 @@ using UnityEngine;
 
 public static class ScreenPrefabs
 {
+	// Screen types whose scripts the code never asks UIManager.GetUI<T> for: the script the prefab carries.
+	static readonly Dictionary<string, string> s_Unasked = new Dictionary<string, string>(StringComparer.Ordinal)
+	{
+		// The bag: BagUIManager, of the kind of the screens' scripts the code asks for (TableView lists, as EquipUIManager
+		// and the other *Manager scripts); BagUI starts the coroutine of a chest's rewards with an argument its method
+		// does not take.
+		{ "theBagUI", "BagUIManager" },
+	};
+
 	public static void Register(Assembly game)
 	{
 		Type baseUI = game.GetType("BaseUI", true);
@@ -32,6 +42,9 @@ public static class ScreenPrefabs
 			if (string.IsNullOrEmpty(path))
 				continue;
 			Type other;
+			string unasked;
+			if (s_Unasked.TryGetValue(uiType.ToString(), out unasked) && type.Name != unasked)
+				continue;
 			if (!scripts.TryGetValue(path, out other) || (uiType.Equals(types[path]) && !asked.Contains(other) && asked.Contains(type)))
 			{
 				scripts[path] = type;

@@ -244,10 +244,10 @@ public class GearTests : IDisposable
 
 		// Strengthen, from the bag's treasure tab: nothing to feed is refused with its tip; the auto fill feeds the copy.
 		Click(Play.MainUI().button_Bag);
-		BagUI bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		BagUIManager bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
 		Click(bagUI.checkbox_TreasureList);
 		BagTreasureCellUI bagCell = null;
-		Assert.True(game.RunUntil(() => (bagCell = Cells<BagTreasureCellUI>(bagUI.panel_TreasureList).FirstOrDefault(c => c.lable_Refine.text == "1")) != null, 300));
+		Assert.True(game.RunUntil(() => (bagCell = Cells<BagTreasureCellUI>(bagUI.treasuretableView).FirstOrDefault(c => c.lable_Refine.text == "1")) != null, 300));
 		Click(bagCell.button_QiangHua);
 		BagTreasureStrengthenUI strengthen = Play.Screen<BagTreasureStrengthenUI>(game, EnumUIType.theTreasureStrengthenUI);
 		int strengthens = game.Server.RequestCount("StrengTalisman");
@@ -264,7 +264,7 @@ public class GearTests : IDisposable
 		// Sell it from the bag: its price and 15 silver a point of its experience.
 		game.RunUntil(() => false, 40);
 		Click(strengthen.button_Back);
-		bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
 		Click(bagUI.button_Sell);
 		TheItemSellUIManager sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
 		List<TreasureItemData> sellable = bag.GetTreasureSellList();
@@ -275,7 +275,7 @@ public class GearTests : IDisposable
 
 		// Expand the treasure bag.
 		Click(sell.button_Back);
-		bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
 		Click(bagUI.button_Expand);
 		Answer("ExpendTalismanBag", () => Click(MessageBox().button_Confire));
 		Assert.Equal(105, bag.maxTreasureMaxNum);
@@ -405,10 +405,10 @@ public class GearTests : IDisposable
 		Assert.Equal(LanguageManager.Instance.GetText(1000759), Tip());
 
 		Click(Play.MainUI().button_Bag);
-		BagUI bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		BagUIManager bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
 		Click(bagUI.checkbox_TreasureList);
 		BagTreasureCellUI bookCell = null;
-		Assert.True(game.RunUntil(() => (bookCell = Cells<BagTreasureCellUI>(bagUI.panel_TreasureList).FirstOrDefault(c => c.label_Name.text.EndsWith("_" + BookTemplate, StringComparison.Ordinal))) != null, 300));
+		Assert.True(game.RunUntil(() => (bookCell = Cells<BagTreasureCellUI>(bagUI.treasuretableView).FirstOrDefault(c => c.label_Name.text.EndsWith("_" + BookTemplate, StringComparison.Ordinal))) != null, 300));
 		Click(bookCell.button_JinLian);
 		TreasureRefiningUI refining = Play.Screen<TreasureRefiningUI>(game, EnumUIType.theTreasureRefiningUI);
 		Click(refining.button_Refining);

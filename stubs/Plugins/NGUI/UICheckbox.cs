@@ -28,6 +28,8 @@ public class UICheckbox : MonoBehaviour
 
 	void Awake()
 	{
+		// A clone (a list's cell) starts unstarted, as in NGUI, where mStarted is not serialized.
+		mStarted = false;
 		mChecked = startsChecked;
 	}
 
