@@ -192,6 +192,156 @@ public class BagTests
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
+	[Fact]
+	public void RebirthReturnsAHerosAdvanceAndExperienceAndATreasuresRefining()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player player = Play.Player(game, "melter");
+		Play.SetLevel(game, player, 16);
+		GameState.Hero plain, advanced;
+		GameState.Treasure book;
+		lock (game.Server.State.Sync)
+		{
+			// A hero to melt; a hero advanced once, raised to level 3 with 50 exp; a starting book refined once.
+			player.Heroes.RemoveAll(h => h.HeroId != player.MajorHeroId);
+			plain = new GameState.Hero { HeroId = 901, TemplateId = MeltHero };
+			advanced = new GameState.Hero { HeroId = 902, TemplateId = AdvancedMeltHero, ClassLevel = 1, Level = 3, Exp = 50 };
+			player.Heroes.Add(plain);
+			player.Heroes.Add(advanced);
+			player.Items.Clear();
+			player.Treasures.ForEach(t => t.HeroId = player.MajorHeroId);
+			book = GearHandlers.AddTreasure(player, StarterBook);
+			book.RefineLevel = 1;
+			book.Refine[100012] = 10;
+			// The hero's rebirth: (1 + 1) * 20 gold; the book's quality asks none.
+			player.Gold = 40;
+		}
+		Play.EnterMainCity(game, "melter", reload: true);
+		HeroModule heroes = ModuleManager.Instance.GetModule<HeroModule>();
+		BagModule bag = ModuleManager.Instance.GetModule<BagModule>();
+		long silver = player.Silver;
+
+		// Melt: only the hero not advanced is taken; it gives 200 silver and an energy pill.
+		Play.Click(Play.MainUI().button_Melt);
+		MeltUI melt = Play.Screen<MeltUI>(game, EnumUIType.theMeltUI);
+		Play.Click(melt.button_AddHero);
+		Assert.Equal(new[] { plain.HeroId }, heroes.meltHeroList);
+		Answer("Smelt", () => Play.Click(melt.button_StartMelt));
+		Play.Click(Play.Screen<MeltSuccessUI>(game, EnumUIType.theMeltSuccessUI).button_Ok);
+		Assert.Null(heroes.GetHeroItemData(plain.HeroId));
+		Assert.Equal(1, bag.GetPropsDataItemNum(EnergyPill));
+
+		// Rebirth of the advanced hero: its first form at level 1, the advance's 2000 silver and stamina pill, its
+		// 50 exp as silver.
+		Play.Click(melt.checkbox_RebirthList);
+		Play.Click(melt.button_AddRebirth);
+		MeltChoseUIManager chose = Play.Screen<MeltChoseUIManager>(game, EnumUIType.theMeltChoseUI);
+		Play.Click(chose.herotableView.GetComponentsInChildren<HeroSellUICell>().Single().button_Self);
+		Play.Click(chose.button_Confire);
+		melt = Play.Screen<MeltUI>(game, EnumUIType.theMeltUI);
+		Assert.Equal("40", melt.label_RebirthMoney.text);
+		Answer("Rebirth", () => Play.Click(melt.button_Rebirth));
+		HeroItemData reborn = heroes.GetHeroItemData(advanced.HeroId);
+		Assert.Equal(new[] { MeltHero, 1, 0, 0 }, new[] { reborn.TemplateId, reborn.Level, reborn.ClassLevel, (int)reborn.Exp });
+		Assert.Equal(1, bag.GetPropsDataItemNum(StaminaPill));
+		Assert.Equal((silver + 2250).ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
+
+		// Rebirth of the refined book: the refine's 500 silver and a copy of the book back.
+		Play.Click(Play.Screen<MeltSuccessUI>(game, EnumUIType.theMeltSuccessUI).button_Ok);
+		Play.Click(melt.button_AddRebirth);
+		chose = Play.Screen<MeltChoseUIManager>(game, EnumUIType.theMeltChoseUI);
+		Play.Click(chose.checkbox_addTreasureList);
+		Play.Click(chose.treasuretableView.GetComponentsInChildren<BagTreasureSellCellUI>().Single().button_Self);
+		Play.Click(chose.button_Confire);
+		melt = Play.Screen<MeltUI>(game, EnumUIType.theMeltUI);
+		Answer("Rebirth", () => Play.Click(melt.button_Rebirth));
+		Assert.Equal(0, bag.GetTreasureData(book.TalismanId).RefineLevel);
+		Assert.Equal(2, bag.GetTreasureList().Count(t => t.TemplateID == StarterBook && t.EquipHeroId == 0));
+		lock (game.Server.State.Sync)
+		{
+			Assert.DoesNotContain(player.Heroes, h => h.HeroId == plain.HeroId);
+			Assert.Equal(new[] { MeltHero, 1, 0, 0 }, new[] { advanced.TemplateId, advanced.Level, advanced.ClassLevel, advanced.Exp });
+			Assert.Equal(new[] { 0, 0 }, new[] { book.RefineLevel, book.Refine.Count });
+			Assert.Equal(2, player.Treasures.Count(t => t.TemplateId == StarterBook && t.HeroId == 0));
+			Assert.Equal(new[] { silver + 2750, 0 }, new[] { player.Silver, player.Gold });
+			Assert.Equal(new[] { 1, 1 }, new[] { Held(player, EnergyPill), Held(player, StaminaPill) });
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	[Fact]
+	public void AChestOpensWithItsKeyAndNotIntoAFullBag()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player player = Play.Player(game);
+		long silver;
+		lock (game.Server.State.Sync)
+		{
+			// The chest and its key; the bag as full as the props it holds.
+			player.Items[Chest] = 1;
+			player.Items[ChestKey] = 1;
+			player.Items.Remove(StaminaPill);
+			player.BagSize = player.Items.Count;
+			silver = player.Silver;
+		}
+		Play.EnterMainCity(game, reload: true);
+		Play.Click(Play.MainUI().button_Bag);
+		BagUIManager bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
+		// The chest needs a free slot: refused with the full bag's box, nothing sent.
+		int uses = game.Server.RequestCount("UseItem");
+		Play.Click(PropCell(bagUI, Chest).button_Use);
+		Assert.Equal(LanguageManager.Instance.GetText(100071), Play.Tip());
+		Assert.Equal(uses, game.Server.RequestCount("UseItem"));
+
+		// With room, the chest takes its key and gives its goods.
+		lock (game.Server.State.Sync)
+			player.BagSize = 100;
+		Play.EnterMainCity(game, reload: true);
+		Play.Click(Play.MainUI().button_Bag);
+		bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
+		Answer("UseItem", () => Play.Click(PropCell(bagUI, Chest).button_Use));
+		Play.Screen<ShowItemUI>(game, EnumUIType.theShowItemUI);
+		BagModule bag = ModuleManager.Instance.GetModule<BagModule>();
+		Assert.Equal(new[] { 0, 0, 1 }, new[] { bag.GetPropsDataItemNum(Chest), bag.GetPropsDataItemNum(ChestKey), bag.GetPropsDataItemNum(StaminaPill) });
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(new[] { 0, 0, 1 }, new[] { Held(player, Chest), Held(player, ChestKey), Held(player, StaminaPill) });
+			Assert.Equal(silver + 1000, player.Silver);
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	[Fact]
+	public void PetFoodFromTheFeedPanelRaisesThePet()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player player = Play.Player(game);
+		// Pets open at level 35; the first pet at level 1, one food of 150 exp (level 1 takes 100).
+		Play.SetLevel(game, player, 35);
+		PetHandlers.Pet pet = new PetHandlers.Pet { PetId = 1, TemplateId = 10270001 };
+		lock (game.Server.State.Sync)
+		{
+			player.Pets.Clear();
+			player.Pets.Add(pet);
+			player.Items[PetFood] = 1;
+		}
+		Play.EnterMainCity(game, reload: true);
+		Play.Click(Play.MainUI().button_Pet);
+		PetUI petUI = Play.Screen<PetUI>(game, EnumUIType.thePetUI);
+		Play.Click(petUI.button_Feed);
+		PetFeedCellUI feed = petUI.Go_PetFeed.GetComponent<PetFeedCellUI>();
+		Answer("UseItem", () => Play.Click(feed.grid_Props.transform.GetChild(0)));
+		PetItemData fed = ModuleManager.Instance.GetModule<PetModule>().GetPetItemData(1);
+		Assert.Equal(new[] { 2, 150 }, new[] { fed.PetLevel, fed.PetExp });
+		Assert.Equal("50/200", feed.lable_Exp.text);
+		Assert.Equal(0, ModuleManager.Instance.GetModule<BagModule>().GetPropsDataItemNum(PetFood));
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(new[] { 2, 150, 0 }, new[] { pet.Level, pet.Exp, Held(player, PetFood) });
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
 	private static BagPropsCellUI PropCell(BagUIManager bagUI, int pid)
 	{
 		return bagUI.propstableView.GetComponentsInChildren<BagPropsCellUI>().Single(c => c.lable_Name.text.EndsWith("_" + pid, StringComparison.Ordinal));
