@@ -1182,14 +1182,15 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The goods of the draws and shops: the first two props of PropsItemPrototype that GameGoods keeps, in table order.
+		/// The goods of the draws and shops: the first two props of PropsItemPrototype numbered as the table's own items
+		/// (1017xxxx; the shorter ids are the items the code names), in table order.
 		/// </summary>
 		private List<int> Props()
 		{
 			List<int> props = new List<int>();
 			foreach (Dictionary<string, string> row in server.Tables.Rows("PropsItemPrototype"))
 			{
-				if (GameGoods.Kind(Int(row, "pid")) == 1017 && props.Count < 2)
+				if (GameGoods.Kind(Int(row, "pid")) == 1017 && Int(row, "pid") >= 10170000 && props.Count < 2)
 					props.Add(Int(row, "pid"));
 			}
 			return props;

@@ -23,6 +23,13 @@ public static class ScreenContents
 		{ "TheItemSellUIManager.equipItemTemplate", "EquipSellUICell" },
 		{ "TheItemSellUIManager.equipShardItemTemplate", "EquipShardSellUICell" },
 		{ "TheItemSellUIManager.treasureItemTemplate", "BagTreasureSellCellUI" },
+		// Bag, melting, rebirth.
+		{ "BagUIManager.propsItemTemplate", "BagPropsCellUI" },
+		{ "BagUIManager.treasureItemTemplate", "BagTreasureCellUI" },
+		{ "TheItemSellUIManager.propsItemTemplate", "BagPropsSellCellUI" },
+		{ "MeltChoseUIManager.heroItemTemplate", "HeroSellUICell" },
+		{ "MeltChoseUIManager.equipItemTemplate", "EquipSellUICell" },
+		{ "MeltChoseUIManager.treasureItemTemplate", "BagTreasureSellCellUI" },
 		// Heroes.
 		{ "HeroUIManager.heroitemTemplate", "HeroUICell" },
 		{ "HeroUIManager.herosoulitemTemplate", "HeroUISoulCell" },

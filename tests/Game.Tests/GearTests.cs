@@ -235,10 +235,10 @@ public class GearTests
 
 		// Strengthen, from the bag's treasure tab: nothing to feed is refused with its tip; the auto fill feeds the copy.
 		Play.Click(Play.MainUI().button_Bag);
-		BagUI bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		BagUIManager bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
 		Play.Click(bagUI.checkbox_TreasureList);
 		BagTreasureCellUI bagCell = null;
-		Assert.True(game.RunUntil(() => (bagCell = Cells<BagTreasureCellUI>(bagUI.panel_TreasureList).FirstOrDefault(c => c.lable_Refine.text == "1")) != null, 300));
+		Assert.True(game.RunUntil(() => (bagCell = Cells<BagTreasureCellUI>(bagUI.treasuretableView).FirstOrDefault(c => c.lable_Refine.text == "1")) != null, 300));
 		Play.Click(bagCell.button_QiangHua);
 		BagTreasureStrengthenUI strengthen = Play.Screen<BagTreasureStrengthenUI>(game, EnumUIType.theTreasureStrengthenUI);
 		int strengthens = game.Server.RequestCount("StrengTalisman");
@@ -255,7 +255,7 @@ public class GearTests
 		// Sell it from the bag: its price and 15 silver a point of its experience.
 		game.RunUntil(() => false, 40);
 		Play.Click(strengthen.button_Back);
-		bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
 		Play.Click(bagUI.button_Sell);
 		TheItemSellUIManager sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
 		List<TreasureItemData> sellable = bag.GetTreasureSellList();
@@ -266,7 +266,7 @@ public class GearTests
 
 		// Expand the treasure bag.
 		Play.Click(sell.button_Back);
-		bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
 		Play.Click(bagUI.button_Expand);
 		Answer("ExpendTalismanBag", () => Play.Click(MessageBox().button_Confire));
 		Assert.Equal(105, bag.maxTreasureMaxNum);
@@ -396,10 +396,10 @@ public class GearTests
 		Assert.Equal(LanguageManager.Instance.GetText(1000759), Play.Tip());
 
 		Play.Click(Play.MainUI().button_Bag);
-		BagUI bagUI = Play.Screen<BagUI>(game, EnumUIType.theBagUI);
+		BagUIManager bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
 		Play.Click(bagUI.checkbox_TreasureList);
 		BagTreasureCellUI bookCell = null;
-		Assert.True(game.RunUntil(() => (bookCell = Cells<BagTreasureCellUI>(bagUI.panel_TreasureList).FirstOrDefault(c => c.label_Name.text.EndsWith("_" + BookTemplate, StringComparison.Ordinal))) != null, 300));
+		Assert.True(game.RunUntil(() => (bookCell = Cells<BagTreasureCellUI>(bagUI.treasuretableView).FirstOrDefault(c => c.label_Name.text.EndsWith("_" + BookTemplate, StringComparison.Ordinal))) != null, 300));
 		Play.Click(bookCell.button_JinLian);
 		TreasureRefiningUI refining = Play.Screen<TreasureRefiningUI>(game, EnumUIType.theTreasureRefiningUI);
 		Play.Click(refining.button_Refining);
