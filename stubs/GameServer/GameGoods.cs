@@ -55,6 +55,13 @@ namespace GameServerStandIn
 			}
 			switch (Kind(id))
 			{
+				case 1002:
+					if (num < 0)
+						return false;
+					// A new hero wears nothing, so its entry needs no table.
+					for (long i = 0; i < num; i++)
+						List(itemMap, "addHeroList").Add(HeroHandlers.HeroEntry(null, player, HeroHandlers.AddHero(player, id)));
+					return true;
 				case 1014:
 					if (num < 0)
 						return false;
@@ -69,6 +76,8 @@ namespace GameServerStandIn
 					return true;
 				case 1017:
 					return Stack(player.Items, id, num, itemMap, "bagItem", "templateID");
+				case 1021:
+					return Stack(player.HeroShards, id, num, itemMap, "addHeroShardList", "shardID");
 				case 1022:
 					return Stack(player.EquipmentShards, id, num, itemMap, "equipShardList", "shardID");
 				case 1023:
@@ -105,6 +114,8 @@ namespace GameServerStandIn
 			{
 				case 1017:
 					return player.Items;
+				case 1021:
+					return player.HeroShards;
 				case 1022:
 					return player.EquipmentShards;
 				case 1023:
