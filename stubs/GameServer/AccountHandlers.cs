@@ -133,6 +133,24 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
+		/// A request field holding a list of ids (a JSON array of numbers or numeric strings).
+		/// </summary>
+		internal static List<long> Ids(JsonObject data, string key)
+		{
+			List<long> ids = new List<long>();
+			JsonArray array = data[key] as JsonArray;
+			if (array == null)
+				return ids;
+			foreach (JsonNode node in array)
+			{
+				long id;
+				if (node != null && long.TryParse(node.ToString().Trim('"'), out id))
+					ids.Add(id);
+			}
+			return ids;
+		}
+
+		/// <summary>
 		/// The account and server of the request's playerID ("serverId-accountId" once a server is chosen,
 		/// as LoginData.SetNowPalyerId makes it). False when it names no account or no server.
 		/// </summary>
@@ -330,11 +348,7 @@ namespace GameServerStandIn
 			answer["serverTime"] = now;
 			// PlayerModule
 			answer["vitatlyEntity"] = VitatlyEntity(player);
-			answer["walletEntity"] = new JsonObject
-			{
-				["gold"] = player.Gold, ["heroSoul"] = player.HeroSoul, ["jewelSoul"] = player.JewelSoul,
-				["silver"] = player.Silver, ["reputation"] = player.Reputation,
-			};
+			answer["walletEntity"] = GameGoods.Wallet(player);
 			answer["playerStatusEntity"] = PlayerStatusEntity(player);
 			// HeroModule, BattleTeamModule
 			JsonObject heroList = new JsonObject();

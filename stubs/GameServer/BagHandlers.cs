@@ -67,12 +67,12 @@ namespace GameServerStandIn
 			Dictionary<string, string> row = server.Tables.Row("PropsItemPrototype", pid);
 			if (row == null || num <= 0 || !GameGoods.Has(player, pid, num))
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "UseItem: not " + num + " of prop " + pid + " held");
-			List<KeyValuePair<int, int>> useFunc = Pairs(row, "useFunc");
-			if (Int(row, "type") != 1 || useFunc.Count == 0)
+			List<KeyValuePair<int, int>> useFunc = GameTables.Pairs(row, "useFunc");
+			if (GameTables.Int(row, "type") != 1 || useFunc.Count == 0)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "UseItem: prop " + pid + " is not used");
 			int useType = useFunc[0].Key;
 			long value = (long)useFunc[0].Value * num;
-			int useLimit = Int(row, "useLimit");
+			int useLimit = GameTables.Int(row, "useLimit");
 			if (useLimit > MajorLevel(player))
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "UseItem: prop " + pid + " needs level " + useLimit);
 			JsonObject itemMap = new JsonObject();
@@ -129,8 +129,8 @@ namespace GameServerStandIn
 		{
 			while (true)
 			{
-				Dictionary<string, string> level = server.Tables.Rows("PetLevelupPrototype").Find(r => Int(r, "level") == pet.Level);
-				if (level == null || Int(level, "nextID") == 0 || pet.Exp < PetLevelsExp(pet.Level))
+				Dictionary<string, string> level = server.Tables.Rows("PetLevelupPrototype").Find(r => GameTables.Int(r, "level") == pet.Level);
+				if (level == null || GameTables.Int(level, "nextID") == 0 || pet.Exp < PetLevelsExp(pet.Level))
 					return;
 				pet.Level++;
 			}
@@ -143,8 +143,8 @@ namespace GameServerStandIn
 		{
 			int exp = 0;
 			foreach (Dictionary<string, string> row in server.Tables.Rows("PetLevelupPrototype"))
-				if (Int(row, "level") <= level)
-					exp += Int(row, "exp");
+				if (GameTables.Int(row, "level") <= level)
+					exp += GameTables.Int(row, "exp");
 			return exp;
 		}
 
@@ -160,9 +160,9 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			List<int> sold = new List<int>();
-			foreach (long id in Ids(request.Data, "sellList"))
+			foreach (long id in AccountHandlers.Ids(request.Data, "sellList"))
 			{
-				if (!player.Items.ContainsKey((int)id) || Int(server.Tables.Row("PropsItemPrototype", id), "sell") != 1)
+				if (!player.Items.ContainsKey((int)id) || GameTables.Int(server.Tables.Row("PropsItemPrototype", id), "sell") != 1)
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "ItemSell: prop " + id + " can't be sold");
 				if (!sold.Contains((int)id))
 					sold.Add((int)id);
@@ -227,14 +227,14 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			long type = AccountHandlers.Number(request.Data, "smeltType", -1);
-			List<long> ids = Ids(request.Data, "smletList");
+			List<long> ids = AccountHandlers.Ids(request.Data, "smletList");
 			if (ids.Count == 0 || ids.Count > MeltMax)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "Smelt: one to five things are melted");
 			List<Dictionary<string, string>> rows = new List<Dictionary<string, string>>();
 			foreach (long id in ids)
 			{
 				Dictionary<string, string> row = MeltRow(player, type, id, false);
-				if (row == null || Int(row, "canResolve") != 1 || ids.IndexOf(id) != ids.LastIndexOf(id))
+				if (row == null || GameTables.Int(row, "canResolve") != 1 || ids.IndexOf(id) != ids.LastIndexOf(id))
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "Smelt: " + id + " can't be melted");
 				rows.Add(row);
 			}
@@ -253,7 +253,7 @@ namespace GameServerStandIn
 			}
 			itemMap[type == MeltHeroes ? "removeHeroList" : type == MeltEquipment ? "removeEquipmentList" : "removeTalismanList"] = removed;
 			foreach (Dictionary<string, string> row in rows)
-				foreach (KeyValuePair<int, int> goods in Pairs(row, "resolveItem"))
+				foreach (KeyValuePair<int, int> goods in GameTables.Pairs(row, "resolveItem"))
 					Add(gained, goods.Key, goods.Value);
 			return Given(player, gained, itemMap);
 		}
@@ -276,7 +276,7 @@ namespace GameServerStandIn
 			long type = AccountHandlers.Number(request.Data, "rebirthType", -1);
 			long id = AccountHandlers.Number(request.Data, "targetID", 0);
 			Dictionary<string, string> row = MeltRow(player, type, id, true);
-			if (row == null || Int(row, "canRebirth") != 1)
+			if (row == null || GameTables.Int(row, "canRebirth") != 1)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "Rebirth: " + id + " can't be reborn");
 			SortedDictionary<int, long> gained = new SortedDictionary<int, long>();
 			JsonObject itemMap = new JsonObject();
@@ -289,13 +289,13 @@ namespace GameServerStandIn
 					return AccountHandlers.Error(GearHandlers.ErrorNotEnough, "Rebirth: not enough gold");
 				Add(gained, GameGoods.Silver, hero.Exp);
 				Dictionary<string, string> former;
-				while ((former = server.Tables.Rows("HeroPrototype").Find(r => Int(r, "nextID") == hero.TemplateId && Int(r, "pid") != hero.TemplateId)) != null)
+				while ((former = server.Tables.Rows("HeroPrototype").Find(r => GameTables.Int(r, "nextID") == hero.TemplateId && GameTables.Int(r, "pid") != hero.TemplateId)) != null)
 				{
 					// The copies of the hero an advance took (SelfHeroReq) are not returned: GameGoods gives no heroes yet.
-					foreach (KeyValuePair<int, int> need in Pairs(server.Tables.Row("AdvancedRequestPrototype", Int(former, "nextReq")), "itemReq"))
+					foreach (KeyValuePair<int, int> need in GameTables.Pairs(server.Tables.Row("AdvancedRequestPrototype", GameTables.Int(former, "nextReq")), "itemReq"))
 						if (need.Key != SelfHeroReq)
 							Add(gained, need.Key, need.Value);
-					hero.TemplateId = Int(former, "pid");
+					hero.TemplateId = GameTables.Int(former, "pid");
 				}
 				hero.Level = 1;
 				hero.Exp = 0;
@@ -320,17 +320,17 @@ namespace GameServerStandIn
 			else
 			{
 				GameState.Treasure treasure = player.Treasures.Find(t => t.TalismanId == id);
-				int quality = Int(row, "quality");
+				int quality = GameTables.Int(row, "quality");
 				fee = quality == 4 ? 20 : quality == 5 ? 50 : 0;
 				if (player.Gold < fee)
 					return AccountHandlers.Error(GearHandlers.ErrorNotEnough, "Rebirth: not enough gold");
 				Add(gained, GameGoods.Silver, (long)treasure.Exp * GearHandlers.TreasureExpSilver);
 				foreach (Dictionary<string, string> cost in server.Tables.Rows("IntensifyPrototype"))
 				{
-					if (Int(cost, "quality") != quality || Int(cost, "intensify") >= treasure.RefineLevel)
+					if (GameTables.Int(cost, "quality") != quality || GameTables.Int(cost, "intensify") >= treasure.RefineLevel)
 						continue;
-					Add(gained, GameGoods.Silver, Int(cost, "moneyReq"));
-					foreach (KeyValuePair<int, int> need in Pairs(cost, "itemReq"))
+					Add(gained, GameGoods.Silver, GameTables.Int(cost, "moneyReq"));
+					foreach (KeyValuePair<int, int> need in GameTables.Pairs(cost, "itemReq"))
 						Add(gained, need.Key == GearHandlers.SelfTreasureId ? treasure.TemplateId : need.Key, need.Value);
 				}
 				treasure.StrengLevel = 0;
@@ -411,55 +411,12 @@ namespace GameServerStandIn
 
 		private static int Price(Dictionary<string, string> row)
 		{
-			foreach (KeyValuePair<int, int> price in Pairs(row, "price"))
+			foreach (KeyValuePair<int, int> price in GameTables.Pairs(row, "price"))
 				if (price.Key == GameGoods.Silver)
 					return price.Value;
 			return 0;
 		}
 
-		private static int Int(Dictionary<string, string> row, string column)
-		{
-			string text;
-			int value;
-			return row != null && row.TryGetValue(column, out text) && int.TryParse(text, out value) ? value : 0;
-		}
-
-		/// <summary>
-		/// A table column of "key=value,key=value" pairs in their order (BasePrototype.GetPrototypeDictionary).
-		/// </summary>
-		private static List<KeyValuePair<int, int>> Pairs(Dictionary<string, string> row, string column)
-		{
-			List<KeyValuePair<int, int>> pairs = new List<KeyValuePair<int, int>>();
-			string text;
-			if (row == null || !row.TryGetValue(column, out text))
-				return pairs;
-			foreach (string pair in text.Split(','))
-			{
-				string[] parts = pair.Split('=');
-				int key, value;
-				if (parts.Length >= 2 && int.TryParse(parts[0], out key) && int.TryParse(parts[1], out value))
-					pairs.Add(new KeyValuePair<int, int>(key, value));
-			}
-			return pairs;
-		}
-
-		/// <summary>
-		/// A request field holding a list of ids (a JSON array of numbers or numeric strings).
-		/// </summary>
-		private static List<long> Ids(JsonObject data, string key)
-		{
-			List<long> ids = new List<long>();
-			JsonArray array = data[key] as JsonArray;
-			if (array == null)
-				return ids;
-			foreach (JsonNode node in array)
-			{
-				long id;
-				if (node != null && long.TryParse(node.ToString().Trim('"'), out id))
-					ids.Add(id);
-			}
-			return ids;
-		}
 		#endregion
 	}
 }

@@ -334,11 +334,7 @@ namespace GameServerStandIn
 		private static JsonObject ItemMap(GameState.Player player, JsonObject itemMap)
 		{
 			itemMap["vitatlyEntity"] = AccountHandlers.VitatlyEntity(player);
-			itemMap["WalletEntity"] = new JsonObject
-			{
-				["gold"] = player.Gold, ["heroSoul"] = player.HeroSoul, ["jewelSoul"] = player.JewelSoul,
-				["silver"] = player.Silver, ["reputation"] = player.Reputation,
-			};
+			itemMap["WalletEntity"] = GameGoods.Wallet(player);
 			return itemMap;
 		}
 

@@ -140,8 +140,8 @@ namespace GameServerStandIn
 				order.Add(FirstChargeEventId);
 			foreach (Dictionary<string, string> row in server.Tables.Rows("ActivePrototype"))
 			{
-				if (Int(row, "pid") != FirstChargeEventId && Int(row, "typeID") > 0)
-					order.Add(Int(row, "pid"));
+				if (GameTables.Int(row, "pid") != FirstChargeEventId && GameTables.Int(row, "typeID") > 0)
+					order.Add(GameTables.Int(row, "pid"));
 			}
 			JsonObject events = new JsonObject();
 			events[TimeLimitEventId.ToString()] = TimeLimitData(player);
@@ -170,7 +170,7 @@ namespace GameServerStandIn
 
 		private bool Running(int eventId)
 		{
-			return Int(server.Tables.Row("ActivePrototype", eventId), "typeID") > 0;
+			return GameTables.Int(server.Tables.Row("ActivePrototype", eventId), "typeID") > 0;
 		}
 
 		/// <summary>
@@ -318,7 +318,7 @@ namespace GameServerStandIn
 			{
 				["nick"] = player.NickName, ["score"] = Count(player, "timeLimit:score"), ["buyNums"] = Count(player, "timeLimit:buy"),
 				["buyfree"] = 0, ["free"] = 1 - Count(player, "timeLimit:free:" + Today()), ["nextFreeTime"] = Tomorrow(),
-				["rank"] = ranked.IndexOf(player) + 1, ["pid"] = Int(First("LimitHeroPrototype"), "pid"),
+				["rank"] = ranked.IndexOf(player) + 1, ["pid"] = GameTables.Int(First("LimitHeroPrototype"), "pid"),
 			});
 		}
 
@@ -435,8 +435,8 @@ namespace GameServerStandIn
 			{
 				list.Add(new JsonObject
 				{
-					["pid"] = Int(row, "pid"), ["name"] = Text(row, "name"), ["gold"] = Int(row, "gold"), ["spriteName"] = Text(row, "spriteName"),
-					["dropID"] = Int(row, "dropID"), ["reward"] = Text(row, "Reward"),
+					["pid"] = GameTables.Int(row, "pid"), ["name"] = Text(row, "name"), ["gold"] = GameTables.Int(row, "gold"), ["spriteName"] = Text(row, "spriteName"),
+					["dropID"] = GameTables.Int(row, "dropID"), ["reward"] = Text(row, "Reward"),
 				});
 			}
 			return new JsonObject { ["drawPayList"] = list };
@@ -652,8 +652,8 @@ namespace GameServerStandIn
 					return Refused(request, "no entry " + pid);
 				if (Count(player, "vipShop:" + pid) > 0)
 					return Refused(request, "entry " + pid + " is bought");
-				if (player.VipLevel < Int(vips[pid - 1], "level"))
-					return Unpaid(request, "VIP level " + Int(vips[pid - 1], "level"));
+				if (player.VipLevel < GameTables.Int(vips[pid - 1], "level"))
+					return Unpaid(request, "VIP level " + GameTables.Int(vips[pid - 1], "level"));
 				if (!Spend(player, GameGoods.Gold, VipShopGold, answer))
 					return NotEnough(request, GameGoods.Gold);
 				Add(player, "vipShop:" + pid, 1);
@@ -666,7 +666,7 @@ namespace GameServerStandIn
 				list.Add(new JsonObject
 				{
 					["pid"] = i + 1, ["itemID"] = props[i] + "=1", ["cost"] = GameGoods.Gold + "=" + VipShopGold,
-					["recost"] = GameGoods.Gold + "=" + VipShopGold * 2, ["vipLimit"] = Int(vips[i], "pid"),
+					["recost"] = GameGoods.Gold + "=" + VipShopGold * 2, ["vipLimit"] = GameTables.Int(vips[i], "pid"),
 				});
 				if (Count(player, "vipShop:" + (i + 1)) > 0)
 					bought.Add(i + 1);
@@ -685,11 +685,11 @@ namespace GameServerStandIn
 			JsonArray list = new JsonArray();
 			foreach (Dictionary<string, string> row in server.Tables.Rows("ExchangePrototype"))
 			{
-				int pid = Int(row, "pid");
+				int pid = GameTables.Int(row, "pid");
 				list.Add(new JsonObject
 				{
-					["pid"] = pid, ["num"] = Count(player, "exchange:" + pid + ":" + Today()), ["maxNum"] = Int(row, "dailyTime"),
-					["refrushNum"] = Count(player, "exchange:refresh:" + pid), ["gold"] = Int(row, "gold"),
+					["pid"] = pid, ["num"] = Count(player, "exchange:" + pid + ":" + Today()), ["maxNum"] = GameTables.Int(row, "dailyTime"),
+					["refrushNum"] = Count(player, "exchange:refresh:" + pid), ["gold"] = GameTables.Int(row, "gold"),
 					["result"] = new JsonObject { ["pid"] = ExchangeResult(player, row), ["num"] = 1 }, ["wantList"] = new JsonArray(),
 				});
 			}
@@ -699,7 +699,7 @@ namespace GameServerStandIn
 		private static int ExchangeResult(GameState.Player player, Dictionary<string, string> row)
 		{
 			List<int> results = Ids(row, "resultList");
-			return results.Count == 0 ? Int(row, "result") : results[Count(player, "exchange:refresh:" + Int(row, "pid")) % results.Count];
+			return results.Count == 0 ? GameTables.Int(row, "result") : results[Count(player, "exchange:refresh:" + GameTables.Int(row, "pid")) % results.Count];
 		}
 
 		/// <summary>
@@ -726,9 +726,9 @@ namespace GameServerStandIn
 			}
 			else
 			{
-				if (Count(player, "exchange:" + pid + ":" + Today()) >= Int(row, "dailyTime"))
+				if (Count(player, "exchange:" + pid + ":" + Today()) >= GameTables.Int(row, "dailyTime"))
 					return Refused(request, "today's exchanges of " + pid + " are made");
-				if (!Spend(player, GameGoods.Gold, Int(row, "gold"), answer))
+				if (!Spend(player, GameGoods.Gold, GameTables.Int(row, "gold"), answer))
 					return NotEnough(request, GameGoods.Gold);
 				Add(player, "exchange:" + pid + ":" + Today(), 1);
 				Grant(player, ExchangeResult(player, row), 1, answer);
@@ -756,7 +756,7 @@ namespace GameServerStandIn
 				return Unpaid(request, "a gold exploration");
 			if (Count(player, "explore:free:" + Today()) > 0)
 				return Refused(request, "today's free exploration is made");
-			List<KeyValuePair<int, int>> prizes = Pairs(First("GravePrototype"), "threeContents");
+			List<KeyValuePair<int, int>> prizes = GameTables.Pairs(First("GravePrototype"), "threeContents");
 			if (prizes.Count == 0)
 				return Refused(request, "GravePrototype holds no prize");
 			Add(player, "explore:free:" + Today(), 1);
@@ -775,7 +775,7 @@ namespace GameServerStandIn
 			{
 				list.Add(new JsonObject
 				{
-					["pid"] = Int(row, "pid"), ["name"] = Text(row, "name"), ["gold"] = Int(row, "gold"), [rewardKey] = Text(row, "Reward"),
+					["pid"] = GameTables.Int(row, "pid"), ["name"] = Text(row, "name"), ["gold"] = GameTables.Int(row, "gold"), [rewardKey] = Text(row, "Reward"),
 				});
 			}
 			return list;
@@ -786,8 +786,8 @@ namespace GameServerStandIn
 			JsonArray claimed = new JsonArray();
 			foreach (Dictionary<string, string> row in server.Tables.Rows("ConsumeGiftPrototype"))
 			{
-				if (Count(player, "consume:" + Int(row, "pid")) > 0)
-					claimed.Add(Int(row, "pid"));
+				if (Count(player, "consume:" + GameTables.Int(row, "pid")) > 0)
+					claimed.Add(GameTables.Int(row, "pid"));
 			}
 			return Times(new JsonObject { ["expenseTotal"] = Count(player, "spent"), ["rewardList"] = claimed });
 		}
@@ -830,11 +830,11 @@ namespace GameServerStandIn
 			Dictionary<string, string> row = server.Tables.Row(table, AccountHandlers.Number(request.Data, field, 0));
 			if (row == null)
 				return Refused(request, "no tier " + AccountHandlers.Text(request.Data, field));
-			if (Count(player, key + Int(row, "pid")) > 0)
-				return Refused(request, "the tier " + Int(row, "pid") + " is claimed");
-			if (total < Int(row, "gold"))
-				return Refused(request, "the tier " + Int(row, "pid") + " is not reached");
-			Add(player, key + Int(row, "pid"), 1);
+			if (Count(player, key + GameTables.Int(row, "pid")) > 0)
+				return Refused(request, "the tier " + GameTables.Int(row, "pid") + " is claimed");
+			if (total < GameTables.Int(row, "gold"))
+				return Refused(request, "the tier " + GameTables.Int(row, "pid") + " is not reached");
+			Add(player, key + GameTables.Int(row, "pid"), 1);
 			return null;
 		}
 		#endregion
@@ -866,8 +866,8 @@ namespace GameServerStandIn
 			JsonArray claimed = new JsonArray();
 			foreach (Dictionary<string, string> row in server.Tables.Rows("ConsumeGiftPrototype"))
 			{
-				if (Count(player, "dailyCost:" + Today() + ":" + Int(row, "pid")) > 0)
-					claimed.Add(Int(row, "pid"));
+				if (Count(player, "dailyCost:" + Today() + ":" + GameTables.Int(row, "pid")) > 0)
+					claimed.Add(GameTables.Int(row, "pid"));
 			}
 			return new JsonObject { ["rewardList"] = claimed, ["expenseTotal"] = Count(player, "spent:" + Today()) };
 		}
@@ -1013,7 +1013,7 @@ namespace GameServerStandIn
 			GameState.Player player = account.FindPlayer(request, out error);
 			if (player == null)
 				return error;
-			Dictionary<string, string> row = server.Tables.Rows("VIPDailyRewardPrototype").Find(r => Int(r, "level") == player.VipLevel);
+			Dictionary<string, string> row = server.Tables.Rows("VIPDailyRewardPrototype").Find(r => GameTables.Int(r, "level") == player.VipLevel);
 			if (row == null)
 				return Refused(request, "no reward of VIP level " + player.VipLevel);
 			if (Count(player, "vipDaily:" + Today()) > 0)
@@ -1029,8 +1029,8 @@ namespace GameServerStandIn
 			JsonArray claimed = new JsonArray();
 			foreach (Dictionary<string, string> row in server.Tables.Rows("VIPGrowthPrototype"))
 			{
-				if (Count(player, "vipGrow:" + Int(row, "pid")) > 0)
-					claimed.Add(Int(row, "pid"));
+				if (Count(player, "vipGrow:" + GameTables.Int(row, "pid")) > 0)
+					claimed.Add(GameTables.Int(row, "pid"));
 			}
 			return new JsonObject { ["isBuy"] = Count(player, "vipGrow:buy") > 0, ["rewardList"] = claimed };
 		}
@@ -1049,7 +1049,7 @@ namespace GameServerStandIn
 			JsonObject answer = new JsonObject();
 			if (AccountHandlers.Text(request.Data, "growType") == "buy")
 			{
-				if (rows.Exists(r => player.VipLevel < Int(r, "vipLimit")))
+				if (rows.Exists(r => player.VipLevel < GameTables.Int(r, "vipLimit")))
 					return Unpaid(request, "the growth fund's VIP level");
 				if (Count(player, "vipGrow:buy") > 0)
 					return Refused(request, "the fund is bought");
@@ -1060,11 +1060,11 @@ namespace GameServerStandIn
 				Dictionary<string, string> row = server.Tables.Row("VIPGrowthPrototype", AccountHandlers.Number(request.Data, "rewardID", 0));
 				if (row == null || Count(player, "vipGrow:buy") == 0)
 					return Refused(request, "no tier of a bought fund");
-				if (player.VipLevel < Int(row, "vipLimit"))
+				if (player.VipLevel < GameTables.Int(row, "vipLimit"))
 					return Unpaid(request, "the tier's VIP level");
-				if (Count(player, "vipGrow:" + Int(row, "pid")) > 0 || TaskHandlers.MajorLevel(player) < Int(row, "level"))
-					return Refused(request, "the tier " + Int(row, "pid") + " is claimed or not reached");
-				Add(player, "vipGrow:" + Int(row, "pid"), 1);
+				if (Count(player, "vipGrow:" + GameTables.Int(row, "pid")) > 0 || TaskHandlers.MajorLevel(player) < GameTables.Int(row, "level"))
+					return Refused(request, "the tier " + GameTables.Int(row, "pid") + " is claimed or not reached");
+				Add(player, "vipGrow:" + GameTables.Int(row, "pid"), 1);
 				GrantRow(player, row, "reward", answer);
 			}
 			answer[VipGrowEventId.ToString()] = VipGrowData(player);
@@ -1190,8 +1190,8 @@ namespace GameServerStandIn
 			List<int> props = new List<int>();
 			foreach (Dictionary<string, string> row in server.Tables.Rows("PropsItemPrototype"))
 			{
-				if (GameGoods.Kind(Int(row, "pid")) == 1017 && Int(row, "pid") >= 10170000 && props.Count < 2)
-					props.Add(Int(row, "pid"));
+				if (GameGoods.Kind(GameTables.Int(row, "pid")) == 1017 && GameTables.Int(row, "pid") >= 10170000 && props.Count < 2)
+					props.Add(GameTables.Int(row, "pid"));
 			}
 			return props;
 		}
@@ -1231,7 +1231,7 @@ namespace GameServerStandIn
 
 		private static void GrantRow(GameState.Player player, Dictionary<string, string> row, string key, JsonObject answer)
 		{
-			foreach (KeyValuePair<int, int> goods in Pairs(row, key))
+			foreach (KeyValuePair<int, int> goods in GameTables.Pairs(row, key))
 				Grant(player, goods.Key, goods.Value, answer);
 		}
 
@@ -1250,12 +1250,6 @@ namespace GameServerStandIn
 		{
 			List<Dictionary<string, string>> rows = server.Tables.Rows(table);
 			return rows.Count > 0 ? rows[0] : null;
-		}
-
-		private static int Int(Dictionary<string, string> row, string key)
-		{
-			int number;
-			return int.TryParse(Text(row, key), out number) ? number : 0;
 		}
 
 		private static string Text(Dictionary<string, string> row, string key)
@@ -1279,21 +1273,6 @@ namespace GameServerStandIn
 			return ids;
 		}
 
-		/// <summary>
-		/// "id=num,id=num" (the tables' reward form) as pairs.
-		/// </summary>
-		private static List<KeyValuePair<int, int>> Pairs(Dictionary<string, string> row, string key)
-		{
-			List<KeyValuePair<int, int>> pairs = new List<KeyValuePair<int, int>>();
-			foreach (string part in Text(row, key).Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				string[] idNum = part.Split('=');
-				int id, num;
-				if (idNum.Length >= 2 && int.TryParse(idNum[0], out id) && int.TryParse(idNum[1], out num))
-					pairs.Add(new KeyValuePair<int, int>(id, num));
-			}
-			return pairs;
-		}
 		#endregion
 	}
 }

@@ -127,12 +127,24 @@ namespace GameServerStandIn
 			}
 		}
 
+		/// <summary>
+		/// The wallet as PlayerModule.LoadPlayerWalletEntity reads it (the data load's walletEntity, the itemMap's WalletEntity).
+		/// </summary>
+		public static JsonObject Wallet(GameState.Player player)
+		{
+			return new JsonObject
+			{
+				["gold"] = player.Gold, ["heroSoul"] = player.HeroSoul, ["jewelSoul"] = player.JewelSoul,
+				["silver"] = player.Silver, ["reputation"] = player.Reputation,
+			};
+		}
+
 		private static bool Wallet(ref long value, long num, GameState.Player player, JsonObject itemMap)
 		{
 			if (value + num < 0)
 				return false;
 			value += num;
-			itemMap["WalletEntity"] = GearHandlers.WalletEntity(player);
+			itemMap["WalletEntity"] = Wallet(player);
 			return true;
 		}
 

@@ -65,5 +65,37 @@ namespace GameServerStandIn
 			}
 			return null;
 		}
+
+		/// <summary>
+		/// A column of a row as a number (0 when the row or the column is missing or not a number).
+		/// </summary>
+		public static int Int(Dictionary<string, string> row, string column)
+		{
+			string text;
+			int value;
+			return row != null && row.TryGetValue(column, out text) && int.TryParse(text, out value) ? value : 0;
+		}
+
+		/// <summary>
+		/// A column of "id=num,id=num" pairs (the tables' goods, prices and conditions) in their order.
+		/// </summary>
+		public static List<KeyValuePair<int, int>> Pairs(Dictionary<string, string> row, string column)
+		{
+			string text;
+			return row != null && row.TryGetValue(column, out text) ? Pairs(text) : new List<KeyValuePair<int, int>>();
+		}
+
+		public static List<KeyValuePair<int, int>> Pairs(string text)
+		{
+			List<KeyValuePair<int, int>> pairs = new List<KeyValuePair<int, int>>();
+			foreach (string part in text.Split(',', StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] idNum = part.Split('=');
+				int id, num;
+				if (idNum.Length >= 2 && int.TryParse(idNum[0], out id) && int.TryParse(idNum[1], out num))
+					pairs.Add(new KeyValuePair<int, int>(id, num));
+			}
+			return pairs;
+		}
 	}
 }

@@ -100,9 +100,9 @@ namespace GameServerStandIn
 			Dictionary<string, string> lowest = null;
 			foreach (Dictionary<string, string> row in rows)
 			{
-				if (Int(row, "part") != part || (wearable && Int(row, "canEquip") != 1))
+				if (GameTables.Int(row, "part") != part || (wearable && GameTables.Int(row, "canEquip") != 1))
 					continue;
-				if (lowest == null || Int(row, "quality") < Int(lowest, "quality"))
+				if (lowest == null || GameTables.Int(row, "quality") < GameTables.Int(lowest, "quality"))
 					lowest = row;
 			}
 			return lowest;
@@ -215,35 +215,11 @@ namespace GameServerStandIn
 			JsonObject map = new JsonObject();
 			foreach (GameState.Equipment equipment in player.Equipments)
 				if (equipment.HeroId == heroId)
-					map[Int(tables.Row("EquipmentPrototype", equipment.TemplateId), "part").ToString()] = equipment.EquipId;
+					map[GameTables.Int(tables.Row("EquipmentPrototype", equipment.TemplateId), "part").ToString()] = equipment.EquipId;
 			foreach (GameState.Treasure treasure in player.Treasures)
 				if (treasure.HeroId == heroId)
-					map[Int(tables.Row("TalismanPrototype", treasure.TemplateId), "part").ToString()] = treasure.TalismanId;
+					map[GameTables.Int(tables.Row("TalismanPrototype", treasure.TemplateId), "part").ToString()] = treasure.TalismanId;
 			return map;
-		}
-
-		/// <summary>
-		/// A hero as HeroItemData.GetHeroItemData reads it, with what it wears.
-		/// </summary>
-		public JsonObject HeroEntity(GameState.Player player, GameState.Hero hero)
-		{
-			return new JsonObject
-			{
-				["heroID"] = hero.HeroId, ["level"] = hero.Level, ["classLevel"] = hero.ClassLevel,
-				["exp"] = hero.Exp, ["templateID"] = hero.TemplateId, ["equipMap"] = EquipMap(server.Tables, player, hero.HeroId),
-			};
-		}
-
-		/// <summary>
-		/// The wallet as PlayerModule.LoadPlayerWalletEntity reads it (the itemMap's WalletEntity).
-		/// </summary>
-		public static JsonObject WalletEntity(GameState.Player player)
-		{
-			return new JsonObject
-			{
-				["gold"] = player.Gold, ["heroSoul"] = player.HeroSoul, ["jewelSoul"] = player.JewelSoul,
-				["silver"] = player.Silver, ["reputation"] = player.Reputation,
-			};
 		}
 
 		private static JsonObject Map(SortedDictionary<int, float> values)
@@ -281,9 +257,9 @@ namespace GameServerStandIn
 				answer["unEquipment"] = EquipmentEntity(replaced);
 			}
 			equipment.HeroId = hero.HeroId;
-			answer["equipHero"] = HeroEntity(player, hero);
+			answer["equipHero"] = HeroHandlers.HeroEntry(server.Tables, player, hero);
 			if (formerWearer != null)
-				answer["unEquipHero"] = HeroEntity(player, formerWearer);
+				answer["unEquipHero"] = HeroHandlers.HeroEntry(server.Tables, player, formerWearer);
 			answer["equipment"] = EquipmentEntity(equipment);
 			return answer;
 		}
@@ -304,7 +280,7 @@ namespace GameServerStandIn
 			if (EquipmentBagUsed(player) >= player.EquipBagSize)
 				return AccountHandlers.Error(ErrorGearRule, "UnEquip: the equipment bag is full");
 			equipment.HeroId = 0;
-			return new JsonObject { ["equipHero"] = HeroEntity(player, hero), ["equipment"] = EquipmentEntity(equipment) };
+			return new JsonObject { ["equipHero"] = HeroHandlers.HeroEntry(server.Tables, player, hero), ["equipment"] = EquipmentEntity(equipment) };
 		}
 
 		/// <summary>
@@ -328,7 +304,7 @@ namespace GameServerStandIn
 			return new JsonObject
 			{
 				["equipment"] = EquipmentEntity(equipment), ["strengList"] = new JsonArray(),
-				["itemMap"] = new JsonObject { ["WalletEntity"] = WalletEntity(player) },
+				["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) },
 			};
 		}
 
@@ -338,7 +314,7 @@ namespace GameServerStandIn
 		private int Strengthen(GameState.Player player, GameState.Equipment equipment, int levels)
 		{
 			int cap = 2 * MajorLevel(player);
-			int quality = Int(EquipmentRow(equipment), "quality");
+			int quality = GameTables.Int(EquipmentRow(equipment), "quality");
 			int gained = 0;
 			while (gained < levels && equipment.StrengLevel < cap)
 			{
@@ -361,7 +337,7 @@ namespace GameServerStandIn
 		{
 			Dictionary<string, string> levelRow = null;
 			foreach (Dictionary<string, string> row in server.Tables.Rows("EquipLevelUpPrototype"))
-				if (Int(row, "level") == level)
+				if (GameTables.Int(row, "level") == level)
 					levelRow = row;
 			int cost;
 			return levelRow != null && Pairs(levelRow, "cost").TryGetValue(quality, out cost) ? cost : 0;
@@ -400,7 +376,7 @@ namespace GameServerStandIn
 			JsonObject itemMap = new JsonObject
 			{
 				["bagItem"] = new JsonArray(new JsonObject { ["templateID"] = RefineStoneId, ["num"] = stonesHeld - stones }),
-				["WalletEntity"] = WalletEntity(player),
+				["WalletEntity"] = GameGoods.Wallet(player),
 			};
 			return new JsonObject { ["refineShowMap"] = Map(equipment.RefineShow), ["itemMap"] = itemMap };
 		}
@@ -446,13 +422,13 @@ namespace GameServerStandIn
 			int held;
 			if (row == null || !player.EquipmentShards.TryGetValue(shardId, out held))
 				return AccountHandlers.Error(ErrorNoGear, "EquipShardCompose: no such shards");
-			int needed = Int(row, "composeNum");
+			int needed = GameTables.Int(row, "composeNum");
 			if (needed <= 0 || held < needed)
 				return AccountHandlers.Error(ErrorNotEnough, "EquipShardCompose: not enough shards");
 			if (EquipmentBagUsed(player) >= player.EquipBagSize)
 				return AccountHandlers.Error(ErrorGearRule, "EquipShardCompose: the equipment bag is full");
 			SetShards(player.EquipmentShards, shardId, held - needed);
-			GameState.Equipment equipment = AddEquipment(player, Int(row, "targetID"));
+			GameState.Equipment equipment = AddEquipment(player, GameTables.Int(row, "targetID"));
 			return new JsonObject
 			{
 				["shard"] = ShardEntity(shardId, held - needed),
@@ -471,10 +447,10 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			List<GameState.Equipment> sold = new List<GameState.Equipment>();
-			foreach (long id in Ids(request.Data, "equipIDList"))
+			foreach (long id in AccountHandlers.Ids(request.Data, "equipIDList"))
 			{
 				GameState.Equipment equipment = FindEquipment(player, id);
-				if (equipment == null || equipment.HeroId != 0 || Int(EquipmentRow(equipment), "sell") != 1)
+				if (equipment == null || equipment.HeroId != 0 || GameTables.Int(EquipmentRow(equipment), "sell") != 1)
 					return AccountHandlers.Error(ErrorGearRule, "SellEquipment: equipment " + id + " can't be sold");
 				if (!sold.Contains(equipment))
 					sold.Add(equipment);
@@ -504,7 +480,7 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			List<int> sold = new List<int>();
-			foreach (long id in Ids(request.Data, "sellList"))
+			foreach (long id in AccountHandlers.Ids(request.Data, "sellList"))
 			{
 				if (!player.EquipmentShards.ContainsKey((int)id))
 					return AccountHandlers.Error(ErrorGearRule, "SellEquipmentShard: no shards " + id);
@@ -533,7 +509,7 @@ namespace GameServerStandIn
 			return new JsonObject
 			{
 				["showMap"] = new JsonArray(new JsonObject { ["pid"] = SilverId, ["num"] = silver }),
-				["itemMap"] = new JsonObject { [removeBlock] = removed, ["WalletEntity"] = WalletEntity(player) },
+				["itemMap"] = new JsonObject { [removeBlock] = removed, ["WalletEntity"] = GameGoods.Wallet(player) },
 			};
 		}
 
@@ -549,7 +525,7 @@ namespace GameServerStandIn
 				return error;
 			if (!Expand(player, ref player.EquipBagSize, 30))
 				return AccountHandlers.Error(ErrorNotEnough, "expandEquipmentBag: not enough gold");
-			return new JsonObject { ["maxEquipNum"] = player.EquipBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = WalletEntity(player) } };
+			return new JsonObject { ["maxEquipNum"] = player.EquipBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) } };
 		}
 
 		/// <summary>
@@ -564,7 +540,7 @@ namespace GameServerStandIn
 				return error;
 			if (!Expand(player, ref player.EquipShardBagSize, 50))
 				return AccountHandlers.Error(ErrorNotEnough, "ExpandEquipShardBag: not enough gold");
-			return new JsonObject { ["maxShardNum"] = player.EquipShardBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = WalletEntity(player) } };
+			return new JsonObject { ["maxShardNum"] = player.EquipShardBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) } };
 		}
 
 		private static bool Expand(GameState.Player player, ref int size, int baseSize)
@@ -593,7 +569,7 @@ namespace GameServerStandIn
 			GameState.Treasure treasure = FindTreasure(player, AccountHandlers.Number(request.Data, "talismanID", 0));
 			if (hero == null || treasure == null)
 				return AccountHandlers.Error(ErrorNoGear, "EquipTalisman: no such hero or treasure");
-			if (Int(TreasureRow(treasure), "canEquip") != 1)
+			if (GameTables.Int(TreasureRow(treasure), "canEquip") != 1)
 				return AccountHandlers.Error(ErrorGearRule, "EquipTalisman: this treasure can't be worn");
 			int part = TreasurePart(treasure);
 			JsonObject answer = new JsonObject();
@@ -605,9 +581,9 @@ namespace GameServerStandIn
 				answer["unEquipTalisman"] = TreasureEntity(replaced);
 			}
 			treasure.HeroId = hero.HeroId;
-			answer["equipHero"] = HeroEntity(player, hero);
+			answer["equipHero"] = HeroHandlers.HeroEntry(server.Tables, player, hero);
 			if (formerWearer != null)
-				answer["unEquipHero"] = HeroEntity(player, formerWearer);
+				answer["unEquipHero"] = HeroHandlers.HeroEntry(server.Tables, player, formerWearer);
 			answer["equipTalisman"] = TreasureEntity(treasure);
 			return answer;
 		}
@@ -628,7 +604,7 @@ namespace GameServerStandIn
 			if (TreasureBagUsed(player) >= player.TreasureBagSize)
 				return AccountHandlers.Error(ErrorGearRule, "UnEquipTalisman: the treasure bag is full");
 			treasure.HeroId = 0;
-			return new JsonObject { ["unEquipHero"] = HeroEntity(player, hero), ["unEquipTalisman"] = TreasureEntity(treasure) };
+			return new JsonObject { ["unEquipHero"] = HeroHandlers.HeroEntry(server.Tables, player, hero), ["unEquipTalisman"] = TreasureEntity(treasure) };
 		}
 
 		/// <summary>
@@ -644,13 +620,13 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			GameState.Treasure treasure = FindTreasure(player, AccountHandlers.Number(request.Data, "talismanID", 0));
-			if (treasure == null || Int(TreasureRow(treasure), "canIntensify") != 1)
+			if (treasure == null || GameTables.Int(TreasureRow(treasure), "canIntensify") != 1)
 				return AccountHandlers.Error(ErrorNoGear, "StrengTalisman: no such treasure to strengthen");
 			if (treasure.StrengLevel >= TreasureMaxLevel)
 				return AccountHandlers.Error(ErrorGearRule, "StrengTalisman: at the highest level");
 			List<GameState.Treasure> fed = new List<GameState.Treasure>();
 			int exp = 0;
-			foreach (long id in Ids(request.Data, "talismanList"))
+			foreach (long id in AccountHandlers.Ids(request.Data, "talismanList"))
 			{
 				GameState.Treasure material = FindTreasure(player, id);
 				if (material == null || material == treasure || material.HeroId != 0 || fed.Contains(material))
@@ -673,13 +649,13 @@ namespace GameServerStandIn
 				removed.Add(material.TalismanId);
 			}
 			treasure.Exp += exp;
-			int quality = Int(TreasureRow(treasure), "quality");
+			int quality = GameTables.Int(TreasureRow(treasure), "quality");
 			while (treasure.StrengLevel < TreasureMaxLevel && TreasureLevelExp(treasure.StrengLevel + 1, quality) <= treasure.Exp)
 				treasure.StrengLevel++;
 			return new JsonObject
 			{
 				["equipTalisman"] = TreasureEntity(treasure),
-				["itemMap"] = new JsonObject { ["removeTalismanList"] = removed, ["WalletEntity"] = WalletEntity(player) },
+				["itemMap"] = new JsonObject { ["removeTalismanList"] = removed, ["WalletEntity"] = GameGoods.Wallet(player) },
 			};
 		}
 
@@ -707,18 +683,18 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			GameState.Treasure treasure = FindTreasure(player, AccountHandlers.Number(request.Data, "talismanID", 0));
-			if (treasure == null || Int(TreasureRow(treasure), "canRefine") != 1)
+			if (treasure == null || GameTables.Int(TreasureRow(treasure), "canRefine") != 1)
 				return AccountHandlers.Error(ErrorNoGear, "RefineTalisman: no such treasure to refine");
 			Dictionary<string, string> row = TreasureRow(treasure);
-			if (treasure.RefineLevel >= Int(row, "refineMax"))
+			if (treasure.RefineLevel >= GameTables.Int(row, "refineMax"))
 				return AccountHandlers.Error(ErrorGearRule, "RefineTalisman: at the highest refine level");
 			Dictionary<string, string> cost = null;
 			foreach (Dictionary<string, string> intensify in server.Tables.Rows("IntensifyPrototype"))
-				if (cost == null && Int(intensify, "quality") == Int(row, "quality") && Int(intensify, "intensify") == treasure.RefineLevel)
+				if (cost == null && GameTables.Int(intensify, "quality") == GameTables.Int(row, "quality") && GameTables.Int(intensify, "intensify") == treasure.RefineLevel)
 					cost = intensify;
 			if (cost == null)
 				return AccountHandlers.Error(ErrorGearRule, "RefineTalisman: no refine cost for this treasure");
-			long silver = Int(cost, "moneyReq");
+			long silver = GameTables.Int(cost, "moneyReq");
 			List<GameState.Treasure> used = new List<GameState.Treasure>();
 			foreach (KeyValuePair<int, int> need in Pairs(cost, "itemReq"))
 			{
@@ -744,7 +720,7 @@ namespace GameServerStandIn
 			return new JsonObject
 			{
 				["equipTalisman"] = TreasureEntity(treasure),
-				["itemMap"] = new JsonObject { ["removeTalismanList"] = removed, ["WalletEntity"] = WalletEntity(player) },
+				["itemMap"] = new JsonObject { ["removeTalismanList"] = removed, ["WalletEntity"] = GameGoods.Wallet(player) },
 			};
 		}
 
@@ -759,10 +735,10 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			List<GameState.Treasure> sold = new List<GameState.Treasure>();
-			foreach (long id in Ids(request.Data, "sellList"))
+			foreach (long id in AccountHandlers.Ids(request.Data, "sellList"))
 			{
 				GameState.Treasure treasure = FindTreasure(player, id);
-				if (treasure == null || treasure.HeroId != 0 || Int(TreasureRow(treasure), "sell") != 1)
+				if (treasure == null || treasure.HeroId != 0 || GameTables.Int(TreasureRow(treasure), "sell") != 1)
 					return AccountHandlers.Error(ErrorGearRule, "SellTalisman: treasure " + id + " can't be sold");
 				if (!sold.Contains(treasure))
 					sold.Add(treasure);
@@ -793,7 +769,7 @@ namespace GameServerStandIn
 				return error;
 			if (!Expand(player, ref player.TreasureBagSize, 30))
 				return AccountHandlers.Error(ErrorNotEnough, "ExpendTalismanBag: not enough gold");
-			return new JsonObject { ["maxNum"] = player.TreasureBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = WalletEntity(player) } };
+			return new JsonObject { ["maxNum"] = player.TreasureBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) } };
 		}
 		#endregion
 
@@ -820,7 +796,7 @@ namespace GameServerStandIn
 				GameState.Equipment best = null;
 				foreach (GameState.Equipment equipment in player.Equipments)
 					if (equipment.HeroId == 0 && EquipmentPart(equipment) == part
-						&& (best == null || Int(EquipmentRow(equipment), "quality") > Int(EquipmentRow(best), "quality")))
+						&& (best == null || GameTables.Int(EquipmentRow(equipment), "quality") > GameTables.Int(EquipmentRow(best), "quality")))
 						best = equipment;
 				if (best == null)
 					continue;
@@ -834,15 +810,15 @@ namespace GameServerStandIn
 					continue;
 				GameState.Treasure best = null;
 				foreach (GameState.Treasure treasure in player.Treasures)
-					if (treasure.HeroId == 0 && TreasurePart(treasure) == part && Int(TreasureRow(treasure), "canEquip") == 1
-						&& (best == null || Int(TreasureRow(treasure), "quality") > Int(TreasureRow(best), "quality")))
+					if (treasure.HeroId == 0 && TreasurePart(treasure) == part && GameTables.Int(TreasureRow(treasure), "canEquip") == 1
+						&& (best == null || GameTables.Int(TreasureRow(treasure), "quality") > GameTables.Int(TreasureRow(best), "quality")))
 						best = treasure;
 				if (best == null)
 					continue;
 				best.HeroId = hero.HeroId;
 				talismanList.Add(TreasureEntity(best));
 			}
-			return new JsonObject { ["equipHero"] = HeroEntity(player, hero), ["equipList"] = equipList, ["talismanList"] = talismanList };
+			return new JsonObject { ["equipHero"] = HeroHandlers.HeroEntry(server.Tables, player, hero), ["equipList"] = equipList, ["talismanList"] = talismanList };
 		}
 
 		/// <summary>
@@ -877,7 +853,7 @@ namespace GameServerStandIn
 			return new JsonObject
 			{
 				["upList"] = upList, ["equipList"] = equipList,
-				["itemMap"] = new JsonObject { ["WalletEntity"] = WalletEntity(player) },
+				["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) },
 			};
 		}
 		#endregion
@@ -915,12 +891,12 @@ namespace GameServerStandIn
 
 		private int EquipmentPart(GameState.Equipment equipment)
 		{
-			return Int(EquipmentRow(equipment), "part");
+			return GameTables.Int(EquipmentRow(equipment), "part");
 		}
 
 		private int TreasurePart(GameState.Treasure treasure)
 		{
-			return Int(TreasureRow(treasure), "part");
+			return GameTables.Int(TreasureRow(treasure), "part");
 		}
 
 		/// <summary>
@@ -970,13 +946,6 @@ namespace GameServerStandIn
 				shards.Remove(shardId);
 		}
 
-		private static int Int(Dictionary<string, string> row, string column)
-		{
-			string text;
-			int value;
-			return row != null && row.TryGetValue(column, out text) && int.TryParse(text, out value) ? value : 0;
-		}
-
 		/// <summary>
 		/// A table column of "key=value,key=value" pairs (BasePrototype.GetPrototypeDictionary).
 		/// </summary>
@@ -996,23 +965,6 @@ namespace GameServerStandIn
 			return pairs;
 		}
 
-		/// <summary>
-		/// A request field holding a list of ids (a JSON array of numbers or numeric strings).
-		/// </summary>
-		private static List<long> Ids(JsonObject data, string key)
-		{
-			List<long> ids = new List<long>();
-			JsonArray array = data[key] as JsonArray;
-			if (array == null)
-				return ids;
-			foreach (JsonNode node in array)
-			{
-				long id;
-				if (node != null && long.TryParse(node.ToString().Trim('"'), out id))
-					ids.Add(id);
-			}
-			return ids;
-		}
 		#endregion
 	}
 }

@@ -145,18 +145,6 @@ namespace GameServerStandIn
 			return shards;
 		}
 
-		/// <summary>
-		/// The wallet as PlayerModule.LoadPlayerWalletEntity reads it.
-		/// </summary>
-		public static JsonObject Wallet(GameState.Player player)
-		{
-			return new JsonObject
-			{
-				["gold"] = player.Gold, ["heroSoul"] = player.HeroSoul, ["jewelSoul"] = player.JewelSoul,
-				["silver"] = player.Silver, ["reputation"] = player.Reputation,
-			};
-		}
-
 		private static bool InTeam(GameState.Player player, long heroId)
 		{
 			return player.Team.Contains(heroId) || player.Troops.Contains(heroId);
@@ -189,13 +177,6 @@ namespace GameServerStandIn
 			return ids;
 		}
 
-		private static int Int(Dictionary<string, string> row, string key)
-		{
-			string text;
-			int value;
-			return row != null && row.TryGetValue(key, out text) && int.TryParse(text, out value) ? value : 0;
-		}
-
 		/// <summary>
 		/// A "k=v,k=v" column of a table row (BasePrototype.GetPrototypeDictionary).
 		/// </summary>
@@ -222,7 +203,7 @@ namespace GameServerStandIn
 
 		private int Quality(GameState.Hero hero)
 		{
-			int quality = Int(HeroRow(hero), "quality");
+			int quality = GameTables.Int(HeroRow(hero), "quality");
 			return quality >= 0 && quality < expMultiple.Length ? quality : 0;
 		}
 
@@ -324,7 +305,7 @@ namespace GameServerStandIn
 			player.Silver -= exp;
 			hero.Exp += exp;
 			ApplyHeroLevel(player, hero);
-			itemMap["WalletEntity"] = Wallet(player);
+			itemMap["WalletEntity"] = GameGoods.Wallet(player);
 			return new JsonObject { ["hero"] = HeroEntry(server.Tables, player, hero), ["itemMap"] = itemMap };
 		}
 
@@ -342,7 +323,7 @@ namespace GameServerStandIn
 			bool levelUp = false;
 			while (true)
 			{
-				int need = Int(server.Tables.Row("MajorExpPrototype", 10470000 + 1000 + major.Level), "exp");
+				int need = GameTables.Int(server.Tables.Row("MajorExpPrototype", 10470000 + 1000 + major.Level), "exp");
 				Dictionary<string, string> next = server.Tables.Row("MajorExpPrototype", 10470000 + 1000 + major.Level + 1);
 				if (need <= 0 || next == null || major.Exp < need)
 					break;
@@ -367,11 +348,11 @@ namespace GameServerStandIn
 			if (hero == null)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AdvanceHero: no hero " + AccountHandlers.Text(request.Data, "heroID"));
 			Dictionary<string, string> row = HeroRow(hero);
-			int nextId = Int(row, "nextID");
-			Dictionary<string, string> req = server.Tables.Row("AdvancedRequestPrototype", Int(row, "nextReq"));
+			int nextId = GameTables.Int(row, "nextID");
+			Dictionary<string, string> req = server.Tables.Row("AdvancedRequestPrototype", GameTables.Int(row, "nextReq"));
 			if (nextId == 0 || req == null)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AdvanceHero: the hero cannot advance further");
-			if (hero.Level < Int(req, "levelReq"))
+			if (hero.Level < GameTables.Int(req, "levelReq"))
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AdvanceHero: the hero's level is too low");
 			Dictionary<int, int> needs = Pairs(req, "itemReq");
 			List<GameState.Hero> copies = player.Heroes.FindAll(h => h != hero && h.TemplateId == hero.TemplateId && h.Exp == 0 && !InTeam(player, h.HeroId));
@@ -416,7 +397,7 @@ namespace GameServerStandIn
 			}
 			hero.TemplateId = nextId;
 			hero.ClassLevel++;
-			itemMap["WalletEntity"] = Wallet(player);
+			itemMap["WalletEntity"] = GameGoods.Wallet(player);
 			if (bagItems.Count > 0)
 				itemMap["bagItem"] = bagItems;
 			if (removed.Count > 0)
@@ -438,7 +419,7 @@ namespace GameServerStandIn
 			Dictionary<string, string> row = server.Tables.Row("HeroComposePrototype", shardId);
 			int have;
 			player.HeroShards.TryGetValue(shardId, out have);
-			int need = Int(row, "composeNum");
+			int need = GameTables.Int(row, "composeNum");
 			if (row == null || need <= 0 || have < need)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "CompoundHero: not enough shards " + shardId);
 			if (HeroesOutsideTeam(player) >= player.HeroBagSize)
@@ -448,7 +429,7 @@ namespace GameServerStandIn
 				player.HeroShards[shardId] = left;
 			else
 				player.HeroShards.Remove(shardId);
-			GameState.Hero hero = AddHero(player, Int(row, "targetID"));
+			GameState.Hero hero = AddHero(player, GameTables.Int(row, "targetID"));
 			return new JsonObject
 			{
 				["heroShard"] = new JsonObject { ["shardID"] = shardId, ["num"] = left },
@@ -472,7 +453,7 @@ namespace GameServerStandIn
 			{
 				GameState.Hero hero = FindHero(player, id);
 				Dictionary<string, string> row = hero == null ? null : HeroRow(hero);
-				if (hero == null || InTeam(player, id) || Int(row, "canSell") != 1 || sold.Contains(hero))
+				if (hero == null || InTeam(player, id) || GameTables.Int(row, "canSell") != 1 || sold.Contains(hero))
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "SellHero: hero " + id + " cannot be sold");
 				sold.Add(hero);
 				int price;
@@ -491,7 +472,7 @@ namespace GameServerStandIn
 			return new JsonObject
 			{
 				["showMap"] = new JsonArray(new JsonObject { ["pid"] = SilverId, ["num"] = silver }),
-				["itemMap"] = new JsonObject { ["removeHeroList"] = removed, ["WalletEntity"] = Wallet(player) },
+				["itemMap"] = new JsonObject { ["removeHeroList"] = removed, ["WalletEntity"] = GameGoods.Wallet(player) },
 			};
 		}
 
@@ -510,7 +491,7 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "ExpandHeroBag: not enough gold");
 			player.Gold -= cost;
 			player.HeroBagSize += HeroBagStep;
-			return new JsonObject { ["maxSellNum"] = player.HeroBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = Wallet(player) } };
+			return new JsonObject { ["maxSellNum"] = player.HeroBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) } };
 		}
 
 		/// <summary>
@@ -644,11 +625,11 @@ namespace GameServerStandIn
 			if (tier == 2)
 				player.HighDraws += count;
 			JsonArray added = new JsonArray();
-			int templateId = Int(drawn, "pid");
+			int templateId = GameTables.Int(drawn, "pid");
 			for (int i = 0; i < count; i++)
 				added.Add(HeroEntry(server.Tables, player, AddHero(player, templateId)));
 			itemMap["addHeroList"] = added;
-			itemMap["WalletEntity"] = Wallet(player);
+			itemMap["WalletEntity"] = GameGoods.Wallet(player);
 			return new JsonObject
 			{
 				["heroDrawEntity"] = HeroDrawEntity(player),
@@ -669,7 +650,7 @@ namespace GameServerStandIn
 				List<Dictionary<string, string>> rows = tables.Rows("DestinyPrototype");
 				return rows.Count > 0 ? rows[0] : null;
 			}
-			int next = Int(tables.Row("DestinyPrototype", player.DestinyId), "nextID");
+			int next = GameTables.Int(tables.Row("DestinyPrototype", player.DestinyId), "nextID");
 			return next == 0 ? null : tables.Row("DestinyPrototype", next);
 		}
 
@@ -697,7 +678,7 @@ namespace GameServerStandIn
 					all.TryGetValue(property.Key, out value);
 					all[property.Key] = value + property.Value;
 				}
-				id = Int(row, "backID");
+				id = GameTables.Int(row, "backID");
 			}
 			Dictionary<string, string> next = NextDestiny(tables, player);
 			return new JsonObject
@@ -737,12 +718,12 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "destinyAdd: not enough destiny points or silver");
 			player.DestinyPoints -= DestinyPointCost;
 			player.Silver -= DestinySilverCost;
-			player.DestinyId = Int(next, "pid");
+			player.DestinyId = GameTables.Int(next, "pid");
 			player.DestinyNum++;
 			return new JsonObject
 			{
 				["lead"] = HeroEntry(server.Tables, player, Major(player)), ["destinyEntity"] = DestinyEntity(server.Tables, player),
-				["itemMap"] = new JsonObject { ["WalletEntity"] = Wallet(player) },
+				["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) },
 			};
 		}
 		#endregion
@@ -762,7 +743,7 @@ namespace GameServerStandIn
 
 		private static Dictionary<string, string> Celebrity(GameTables tables, int level)
 		{
-			return tables.Rows("CelebrityPrototype").Find(row => Int(row, "level") == level);
+			return tables.Rows("CelebrityPrototype").Find(row => GameTables.Int(row, "level") == level);
 		}
 
 		private static double CelebrityRate(GameTables tables, int level)
@@ -825,7 +806,7 @@ namespace GameServerStandIn
 			while (true)
 			{
 				Dictionary<string, string> level = Celebrity(server.Tables, manual.Level);
-				if (level == null || Celebrity(server.Tables, manual.Level + 1) == null || manual.Exp < Int(level, "exp"))
+				if (level == null || Celebrity(server.Tables, manual.Level + 1) == null || manual.Exp < GameTables.Int(level, "exp"))
 					break;
 				manual.Level++;
 			}
@@ -853,7 +834,7 @@ namespace GameServerStandIn
 		private int SlotLevel(int slot)
 		{
 			List<Dictionary<string, string>> rows = server.Tables.Rows("HeroPostionPrototype");
-			return slot < rows.Count ? Int(rows[slot], "level") : int.MaxValue;
+			return slot < rows.Count ? GameTables.Int(rows[slot], "level") : int.MaxValue;
 		}
 
 		/// <summary>

@@ -145,7 +145,7 @@ namespace GameServerStandIn
 			legion.VisitPid = FirstBuild(tables, VisitType);
 			foreach (Dictionary<string, string> row in tables.Rows("LegionShopPrototype"))
 			{
-				foreach (KeyValuePair<int, int> item in Pairs(row, "itemID"))
+				foreach (KeyValuePair<int, int> item in GameTables.Pairs(row, "itemID"))
 					legion.GemStock[item.Key] = (int)Number(row, "dayLimit");
 			}
 			state.Legions.Add(legion);
@@ -213,28 +213,9 @@ namespace GameServerStandIn
 			return row != null && row.TryGetValue(key, out text) && long.TryParse(text, out number) ? number : 0;
 		}
 
-		/// <summary>
-		/// A table column of the form "id=count,id=count" (BasePrototype.GetPrototypeDictionary).
-		/// </summary>
-		private static List<KeyValuePair<int, int>> Pairs(Dictionary<string, string> row, string key)
-		{
-			List<KeyValuePair<int, int>> pairs = new List<KeyValuePair<int, int>>();
-			string text;
-			if (row == null || !row.TryGetValue(key, out text))
-				return pairs;
-			foreach (string part in text.Split(','))
-			{
-				string[] kv = part.Split('=');
-				int id, count;
-				if (kv.Length >= 2 && int.TryParse(kv[0], out id) && int.TryParse(kv[1], out count))
-					pairs.Add(new KeyValuePair<int, int>(id, count));
-			}
-			return pairs;
-		}
-
 		private static int Require(Dictionary<string, string> row, string key, int id)
 		{
-			foreach (KeyValuePair<int, int> pair in Pairs(row, key))
+			foreach (KeyValuePair<int, int> pair in GameTables.Pairs(row, key))
 			{
 				if (pair.Key == id)
 					return pair.Value;
@@ -411,8 +392,8 @@ namespace GameServerStandIn
 			JsonArray goods = new JsonArray();
 			foreach (Dictionary<string, string> row in server.Tables.Rows("LegionShopPrototype"))
 			{
-				List<KeyValuePair<int, int>> price = Pairs(row, "price");
-				foreach (KeyValuePair<int, int> item in Pairs(row, "itemID"))
+				List<KeyValuePair<int, int>> price = GameTables.Pairs(row, "price");
+				foreach (KeyValuePair<int, int> item in GameTables.Pairs(row, "itemID"))
 				{
 					int left;
 					legion.GemStock.TryGetValue(item.Key, out left);
@@ -763,7 +744,7 @@ namespace GameServerStandIn
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "no donation " + buildType);
 				if (player.LegionBuildType.Length > 0)
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "donated already");
-				List<KeyValuePair<int, int>> costs = Pairs(row, "devoteRequire");
+				List<KeyValuePair<int, int>> costs = GameTables.Pairs(row, "devoteRequire");
 				foreach (KeyValuePair<int, int> cost in costs)
 				{
 					if (Wallet(player, cost.Key) < cost.Value)
@@ -771,7 +752,7 @@ namespace GameServerStandIn
 				}
 				foreach (KeyValuePair<int, int> cost in costs)
 					Pay(player, cost.Key, cost.Value);
-				foreach (KeyValuePair<int, int> reward in Pairs(row, "devoteReward"))
+				foreach (KeyValuePair<int, int> reward in GameTables.Pairs(row, "devoteReward"))
 				{
 					if (reward.Key == Construction)
 						legion.Devote += reward.Value;
@@ -819,7 +800,7 @@ namespace GameServerStandIn
 				int num = 0;
 				foreach (Dictionary<string, string> row in server.Tables.Rows("LegionShopPrototype"))
 				{
-					foreach (KeyValuePair<int, int> item in Pairs(row, "itemID"))
+					foreach (KeyValuePair<int, int> item in GameTables.Pairs(row, "itemID"))
 					{
 						if (item.Key.ToString() == itemText)
 						{
@@ -840,7 +821,7 @@ namespace GameServerStandIn
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "the shop's level is too low");
 				if (type == "buy" ? already >= Number(found, "dayLimit") : left <= 0 || already > 0)
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "bought up");
-				List<KeyValuePair<int, int>> price = Pairs(found, "price");
+				List<KeyValuePair<int, int>> price = GameTables.Pairs(found, "price");
 				int cost = price.Count > 0 ? price[0].Value : 0;
 				if (player.LegionDevote < cost)
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "not enough contribution");
@@ -912,7 +893,7 @@ namespace GameServerStandIn
 						["permission"] = new JsonObject { [VisitMethodId.ToString()] = player.LegionGoldVisits },
 					};
 				}
-				foreach (KeyValuePair<int, int> item in Pairs(reward, "reward"))
+				foreach (KeyValuePair<int, int> item in GameTables.Pairs(reward, "reward"))
 					Give(player, item.Key, item.Value);
 				legion.VisitCount++;
 				AddHistory(legion, player, "visit", reward["pid"]);

@@ -127,7 +127,7 @@ namespace GameServerStandIn
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "storeBuy: the gift package " + giftId + " was bought already");
 				if (player.VipLevel < Number(gift, "vipLevel"))
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "storeBuy: the gift package needs VIP " + gift["vipLevel"]);
-				error = Pay(player, GameGoods.Gold, Number(gift, "price"), Pairs(gift, "reward"), itemMap, showMap);
+				error = Pay(player, GameGoods.Gold, Number(gift, "price"), GameTables.Pairs(gift, "reward"), itemMap, showMap);
 				if (error != null)
 					return error;
 				player.VipGifts.Add(giftId);
@@ -250,7 +250,7 @@ namespace GameServerStandIn
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "BuyActLimitReward: the act " + actId + " has no package");
 				if (player.VipLevel < Number(package, "vipLimit"))
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "BuyActLimitReward: the package needs VIP " + package["vipLimit"]);
-				error = Pay(player, GameGoods.Gold, Price(Pairs(package, "price")), Pairs(package, "reward"), itemMap, new JsonArray());
+				error = Pay(player, GameGoods.Gold, Price(GameTables.Pairs(package, "price")), GameTables.Pairs(package, "reward"), itemMap, new JsonArray());
 				if (error != null)
 					return error;
 				player.LimitOffers.Remove(actId);
@@ -335,28 +335,6 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// A column of "id=num" pairs split by ','.
-		/// </summary>
-		private static List<KeyValuePair<int, int>> Pairs(Dictionary<string, string> row, string key)
-		{
-			string text;
-			if (row == null || !row.TryGetValue(key, out text))
-				return new List<KeyValuePair<int, int>>();
-			return Pairs(text);
-		}
-
-		private static List<KeyValuePair<int, int>> Pairs(string text)
-		{
-			List<KeyValuePair<int, int>> pairs = new List<KeyValuePair<int, int>>();
-			foreach (string part in text.Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				string[] pair = part.Split('=');
-				pairs.Add(new KeyValuePair<int, int>(int.Parse(pair[0]), int.Parse(pair[1])));
-			}
-			return pairs;
-		}
-
-		/// <summary>
 		/// A grouped column ("group|id=num,id=num;group|...", as LimitDungeonVipPackagePrototype reads it).
 		/// </summary>
 		private static Dictionary<int, List<KeyValuePair<int, int>>> Groups(Dictionary<string, string> row, string key)
@@ -368,7 +346,7 @@ namespace GameServerStandIn
 			foreach (string group in text.Split(';', StringSplitOptions.RemoveEmptyEntries))
 			{
 				string[] parts = group.Split('|');
-				groups[int.Parse(parts[0])] = Pairs(parts[1]);
+				groups[int.Parse(parts[0])] = GameTables.Pairs(parts[1]);
 			}
 			return groups;
 		}

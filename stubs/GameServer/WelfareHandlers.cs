@@ -100,11 +100,11 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(ErrorUnknownReward, "no level reward " + pid);
 			if (player.LevelRewards.Contains(pid))
 				return AccountHandlers.Error(ErrorClaimed, "the level reward " + pid + " was claimed");
-			if (TaskHandlers.MajorLevel(player) < Int(row, "level"))
-				return AccountHandlers.Error(ErrorNotReached, "the level reward " + pid + " needs level " + Int(row, "level"));
+			if (TaskHandlers.MajorLevel(player) < GameTables.Int(row, "level"))
+				return AccountHandlers.Error(ErrorNotReached, "the level reward " + pid + " needs level " + GameTables.Int(row, "level"));
 			player.LevelRewards.Add(pid);
 			JsonObject answer = new JsonObject { ["level"] = new JsonObject { ["rewardList"] = Ids(player.LevelRewards) } };
-			Grant(player, Pairs(row, "reward"), 1, answer);
+			Grant(player, GameTables.Pairs(row, "reward"), 1, answer);
 			return answer;
 		}
 
@@ -124,11 +124,11 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(ErrorUnknownReward, "no login reward " + pid);
 			if (player.LoginRewards.Contains(pid))
 				return AccountHandlers.Error(ErrorClaimed, "the login reward " + pid + " was claimed");
-			if (player.LoginDays.Count < Int(row, "days"))
-				return AccountHandlers.Error(ErrorNotReached, "the login reward " + pid + " needs " + Int(row, "days") + " days");
+			if (player.LoginDays.Count < GameTables.Int(row, "days"))
+				return AccountHandlers.Error(ErrorNotReached, "the login reward " + pid + " needs " + GameTables.Int(row, "days") + " days");
 			player.LoginRewards.Add(pid);
 			JsonObject answer = new JsonObject { ["login"] = LoginEntity(player) };
-			Grant(player, Pairs(row, "reward"), 1, answer);
+			Grant(player, GameTables.Pairs(row, "reward"), 1, answer);
 			return answer;
 		}
 
@@ -144,16 +144,16 @@ namespace GameServerStandIn
 				return error;
 			int pid = (int)AccountHandlers.Number(request.Data, "rewardID", 0);
 			Dictionary<string, string> row = server.Tables.Row("MonthRewardPrototype", pid);
-			if (row == null || Int(row, "month") != DateTime.UtcNow.Month)
+			if (row == null || GameTables.Int(row, "month") != DateTime.UtcNow.Month)
 				return AccountHandlers.Error(ErrorUnknownReward, "no sign-in reward " + pid + " this month");
 			MonthEntity(player);
 			if (player.SignRewards.Contains(pid))
 				return AccountHandlers.Error(ErrorClaimed, "the sign-in reward " + pid + " was claimed");
-			if (MonthLoginDays(player) < Int(row, "days"))
-				return AccountHandlers.Error(ErrorNotReached, "the sign-in reward " + pid + " needs " + Int(row, "days") + " days this month");
+			if (MonthLoginDays(player) < GameTables.Int(row, "days"))
+				return AccountHandlers.Error(ErrorNotReached, "the sign-in reward " + pid + " needs " + GameTables.Int(row, "days") + " days this month");
 			player.SignRewards.Add(pid);
 			JsonObject answer = new JsonObject { ["month"] = MonthEntity(player) };
-			Grant(player, Pairs(row, "reward"), 1, answer);
+			Grant(player, GameTables.Pairs(row, "reward"), 1, answer);
 			return answer;
 		}
 
@@ -174,13 +174,13 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(ErrorUnknownReward, "no online reward " + pid);
 			int last = OnlineReward(player);
 			List<Dictionary<string, string>> rows = server.Tables.Rows("OnlineTimeRewardPrototype");
-			int next = last == 0 ? Int(rows[0], "pid") : Int(server.Tables.Row("OnlineTimeRewardPrototype", last), "nextID");
+			int next = last == 0 ? GameTables.Int(rows[0], "pid") : GameTables.Int(server.Tables.Row("OnlineTimeRewardPrototype", last), "nextID");
 			if (pid != next)
 				return AccountHandlers.Error(ErrorClaimed, "the online reward due today is " + next + ", not " + pid);
 			player.OnlineDay = DateTime.UtcNow.ToString("yyyy-MM-dd");
 			player.OnlineReward = pid;
 			JsonObject answer = new JsonObject { ["online"] = new JsonObject { ["rewardID"] = pid } };
-			Grant(player, Pairs(row, "reward"), 1, answer);
+			Grant(player, GameTables.Pairs(row, "reward"), 1, answer);
 			return answer;
 		}
 
@@ -205,7 +205,7 @@ namespace GameServerStandIn
 			int reached = 0;
 			foreach (Dictionary<string, string> row in server.Tables.Rows("MonthRewardPrototype"))
 			{
-				if (Int(row, "month") == today.Month && Int(row, "days") <= loginNum)
+				if (GameTables.Int(row, "month") == today.Month && GameTables.Int(row, "days") <= loginNum)
 					reached++;
 			}
 			return new JsonObject
@@ -263,7 +263,7 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			Dictionary<string, string> row = server.Tables.Row("FestivalActiveDetailPrototype", page);
-			if (!Running() || Int(row, "festivalID") != state.FestivalId)
+			if (!Running() || GameTables.Int(row, "festivalID") != state.FestivalId)
 				return AccountHandlers.Error(ErrorNoFestival, request.Name + ": its festival does not run");
 			int type = (int)AccountHandlers.Number(request.Data, "type", -1);
 			if (type < 0 || type > 3)
@@ -300,11 +300,11 @@ namespace GameServerStandIn
 			Festival(player);
 			if (player.FestivalPayRewards.Contains(pid))
 				return AccountHandlers.Error(ErrorClaimed, "the recharge tier " + pid + " was claimed");
-			if (player.FestivalPay < Int(row, "charge"))
-				return AccountHandlers.Error(ErrorNotReached, "the recharge tier " + pid + " needs " + Int(row, "charge") + " paid");
+			if (player.FestivalPay < GameTables.Int(row, "charge"))
+				return AccountHandlers.Error(ErrorNotReached, "the recharge tier " + pid + " needs " + GameTables.Int(row, "charge") + " paid");
 			player.FestivalPayRewards.Add(pid);
 			JsonObject answer = FestivalEntity(player);
-			Grant(player, new List<KeyValuePair<int, int>> { new KeyValuePair<int, int>(GameGoods.Gold, Int(row, "gold")) }, 1, answer);
+			Grant(player, new List<KeyValuePair<int, int>> { new KeyValuePair<int, int>(GameGoods.Gold, GameTables.Int(row, "gold")) }, 1, answer);
 			return answer;
 		}
 
@@ -320,7 +320,7 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			Dictionary<string, string> row = server.Tables.Row("FestivalActiveDetailPrototype", page);
-			if (!Running() || Int(row, "festivalID") != state.FestivalId)
+			if (!Running() || GameTables.Int(row, "festivalID") != state.FestivalId)
 				return AccountHandlers.Error(ErrorNoFestival, request.Name + ": its festival does not run");
 			Festival(player);
 			long boxes = player.FestivalGold / box[0];
@@ -402,35 +402,9 @@ namespace GameServerStandIn
 		#endregion
 
 		#region Rows and goods
-		private static int Int(Dictionary<string, string> row, string key)
-		{
-			string value;
-			int number;
-			return row != null && row.TryGetValue(key, out value) && int.TryParse(value, out number) ? number : 0;
-		}
-
-		/// <summary>
-		/// A row's goods ("id=num,id=num") as id and count.
-		/// </summary>
-		private static List<KeyValuePair<int, int>> Pairs(Dictionary<string, string> row, string key)
-		{
-			List<KeyValuePair<int, int>> pairs = new List<KeyValuePair<int, int>>();
-			string value;
-			if (row == null || !row.TryGetValue(key, out value))
-				return pairs;
-			foreach (string part in value.Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				string[] idNum = part.Split('=');
-				int id, num;
-				if (idNum.Length >= 2 && int.TryParse(idNum[0], out id) && int.TryParse(idNum[1], out num))
-					pairs.Add(new KeyValuePair<int, int>(id, num));
-			}
-			return pairs;
-		}
-
 		private static List<KeyValuePair<int, int>> First(Dictionary<string, string> row, string key)
 		{
-			List<KeyValuePair<int, int>> pairs = Pairs(row, key);
+			List<KeyValuePair<int, int>> pairs = GameTables.Pairs(row, key);
 			if (pairs.Count > 1)
 				pairs.RemoveRange(1, pairs.Count - 1);
 			return pairs;
