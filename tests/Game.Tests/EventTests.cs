@@ -13,6 +13,8 @@ public class EventTests
 {
 	private const int FirstProp = 10170001;
 	private const int SecondProp = 10170002;
+	// The hero of LimitHeroPrototype's row (contects).
+	private const int LimitHero = 10020411;
 
 	private readonly StartedGame game;
 
@@ -108,10 +110,19 @@ public class EventTests
 		lock (game.Server.State.Sync)
 			Assert.Equal(vitatly + EventHandlers.ChickenVitatly, player.Vitatly);
 
-		// The time-limited heroes: the board (no score yet) and today's free draw offered.
+		// The time-limited heroes: the board (no score yet) and today's free draw, which gives the row's hero in the
+		// draw's scene.
 		OfficialEventsTimeLimitUI timeLimit = Open<OfficialEventsTimeLimitUI>(events, EnumOfficialEventsType.timeLimit, EnumUIType.theOfficialEventsTimeLimitUI);
 		Assert.True(game.RunUntil(() => game.Server.RequestCount("TimeLimitScoreList") > 0 && timeLimit.Label_JiFen.text == "0", 600));
 		Assert.True(timeLimit.Label_MianFei.gameObject.activeSelf);
+		int heroes = ModuleManager.Instance.GetModule<HeroModule>().GetHeroList().Count;
+		Answered("TimeLimitDrawHero", () => Play.Click(timeLimit.Button_Free));
+		Play.Screen<BuyHeroSuccessUI>(game, EnumUIType.theBuyHeroSuccessUI);
+		Assert.Equal(heroes + 1, ModuleManager.Instance.GetModule<HeroModule>().GetHeroList().Count);
+		lock (game.Server.State.Sync)
+			Assert.Equal(LimitHero, player.Heroes[player.Heroes.Count - 1].TemplateId);
+		Play.EnterMainCity(game, "eventdraws", reload: true);
+		module = ModuleManager.Instance.GetModule<OfficialEventsModule>();
 
 		// The points draw: the 20 gold spent are 2 draws once the events are loaded again.
 		events = OpenEvents();
