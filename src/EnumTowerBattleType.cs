@@ -4,4 +4,5 @@
 public enum EnumTowerBattleType
 {
     normal,
+    hide,
 }

@@ -30,12 +30,12 @@ public class HideTowerScene : NormalBattleScene
         UIManager.Instance.CloseAllUI();
         if (isSuccess)
         {
-            UIManager.Instance.OpenMutexUI(true, EnumUIType.theTowerBattleOverWinUI, EnumTowerBattleType.normal);
+            UIManager.Instance.OpenMutexUI(true, EnumUIType.theTowerBattleOverWinUI, EnumTowerBattleType.hide);
         }
         else
         {
             UIParticleEffectManager.Instance.PlayUINormalParticleEffect(UIParticleEnum.UIParticleEnum_PveFightLose);
-            UIManager.Instance.OpenMutexUI(true, EnumUIType.theTowerBattleOverLoseUI, EnumTowerBattleType.normal);
+            UIManager.Instance.OpenMutexUI(true, EnumUIType.theTowerBattleOverLoseUI, EnumTowerBattleType.hide);
         }
         base.battleEnd(isSuccess);
     }

@@ -65,6 +65,8 @@ public class TowerUI : BaseUI
 
     protected override void OnLoad()
     {
+        //返回
+        UIManager.SetButtonEventHandler(button_Back.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Back, null, null);
         //背包
         UIManager.SetButtonEventHandler(button_Treasure.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Treasure, null, null);
 

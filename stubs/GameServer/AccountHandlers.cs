@@ -57,7 +57,6 @@ namespace GameServerStandIn
 				{ "PlayerInfoInit", PlayerInfoInit },
 				{ "loginServer", LoginServer },
 				{ "getHeroSkin", GetHeroSkin },
-				{ "getTowerEntity", GetTowerEntity },
 				{ "getBossInfo", GetBossInfo },
 				{ "payInfo", PayInfo },
 				{ "legionIsJoin", LegionIsJoin },
@@ -436,27 +435,6 @@ namespace GameServerStandIn
 				return error;
 			// The skins worn and owned (HeroSkinModule.LoadHeroSkinData).
 			return new JsonObject { ["heroSkinEntity"] = HeroHandlers.HeroSkinEntity(player) };
-		}
-
-		/// <summary>
-		/// The trial tower at its first floor, not cleared (TowerEntity.GetTowerEntity), with the player status.
-		/// </summary>
-		private JsonObject GetTowerEntity(GameServer.Request request)
-		{
-			JsonObject error;
-			GameState.Player player = FindPlayer(request, out error);
-			if (player == null)
-				return error;
-			return new JsonObject
-			{
-				["towerEntity"] = new JsonObject
-				{
-					["nowLevel"] = 10481001, ["passLevel"] = 0, ["heartNum"] = 3, ["freeResetNum"] = 1, ["payResetNum"] = 0,
-					["maxPayResetNum"] = 0, ["overTime"] = 0, ["lock"] = false, ["clear"] = false, ["heartBuyNum"] = 0,
-					["maxHeartBuyNum"] = 0, ["hideList"] = new JsonArray(),
-				},
-				["playerStatusEntity"] = PlayerStatusEntity(player),
-			};
 		}
 
 		/// <summary>

@@ -244,7 +244,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The count of a VIP permission at the player's VIP level (VIPPrototype's permission "method=count,...").
 		/// </summary>
-		private static int VipPermission(GameTables tables, GameState.Player player, int methodId)
+		internal static int VipPermission(GameTables tables, GameState.Player player, int methodId)
 		{
 			foreach (Dictionary<string, string> row in tables.Rows("VIPPrototype"))
 			{
@@ -263,9 +263,9 @@ namespace GameServerStandIn
 		/// The gold of the nth purchase of a VIPPricePrototype method (price, then pricePlus more each time, as
 		/// VipModule.GetVIPPrice shows it).
 		/// </summary>
-		private int VipPrice(int methodId, int times)
+		internal static int VipPrice(GameTables tables, int methodId, int times)
 		{
-			foreach (Dictionary<string, string> row in server.Tables.Rows("VIPPricePrototype"))
+			foreach (Dictionary<string, string> row in tables.Rows("VIPPricePrototype"))
 			{
 				if (int.Parse(row["methodID"]) == methodId)
 					return int.Parse(row["price"]) + (times - 1) * int.Parse(row["pricePlus"]);
@@ -544,7 +544,7 @@ namespace GameServerStandIn
 			}
 			else
 			{
-				int gold = VipPrice(ResetStageMethodId, 1);
+				int gold = VipPrice(server.Tables, ResetStageMethodId, 1);
 				if (player.Gold < gold)
 					return AccountHandlers.Error(ErrorNoGold, "recoverDungeonNum: " + gold + " gold needed");
 				player.Gold -= gold;
@@ -678,7 +678,7 @@ namespace GameServerStandIn
 				return error;
 			if (player.ElitePayNum >= VipPermission(server.Tables, player, EliteFightMethodId))
 				return AccountHandlers.Error(ErrorNoMoreBuys, "recoverDungeonEliteNum: no more elite fights to buy today");
-			int gold = VipPrice(EliteFightMethodId, player.ElitePayNum + 1);
+			int gold = VipPrice(server.Tables, EliteFightMethodId, player.ElitePayNum + 1);
 			if (player.Gold < gold)
 				return AccountHandlers.Error(ErrorNoGold, "recoverDungeonEliteNum: " + gold + " gold needed");
 			player.Gold -= gold;
@@ -775,7 +775,7 @@ namespace GameServerStandIn
 			if (activity.PayNum >= int.Parse(server.Tables.Row("ActiveDungeonPrototype", activityId)["payNum"]))
 				return AccountHandlers.Error(ErrorNoMoreBuys, "dungeonActiveRecover: no more fights to buy today in " + activityId);
 			int method = activityId == PveMammonId ? TreeFightMethodId : BookHouseFightMethodId;
-			int gold = VipPrice(method, activity.PayNum + 1);
+			int gold = VipPrice(server.Tables, method, activity.PayNum + 1);
 			if (player.Gold < gold)
 				return AccountHandlers.Error(ErrorNoGold, "dungeonActiveRecover: " + gold + " gold needed");
 			player.Gold -= gold;

@@ -170,6 +170,22 @@ namespace GameServerStandIn
 			// Pet shards: shard id (PetComposePrototype) -> count.
 			public SortedDictionary<int, int> PetShards = new SortedDictionary<int, int>();
 			// Tower (TowerHandlers)
+			// The floor to fight next and the highest floor ever passed (TowerPrototype ids, 0 none); the top floor
+			// passed since the last reset.
+			public int TowerNowLevel;
+			public int TowerPassLevel;
+			public bool TowerTopReached;
+			// Tries (hearts) left, hearts bought, free resets left and resets paid for.
+			public int TowerHearts;
+			public int TowerHeartBuys;
+			public int TowerFreeResets;
+			public int TowerPayResets;
+			// Clearing passed floors: whether it runs and when (ms) its current floor is done.
+			public bool TowerClearing;
+			public long TowerClearNextTime;
+			// Hidden floors open to the player, and the id the next one gets.
+			public List<TowerHandlers.HiddenFloor> HiddenFloors = new List<TowerHandlers.HiddenFloor>();
+			public long NextHiddenFloorId = 1;
 			// Arena and tournament (ArenaHandlers)
 			// Snatch and avoiding war (SnatchHandlers)
 			// World boss, idle hang, monkey (BossHandlers)

@@ -422,7 +422,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The tower board (RankingListModule.ResponseTowerRankingList): no floor passed, as getTowerEntity has it.
+		/// The tower board (RankingListModule.ResponseTowerRankingList): the floors each character passed (TowerHandlers),
+		/// most first (at equal floors, as Ranked has them).
 		/// </summary>
 		private JsonObject GetTowerTopList(GameServer.Request request)
 		{
@@ -430,11 +431,17 @@ namespace GameServerStandIn
 			GameState.Player player = account.FindPlayer(request, out error);
 			if (player == null)
 				return error;
+			List<GameState.Player> sorted = new List<GameState.Player>();
+			foreach (GameState.Player p in Ranked(player, int.MaxValue))
+			{
+				int at = sorted.FindIndex(q => TowerHandlers.FloorsPassed(server.Tables, q) < TowerHandlers.FloorsPassed(server.Tables, p));
+				sorted.Insert(at < 0 ? sorted.Count : at, p);
+			}
 			JsonArray topList = new JsonArray();
-			foreach (GameState.Player p in Ranked(player, 50))
+			foreach (GameState.Player p in sorted.GetRange(0, Math.Min(50, sorted.Count)))
 			{
 				JsonObject entry = RankEntry(p);
-				entry["towerLevel"] = 0;
+				entry["towerLevel"] = TowerHandlers.FloorsPassed(server.Tables, p);
 				topList.Add(entry);
 			}
 			return new JsonObject { ["topList"] = topList };
