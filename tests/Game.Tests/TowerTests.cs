@@ -43,6 +43,11 @@ public class TowerTests
 			Assert.Equal("第1层", tower.label_LayerCount.text);
 			Assert.Equal("3", tower.label_Count.text);
 			Assert.False(tower.button_MopUp.gameObject.activeSelf);
+			// The floors' special rewards, one row a floor.
+			Play.Click(tower.button_Treasure);
+			TowerRewardUI rewards = Play.Screen<TowerRewardUI>(game, EnumUIType.theTowerRewardUI);
+			Assert.Equal("5", rewards.panel_RewardList.GetComponentsInChildren<TowerRewardCell>()[4].label_Num.text);
+			Play.Click(rewards.button_Close);
 
 			// The guardian's tap: its attack, then the floor's battle plays to its end and the result screen follows.
 			int sent = game.Server.RequestCount("challenegeTower");
