@@ -119,7 +119,7 @@ namespace GameServerStandIn
 			Dictionary<string, string> row = server.Tables.Row("TowerPrototype", player.TowerNowLevel);
 			GameGoods.Give(player, GameGoods.Silver, int.Parse(row["coinReward"]), itemMap);
 			player.HeroSoul += int.Parse(row["soulReward"]);
-			itemMap["WalletEntity"] = GearHandlers.WalletEntity(player);
+			itemMap["WalletEntity"] = GameGoods.Wallet(player);
 			JsonArray shown = SpecialReward(player, row, itemMap);
 			if (floors.IndexOf(player.TowerNowLevel) > floors.IndexOf(player.TowerPassLevel))
 				player.TowerPassLevel = player.TowerNowLevel;
