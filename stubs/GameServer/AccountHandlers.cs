@@ -58,7 +58,6 @@ namespace GameServerStandIn
 				{ "loginServer", LoginServer },
 				{ "getHeroSkin", GetHeroSkin },
 				{ "getTowerEntity", GetTowerEntity },
-				{ "getBossInfo", GetBossInfo },
 				{ "payInfo", PayInfo },
 				{ "legionIsJoin", LegionIsJoin },
 				{ "getVitatlyEntity", GetVitatlyEntity },
@@ -376,6 +375,10 @@ namespace GameServerStandIn
 			answer["playerEffectEntity"] = new JsonObject { ["effectMap"] = new JsonArray() };
 			// LimitLevelsToBuyModule, LimitLevelsToBuyVipModule
 			answer["actLimitRewardMapEntity"] = ShopHandlers.ActLimitRewardMapEntity(player);
+			// HangModule: the stage hung, or the hang's reward waiting (none: no block)
+			JsonObject farmEntity = BossHandlers.FarmEntity(server.Tables, player);
+			if (farmEntity != null)
+				answer["farmEntity"] = farmEntity;
 			return answer;
 		}
 
@@ -456,27 +459,6 @@ namespace GameServerStandIn
 					["maxHeartBuyNum"] = 0, ["hideList"] = new JsonArray(),
 				},
 				["playerStatusEntity"] = PlayerStatusEntity(player),
-			};
-		}
-
-		/// <summary>
-		/// The world boss waiting (state 0) for its next start at 20:00 UTC (BossModule.ResponseGetBossInfo, BossLockData).
-		/// </summary>
-		private JsonObject GetBossInfo(GameServer.Request request)
-		{
-			JsonObject error;
-			GameState.Player player = FindPlayer(request, out error);
-			if (player == null)
-				return error;
-			DateTime now = DateTime.UtcNow;
-			DateTime start = now.Date.AddHours(20);
-			if (start <= now)
-				start = start.AddDays(1);
-			return new JsonObject
-			{
-				["state"] = 0, ["level"] = 1,
-				["startTime"] = new DateTimeOffset(start, TimeSpan.Zero).ToUnixTimeMilliseconds(),
-				["topNameList"] = new JsonArray(),
 			};
 		}
 

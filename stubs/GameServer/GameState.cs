@@ -178,6 +178,12 @@ namespace GameServerStandIn
 			public long RescueOverTime;
 			public bool RescueGet;
 			public bool RescueGetCloud;
+			// The idle hang: the elite stage hung (0 none), when the hang ends and its length (ms), the time hung of a
+			// hang ended whose reward waits (ms, 0 none).
+			public int FarmStageId;
+			public long FarmEndTime;
+			public long FarmTime;
+			public long FarmedTime;
 			// Friends, chat, mail (SocialHandlers)
 			// Friends' player ids ("serverId-accountId", as the client's LoginData.PlayerID).
 			public List<string> Friends = new List<string>();
@@ -319,6 +325,8 @@ namespace GameServerStandIn
 		// Arena and tournament (ArenaHandlers)
 		// Snatch and avoiding war (SnatchHandlers)
 		// World boss, idle hang, monkey (BossHandlers)
+		// The world boss of the server (its run, hp and fighters).
+		public readonly BossHandlers.WorldBoss Boss = new BossHandlers.WorldBoss();
 		// Friends, chat, mail (SocialHandlers)
 		// Chat messages of all channels, oldest first; the battle reports that mail points at (report id -> battle string).
 		public readonly List<SocialHandlers.ChatMessage> ChatMessages = new List<SocialHandlers.ChatMessage>();

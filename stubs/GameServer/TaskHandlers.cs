@@ -441,7 +441,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The world boss's top ten (RankingListModule.ResponseBossRankingList): no damage dealt yet.
+		/// The world boss's top ten (RankingListModule.ResponseBossRankingList): the most damage dealt to the boss in its
+		/// run first (BossHandlers), by level at equal damage.
 		/// </summary>
 		private JsonObject GetWorldBossTopTen(GameServer.Request request)
 		{
@@ -449,11 +450,18 @@ namespace GameServerStandIn
 			GameState.Player player = account.FindPlayer(request, out error);
 			if (player == null)
 				return error;
+			List<GameState.Player> ranked = Ranked(player, int.MaxValue);
+			List<GameState.Player> sorted = new List<GameState.Player>();
+			foreach (GameState.Player p in ranked)
+			{
+				int at = sorted.FindIndex(q => BossHandlers.Damage(state, q) < BossHandlers.Damage(state, p));
+				sorted.Insert(at < 0 ? sorted.Count : at, p);
+			}
 			JsonArray topTenList = new JsonArray();
-			foreach (GameState.Player p in Ranked(player, 10))
+			foreach (GameState.Player p in sorted.GetRange(0, Math.Min(10, sorted.Count)))
 			{
 				JsonObject entry = RankEntry(p);
-				entry["damage"] = 0;
+				entry["damage"] = BossHandlers.Damage(state, p);
 				topTenList.Add(entry);
 			}
 			return new JsonObject { ["topTenList"] = topTenList };

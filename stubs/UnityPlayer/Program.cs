@@ -63,10 +63,18 @@ public static class Program
 		PlayerLoop.RegisterScene("MethodEditorScene", BuildMethodEditorScene);
 		// The hero draw's scene (SelectionScence_Final, id 6): BuyHeroControll with its single and ten-draw places.
 		PlayerLoop.RegisterScene("SelectionScence_Final", BuildDrawScene);
+		// The monkey's mountain (wuxingshan, id 18): its SceneRender's other objects, as WuXingShanScene reaches them.
+		PlayerLoop.RegisterScene("wuxingshan", BuildWuxingshanScene);
 		// The fighters' models (HeroPrototype's prefabPath): their render component with its mount points, and a
 		// character controller for the walks between stages.
 		Resources.RegisterPrefab("Prefabs/Hero/", FillModel);
 		Resources.RegisterPrefab("Prefabs/Monster/", FillModel);
+		// The world boss's models that its screens show (BossUI, BossBattleUI), as the fighters' models.
+		Resources.RegisterPrefab("Prefabs/Role/hunshimowang", FillModel);
+		Resources.RegisterPrefab("Prefabs/Role/Nianshou", FillModel);
+		// The floating text (EffectManager.ShowEffectText): its panel holds a sprite and a label apart, as EffectText shows
+		// the one and hides the other.
+		Resources.RegisterPrefab("Prefabs/Effect/EffectText", FillEffectText);
 		// The tip and the message box that UIManager shows (server errors, stopped or full servers).
 		Resources.RegisterPrefab("Prefabs/UI/TheXiaoPromptUI", ui => ui.AddComponent(s_Game.GetType("MessageTips", true)));
 		Resources.RegisterPrefab("Prefabs/UI/ThePromptUI", ui => ui.AddComponent(s_Game.GetType("MessageBox", true)));
@@ -151,6 +159,30 @@ public static class Program
 		go.SetActive(true);
 	}
 
+	// The monkey's mountain as its file holds it: the SceneRender and its other objects, in the order WuXingShanScene
+	// reads them (0 the monkey the camera looks at, 1 the camera, 2 the card, 3 the mountain, 4 the seal's effect, 5 the
+	// monkey under the mountain, 6 the monkey freed, 7 the effect after the rescue, 8 and 9 the card's effects), each
+	// with its animation; the freed monkey and the later effects start hidden.
+	static void BuildWuxingshanScene()
+	{
+		string[] names = { "Target", "ShanCamera", "Card", "Shan", "SealEffect", "Wukong", "WukongFree", "RescueEffect",
+			"CardEffect", "CardEffect2" };
+		GameObject go = new GameObject("SceneRender");
+		go.SetActive(false);
+		Component render = go.AddComponent(s_Game.GetType("SceneRender", true));
+		GameObject[] others = new GameObject[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			others[i] = Point(names[i], go, new Vector3(0f, 0f, i == 1 ? -10f : 0f));
+			others[i].AddComponent<Animation>();
+			if (i >= 6)
+				others[i].SetActive(false);
+		}
+		others[1].AddComponent<Camera>();
+		SetField(render, "otherGameObject", others);
+		go.SetActive(true);
+	}
+
 	// The main city as its file holds it: the main camera with ManageCamera.
 	static void BuildMainCityScene()
 	{
@@ -194,6 +226,14 @@ public static class Program
 		SetField(render, "spriteAnimation", model.animation);
 		SetField(render, "chestPoint", Point("ChestPoint", model, new Vector3(0f, 1f, 0f)));
 		SetField(render, "headPoint", Point("HeadPoint", model, new Vector3(0f, 2f, 0f)));
+	}
+
+	static void FillEffectText(GameObject prefab)
+	{
+		Component script = prefab.AddComponent(s_Game.GetType("EffectText", true));
+		GameObject panel = ((Component)script.GetType().GetField("myPanel").GetValue(script)).gameObject;
+		Point("Sprite", panel, Vector3.zero).AddComponent<UISprite>();
+		Point("Label", panel, Vector3.zero).AddComponent<UILabel>();
 	}
 
 	// BattleTeamUIControl as its prefab holds it: for each of the six equipment slots (the parts 1000101..1000106) a
