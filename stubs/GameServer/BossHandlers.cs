@@ -423,13 +423,23 @@ namespace GameServerStandIn
 				["endTime"] = player.FarmEndTime, ["farmTime"] = player.FarmTime, ["farmedTime"] = player.FarmedTime,
 				["stageID"] = player.FarmStageId,
 			};
-			long farmed = player.FarmedTime > 0 ? player.FarmedTime : player.FarmEndTime > 0 && player.FarmEndTime <= now ? player.FarmTime : 0;
+			long farmed = Farmed(player, now);
 			if (farmed > 0)
 			{
 				entity["farmedTime"] = farmed;
 				entity["baseList"] = new JsonArray(new JsonObject { ["pid"] = GameGoods.Silver, ["num"] = FarmReward(tables, player, farmed, "coinReward") });
 			}
 			return entity;
+		}
+
+		/// <summary>
+		/// The time hung of the player's hang once it has ended (cancelled, or its time run out), 0 while it runs or none.
+		/// </summary>
+		private static long Farmed(GameState.Player player, long now)
+		{
+			if (player.FarmedTime > 0)
+				return player.FarmedTime;
+			return player.FarmStageId != 0 && player.FarmEndTime <= now ? player.FarmTime : 0;
 		}
 
 		/// <summary>
@@ -474,11 +484,10 @@ namespace GameServerStandIn
 			GameState.Player player = account.FindPlayer(request, out error);
 			if (player == null)
 				return error;
-			if (player.FarmStageId == 0 || player.FarmedTime > 0)
-				return AccountHandlers.Error(ErrorNothingToClaim, "no stage is hung");
 			long now = GameState.Now();
-			long start = player.FarmEndTime - player.FarmTime;
-			player.FarmedTime = Math.Max(Math.Min(now, player.FarmEndTime) - start, 1);
+			if (player.FarmStageId == 0 || Farmed(player, now) > 0)
+				return AccountHandlers.Error(ErrorNothingToClaim, "no stage is hung");
+			player.FarmedTime = Math.Max(now - (player.FarmEndTime - player.FarmTime), 1);
 			return new JsonObject { ["farmEntity"] = FarmEntity(server.Tables, player) };
 		}
 
@@ -492,10 +501,9 @@ namespace GameServerStandIn
 			GameState.Player player = account.FindPlayer(request, out error);
 			if (player == null)
 				return error;
-			if (player.FarmStageId == 0 || (player.FarmedTime == 0 && player.FarmEndTime > GameState.Now()))
-				return AccountHandlers.Error(ErrorNothingToClaim, "no hang has ended");
+			player.FarmedTime = Farmed(player, GameState.Now());
 			if (player.FarmedTime == 0)
-				player.FarmedTime = player.FarmTime;
+				return AccountHandlers.Error(ErrorNothingToClaim, "no hang has ended");
 			return new JsonObject { ["farmEntity"] = FarmEntity(server.Tables, player) };
 		}
 
@@ -510,7 +518,8 @@ namespace GameServerStandIn
 			GameState.Player player = account.FindPlayer(request, out error);
 			if (player == null)
 				return error;
-			if (player.FarmStageId == 0 || player.FarmedTime == 0)
+			player.FarmedTime = Farmed(player, GameState.Now());
+			if (player.FarmedTime == 0)
 				return AccountHandlers.Error(ErrorNothingToClaim, "no hang reward waits");
 			Dictionary<string, string> row = FarmRow(server.Tables, player.FarmStageId);
 			int getType = (int)AccountHandlers.Number(request.Data, "getType", 0);

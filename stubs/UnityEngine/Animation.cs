@@ -23,6 +23,9 @@ namespace UnityEngine
 		{
 			get
 			{
+				// No clip has no name: null, as the engine answers for a clip it lacks.
+				if (name == null)
+					return null;
 				AnimationState state;
 				if (!m_States.TryGetValue(name, out state))
 					m_States[name] = state = new AnimationState();

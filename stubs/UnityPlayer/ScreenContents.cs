@@ -3,6 +3,8 @@
 // - A list template is a field of the cells' base type (ListItemBase); the prefab holds there the cell script of that
 //   list (the code may only call the base's SetItemCellData). Listed by screen script and field.
 // - A few screens' objects carry a second script that the screen gets from itself. Listed by screen script.
+// - A few buttons carry a second script beside the button's (ButtonScript, which the code adds): a jump effect that
+//   starts still until the code enables it. Listed by screen script and field.
 // - A list (TableView) has its row height and its drag panel's clip set on the prefab; zero, no row is made. Each list
 //   gets rows 100 high and TableView's own default clip (640 x 800 below its top left corner).
 // - Slots that the code tells apart by where they stand (a drop on one) are laid out in rows. Listed by script and field.
@@ -53,8 +55,15 @@ public static class ScreenContents
 		{ "OfficialEventsTraderUI", "BagCheckFull" },
 	};
 
+	static readonly Dictionary<string, string> s_OnButton = new Dictionary<string, string>(StringComparer.Ordinal)
+	{
+		// World boss, idle hang, monkey: the monkey's buttons bounce once his rescue has run out.
+		{ "MainUI.button_Monkey", "PlayJumpEffect" },
+		{ "OfficialWelfareResuceMonkeyUI.button_PreGet", "PlayJumpEffect" },
+	};
+
 	// Puts the listed cell scripts on the templates of a screen script on its (blank) prefab, the listed script beside
-	// it, and lays out its lists.
+	// it and on its buttons, and lays out its lists.
 	public static void Put(Component screen)
 	{
 		Type type = screen.GetType();
@@ -69,6 +78,9 @@ public static class ScreenContents
 					slots[i].transform.localPosition = new Vector3(i % (int)rows[0] * rows[1], -(i / (int)rows[0]) * rows[2], 0f);
 			}
 			Component template = field.GetValue(screen) as Component;
+			string onButton;
+			if (template != null && s_OnButton.TryGetValue(type.Name + "." + field.Name, out onButton))
+				((Behaviour)template.gameObject.AddComponent(type.Assembly.GetType(onButton, true))).enabled = false;
 			if (template != null && template.GetType().Name == "TableView")
 				LayOut(template);
 			if (template == null || !s_Cells.TryGetValue(type.Name + "." + field.Name, out cell))

@@ -72,6 +72,149 @@ public class BossTests
 		}
 	}
 
+	[Fact]
+	public void EliteStageIsHungFromTheHangButtonThenEndedAndItsRewardClaimed()
+	{
+		int before = game.Exceptions.Count;
+		// Level 20 opens the hang; the first chapter passed, its first elite stage won (its FarmPrototype row pays 10
+		// silver and 1 will soul a minute).
+		GameState.Player player = Play.Player(game);
+		lock (game.Server.State.Sync)
+		{
+			Play.SetLevel(game, player, 20);
+			PassFirstElite(player);
+			player.VipLevel = 0;
+			player.FarmStageId = 0;
+			player.FarmedTime = 0;
+		}
+		Play.EnterMainCity(game, reload: true);
+		TheGuaJiUI hangUI = OpenHang(10121);
+		Assert.Equal("600/小时", hangUI.LblMoney.text);
+		Play.Answered(game, "startFarmHandler", () => Play.Click(hangUI.BtnGuaJi));
+		HangModule hang = ModuleManager.Instance.GetModule<HangModule>();
+		Assert.True(hang.IsHang);
+		Assert.Equal(10121, hang.HangDungeonPid);
+		long silver, soul;
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(10121, player.FarmStageId);
+			// VIP 0 hangs for 8 hours (TheGuaJiUI); two of them have passed.
+			Assert.Equal(8 * 3600 * 1000L, player.FarmTime);
+			Assert.InRange(player.FarmEndTime - GameState.Now(), 8 * 3600 * 1000L - 60000, 8 * 3600 * 1000L);
+			player.FarmEndTime -= 2 * 3600 * 1000L;
+			silver = player.Silver;
+			soul = player.HeroSoul;
+		}
+
+		// Back in the game two hours later: the hang's screen ends it, and its reward waits.
+		Play.EnterMainCity(game, reload: true);
+		hangUI = OpenHang(10121);
+		Assert.True(ModuleManager.Instance.GetModule<HangModule>().IsHang);
+		Assert.True(game.RunUntil(() => hangUI.BtnGuaJi.isEnabled, 300));
+		Play.Answered(game, "cancelFarmHandler", () => Play.Click(hangUI.BtnGuaJi));
+		ShowItemUI rewardUI = Play.Screen<ShowItemUI>(game, EnumUIType.theShowItemUI);
+		hang = ModuleManager.Instance.GetModule<HangModule>();
+		Assert.Equal(1200, hang.goodsList[0].num);
+		Assert.True(rewardUI.panel_multiReward.gameObject.activeSelf);
+
+		// The double reward asks VIP 3: refused with its message box (offering recharge), nothing sent; then the reward
+		// once.
+		int sent = game.Server.RequestCount("getFarmReward");
+		Play.Click(rewardUI.button_doubleReward);
+		MessageBox box = GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>();
+		Assert.Equal(LanguageManager.Instance.GetText(30222), box.label_Text.text);
+		Assert.Equal(sent, game.Server.RequestCount("getFarmReward"));
+		Play.Click(box.button_Cancle);
+		Play.Answered(game, "getFarmReward", () => Play.Click(rewardUI.button_Reward));
+		Play.Screen<ShowItemUI>(game, EnumUIType.theShowItemUI);
+		Assert.Null(hang.goodsList);
+		Assert.Equal((silver + 1200).ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(silver + 1200, player.Silver);
+			Assert.Equal(soul + 120, player.HeroSoul);
+			Assert.Equal(0, player.FarmStageId);
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	[Fact]
+	public void MonkeyIsRescuedOnHisMountainThenTakenAndHisCloudFromLevel40()
+	{
+		int before = game.Exceptions.Count;
+		// Not rescued yet; level 20 (below the cloud's 40).
+		GameState.Player player = Play.Player(game);
+		lock (game.Server.State.Sync)
+		{
+			Play.SetLevel(game, player, 20);
+			player.RescueOverTime = 0;
+			player.RescueGet = false;
+			player.RescueGetCloud = false;
+		}
+		Play.EnterMainCity(game, reload: true);
+		Assert.True(Play.MainUI().button_Monkey.gameObject.activeSelf);
+		Assert.False(Play.MainUI().button_MonkeyCloud.gameObject.activeSelf);
+
+		// The mountain: the camera moves to the monkey, then his screen opens; the rescue begins.
+		OfficialWelfareResuceMonkeyUI monkeyUI = OpenMountain();
+		Assert.True(monkeyUI.button_Rescue.gameObject.activeSelf);
+		Play.Answered(game, "resuceMonkey", () => Play.Click(monkeyUI.button_Rescue));
+		WuxingshanModule wuxingshan = ModuleManager.Instance.GetModule<WuxingshanModule>();
+		Assert.True(wuxingshan.IsRescue());
+		Assert.False(monkeyUI.button_Rescue.gameObject.activeSelf);
+		Assert.False(monkeyUI.button_PreGet.isEnabled);
+		lock (game.Server.State.Sync)
+		{
+			Assert.InRange(player.RescueOverTime - GameState.Now(), BossHandlers.RescueMilliseconds - 60000, BossHandlers.RescueMilliseconds);
+			// The rescue's time has run out.
+			player.RescueOverTime = GameState.Now() - 1000;
+		}
+
+		// Back on the mountain after it: the monkey is taken, breaks free, and his card leads back to the main city.
+		Play.EnterMainCity(game, reload: true);
+		monkeyUI = OpenMountain();
+		Assert.True(monkeyUI.button_PreGet.isEnabled);
+		Play.Answered(game, "resuceMonkey", () => Play.Click(monkeyUI.button_PreGet));
+		wuxingshan = ModuleManager.Instance.GetModule<WuxingshanModule>();
+		Assert.True(wuxingshan.IsGet());
+		Assert.Contains(ModuleManager.Instance.GetModule<HeroModule>().GetHeroList(), h => h.TemplateId == BossHandlers.Monkey);
+		Assert.True(game.RunUntil(() => monkeyUI.button_Get.gameObject.activeSelf, 600), "no card");
+		Play.Click(monkeyUI.button_Get);
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Play.MainUI() != null && Play.MainUI().State == EnumObjectState.Ready, 1200));
+		MainUI mainUI = Play.MainUI();
+		Assert.False(mainUI.button_Monkey.gameObject.activeSelf);
+		Assert.True(mainUI.button_MonkeyCloud.gameObject.activeSelf);
+
+		// His cloud below level 40: its screen tells the level and only closes, nothing sent.
+		int sent = game.Server.RequestCount("resuceMonkey");
+		Play.Click(mainUI.button_MonkeyCloud);
+		OfficialWelfareJinDouYunUI cloudUI = Play.Screen<OfficialWelfareJinDouYunUI>(game, EnumUIType.theOfficialWelfareJinDouYunUI);
+		Assert.True(cloudUI.panel_LevelTips.gameObject.activeSelf);
+		Assert.False(cloudUI.button_Get.gameObject.activeSelf);
+		Play.Click(cloudUI.button_Confire);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<OfficialWelfareJinDouYunUI>(EnumUIType.theOfficialWelfareJinDouYunUI) == null, 300));
+		Assert.Equal(sent, game.Server.RequestCount("resuceMonkey"));
+
+		// At level 40 the cloud is taken.
+		Play.SetLevel(game, player, 40);
+		mainUI = null;
+		Play.EnterMainCity(game, reload: true);
+		Play.Click(Play.MainUI().button_MonkeyCloud);
+		cloudUI = Play.Screen<OfficialWelfareJinDouYunUI>(game, EnumUIType.theOfficialWelfareJinDouYunUI);
+		Play.Answered(game, "resuceMonkey", () => Play.Click(cloudUI.button_Get));
+		Assert.True(ModuleManager.Instance.GetModule<WuxingshanModule>().IsGetCloud());
+		Assert.False(Play.MainUI().button_MonkeyCloud.gameObject.activeSelf);
+		lock (game.Server.State.Sync)
+		{
+			Assert.True(player.RescueGet);
+			Assert.True(player.RescueGetCloud);
+			Assert.Contains(player.Heroes, h => h.TemplateId == BossHandlers.Monkey);
+			Assert.Contains(player.Treasures, t => t.TemplateId == BossHandlers.Cloud);
+			Play.SetLevel(game, player, 1);
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
 	#region Helpers
 	/// <summary>
 	/// MainUI's campaign button (Xiuxing) and the boss cell of CampaignUI: the boss's screen its answer opens.
@@ -82,6 +225,45 @@ public class BossTests
 		CampaignUI campaign = Play.Screen<CampaignUI>(game, EnumUIType.theCampaignUI);
 		Play.Answered(game, "getBossInfo", () => Play.Click(campaign.panel_List.GetComponentsInChildren<CampaignUICell>()[(int)CampaignType.CampaignType_Boss]));
 		return Play.Screen<T>(game, type);
+	}
+
+	/// <summary>
+	/// The first chapter's stages won with one star, its first elite stage won and the second open, as fights leave them.
+	/// </summary>
+	private static void PassFirstElite(GameState.Player player)
+	{
+		player.Stages.Clear();
+		for (int stage = 10101; stage <= 10103; stage++)
+			player.Stages[stage] = new CampaignHandlers.Stage { StarLevel = 1 };
+		player.Chapters[10111].ActPoint = 3;
+		player.EliteStages = new SortedSet<int> { 10121, 10122 };
+		player.MaxEliteId = 10121;
+	}
+
+	/// <summary>
+	/// MainUI's hang button (the elite tab of PVEUI) and the elite stage's hang button: its hang screen.
+	/// </summary>
+	private TheGuaJiUI OpenHang(int eliteId)
+	{
+		Play.Click(Play.MainUI().button_Hang);
+		Play.Screen<PVEUI>(game, EnumUIType.thePVEUI);
+		string name = PrototypeManager.Instance.GetPrototype<DungeonElitePrototype>(eliteId).Name;
+		PVEUICell cell = null;
+		Assert.True(game.RunUntil(() => (cell = Array.Find(UIManager.Instance.GetUI<PVEUI>(EnumUIType.thePVEUI).panel_FuBenList.GetComponentsInChildren<PVEUICell>(),
+			c => c.panel_Elite.activeSelf && c.label_EliteName.text == name)) != null, 300), "no elite stage " + eliteId);
+		Assert.True(cell.button_Hang.gameObject.activeSelf);
+		Play.Click(cell.button_Hang);
+		return Play.Screen<TheGuaJiUI>(game, EnumUIType.theGuaJiFuBenUI);
+	}
+
+	/// <summary>
+	/// MainUI's monkey button: the mountain's scene, its camera's move, then the monkey's screen.
+	/// </summary>
+	private OfficialWelfareResuceMonkeyUI OpenMountain()
+	{
+		Play.Click(Play.MainUI().button_Monkey);
+		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is WuXingShanScene, 1200), "the mountain did not load");
+		return Play.Screen<OfficialWelfareResuceMonkeyUI>(game, EnumUIType.theOfficialWelfareResuceMonkeyUI);
 	}
 
 	/// <summary>
