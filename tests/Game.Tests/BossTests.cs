@@ -72,6 +72,134 @@ public class BossTests
 		}
 	}
 
+	/// <summary>
+	/// The auto attack (VIP 3) fights in the main city; its hit kills the boss: the run is over for everybody, the
+	/// settlement shows the killer and the prestige given once, the waiting screen names the killer, and the top ten ranks
+	/// the damage of the run (a rival's hit, shown on the battle screen, before the killer's).
+	/// </summary>
+	[Fact]
+	public void BossKilledByAnAutoAttackEndsItsRunWithTheSettlementAndTheTopTenByDamage()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player rival = Play.Player(game, "bossrival");
+		GameState.Player player = Play.Player(game);
+		long prestige;
+		lock (game.Server.State.Sync)
+		{
+			player.VipLevel = 3;
+			prestige = player.Reputation;
+			BossHandlers.WorldBoss running = game.Server.State.Boss;
+			running.Schedule(GameState.Now() - 1000);
+			// The rival dealt 5000; the others left the boss 1 hp.
+			running.Fighters.Add(new BossHandlers.Fighter { Player = rival, Damage = 5000, AttackNum = 1 });
+			running.Hits.Add(new BossHandlers.Hit { Name = rival.NickName, Damage = 5000 });
+			running.Hp = 1;
+		}
+		try
+		{
+			Play.EnterMainCity(game, reload: true);
+			BossBattleUI battleUI;
+			BossModule boss = ModuleManager.Instance.GetModule<BossModule>();
+			using (Heard shown = Heard.Listen("getWorldBossShowList"))
+			{
+				battleUI = OpenBoss<BossBattleUI>(EnumUIType.theBossBattleUI);
+				Assert.True(game.RunUntil(() => shown.Count > 0 && boss.damageList.Count == 0, 600), "the rival's hit was not shown");
+			}
+			Play.Answered(game, "challengeBoss", () => Play.Click(battleUI.button_AutoAttack));
+			Assert.True(Game.Instance.CurrentScene is MainScene);
+			BossAccountUI account = Play.Screen<BossAccountUI>(game, EnumUIType.theBossAccountUI);
+			Assert.True(boss.isOver);
+			Assert.Equal(player.NickName, account.label_LastSkillName.text);
+			Assert.True(account.label_Win.gameObject.activeSelf);
+			Assert.Equal("2", account.label_Prestige.text);
+			lock (game.Server.State.Sync)
+			{
+				Assert.Equal(0, game.Server.State.Boss.Hp);
+				Assert.Equal(player.NickName, game.Server.State.Boss.KillName);
+				Assert.Equal(prestige + 2, player.Reputation);
+			}
+
+			// The settlement is given once: the battle screen's next look shows it again, nothing more given.
+			int looks = game.Server.RequestCount("getWorldBossShowList");
+			Assert.True(game.RunUntil(() => game.Server.RequestCount("getWorldBossShowList") > looks, 600));
+			lock (game.Server.State.Sync)
+				Assert.Equal(prestige + 2, player.Reputation);
+
+			// Back to the campaign: the boss waits for its next start, named by its killer; the top ten by damage.
+			Play.Click(account.button_Back);
+			BossUI bossUI = OpenBoss<BossUI>(EnumUIType.theBossUI);
+			Assert.Equal(player.NickName, bossUI.label_LastSkillName.text);
+			Assert.False(bossUI.button_Begin.isEnabled);
+			Play.Answered(game, "getWorldBossTopTen", () => Play.Click(bossUI.button_Rank));
+			List<TopTenInfo> topTen = ModuleManager.Instance.GetModule<RankingListModule>().GetBossTopIntoList();
+			Assert.Equal(new[] { rival.NickName, player.NickName }, new[] { topTen[0].Name, topTen[1].Name });
+			Assert.Equal(new long[] { 5000, 1 }, new[] { topTen[0].Damage, topTen[1].Damage });
+			Assert.Equal(before, game.Exceptions.Count);
+		}
+		finally
+		{
+			EndBoss();
+			lock (game.Server.State.Sync)
+				player.VipLevel = 0;
+		}
+	}
+
+	/// <summary>
+	/// In the attack's cooldown the revive (gold, 10 more each time) lets the player attack again; a silver inspire raises
+	/// the attack bonus by 5 and waits for its own cooldown: the next one is refused with its tip, nothing sent.
+	/// </summary>
+	[Fact]
+	public void BossBattleScreenRevivesForGoldAndInspiresWithSilverOnceACooldown()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player player = Play.Player(game);
+		lock (game.Server.State.Sync)
+		{
+			// Gold for a revive, silver for two inspires; an attack made a moment ago.
+			player.Gold = 10;
+			player.Silver = 2000;
+			game.Server.State.Boss.Schedule(GameState.Now() - 1000);
+			game.Server.State.Boss.Fighters.Add(new BossHandlers.Fighter { Player = player, Damage = 100, AttackNum = 1, NextAttackTime = GameState.Now() + 60000 });
+		}
+		try
+		{
+			Play.EnterMainCity(game, reload: true);
+			BossBattleUI battleUI = OpenBoss<BossBattleUI>(EnumUIType.theBossBattleUI);
+			BossModule boss = ModuleManager.Instance.GetModule<BossModule>();
+			Assert.True(battleUI.button_Relive.isEnabled);
+			Assert.Equal("10", battleUI.label_ReliveCost.text);
+			Play.Answered(game, "worldBossRevive", () => Play.Click(battleUI.button_Relive));
+			Assert.Equal(1, boss.bossUnLockData.reviveNum);
+			// The attack's cooldown ends now (the client's clock may lag the stand-in's by the answer's way).
+			Assert.True(game.RunUntil(() => !battleUI.button_Relive.isEnabled, 300));
+			Assert.Equal("20", battleUI.label_ReliveCost.text);
+			Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
+
+			Play.Answered(game, "inspire", () => Play.Click(battleUI.button_InspireSilver));
+			Assert.Equal(LanguageManager.Instance.GetText(30044), Play.Tip());
+			Assert.Equal(5f, boss.attackBouns);
+			Assert.Equal("5", battleUI.label_AttackBounsLayer.text);
+			int sent = game.Server.RequestCount("inspire");
+			Play.Click(battleUI.button_InspireSilver);
+			Assert.Equal(LanguageManager.Instance.GetText(30078), Play.Tip());
+			Assert.Equal(sent, game.Server.RequestCount("inspire"));
+			lock (game.Server.State.Sync)
+			{
+				BossHandlers.Fighter fighter = game.Server.State.Boss.Fighters.Find(f => f.Player == player);
+				Assert.Equal(1, fighter.ReviveNum);
+				Assert.Equal(1, fighter.InspireNum);
+				Assert.True(fighter.NextAttackTime <= GameState.Now());
+				Assert.Equal(0, player.Gold);
+				Assert.Equal(1000, player.Silver);
+			}
+			Assert.Equal(before, game.Exceptions.Count);
+		}
+		finally
+		{
+			EndBoss();
+		}
+	}
+
 	[Fact]
 	public void EliteStageIsHungFromTheHangButtonThenEndedAndItsRewardClaimed()
 	{
@@ -136,6 +264,62 @@ public class BossTests
 			Assert.Equal(0, player.FarmStageId);
 		}
 		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	/// <summary>
+	/// A hang whose time runs out while the player plays: the stage's hang button turns to its reward, which the stand-in
+	/// counts for the whole time; at VIP 5 it is claimed three times over for gold by the hour.
+	/// </summary>
+	[Fact]
+	public void HangRunOutWhilePlayingIsClaimedThreeTimesOverForGold()
+	{
+		int before = game.Exceptions.Count;
+		GameState.Player player = Play.Player(game);
+		long silver, end;
+		lock (game.Server.State.Sync)
+		{
+			Play.SetLevel(game, player, 20);
+			PassFirstElite(player);
+			// VIP 5 hangs 12 hours; this hang ends in two seconds. Gold for the triple claim (20 an hour).
+			player.VipLevel = 5;
+			player.Gold = 240;
+			player.FarmStageId = 10121;
+			player.FarmTime = 12 * 3600 * 1000L;
+			end = player.FarmEndTime = GameState.Now() + 2000;
+			player.FarmedTime = 0;
+			silver = player.Silver;
+		}
+		try
+		{
+			Play.EnterMainCity(game, reload: true);
+			HangModule hang = ModuleManager.Instance.GetModule<HangModule>();
+			Assert.True(hang.IsHang);
+			// The game's frames run faster than the clock: the client's countdown ends first, the stand-in's time after.
+			Assert.True(game.RunUntil(() => hang.isTimeComplete && GameState.Now() > end, 3000), "the hang did not run out");
+			Play.Click(Play.MainUI().button_Hang);
+			Play.Screen<PVEUI>(game, EnumUIType.thePVEUI);
+			PVEUICell cell = null;
+			Assert.True(game.RunUntil(() => (cell = EliteCell(10121)) != null, 300));
+			Assert.Equal("可领取", cell.label_HangTime.text);
+			Play.Answered(game, "getFarmHandler", () => Play.Click(cell.button_Hang));
+			ShowItemUI rewardUI = Play.Screen<ShowItemUI>(game, EnumUIType.theShowItemUI);
+			Assert.Equal(12 * 60 * 10, ModuleManager.Instance.GetModule<HangModule>().goodsList[0].num);
+			Assert.Equal("240", rewardUI.lable_tripleCost.text);
+			Play.Answered(game, "getFarmReward", () => Play.Click(rewardUI.button_tripleReward));
+			Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
+			lock (game.Server.State.Sync)
+			{
+				Assert.Equal(silver + 3 * 12 * 60 * 10, player.Silver);
+				Assert.Equal(0, player.Gold);
+				Assert.Equal(0, player.FarmStageId);
+			}
+			Assert.Equal(before, game.Exceptions.Count);
+		}
+		finally
+		{
+			lock (game.Server.State.Sync)
+				player.VipLevel = 0;
+		}
 	}
 
 	[Fact]
@@ -247,13 +431,18 @@ public class BossTests
 	{
 		Play.Click(Play.MainUI().button_Hang);
 		Play.Screen<PVEUI>(game, EnumUIType.thePVEUI);
-		string name = PrototypeManager.Instance.GetPrototype<DungeonElitePrototype>(eliteId).Name;
 		PVEUICell cell = null;
-		Assert.True(game.RunUntil(() => (cell = Array.Find(UIManager.Instance.GetUI<PVEUI>(EnumUIType.thePVEUI).panel_FuBenList.GetComponentsInChildren<PVEUICell>(),
-			c => c.panel_Elite.activeSelf && c.label_EliteName.text == name)) != null, 300), "no elite stage " + eliteId);
+		Assert.True(game.RunUntil(() => (cell = EliteCell(eliteId)) != null, 300), "no elite stage " + eliteId);
 		Assert.True(cell.button_Hang.gameObject.activeSelf);
 		Play.Click(cell.button_Hang);
 		return Play.Screen<TheGuaJiUI>(game, EnumUIType.theGuaJiFuBenUI);
+	}
+
+	private static PVEUICell EliteCell(int eliteId)
+	{
+		string name = PrototypeManager.Instance.GetPrototype<DungeonElitePrototype>(eliteId).Name;
+		return Array.Find(UIManager.Instance.GetUI<PVEUI>(EnumUIType.thePVEUI).panel_FuBenList.GetComponentsInChildren<PVEUICell>(),
+			c => c.panel_Elite.activeSelf && c.label_EliteName.text == name);
 	}
 
 	/// <summary>
