@@ -30,11 +30,12 @@ public class BossScene : FastEndBattleScene
     }
 
     /// <summary>
-    /// Back to the main city with the boss screen open.
+    /// The boss battle's end screen with the damage the hero camp dealt; its back button returns to the main city with
+    /// the boss screen open.
     /// </summary>
     public override void battleEnd(bool isSuccess)
     {
-        Game.Instance.ChangeScene(3, EnumUIType.theBossBattleUI, new object[0]);
+        UIManager.Instance.OpenMutexUI(true, EnumUIType.theBossRewardUI, battleDataManager.allDamages[(int)EnumCampType.EnumHeroCamp]);
         base.battleEnd(isSuccess);
     }
 

@@ -23,7 +23,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				// No clip has no name: null, as the engine answers for a clip it lacks.
+				// A clip without a name: null, as the engine answers for a clip it does not hold.
 				if (name == null)
 					return null;
 				AnimationState state;

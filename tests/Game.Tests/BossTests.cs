@@ -37,18 +37,21 @@ public class BossTests
 			BossModule boss = ModuleManager.Instance.GetModule<BossModule>();
 			Assert.Equal(2000000, boss.bossUnLockData.bossHp);
 
-			// An attack: the boss's battle, skipped to its end, back to the battle screen with the damage dealt.
+			// An attack: the boss's battle, skipped to its end, its damage on the end screen, back to the battle screen.
 			Play.Answered(game, "challengeBoss", () =>
 			{
 				Play.Click(battleUI.button_Attack);
 				Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is BossScene, 1200), "the battle did not load");
 			});
 			SkipToTheEnd((BattleScene)Game.Instance.CurrentScene);
-			battleUI = Play.Screen<BossBattleUI>(game, EnumUIType.theBossBattleUI);
-			Assert.True(Game.Instance.CurrentScene is MainScene);
+			BossRewardUI rewardUI = Play.Screen<BossRewardUI>(game, EnumUIType.theBossRewardUI);
 			boss = ModuleManager.Instance.GetModule<BossModule>();
 			long damage = boss.bossUnLockData.damage;
 			Assert.True(damage > 0);
+			Assert.Equal(damage.ToString(), rewardUI.label_Damage.text);
+			Play.Click(rewardUI.button_Back);
+			battleUI = Play.Screen<BossBattleUI>(game, EnumUIType.theBossBattleUI);
+			Assert.True(Game.Instance.CurrentScene is MainScene);
 			Assert.Equal(2000000 - damage, boss.bossUnLockData.bossHp);
 			Assert.Equal(1, boss.bossUnLockData.attackNum);
 			Assert.Equal(damage.ToString(), battleUI.label_Damage.text);
