@@ -1,8 +1,9 @@
 /// <summary>
-/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// What PVEBuyVitalityUI sells: the value is the ItemShopPrototype row it buys (OnLoadData: 10258 stamina, 10259
+/// energy) and counts as bought (ShopModule.buyItemsDic).
 /// </summary>
 public enum PVEBuyVitalityType
 {
-    Energy,
-    Vitatly,
+    Energy = 10259,
+    Vitatly = 10258,
 }

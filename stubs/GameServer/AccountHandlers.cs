@@ -362,8 +362,8 @@ namespace GameServerStandIn
 			answer["petEntity"] = PetHandlers.PetEntity(server.Tables, player);
 			answer["heroManualsEntity"] = HeroHandlers.HeroManualsEntity(server.Tables, player);
 			// ArenaModule
-			answer["luckRankList"] = new JsonObject { ["nextRankList"] = new JsonArray(), ["lastRankList"] = new JsonArray() };
-			answer["arenaShop"] = new JsonObject { ["shopList"] = new JsonArray() };
+			answer["luckRankList"] = ArenaHandlers.LuckRankList(server.Tables, state, player);
+			answer["arenaShop"] = ArenaHandlers.ArenaShop(server.Tables, player);
 			// DestinyModule
 			answer["leadDesitnyEntity"] = HeroHandlers.DestinyEntity(server.Tables, player);
 			// ShopModule.LoadShopBuyHeroData: the draws made and when the free ones are due.

@@ -171,6 +171,19 @@ namespace GameServerStandIn
 			public SortedDictionary<int, int> PetShards = new SortedDictionary<int, int>();
 			// Tower (TowerHandlers)
 			// Arena and tournament (ArenaHandlers)
+			// Arena shop rows bought (row pid -> count): those of a daily limit on the day ArenaShopDay (days since 1970,
+			// UTC), those of a lifelong limit.
+			public Dictionary<int, int> ArenaDayBuys = new Dictionary<int, int>();
+			public long ArenaShopDay;
+			public Dictionary<int, int> ArenaBuys = new Dictionary<int, int>();
+			// Tournament: points, honour to spend, fights left on the day PkDay (days since 1970, UTC), the honour shop's
+			// exchanges (row pid -> count in the row's period), the players who beat this one and were not beaten back.
+			public int PkPoints;
+			public long PkHonour;
+			public int PkNum;
+			public long PkDay;
+			public SortedDictionary<int, int> PkExchanges = new SortedDictionary<int, int>();
+			public List<Player> PkLostTo = new List<Player>();
 			// Snatch and avoiding war (SnatchHandlers)
 			// World boss, idle hang, monkey (BossHandlers)
 			// The monkey's rescue (WuxingshanModule.rescueSunEntity): when it ends (ms, 0 not begun), the monkey and
@@ -317,6 +330,8 @@ namespace GameServerStandIn
 		// Pets, battle souls, divination (PetHandlers)
 		// Tower (TowerHandlers)
 		// Arena and tournament (ArenaHandlers)
+		// The arena's ladder: every character, best rank first (a player's rank counts those of its server before it).
+		public readonly List<Player> ArenaLadder = new List<Player>();
 		// Snatch and avoiding war (SnatchHandlers)
 		// World boss, idle hang, monkey (BossHandlers)
 		// Friends, chat, mail (SocialHandlers)

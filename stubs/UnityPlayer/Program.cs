@@ -76,6 +76,16 @@ public static class Program
 		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Select", p => p.AddComponent(s_Game.GetType("BattleTeamUISelect", true)));
 		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Control", FillTeamControl);
 		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Partner", p => p.AddComponent(s_Game.GetType("BattleTeamUIPartner", true)));
+		// Another player's team screen's parts (BattleOtherTeamUI), each with its script.
+		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Select_1", p => p.AddComponent(s_Game.GetType("BattleOtherTeamUISelect", true)));
+		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Control_01", FillOtherTeamControl);
+		Resources.RegisterPrefab("Prefabs/UI/Control/TheTeamUI_Partner_01", p => p.AddComponent(s_Game.GetType("BattleOtherTeamUIPartner", true)));
+		// The tournament's honour shop cell (TournamentUI), with the bag check that it gets from itself.
+		Resources.RegisterPrefab("Prefabs/UI/Control/TheBiWuDuiHuanCell", p =>
+		{
+			p.AddComponent(s_Game.GetType("TournamnetExchangeCell", true));
+			p.AddComponent(s_Game.GetType("BagCheckFull", true));
+		});
 		// The screens, each with its script.
 		ScreenPrefabs.Register(s_Game);
 
@@ -209,6 +219,24 @@ public static class Program
 		Shorten(script, "sprite_BaowuJinglian", 2);
 		Array buttons = (Array)script.GetType().GetField("button_Equips").GetValue(script);
 		Array names = (Array)script.GetType().GetField("label_EquipsName").GetValue(script);
+		for (int i = 0; i < 6; i++)
+		{
+			((Component)buttons.GetValue(i)).gameObject.name = "Button_" + (1000101 + i);
+			((Component)names.GetValue(i)).gameObject.name = "Label_EquipName_" + (1000101 + i);
+		}
+	}
+
+	// BattleOtherTeamUIControl as its prefab holds it: the six equipment slots as BattleTeamUIControl's (FillTeamControl).
+	static void FillOtherTeamControl(GameObject control)
+	{
+		Component script = control.AddComponent(s_Game.GetType("BattleOtherTeamUIControl", true));
+		foreach (string field in new[] { "Button_Equips", "Sprite_EquipsBackIcon", "Sprite_EquipsIcon", "Label_EquipsName",
+			"Label_EquipsLevel", "Sprite_EquipsLevelBack", "Animation_EquipSuit", "label_FriendShip" })
+			Shorten(script, field, 6);
+		Shorten(script, "label_BaowuJinglian", 2);
+		Shorten(script, "sprite_BaowuJinglian", 2);
+		Array buttons = (Array)script.GetType().GetField("Button_Equips").GetValue(script);
+		Array names = (Array)script.GetType().GetField("Label_EquipsName").GetValue(script);
 		for (int i = 0; i < 6; i++)
 		{
 			((Component)buttons.GetValue(i)).gameObject.name = "Button_" + (1000101 + i);

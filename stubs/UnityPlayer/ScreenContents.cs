@@ -6,6 +6,8 @@
 // - A list (TableView) has its row height and its drag panel's clip set on the prefab; zero, no row is made. Each list
 //   gets rows 100 high and TableView's own default clip (640 x 800 below its top left corner).
 // - Slots that the code tells apart by where they stand (a drop on one) are laid out in rows. Listed by script and field.
+// - A few cells' fields point at objects of their screen's own (the prefab links them). Listed by screen script, cells
+//   field and cell field.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -44,6 +46,15 @@ public static class ScreenContents
 		{ "BattleTeamUIBuzhen.button_Hero", new[] { 3f, 100f, 120f } },
 	};
 
+	// Cells' fields that the prefab points at the screen's own objects (screen script.cells field.cell field: the screen's
+	// fields, one a cell).
+	static readonly Dictionary<string, string[]> s_Links = new Dictionary<string, string[]>(StringComparer.Ordinal)
+	{
+		// Tournament: a fight cell's attack plays on the model of its slot (the first child of PlayerContainer), which
+		// TournamentUI puts under position1..3.
+		{ "TournamentUI.FightCells.PlayerContainer", new[] { "position1", "position2", "position3" } },
+	};
+
 	static readonly Dictionary<string, string> s_Beside = new Dictionary<string, string>(StringComparer.Ordinal)
 	{
 		// The strengthen effect (EquipUpUI gets it from its own transform).
@@ -76,6 +87,19 @@ public static class ScreenContents
 			GameObject holder = template.gameObject;
 			UnityEngine.Object.DestroyImmediate(template);
 			field.SetValue(screen, holder.AddComponent(type.Assembly.GetType(cell, true)));
+		}
+		foreach (KeyValuePair<string, string[]> link in s_Links)
+		{
+			string[] path = link.Key.Split('.');
+			if (path[0] != type.Name)
+				continue;
+			Array cells = (Array)type.GetField(path[1]).GetValue(screen);
+			for (int i = 0; i < link.Value.Length; i++)
+			{
+				Component cell = (Component)cells.GetValue(i);
+				GameObject target = (GameObject)type.GetField(link.Value[i]).GetValue(screen);
+				cell.GetType().GetField(path[2]).SetValue(cell, target.transform);
+			}
 		}
 		string beside;
 		if (s_Beside.TryGetValue(type.Name, out beside))
