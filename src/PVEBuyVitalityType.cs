@@ -1,9 +1,9 @@
 /// <summary>
-/// What PVEBuyVitalityUI sells: the value is the ItemShopPrototype row it buys (OnLoadData: 10258 stamina, 10259
-/// energy) and counts as bought (ShopModule.buyItemsDic).
+/// What PVEBuyVitalityUI sells: the value is the prop's id, as the screen counts, shows, uses and buys it (the goods of
+/// the shop's rows 10259 energy and 10258 stamina, which it reads for the price).
 /// </summary>
 public enum PVEBuyVitalityType
 {
-    Energy = 10259,
-    Vitatly = 10258,
+    Energy = 10170002,
+    Vitatly = 10170001,
 }
