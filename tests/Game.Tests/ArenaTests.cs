@@ -256,14 +256,14 @@ public class ArenaTests
 		Play.Click(rankUI.Btn_Close);
 		Play.Click(tournamentUI.button_Treasure);
 		TournamentRewardUI rewardUI = Play.Screen<TournamentRewardUI>(game, EnumUIType.theTournamentRewardUI);
-		Assert.Equal("1", rewardUI.Gd_List.GetComponentsInChildren<TournamentRewardCell>()[0].Go_Reward[0].transform.Find("num").GetComponent<UILabel>().text);
+		Assert.Equal("1", First<TournamentRewardCell>(rewardUI.Gd_List).Go_Reward[0].transform.Find("num").GetComponent<UILabel>().text);
 		Play.Click(rewardUI.Btn_Close);
 
 		// The honour shop: the goods of 10 honour bought; a second time refused for want of honour.
 		Play.Answered(game, "PkGetRevengeList", () => Play.Click(tournamentUI.button_Chouren));
 		Play.Click(tournamentUI.button_Duihuan);
 		TournamnetExchangeCell shopCell = null;
-		Assert.True(game.RunUntil(() => (shopCell = tournamentUI.Gd_Exchange.GetComponentInChildren<TournamnetExchangeCell>()) != null, 600));
+		Assert.True(game.RunUntil(() => (shopCell = First<TournamnetExchangeCell>(tournamentUI.Gd_Exchange)) != null, 600));
 		Play.Answered(game, "PkExchangePrize", () => Play.Click(shopCell.Btn_Exchange));
 		Assert.Equal(new[] { "0", "4" }, new[] { tournamentUI.Lbl_Honour.text, shopCell.Lbl_DayNum.text });
 		lock (game.Server.State.Sync)
@@ -282,10 +282,9 @@ public class ArenaTests
 		}
 		Play.EnterMainCity(game, "pkRival");
 		tournamentUI = OpenTournament();
-		tournament = ModuleManager.Instance.GetModule<TournamentModule>();
 		Play.Answered(game, "PkGetRevengeList", () => Play.Click(tournamentUI.button_Chouren));
 		TournamentBitchCell revenge = null;
-		Assert.True(game.RunUntil(() => (revenge = tournamentUI.Gd_Bitch.GetComponentInChildren<TournamentBitchCell>()) != null, 600));
+		Assert.True(game.RunUntil(() => (revenge = First<TournamentBitchCell>(tournamentUI.Gd_Bitch)) != null, 600));
 		Assert.Equal("player1", revenge.Lbl_Name.text);
 		sent = game.Server.RequestCount("SendPkAsk");
 		Play.Click(revenge.Btn_KickAss);
@@ -369,6 +368,15 @@ public class ArenaTests
 				return cell;
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// The first cell of the kind under the list, or null.
+	/// </summary>
+	private static T First<T>(Component list) where T : Component
+	{
+		T[] cells = list.GetComponentsInChildren<T>();
+		return cells.Length > 0 ? cells[0] : null;
 	}
 
 	/// <summary>
