@@ -31,21 +31,22 @@ public class ArenaTests
 		GameState.Player rival = Play.Player(game, "arenaRival");
 		GameState.Player player = Play.Player(game);
 		Play.SetLevel(game, player, 30);
-		int items;
+		int items, pills;
 		long silver;
 		lock (game.Server.State.Sync)
 		{
-			// The rival second on the ladder, the player third; full energy, no prestige yet.
+			// The rival second on the ladder, the player third; full energy, 40 prestige.
 			List<GameState.Player> ladder = game.Server.State.ArenaLadder;
 			ladder.Remove(first);
 			ladder.Remove(rival);
 			ladder.Remove(player);
 			ladder.InsertRange(0, new[] { first, rival, player });
 			player.Energy = player.MaxEnergy;
-			player.Reputation = 0;
+			player.Reputation = 40;
 			player.ArenaBuys.Clear();
 			player.ArenaDayBuys.Clear();
 			player.Items.TryGetValue(10170001, out items);
+			player.Items.TryGetValue(10170002, out pills);
 			silver = player.Silver;
 		}
 		Play.EnterMainCity(game, reload: true);
@@ -69,7 +70,7 @@ public class ArenaTests
 		Assert.Equal("2000", win.lable_SilverCoin.text);
 		lock (game.Server.State.Sync)
 		{
-			Assert.Equal(new long[] { 30, 2000 + silver, 1 }, new long[] { player.Reputation, player.Silver, player.Items[10170001] - items });
+			Assert.Equal(new long[] { 70, 2000 + silver, 1 }, new long[] { player.Reputation, player.Silver, player.Items[10170001] - items });
 			Assert.Equal(1, game.Server.State.ArenaLadder.IndexOf(player));
 			Assert.Equal(2, game.Server.State.ArenaLadder.IndexOf(rival));
 			Assert.Contains(rival.Mails, m => m.MailType == SocialHandlers.MailFightReport && m.SendPlayerId == SocialHandlers.PlayerId(player));
@@ -86,14 +87,20 @@ public class ArenaTests
 		Assert.Equal(2, arena.ranking);
 		Assert.Equal(new[] { "arenaFirst", "player1", "arenaRival" }, Names(arena.GetCompetitiveList(), 3));
 
-		// The shop: the goods of 20 prestige bought (a lifelong limit of one: its cell goes); those of 500 refused.
+		// The shop: the goods of 20 prestige bought (a lifelong limit of one: its cell goes); two of those of 10 (five a
+		// day) through the batch window, three left today; those of 500 refused.
 		Play.Click(arenaUI.checkbox_Exchange);
 		Assert.True(game.RunUntil(() => ShopCell(arenaUI, "500") != null, 600), "no shop");
 		Play.Answered(game, "ExchangeArenaGoods", () => Play.Click(() => ShopCell(arenaUI, "20").button_Exchange));
 		Assert.True(game.RunUntil(() => ShopCell(arenaUI, "500") != null && ShopCell(arenaUI, "20") == null, 600), "the shop was not rebuilt");
-		Assert.Equal("10", arenaUI.lable_ExchangeReputation.text);
+		Assert.Equal("50", arenaUI.lable_ExchangeReputation.text);
+		Play.Click(ShopCell(arenaUI, "10").button_Exchange);
+		BatchExchangeItemUI batch = Play.Screen<BatchExchangeItemUI>(game, EnumUIType.theBatchExchangeUI);
+		Play.Click(batch.button_Add);
+		Play.Answered(game, "ExchangeArenaGoods", () => Play.Click(batch.button_Confire));
+		Assert.Equal(new[] { "30", "3" }, new[] { arenaUI.lable_ExchangeReputation.text, ShopCell(arenaUI, "10").lable_EverydayTime.text });
 		lock (game.Server.State.Sync)
-			Assert.Equal(new long[] { 10, 2 }, new long[] { player.Reputation, player.Items[10170001] - items });
+			Assert.Equal(new long[] { 30, 2, 4 }, new long[] { player.Reputation, player.Items[10170001] - items, player.Items[10170002] - pills });
 		int sent = game.Server.RequestCount("ExchangeArenaGoods");
 		Play.Click(ShopCell(arenaUI, "500").button_Exchange);
 		Assert.Equal(LanguageManager.Instance.GetText(30064), Play.Tip());
