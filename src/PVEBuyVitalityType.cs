@@ -1,8 +1,9 @@
 /// <summary>
-/// Values as the callers use them; nothing ties them to fixed numbers, so they are numbered in order.
+/// What PVEBuyVitalityUI sells: the value is the prop's id, as the screen counts, shows, uses and buys it (the goods of
+/// the shop's rows 10259 energy and 10258 stamina, which it reads for the price).
 /// </summary>
 public enum PVEBuyVitalityType
 {
-    Energy,
-    Vitatly,
+    Energy = 10170002,
+    Vitatly = 10170001,
 }
