@@ -271,30 +271,11 @@ namespace GameServerStandIn
 			List<KeyValuePair<int, int>> goods = new List<KeyValuePair<int, int>>();
 			foreach (Dictionary<string, string> row in server.Tables.Rows("ArenaShopPrototype"))
 			{
-				List<KeyValuePair<int, int>> pairs = Pairs(row, "itemID");
+				List<KeyValuePair<int, int>> pairs = GameTables.Pairs(row, "itemID");
 				if (pairs.Count > 0 && goods.Count < count)
 					goods.Add(pairs[0]);
 			}
 			return goods;
-		}
-
-		/// <summary>
-		/// A column of "id=num" pairs, comma separated (BasePrototype.GetPrototypeDictionary).
-		/// </summary>
-		private static List<KeyValuePair<int, int>> Pairs(Dictionary<string, string> row, string column)
-		{
-			List<KeyValuePair<int, int>> pairs = new List<KeyValuePair<int, int>>();
-			string text;
-			if (row == null || !row.TryGetValue(column, out text))
-				return pairs;
-			foreach (string pair in text.Split(','))
-			{
-				string[] idNum = pair.Split('=');
-				int id, num;
-				if (idNum.Length >= 2 && int.TryParse(idNum[0], out id) && int.TryParse(idNum[1], out num))
-					pairs.Add(new KeyValuePair<int, int>(id, num));
-			}
-			return pairs;
 		}
 
 		/// <summary>
@@ -315,7 +296,7 @@ namespace GameServerStandIn
 		/// </summary>
 		private static int ShopLeft(GameState.Player player, Dictionary<string, string> row)
 		{
-			List<KeyValuePair<int, int>> limit = Pairs(row, "amountLimit");
+			List<KeyValuePair<int, int>> limit = GameTables.Pairs(row, "amountLimit");
 			if (limit.Count == 0)
 				return 0;
 			int pid = Column(row, "pid");
@@ -333,7 +314,7 @@ namespace GameServerStandIn
 			JsonArray shopList = new JsonArray();
 			foreach (Dictionary<string, string> row in tables.Rows("ArenaShopPrototype"))
 			{
-				if (Pairs(row, "itemID").Count > 0)
+				if (GameTables.Pairs(row, "itemID").Count > 0)
 					shopList.Add(new JsonObject { ["pid"] = Column(row, "pid"), ["num"] = ShopLeft(player, row) });
 			}
 			return new JsonObject { ["shopList"] = shopList };
@@ -350,7 +331,7 @@ namespace GameServerStandIn
 			foreach (Dictionary<string, string> row in tables.Rows("ArenaLuckyRewardPrototype"))
 			{
 				int rank = Column(row, "rank");
-				List<KeyValuePair<int, int>> reward = Pairs(row, "reward");
+				List<KeyValuePair<int, int>> reward = GameTables.Pairs(row, "reward");
 				JsonObject entry = new JsonObject { ["rank"] = rank, ["gold"] = reward.Count > 0 ? reward[0].Value : 0 };
 				if (rank >= 1 && rank <= ladder.Count)
 					entry["name"] = ladder[rank - 1].NickName;
@@ -372,8 +353,8 @@ namespace GameServerStandIn
 			int pid = (int)AccountHandlers.Number(request.Data, "pid", 0);
 			int num = (int)AccountHandlers.Number(request.Data, "num", 0);
 			Dictionary<string, string> row = server.Tables.Row("ArenaShopPrototype", pid);
-			List<KeyValuePair<int, int>> goods = Pairs(row, "itemID");
-			List<KeyValuePair<int, int>> price = Pairs(row, "price");
+			List<KeyValuePair<int, int>> goods = GameTables.Pairs(row, "itemID");
+			List<KeyValuePair<int, int>> price = GameTables.Pairs(row, "price");
 			if (goods.Count == 0 || num <= 0)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "ExchangeArenaGoods: no goods " + pid);
 			if (TaskHandlers.MajorLevel(player) < Column(row, "lvLimit"))
@@ -395,7 +376,7 @@ namespace GameServerStandIn
 				GameGoods.Give(player, item.Key, (long)item.Value * num, itemMap);
 				showMap.Add(new JsonObject { ["pid"] = item.Key, ["num"] = item.Value * num });
 			}
-			Dictionary<int, int> buys = Pairs(row, "amountLimit")[0].Key == LimitDaily ? player.ArenaDayBuys : player.ArenaBuys;
+			Dictionary<int, int> buys = GameTables.Pairs(row, "amountLimit")[0].Key == LimitDaily ? player.ArenaDayBuys : player.ArenaBuys;
 			int bought;
 			buys.TryGetValue(pid, out bought);
 			buys[pid] = bought + num;
@@ -633,7 +614,7 @@ namespace GameServerStandIn
 			int pid = (int)AccountHandlers.Number(request.Data, "pid", 0);
 			int num = (int)AccountHandlers.Number(request.Data, "num", 0);
 			Dictionary<string, string> row = server.Tables.Row("TournamentShopPrototype", pid);
-			List<KeyValuePair<int, int>> goods = Pairs(row, "itemID");
+			List<KeyValuePair<int, int>> goods = GameTables.Pairs(row, "itemID");
 			if (goods.Count == 0 || num <= 0)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "PkExchangePrize: no goods " + pid);
 			if (TaskHandlers.MajorLevel(player) < Column(row, "level"))
@@ -645,7 +626,7 @@ namespace GameServerStandIn
 			row.TryGetValue("times", out times);
 			if (times == null || exchanged + num > int.Parse(times.Split('=')[1]))
 				return AccountHandlers.Error(ErrorLimitReached, "PkExchangePrize: no more " + pid + " to exchange");
-			long cost = (long)Pairs(row, "cost")[0].Value * num;
+			long cost = (long)GameTables.Pairs(row, "cost")[0].Value * num;
 			if (player.PkHonour < cost)
 				return AccountHandlers.Error(ErrorNotEnough, "PkExchangePrize: too little honour");
 			JsonObject itemMap = new JsonObject();
