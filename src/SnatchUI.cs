@@ -136,7 +136,7 @@ public class SnatchUI : BaseUI
             // 加载服务器端的碎片数据
             snatchModule.LoadServerSource(content);
             // 刷新UI
-            SwitchTag(curSnatchSelect);
+            RefreshUIList(curSelectTag);
         }
     }
 
@@ -173,9 +173,7 @@ public class SnatchUI : BaseUI
     /// <param name="tag"></param>
     private void SwitchTag(SantchSelect_Tag tag)
     {
-        // Runs only when the tab actually changes. The first shard-list response finds
-        // curSelectTag already at the default, so the list is built later by InitMoveToTarget
-        // rather than here.
+        // Runs only when the tab actually changes.
         if (curSelectTag != tag)
         {
             // A new tab starts with the icon strip at its original drag position and the shard

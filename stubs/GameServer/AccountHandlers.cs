@@ -373,7 +373,7 @@ namespace GameServerStandIn
 			// LoginData.LoadPlayerInfoData
 			answer["playerEntity"] = PlayerEntity(player);
 			// PlayerEffectModule
-			answer["playerEffectEntity"] = new JsonObject { ["effectMap"] = new JsonArray() };
+			answer["playerEffectEntity"] = SnatchHandlers.PlayerEffectEntity(player);
 			// LimitLevelsToBuyModule, LimitLevelsToBuyVipModule
 			answer["actLimitRewardMapEntity"] = ShopHandlers.ActLimitRewardMapEntity(player);
 			return answer;

@@ -311,19 +311,28 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The major hero's experience from a won fight: ten a level of it (what BattleOverWinUI shows), levels gained
-		/// as MajorExpPrototype's exp is reached; the itemMap's expInfo.
+		/// The major hero's experience from a won fight: ten a level of it (what BattleOverWinUI shows).
 		/// </summary>
 		private void GiveFightExperience(GameState.Player player, int fights, JsonObject itemMap)
+		{
+			GameState.Hero major = player.Heroes.Find(h => h.HeroId == player.MajorHeroId);
+			if (major != null)
+				GiveExperience(server.Tables, player, major.Level * 10 * fights, itemMap);
+		}
+
+		/// <summary>
+		/// Experience for the major hero, levels gained as MajorExpPrototype's exp is reached; the itemMap's expInfo.
+		/// </summary>
+		internal static void GiveExperience(GameTables tables, GameState.Player player, int exp, JsonObject itemMap)
 		{
 			GameState.Hero major = player.Heroes.Find(h => h.HeroId == player.MajorHeroId);
 			if (major == null)
 				return;
 			int level = major.Level;
-			major.Exp += major.Level * 10 * fights;
+			major.Exp += exp;
 			Dictionary<string, string> row;
-			while ((row = server.Tables.Row("MajorExpPrototype", 10471000 + major.Level)) != null && major.Exp >= int.Parse(row["exp"])
-				&& server.Tables.Row("MajorExpPrototype", 10471000 + major.Level + 1) != null)
+			while ((row = tables.Row("MajorExpPrototype", 10471000 + major.Level)) != null && major.Exp >= int.Parse(row["exp"])
+				&& tables.Row("MajorExpPrototype", 10471000 + major.Level + 1) != null)
 				major.Level++;
 			itemMap["expInfo"] = new JsonObject { ["exp"] = major.Exp, ["level"] = major.Level, ["levelUp"] = major.Level > level };
 		}

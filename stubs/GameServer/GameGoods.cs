@@ -81,7 +81,8 @@ namespace GameServerStandIn
 				case 1022:
 					return Stack(player.EquipmentShards, id, num, itemMap, "equipShardList", "shardID");
 				case 1023:
-					return Stack(player.TreasureShards, id, num, itemMap, "addTalismanShardList", "shardID");
+					// SnatchModule.AddTestDebris adds the entry's num to the shards held: the entry is the change.
+					return Stack(player.TreasureShards, id, num, itemMap, "addTalismanShardList", "shardID", true);
 				case 1024:
 					return Stack(player.PetShards, id, num, itemMap, "petShardList", "shardID");
 				default:
@@ -137,9 +138,11 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// A stack's new count, as the filtration classes read it ({key: id, num: count}; 0 removes the stack).
+		/// A stack's new count, as the filtration classes read it ({key: id, num: count}; 0 removes the stack), or with
+		/// byChange what the answer changed of it.
 		/// </summary>
-		private static bool Stack(SortedDictionary<int, int> stacks, int id, long num, JsonObject itemMap, string block, string key)
+		private static bool Stack(SortedDictionary<int, int> stacks, int id, long num, JsonObject itemMap, string block, string key,
+			bool byChange = false)
 		{
 			int held;
 			stacks.TryGetValue(id, out held);
@@ -150,13 +153,18 @@ namespace GameServerStandIn
 				stacks.Remove(id);
 			else
 				stacks[id] = now;
+			long shown = byChange ? num : now;
 			JsonArray list = List(itemMap, block);
 			for (int i = list.Count - 1; i >= 0; i--)
 			{
 				if ((int)list[i][key] == id)
+				{
+					if (byChange)
+						shown += (long)list[i]["num"];
 					list.RemoveAt(i);
+				}
 			}
-			list.Add(new JsonObject { [key] = id, ["num"] = now });
+			list.Add(new JsonObject { [key] = id, ["num"] = shown });
 			return true;
 		}
 

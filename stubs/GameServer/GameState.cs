@@ -172,6 +172,10 @@ namespace GameServerStandIn
 			// Tower (TowerHandlers)
 			// Arena and tournament (ArenaHandlers)
 			// Snatch and avoiding war (SnatchHandlers)
+			// When the avoid-war time ends (ms; 0: never bought), and the shard the guided snatch is for (the
+			// NewPlayerPlunderTalisman asked; NewPlayerPlunderShard names none).
+			public long AvoidWarEndTime;
+			public int GuideSnatchShardId;
 			// World boss, idle hang, monkey (BossHandlers)
 			// The monkey's rescue (WuxingshanModule.rescueSunEntity): when it ends (ms, 0 not begun), the monkey and
 			// the cloud collected.

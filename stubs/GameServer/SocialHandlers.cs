@@ -364,6 +364,9 @@ namespace GameServerStandIn
 			GameState.Player player = account.FindPlayer(request, out error);
 			if (player == null)
 				return error;
+			// A snatch's robot (SnatchModule.SendSnatchTreasureShard asks its team by its plunderID).
+			if (SnatchHandlers.IsRobot(server.Tables, AccountHandlers.Text(request.Data, "pkID")))
+				return SnatchHandlers.RobotPkInfo(server.Tables, AccountHandlers.Text(request.Data, "pkID"));
 			GameState.Player other = Other(request, player, "pkID", out error);
 			if (other == null)
 				return error;

@@ -6,6 +6,8 @@
 // - A list (TableView) has its row height and its drag panel's clip set on the prefab; zero, no row is made. Each list
 //   gets rows 100 high and TableView's own default clip (640 x 800 below its top left corner).
 // - Slots that the code tells apart by where they stand (a drop on one) are laid out in rows. Listed by script and field.
+// - A frame animation (PlayFrameAnimation) has its frame count and speed set on the prefab; zero, it never plays to its
+//   end. Listed by script and field.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -44,6 +46,13 @@ public static class ScreenContents
 		{ "BattleTeamUIBuzhen.button_Hero", new[] { 3f, 100f, 120f } },
 	};
 
+	// Frame animations a screen waits for (screen script.field: frames, Update calls a frame).
+	static readonly Dictionary<string, int[]> s_Frames = new Dictionary<string, int[]>(StringComparer.Ordinal)
+	{
+		// Snatch: the clash before the fight (SnatchEffectUI starts the fight when it ends).
+		{ "SnatchEffectUI.playFrameAnimation", new[] { 8, 2 } },
+	};
+
 	static readonly Dictionary<string, string> s_Beside = new Dictionary<string, string>(StringComparer.Ordinal)
 	{
 		// The strengthen effect (EquipUpUI gets it from its own transform).
@@ -54,7 +63,7 @@ public static class ScreenContents
 	};
 
 	// Puts the listed cell scripts on the templates of a screen script on its (blank) prefab, the listed script beside
-	// it, and lays out its lists.
+	// it, sets its frame animations and lays out its lists.
 	public static void Put(Component screen)
 	{
 		Type type = screen.GetType();
@@ -62,6 +71,13 @@ public static class ScreenContents
 		{
 			string cell;
 			float[] rows;
+			int[] frames;
+			if (s_Frames.TryGetValue(type.Name + "." + field.Name, out frames))
+			{
+				Component animation = (Component)field.GetValue(screen);
+				animation.GetType().GetField("imageCount").SetValue(animation, frames[0]);
+				animation.GetType().GetField("playSpeed").SetValue(animation, frames[1]);
+			}
 			if (s_Rows.TryGetValue(type.Name + "." + field.Name, out rows))
 			{
 				Component[] slots = (Component[])field.GetValue(screen);
