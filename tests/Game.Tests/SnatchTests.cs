@@ -77,8 +77,11 @@ public class SnatchTests
 		Assert.True(battles.LastBattleIsWin);
 		Play.Click(win.button_PlayBack);
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is PlayBackScene, 1200), "the replay did not load");
-		SkipToTheEnd((BattleScene)Game.Instance.CurrentScene);
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene, 3000), "the replay did not end");
+		Play.Answered(game, "getTalismanShardList", () =>
+		{
+			SkipToTheEnd((BattleScene)Game.Instance.CurrentScene);
+			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene, 3000), "the replay did not end");
+		});
 		snatchUI = Play.Screen<SnatchUI>(game, EnumUIType.theSnatchUI);
 
 		// Both shards composed into the treasure.
@@ -93,6 +96,66 @@ public class SnatchTests
 			Assert.False(player.TreasureShards.ContainsKey(ShardB));
 			Assert.Single(player.Treasures, t => t.TemplateId == Treasure);
 		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	[Fact]
+	public void ContinuousSnatchFightsTheRobotUntilTheShardIsTakenOrTheEnergyRunsShort()
+	{
+		int before = game.Exceptions.Count;
+		// Level 15 and VIP 3 (the test's own setting, as a paid purchase would leave it) open the continuous snatch;
+		// energy for four fights and a half.
+		StandIn.GameState.Player player = Play.Player(game);
+		Play.SetLevel(game, player, 15);
+		long silver;
+		lock (game.Server.State.Sync)
+		{
+			player.VipLevel = 3;
+			player.TreasureShards.Remove(ShardA);
+			player.TreasureShards.Remove(ShardB);
+			player.Energy = 9;
+			player.LastUpdateEnergyTime = StandIn.GameState.Now();
+			silver = player.Silver;
+		}
+		Play.EnterMainCity(game, reload: true);
+		SnatchModule snatch = ModuleManager.Instance.GetModule<SnatchModule>();
+
+		// The second shard (the robot's chance 100): taken at the first fight; its screen leads back to the treasures.
+		TreasureSnatchUI opponents = Opponents(OpenSnatch(), ShardB);
+		Dictionary<string, object> answer = Play.Answered(game, "ContinuesPlunder", () => Play.Click(RobotCell(opponents).button_SnatchTen));
+		SnatchTenTimePreviewUI preview = Play.Screen<SnatchTenTimePreviewUI>(game, EnumUIType.theSnatchTenTimePreviewUI);
+		Assert.Equal("1", preview.lable_SnatchNum.text);
+		Assert.Equal(ShardB, snatch.finalTenTimeRewardList[0].Pid);
+		Assert.Equal(1, snatch.GetTreasureDebrisDict(Treasure)[ShardB].DebrisNum);
+		Play.Click(preview.button_Extracting);
+		Play.Screen<ShowItemUI>(game, EnumUIType.theShowItemUI);
+		SnatchUI snatchUI = Play.Screen<SnatchUI>(game, EnumUIType.theSnatchUI);
+
+		// The first shard (the robot's chance 0): fought until the energy is short, three fights, nothing taken.
+		opponents = Opponents(snatchUI, ShardA);
+		Play.Answered(game, "ContinuesPlunder", () => Play.Click(RobotCell(opponents).button_SnatchTen));
+		preview = Play.Screen<SnatchTenTimePreviewUI>(game, EnumUIType.theSnatchTenTimePreviewUI);
+		Assert.Equal("3", preview.lable_SnatchNum.text);
+		Assert.Equal(LanguageManager.Instance.GetText(1000758), preview.lable_Desc.text);
+		Assert.Empty(snatch.finalTenTimeRewardList);
+		Assert.Equal(new[] { 3 * 1500, 3 * 30 }, snatch.tenTimesPlunderInfoList.ConvertAll(g => g.Num).ToArray());
+		Assert.Equal(0, snatch.GetTreasureDebrisDict(Treasure)[ShardA].DebrisNum);
+		Assert.Equal("1", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Energy));
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(1, player.Energy);
+			Assert.Equal(silver + 4 * 1500, player.Silver);
+			Assert.Equal(1, player.TreasureShards[ShardB]);
+			Assert.False(player.TreasureShards.ContainsKey(ShardA));
+		}
+		Play.Click(preview.button_Extracting);
+		Play.Screen<ShowItemUI>(game, EnumUIType.theShowItemUI);
+
+		// Another go with one energy left: the screen to buy energy instead, nothing sent.
+		int sent = game.Server.RequestCount("ContinuesPlunder");
+		Play.Click(RobotCell(opponents).button_SnatchTen);
+		Play.Screen<PVEBuyVitalityUI>(game, EnumUIType.thePVEBuyVitalityUI);
+		Assert.Equal(sent, game.Server.RequestCount("ContinuesPlunder"));
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
@@ -133,19 +196,39 @@ public class SnatchTests
 	}
 
 	/// <summary>
+	/// The shard's opponents: its cell in SnatchUI, the shard's screen, its snatch button.
+	/// </summary>
+	private TreasureSnatchUI Opponents(SnatchUI snatchUI, int shardId, string request = "PlunderTalisman")
+	{
+		Play.Click(ShardCell(snatchUI, shardId).button_Self);
+		TreasureDebrisSnatchUI debris = Play.Screen<TreasureDebrisSnatchUI>(game, EnumUIType.theTreasureDebrisSnatchUI);
+		Play.Answered(game, request, () => Play.Click(debris.button_Snatch));
+		return Play.Screen<TreasureSnatchUI>(game, EnumUIType.theTreasureSnatchUI);
+	}
+
+	/// <summary>
+	/// The row of an opponent in TreasureSnatchUI, once listed: the robot's shows the continuous snatch (its series panel).
+	/// </summary>
+	private TreasureSnatchHeroCell OpponentCell(TreasureSnatchUI opponents, Predicate<TreasureSnatchHeroCell> which)
+	{
+		TreasureSnatchHeroCell cell = null;
+		Assert.True(game.RunUntil(() => (cell = Array.Find(opponents.GetComponentsInChildren<TreasureSnatchHeroCell>(), which)) != null, 600),
+			"no such opponent listed");
+		return cell;
+	}
+
+	private TreasureSnatchHeroCell RobotCell(TreasureSnatchUI opponents)
+	{
+		return OpponentCell(opponents, c => c.panel_SnatchSeries.activeSelf);
+	}
+
+	/// <summary>
 	/// Snatches the shard from the robot: its cell, the shard's screen, the opponents, the fight, the result screen.
 	/// </summary>
 	private SnatchWinUI Snatch(int shardId)
 	{
-		SnatchUI snatchUI = UIManager.Instance.GetUI<SnatchUI>(EnumUIType.theSnatchUI);
-		Play.Click(ShardCell(snatchUI, shardId).button_Self);
-		TreasureDebrisSnatchUI debris = Play.Screen<TreasureDebrisSnatchUI>(game, EnumUIType.theTreasureDebrisSnatchUI);
-		Play.Answered(game, "PlunderTalisman", () => Play.Click(debris.button_Snatch));
-		TreasureSnatchUI opponents = Play.Screen<TreasureSnatchUI>(game, EnumUIType.theTreasureSnatchUI);
-		TreasureSnatchHeroCell robot = null;
-		Assert.True(game.RunUntil(() => (robot = Array.Find(opponents.GetComponentsInChildren<TreasureSnatchHeroCell>(),
-			c => c.panel_SnatchSeries.activeSelf)) != null, 600), "no robot listed");
-		Play.Answered(game, "DoPlunderTalisman", () => Play.Click(robot.button_SnatchOne));
+		TreasureSnatchUI opponents = Opponents(UIManager.Instance.GetUI<SnatchUI>(EnumUIType.theSnatchUI), shardId);
+		Play.Answered(game, "DoPlunderTalisman", () => Play.Click(RobotCell(opponents).button_SnatchOne));
 		return Play.Screen<SnatchWinUI>(game, EnumUIType.thePlunderInfoWinUI);
 	}
 }
