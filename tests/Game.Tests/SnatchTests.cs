@@ -17,6 +17,9 @@ public class SnatchTests
 	private const int Treasure = 10160104;
 	private const int ShardA = 10230003;
 	private const int ShardB = 10230004;
+	// The avoid-war prop (BasePropertyPrototype 1000128) and the time one purchase gives (AvoidWarUI's tip: 4 hours).
+	private const int AvoidWarProp = 101728;
+	private const long Hours4 = 4 * 3600000L;
 
 	private readonly StartedGame game;
 
@@ -159,6 +162,117 @@ public class SnatchTests
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
+	[Fact]
+	public void AvoidingWarKeepsSnatchersAwayUntilItEnds()
+	{
+		int before = game.Exceptions.Count;
+		// The defender holds the second shard, one avoid-war prop and 20 gold (the test's own setting, as a paid purchase
+		// would leave it); the snatcher, stronger, has avoid-war time of its own (a purchase of an earlier day).
+		StandIn.GameState.Player defender = Play.Player(game, "snatchB");
+		StandIn.GameState.Player snatcher = Play.Player(game);
+		Play.SetLevel(game, defender, 10);
+		Play.SetLevel(game, snatcher, 15);
+		lock (game.Server.State.Sync)
+		{
+			defender.TreasureShards[ShardB] = 1;
+			defender.Items[AvoidWarProp] = 1;
+			defender.Gold = 20;
+			snatcher.TreasureShards.Remove(ShardB);
+			snatcher.Energy = snatcher.MaxEnergy;
+			snatcher.AvoidWarEndTime = StandIn.GameState.Now() + 3600000;
+		}
+
+		// The defender buys four hours with the prop, then, the prop used up, four more with gold.
+		Play.EnterMainCity(game, "snatchB", reload: true);
+		SnatchUI snatchUI = OpenSnatch();
+		Assert.Equal("1", snatchUI.lable_AvoidwarNum.text);
+		long start = StandIn.GameState.Now();
+		AvoidWarUI avoidWar = OpenAvoidWar(snatchUI);
+		Play.Answered(game, "addRefuseBattleHandler", () => Play.Click(avoidWar.button_AvoidWar));
+		Assert.Equal(LanguageManager.Instance.GetText(30167), Play.Tip());
+		Assert.Equal("0", snatchUI.lable_AvoidwarNum.text);
+		Assert.True(game.RunUntil(() => snatchUI.lable_AvoidwarTime.gameObject.activeSelf, 200), "no avoid-war time shown");
+		lock (game.Server.State.Sync)
+		{
+			Assert.False(defender.Items.ContainsKey(AvoidWarProp));
+			Assert.InRange(defender.AvoidWarEndTime, start + Hours4, StandIn.GameState.Now() + Hours4);
+		}
+		avoidWar = OpenAvoidWar(snatchUI);
+		int bought = game.Server.RequestCount("addRefuseBattleHandler");
+		Play.Click(avoidWar.button_AvoidWar);
+		Assert.Equal(LanguageManager.Instance.GetText(41001), Play.Tip());
+		Assert.Equal(bought, game.Server.RequestCount("addRefuseBattleHandler"));
+		Play.Answered(game, "addRefuseBattleHandler", () => Play.Click(avoidWar.button_GoldAvoidWar));
+		Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
+		long end;
+		lock (game.Server.State.Sync)
+		{
+			end = defender.AvoidWarEndTime;
+			Assert.InRange(end, start + 2 * Hours4, StandIn.GameState.Now() + 2 * Hours4);
+			Assert.Equal(0, defender.Gold);
+		}
+
+		// The snatcher finds only the robot holding the shard while the defender avoids war.
+		Play.EnterMainCity(game, reload: true);
+		snatchUI = OpenSnatch();
+		Assert.True(game.RunUntil(() => snatchUI.lable_AvoidwarTime.gameObject.activeSelf, 200), "no avoid-war time shown");
+		string defenderId = StandIn.SocialHandlers.PlayerId(defender);
+		TreasureSnatchUI opponents = null;
+		Dictionary<string, object> listed = Play.Answered(game, "PlunderTalisman", () => opponents = Opponents(snatchUI, ShardB));
+		Assert.Single((List<object>)listed["plunderList"]);
+		RobotCell(opponents);
+
+		// Its time over, the defender is listed; it buys again meanwhile (on its own device): the snatch is refused.
+		lock (game.Server.State.Sync)
+			defender.AvoidWarEndTime = StandIn.GameState.Now() - 1;
+		listed = Play.Answered(game, "PlunderTalisman", () => Play.Click(opponents.button_Refresh));
+		Assert.Equal(2, ((List<object>)listed["plunderList"]).Count);
+		opponents = Play.Screen<TreasureSnatchUI>(game, EnumUIType.theTreasureSnatchUI);
+		TreasureSnatchHeroCell defenderCell = OpponentCell(opponents, c => c.lable_Name.text == defender.NickName);
+		Assert.True(defenderCell.panel_SnatchNomal.activeSelf);
+		lock (game.Server.State.Sync)
+			defender.AvoidWarEndTime = end;
+		int fights = game.Server.RequestCount("getPkInfo");
+		DateTime serverTime = GameTimeManager.Instance.getDateTime(GameTimeManager.Instance.getServerTimeMilliSecond());
+		Play.Click(defenderCell.button_Snatch);
+		if (serverTime.Hour <= 9)
+		{
+			// No player is snatched from before ten o'clock (server time): refused with its tip, nothing sent.
+			Assert.Equal(LanguageManager.Instance.GetText(30210), Play.Tip());
+			Assert.Equal(0, game.Server.RequestCount("checkCanPlunder"));
+			Assert.Equal(before, game.Exceptions.Count);
+			return;
+		}
+		// Snatching from a player ends one's own avoid-war time: the snatcher confirms.
+		Assert.Equal(LanguageManager.Instance.GetText(1000751), Play.Tip());
+		Dictionary<string, object> check = Play.Answered(game, "checkCanPlunder", () => Play.Click(MessageBox().button_Confire));
+		Assert.Equal(20114L, check["code"]);
+		Assert.Equal(LanguageManager.Instance.GetText(20114), Play.Tip());
+		Assert.Equal(fights, game.Server.RequestCount("getPkInfo"));
+
+		// The defender's time over again (the box's button lists the opponents anew): the shard is fought for, the defender gets the fight's report by mail, the
+		// snatcher's own avoid-war time ends.
+		lock (game.Server.State.Sync)
+			defender.AvoidWarEndTime = StandIn.GameState.Now() - 1;
+		Play.Answered(game, "PlunderTalisman", () => Play.Click(MessageBox().button_ConfireCenter));
+		opponents = Play.Screen<TreasureSnatchUI>(game, EnumUIType.theTreasureSnatchUI);
+		Play.Click(() => OpponentCell(opponents, c => c.lable_Name.text == defender.NickName).button_Snatch);
+		Dictionary<string, object> result = Play.Answered(game, "DoPlunderTalisman", () => Play.Click(MessageBox().button_Confire));
+		Assert.Equal(-1L, result["effectEndTime"]);
+		Play.Screen<SnatchWinUI>(game, EnumUIType.thePlunderInfoWinUI);
+		Assert.Equal(-1, ModuleManager.Instance.GetModule<PlayerEffectModule>().AvoidWarCountDownId);
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(0, snatcher.AvoidWarEndTime);
+			Assert.Equal(1, snatcher.TreasureShards[ShardB]);
+			Assert.False(defender.TreasureShards.ContainsKey(ShardB));
+			StandIn.SocialHandlers.Mail report = defender.Mails.Find(m => m.MailType == StandIn.SocialHandlers.MailFightReport);
+			Assert.Equal(StandIn.SocialHandlers.PlayerId(snatcher), report.SendPlayerId);
+			Assert.EndsWith("$1", game.Server.State.BattleReports[report.ReportId]);
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
 	/// <summary>
 	/// Lets the battle play its first action, then skips to its end as the user does (BattleUI's fast end).
 	/// </summary>
@@ -182,6 +296,17 @@ public class SnatchTests
 			snatchUI = Play.Screen<SnatchUI>(game, EnumUIType.theSnatchUI);
 		});
 		return snatchUI;
+	}
+
+	private AvoidWarUI OpenAvoidWar(SnatchUI snatchUI)
+	{
+		Play.Click(snatchUI.button_Avoidwar);
+		return Play.Screen<AvoidWarUI>(game, EnumUIType.theAvoidWarUI);
+	}
+
+	private static MessageBox MessageBox()
+	{
+		return GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>();
 	}
 
 	/// <summary>
