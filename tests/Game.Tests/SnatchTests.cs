@@ -21,6 +21,8 @@ public class SnatchTests
 	private const int AvoidWarProp = 101728;
 	private const long Hours4 = 4 * 3600000L;
 
+	// The tests' players are their own: the snatch opens at level 10, and what a snatch leaves (a level, a treasure,
+	// VIP) would change what the shared player's tests count on.
 	private readonly StartedGame game;
 
 	public SnatchTests(StartedGame game)
@@ -32,17 +34,12 @@ public class SnatchTests
 	public void ShardIsSnatchedFromTheRobotAndTheTreasureComposed()
 	{
 		int before = game.Exceptions.Count;
-		// Level 10 opens the snatch; the player holds the treasure's first shard and full energy.
-		StandIn.GameState.Player player = Play.Player(game);
+		// Level 10 opens the snatch; the player holds the treasure's first shard.
+		StandIn.GameState.Player player = Play.Player(game, "snatchCompose");
 		Play.SetLevel(game, player, 10);
 		lock (game.Server.State.Sync)
-		{
 			player.TreasureShards[ShardA] = 1;
-			player.TreasureShards.Remove(ShardB);
-			player.Treasures.RemoveAll(t => t.TemplateId == Treasure);
-			player.Energy = player.MaxEnergy;
-		}
-		Play.EnterMainCity(game, reload: true);
+		Play.EnterMainCity(game, "snatchCompose", reload: true);
 		SnatchUI snatchUI = OpenSnatch();
 
 		// Composing with the second shard missing: refused with its tip, nothing sent.
@@ -107,20 +104,17 @@ public class SnatchTests
 	{
 		int before = game.Exceptions.Count;
 		// Level 15 and VIP 3 (the test's own setting, as a paid purchase would leave it) open the continuous snatch;
-		// energy for four fights and a half.
-		StandIn.GameState.Player player = Play.Player(game);
+		// energy for four fights and a half (a new character's energy is just refilled).
+		StandIn.GameState.Player player = Play.Player(game, "snatchTen");
 		Play.SetLevel(game, player, 15);
 		long silver;
 		lock (game.Server.State.Sync)
 		{
 			player.VipLevel = 3;
-			player.TreasureShards.Remove(ShardA);
-			player.TreasureShards.Remove(ShardB);
 			player.Energy = 9;
-			player.LastUpdateEnergyTime = StandIn.GameState.Now();
 			silver = player.Silver;
 		}
-		Play.EnterMainCity(game, reload: true);
+		Play.EnterMainCity(game, "snatchTen", reload: true);
 		SnatchModule snatch = ModuleManager.Instance.GetModule<SnatchModule>();
 
 		// The second shard (the robot's chance 100): taken at the first fight; its screen leads back to the treasures.
@@ -169,7 +163,7 @@ public class SnatchTests
 		// The defender holds the second shard, one avoid-war prop and 20 gold (the test's own setting, as a paid purchase
 		// would leave it); the snatcher, stronger, has avoid-war time of its own (a purchase of an earlier day).
 		StandIn.GameState.Player defender = Play.Player(game, "snatchB");
-		StandIn.GameState.Player snatcher = Play.Player(game);
+		StandIn.GameState.Player snatcher = Play.Player(game, "snatchA");
 		Play.SetLevel(game, defender, 10);
 		Play.SetLevel(game, snatcher, 15);
 		lock (game.Server.State.Sync)
@@ -177,8 +171,6 @@ public class SnatchTests
 			defender.TreasureShards[ShardB] = 1;
 			defender.Items[AvoidWarProp] = 1;
 			defender.Gold = 20;
-			snatcher.TreasureShards.Remove(ShardB);
-			snatcher.Energy = snatcher.MaxEnergy;
 			snatcher.AvoidWarEndTime = StandIn.GameState.Now() + 3600000;
 		}
 
@@ -213,33 +205,34 @@ public class SnatchTests
 		}
 
 		// The snatcher finds only the robot holding the shard while the defender avoids war.
-		Play.EnterMainCity(game, reload: true);
+		Play.EnterMainCity(game, "snatchA", reload: true);
 		snatchUI = OpenSnatch();
 		Assert.True(game.RunUntil(() => snatchUI.lable_AvoidwarTime.gameObject.activeSelf, 200), "no avoid-war time shown");
 		string defenderId = StandIn.SocialHandlers.PlayerId(defender);
 		TreasureSnatchUI opponents = null;
 		Dictionary<string, object> listed = Play.Answered(game, "PlunderTalisman", () => opponents = Opponents(snatchUI, ShardB));
-		Assert.Single((List<object>)listed["plunderList"]);
+		Assert.DoesNotContain(Listed(listed), id => id == defenderId);
 		RobotCell(opponents);
 
 		// Its time over, the defender is listed; it buys again meanwhile (on its own device): the snatch is refused.
 		lock (game.Server.State.Sync)
 			defender.AvoidWarEndTime = StandIn.GameState.Now() - 1;
 		listed = Play.Answered(game, "PlunderTalisman", () => Play.Click(opponents.button_Refresh));
-		Assert.Equal(2, ((List<object>)listed["plunderList"]).Count);
+		Assert.Contains(Listed(listed), id => id == defenderId);
 		opponents = Play.Screen<TreasureSnatchUI>(game, EnumUIType.theTreasureSnatchUI);
 		TreasureSnatchHeroCell defenderCell = OpponentCell(opponents, c => c.lable_Name.text == defender.NickName);
 		Assert.True(defenderCell.panel_SnatchNomal.activeSelf);
 		lock (game.Server.State.Sync)
 			defender.AvoidWarEndTime = end;
 		int fights = game.Server.RequestCount("getPkInfo");
+		int checks = game.Server.RequestCount("checkCanPlunder");
 		DateTime serverTime = GameTimeManager.Instance.getDateTime(GameTimeManager.Instance.getServerTimeMilliSecond());
 		Play.Click(defenderCell.button_Snatch);
 		if (serverTime.Hour <= 9)
 		{
 			// No player is snatched from before ten o'clock (server time): refused with its tip, nothing sent.
 			Assert.Equal(LanguageManager.Instance.GetText(30210), Play.Tip());
-			Assert.Equal(0, game.Server.RequestCount("checkCanPlunder"));
+			Assert.Equal(checks, game.Server.RequestCount("checkCanPlunder"));
 			Assert.Equal(before, game.Exceptions.Count);
 			return;
 		}
@@ -273,6 +266,89 @@ public class SnatchTests
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
+	[Fact]
+	public void NewPlayersGuidedSnatchTakesTheShardFromTheRobot()
+	{
+		int before = game.Exceptions.Count;
+		// A new player at the guide's snatch step (TutorialPrototype 10743), level 10 (the snatch opens).
+		string account = "snatchNew" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		StandIn.GameState.Player player = Play.Player(game, account);
+		Play.SetLevel(game, player, 10);
+		lock (game.Server.State.Sync)
+		{
+			player.GuideFinality = false;
+			player.GuideProperId = 10743;
+			player.GuideTriggerId = "1013915";
+		}
+		Play.EnterMainCity(game, account, reload: true);
+		NewbieGuideModule guide = ModuleManager.Instance.GetModule<NewbieGuideModule>();
+		Assert.Equal(NewbieGuideType.NewbieGuide_Snatch, guide.GetNewbieType());
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<NewbieGuideUI>(EnumUIType.theNewbieGuideUI) != null, 600), "no guide mask");
+
+		// The guide's opponent: the robot alone.
+		int plundered = game.Server.RequestCount("PlunderTalisman");
+		TreasureSnatchUI opponents = Opponents(OpenSnatch(), ShardB, "NewPlayerPlunderTalisman");
+		Assert.Equal(plundered, game.Server.RequestCount("PlunderTalisman"));
+		TreasureSnatchHeroCell robot = RobotCell(opponents);
+
+		// Ten snatches at once wait for level 15 and VIP 3: refused with its tip, nothing sent.
+		int continued = game.Server.RequestCount("ContinuesPlunder");
+		Play.Click(robot.button_SnatchTen);
+		Assert.Equal(LanguageManager.Instance.GetText(30177), Play.Tip());
+		Assert.Equal(continued, game.Server.RequestCount("ContinuesPlunder"));
+
+		// The guided fight takes the shard; the guide ends with the result.
+		int fought = game.Server.RequestCount("DoPlunderTalisman");
+		using (Heard saved = Heard.Listen("saveNewPlayerState"))
+		{
+			Play.Answered(game, "NewPlayerPlunderShard", () => Play.Click(robot.button_SnatchOne));
+			SnatchWinUI win = Play.Screen<SnatchWinUI>(game, EnumUIType.thePlunderInfoWinUI);
+			Assert.True(win.panel_AlreadySnagged.gameObject.activeSelf);
+			Assert.True(game.RunUntil(() => saved.Count == 1, 600), "the guide's end was not saved");
+		}
+		Assert.Equal(fought, game.Server.RequestCount("DoPlunderTalisman"));
+		Assert.True(guide.isFinality);
+		Assert.Equal(NewbieGuideState.NewbieGuide_End, Game.Instance.GuideScene.guidState);
+		Assert.Equal(1, ModuleManager.Instance.GetModule<SnatchModule>().GetTreasureDebrisDict(Treasure)[ShardB].DebrisNum);
+		lock (game.Server.State.Sync)
+		{
+			Assert.True(player.GuideFinality);
+			Assert.Equal("0", player.GuideTriggerId);
+			Assert.Equal(1, player.TreasureShards[ShardB]);
+			Assert.Equal(StandIn.GameState.StartEnergy - 2, player.Energy);
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
+	/// <summary>
+	/// A won fight that did not take the shard (the first shard: the robot's chance 0) offers another go from its
+	/// result screen, which fights again at once; the energy spent on each.
+	/// </summary>
+	[Fact]
+	public void WinWithoutTheShardIsFoughtAgainFromTheResultScreen()
+	{
+		int before = game.Exceptions.Count;
+		StandIn.GameState.Player player = Play.Player(game, "snatchAgain");
+		Play.SetLevel(game, player, 10);
+		Play.EnterMainCity(game, "snatchAgain", reload: true);
+		OpenSnatch();
+		SnatchWinUI win = Snatch(ShardA);
+		Assert.True(win.panel_NoSnagged.gameObject.activeSelf);
+		Assert.False(win.panel_AlreadySnagged.gameObject.activeSelf);
+		Play.Click(win.reward[0].button_Select);
+		Assert.True(game.RunUntil(() => win.button_AgainSnagged.isEnabled, 600), "the card was not drawn");
+		Play.Answered(game, "DoPlunderTalisman", () => Play.Click(win.button_AgainSnagged));
+		win = Play.Screen<SnatchWinUI>(game, EnumUIType.thePlunderInfoWinUI);
+		Assert.True(win.panel_NoSnagged.gameObject.activeSelf);
+		Assert.Equal(0, ModuleManager.Instance.GetModule<SnatchModule>().GetTreasureDebrisDict(Treasure)[ShardA].DebrisNum);
+		lock (game.Server.State.Sync)
+		{
+			Assert.Equal(player.MaxEnergy - 4, player.Energy);
+			Assert.False(player.TreasureShards.ContainsKey(ShardA));
+		}
+		Assert.Equal(before, game.Exceptions.Count);
+	}
+
 	/// <summary>
 	/// Lets the battle play its first action, then skips to its end as the user does (BattleUI's fast end).
 	/// </summary>
@@ -296,6 +372,14 @@ public class SnatchTests
 			snatchUI = Play.Screen<SnatchUI>(game, EnumUIType.theSnatchUI);
 		});
 		return snatchUI;
+	}
+
+	/// <summary>
+	/// The plunderIDs of a PlunderTalisman answer.
+	/// </summary>
+	private static List<string> Listed(Dictionary<string, object> answer)
+	{
+		return ((List<object>)answer["plunderList"]).ConvertAll(p => (string)((Dictionary<string, object>)p)["plunderID"]);
 	}
 
 	private AvoidWarUI OpenAvoidWar(SnatchUI snatchUI)
