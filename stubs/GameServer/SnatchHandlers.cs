@@ -8,7 +8,8 @@
 // (TalismanShardCompose), the new player's guided snatch (NewPlayerPlunderTalisman, NewPlayerPlunderShard) and the time
 // of avoiding war bought with the avoid-war prop or gold (addRefuseBattleHandler), from the player's shards, treasures,
 // energy and wallet in GameState. Goods given or taken go through GameGoods; the answers carry what the client's
-// handlers read, and in "itemMap" the blocks its filtration classes apply (FiltrationModules).
+// handlers read, and in "itemMap" the blocks its filtration classes apply (FiltrationModules). It also gives the data
+// load's avoid-war time (PlayerEffectModule's playerEffectEntity).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -366,10 +367,14 @@ namespace GameServerStandIn
 			return new JsonObject { ["code"] = 0, ["num"] = num, ["showMap"] = showMap, ["drawList"] = drawList, ["itemMap"] = itemMap };
 		}
 
+		/// <summary>
+		/// Whether a won fight takes the shard: the row's rate, in percent.
+		/// </summary>
 		private bool Chance(Dictionary<string, string> shard, string rate)
 		{
+			string text;
 			int percent;
-			int.TryParse(shard.TryGetValue(rate, out string text) ? text : null, out percent);
+			int.TryParse(shard.TryGetValue(rate, out text) ? text : null, out percent);
 			return random.Next(100) < percent;
 		}
 

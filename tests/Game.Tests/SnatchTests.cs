@@ -8,7 +8,9 @@ using StandIn = GameServerStandIn;
 /// Snatching treasure shards as a player does it from the main city (MainUI's button_Xiuxing, CampaignUI's snatch
 /// cell): the treasures and their shards (SnatchUI), a shard's screen (TreasureDebrisSnatchUI), its opponents
 /// (TreasureSnatchUI), the fight (SnatchEffectUI, the snatch battle) and its result (SnatchWinUI), composing the
-/// treasure, the continuous snatch, avoiding war (AvoidWarUI) and the new player's guided snatch.
+/// treasure, the continuous snatch, avoiding war (AvoidWarUI) and the new player's guided snatch. The tests play
+/// characters of their own: the snatch opens at level 10, and what a snatch leaves (a level, a treasure, VIP) would
+/// change what the shared player's tests count on.
 /// </summary>
 [Collection("Game")]
 public class SnatchTests
@@ -21,8 +23,6 @@ public class SnatchTests
 	private const int AvoidWarProp = 101728;
 	private const long Hours4 = 4 * 3600000L;
 
-	// The tests' players are their own: the snatch opens at level 10, and what a snatch leaves (a level, a treasure,
-	// VIP) would change what the shared player's tests count on.
 	private readonly StartedGame game;
 
 	public SnatchTests(StartedGame game)
@@ -119,7 +119,7 @@ public class SnatchTests
 
 		// The second shard (the robot's chance 100): taken at the first fight; its screen leads back to the treasures.
 		TreasureSnatchUI opponents = Opponents(OpenSnatch(), ShardB);
-		Dictionary<string, object> answer = Play.Answered(game, "ContinuesPlunder", () => Play.Click(RobotCell(opponents).button_SnatchTen));
+		Play.Answered(game, "ContinuesPlunder", () => Play.Click(RobotCell(opponents).button_SnatchTen));
 		SnatchTenTimePreviewUI preview = Play.Screen<SnatchTenTimePreviewUI>(game, EnumUIType.theSnatchTenTimePreviewUI);
 		Assert.Equal("1", preview.lable_SnatchNum.text);
 		Assert.Equal(ShardB, snatch.finalTenTimeRewardList[0].Pid);
@@ -243,8 +243,8 @@ public class SnatchTests
 		Assert.Equal(LanguageManager.Instance.GetText(20114), Play.Tip());
 		Assert.Equal(fights, game.Server.RequestCount("getPkInfo"));
 
-		// The defender's time over again (the box's button lists the opponents anew): the shard is fought for, the defender gets the fight's report by mail, the
-		// snatcher's own avoid-war time ends.
+		// The defender's time over again (the box's button lists the opponents anew): the shard is fought for, the
+		// defender gets the fight's report by mail, the snatcher's own avoid-war time ends.
 		lock (game.Server.State.Sync)
 			defender.AvoidWarEndTime = StandIn.GameState.Now() - 1;
 		Play.Answered(game, "PlunderTalisman", () => Play.Click(MessageBox().button_ConfireCenter));
@@ -368,7 +368,8 @@ public class SnatchTests
 		SnatchUI snatchUI = null;
 		Play.Answered(game, "getTalismanShardList", () =>
 		{
-			Play.Click(() => Array.Find(campaign.GetComponentsInChildren<CampaignUICell>(), c => true));
+			// The first cell is the snatch's (CampaignType_Snatch).
+			Play.Click(() => campaign.GetComponentsInChildren<CampaignUICell>()[0]);
 			snatchUI = Play.Screen<SnatchUI>(game, EnumUIType.theSnatchUI);
 		});
 		return snatchUI;
