@@ -201,6 +201,10 @@ namespace GameServerStandIn
 			public SortedDictionary<int, int> PkExchanges = new SortedDictionary<int, int>();
 			public List<Player> PkLostTo = new List<Player>();
 			// Snatch and avoiding war (SnatchHandlers)
+			// When the avoid-war time ends (ms; 0: never bought), and the shard the guided snatch is for (the
+			// NewPlayerPlunderTalisman asked; NewPlayerPlunderShard names none).
+			public long AvoidWarEndTime;
+			public int GuideSnatchShardId;
 			// World boss, idle hang, monkey (BossHandlers)
 			// The monkey's rescue (WuxingshanModule.rescueSunEntity): when it ends (ms, 0 not begun), the monkey and
 			// the cloud collected.
