@@ -63,7 +63,7 @@ public class ArenaTests
 		// Challenge the rival: the battle, skipped to its end, is won.
 		string rivalId = SocialHandlers.PlayerId(rival);
 		ArenaScene battle = Challenge(arenaUI, rivalId);
-		SkipToTheEnd(battle);
+		Play.SkipToTheEnd(game, battle);
 		Assert.True(battle.IsVictory);
 		SnatchWinUI win = Play.Screen<SnatchWinUI>(game, EnumUIType.thePlunderInfoWinUI);
 		Assert.Equal("arenaRival", win.lable_SnatchOpposite.text);
@@ -154,7 +154,7 @@ public class ArenaTests
 
 		// Lost against the rank above: nothing won, the ranks kept; the strong player's report tells of its win.
 		ArenaScene battle = Challenge(arenaUI, SocialHandlers.PlayerId(strong));
-		SkipToTheEnd(battle);
+		Play.SkipToTheEnd(game, battle);
 		SnatchLoseUI lose = Play.Screen<SnatchLoseUI>(game, EnumUIType.thePlunderInfoLoseUI);
 		Assert.False(battle.IsVictory);
 		Assert.Empty(arena.GetArenaBattleRewardList());
@@ -172,7 +172,7 @@ public class ArenaTests
 
 		// Won against the rank below: the reward of its rank (the fourth), the ranks kept.
 		battle = Challenge(arenaUI, SocialHandlers.PlayerId(weak));
-		SkipToTheEnd(battle);
+		Play.SkipToTheEnd(game, battle);
 		SnatchWinUI win = Play.Screen<SnatchWinUI>(game, EnumUIType.thePlunderInfoWinUI);
 		Assert.Equal("1000", win.lable_SilverCoin.text);
 		lock (game.Server.State.Sync)
@@ -240,7 +240,7 @@ public class ArenaTests
 			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is TournamentScene, 1200), "the battle did not load");
 		});
 		TournamentScene battle = (TournamentScene)Game.Instance.CurrentScene;
-		SkipToTheEnd(battle);
+		Play.SkipToTheEnd(game, battle);
 		FriendTiaoZhanWinUI win = Play.Screen<FriendTiaoZhanWinUI>(game, EnumUIType.theFriendTiaoZhanWinUI);
 		Assert.True(battle.IsVictory);
 		Assert.Equal("pkRival", win.lable_SnatchOpposite.text);
@@ -418,14 +418,5 @@ public class ArenaTests
 				names.Add(item.Name);
 		}
 		return names.ToArray();
-	}
-
-	/// <summary>
-	/// Lets the battle play its first action, then skips to its end as the user does (BattleUI's fast end).
-	/// </summary>
-	private void SkipToTheEnd(BattleScene battle)
-	{
-		Assert.True(game.RunUntil(() => battle.CurrentActionSprite != null && battle.CurrentActionSprite.currentMethod != null, 3000), "no action played");
-		Play.Click(UIManager.Instance.GetUI<BattleUI>(EnumUIType.theBattleUI).button_Login);
 	}
 }

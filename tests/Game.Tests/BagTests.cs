@@ -99,7 +99,7 @@ public class BagTests
 		Play.Click(sell.button_Back);
 		bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
 		Play.Click(bagUI.button_Expand);
-		MessageBox box = GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>();
+		MessageBox box = Play.Box();
 		Assert.Equal(string.Format(LanguageManager.Instance.GetText(1000307), 375), box.label_Text.text);
 		Answer("ExpandBag", () => Play.Click(box.button_Confire));
 		Assert.Equal(105, bag.maxPropsMaxNum);

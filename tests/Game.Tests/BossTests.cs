@@ -43,7 +43,7 @@ public class BossTests
 				Play.Click(battleUI.button_Attack);
 				Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is BossScene, 1200), "the battle did not load");
 			});
-			SkipToTheEnd((BattleScene)Game.Instance.CurrentScene);
+			Play.SkipToTheEnd(game, (BattleScene)Game.Instance.CurrentScene);
 			BossRewardUI rewardUI = Play.Screen<BossRewardUI>(game, EnumUIType.theBossRewardUI);
 			boss = ModuleManager.Instance.GetModule<BossModule>();
 			long damage = boss.bossUnLockData.damage;
@@ -252,7 +252,7 @@ public class BossTests
 		// once.
 		int sent = game.Server.RequestCount("getFarmReward");
 		Play.Click(rewardUI.button_doubleReward);
-		MessageBox box = GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>();
+		MessageBox box = Play.Box();
 		Assert.Equal(LanguageManager.Instance.GetText(30222), box.label_Text.text);
 		Assert.Equal(sent, game.Server.RequestCount("getFarmReward"));
 		Play.Click(box.button_Cancle);
@@ -456,15 +456,6 @@ public class BossTests
 		Play.Click(Play.MainUI().button_Monkey);
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is WuXingShanScene, 1200), "the mountain did not load");
 		return Play.Screen<OfficialWelfareResuceMonkeyUI>(game, EnumUIType.theOfficialWelfareResuceMonkeyUI);
-	}
-
-	/// <summary>
-	/// Lets the battle play its first action, then skips to its end as the user does (BattleUI's fast end).
-	/// </summary>
-	private void SkipToTheEnd(BattleScene battle)
-	{
-		Assert.True(game.RunUntil(() => battle.CurrentActionSprite != null && battle.CurrentActionSprite.currentMethod != null, 3000), "no action played");
-		Play.Click(UIManager.Instance.GetUI<BattleUI>(EnumUIType.theBattleUI).button_Login);
 	}
 
 	/// <summary>

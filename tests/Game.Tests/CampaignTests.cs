@@ -611,7 +611,7 @@ public class CampaignTests
 	{
 		using (Heard answered = Heard.Listen(request))
 		{
-			Play.Click(GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>().button_Confire);
+			Play.Click(Play.Box().button_Confire);
 			Assert.True(game.RunUntil(() => answered.Count > 0, 600), request + " was not answered");
 		}
 	}

@@ -159,10 +159,10 @@ public class GearTests
 		Play.Click(sell.button_Back);
 		equipUI = Play.Screen<EquipUIManager>(game, EnumUIType.theEquipUI);
 		Play.Click(equipUI.button_Expand);
-		Answer("ExpandEquipShardBag", () => Play.Click(MessageBox().button_Confire));
+		Answer("ExpandEquipShardBag", () => Play.Click(Play.Box().button_Confire));
 		Play.Click(equipUI.checkbox_EquipList);
 		Play.Click(equipUI.button_Expand);
-		Answer("expandEquipmentBag", () => Play.Click(MessageBox().button_Confire));
+		Answer("expandEquipmentBag", () => Play.Click(Play.Box().button_Confire));
 		Assert.Equal(new[] { 105, 105 }, new[] { equips.equipMaxGuidNum, equips.equipShardMaxGuidNum });
 		Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
 		lock (game.Server.State.Sync)
@@ -268,7 +268,7 @@ public class GearTests
 		Play.Click(sell.button_Back);
 		bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
 		Play.Click(bagUI.button_Expand);
-		Answer("ExpendTalismanBag", () => Play.Click(MessageBox().button_Confire));
+		Answer("ExpendTalismanBag", () => Play.Click(Play.Box().button_Confire));
 		Assert.Equal(105, bag.maxTreasureMaxNum);
 		lock (game.Server.State.Sync)
 		{
@@ -455,11 +455,6 @@ public class GearTests
 	private static long Silver()
 	{
 		return long.Parse(PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
-	}
-
-	private static MessageBox MessageBox()
-	{
-		return GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>();
 	}
 
 	/// <summary>

@@ -252,7 +252,7 @@ public class LegionTests
 		Play.Click(MemberCell(audit, leader).button_Manager);
 		manager = Play.Screen<LegionMembersManagerUI>(game, EnumUIType.theLegionMembersManagerUI);
 		Play.Click(manager.button_Exit[0]);
-		Play.Click(GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>().button_Confire);
+		Play.Click(Play.Box().button_Confire);
 		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionAuditListUI>(EnumUIType.theLegionAuditListUI) == null, 600));
 		lock (state.Sync)
 		{

@@ -21,12 +21,14 @@ public class MainCityTests : IDisposable
 	[Fact]
 	public void MainUIButtonsOpenTheirScreens()
 	{
-		GameState.Player player = Play.EnterMainCity(game, Play.SharedAccount);
+		// A character of its own, as new: the reward centre's gifts wait, no legion.
+		const string account = "mcButtons";
+		GameState.Player player = Play.Player(game, account);
 		lock (game.Server.State.Sync)
 		{
-			// Level 20 passes the gates of the melt, shop, sign-in and idle-hang buttons (LevelLimitManager); a package on
+			// Level 40 passes the gates of the buttons (LevelLimitManager: the pets' at 35 the highest); a package on
 			// offer (the client's first limited package) keeps the limited-buy screen open.
-			player.Heroes.Find(h => h.HeroId == player.MajorHeroId).Level = 20;
+			player.Heroes.Find(h => h.HeroId == player.MajorHeroId).Level = 40;
 			int actId = int.Parse(game.Server.Tables.Rows("LimitDungeonPackagePrototype")[0]["dungeonID"]);
 			player.LimitOffers[actId] = GameState.Now() + 3600 * 1000;
 			// The monkey rescued, its cloud not collected yet: the cloud button shows. A festival (the first of the
@@ -36,7 +38,7 @@ public class MainCityTests : IDisposable
 			game.Server.State.FestivalStartTime = GameState.Now() - 3600 * 1000;
 			game.Server.State.FestivalEndTime = GameState.Now() + 3600 * 1000;
 		}
-		Play.EnterMainCity(game, Play.SharedAccount, reload: true);
+		Play.EnterMainCity(game, account, reload: true);
 		int before = game.Exceptions.Count;
 		MainUI mainUI = Play.MainUI();
 
@@ -55,6 +57,21 @@ public class MainCityTests : IDisposable
 		Opens(mainUI.button_FirstRecharge, EnumUIType.theOfficialEventsUI, EnumUIType.theOfficialEventsFirstChargeUI);
 		Opens(mainUI.button_OfficialFestival, EnumUIType.theOfficialFestivalEventsUI);
 		Opens(mainUI.button_MonkeyCloud, EnumUIType.theOfficialWelfareJinDouYunUI);
+		// The other parts' buttons (each part's tests go on from there; the monkey's button leaves for his mountain:
+		// BossTests).
+		Opens(mainUI.button_Team, EnumUIType.theTeamUI);
+		Opens(mainUI.button_Generals, EnumUIType.theHeroUI);
+		Opens(mainUI.button_Equip, EnumUIType.theEquipUI);
+		Opens(mainUI.button_PVE, EnumUIType.thePVEUI);
+		Opens(mainUI.button_GreatSolider, EnumUIType.theGreatSoldierUI);
+		Opens(mainUI.button_Pet, EnumUIType.thePetUI);
+		Opens(mainUI.button_YuanShen, EnumUIType.theDestinyUI);
+		Opens(mainUI.button_Legion, EnumUIType.theLegionListUI);
+		Opens(mainUI.button_Chat, EnumUIType.theChatUI);
+		Opens(mainUI.button_MainTask, EnumUIType.theMainTaskUI);
+		Opens(mainUI.button_Task, EnumUIType.theTaskUI);
+		Opens(mainUI.button_RewardCenter, EnumUIType.theRewardCenterUI);
+		Opens(mainUI.button_Hang, EnumUIType.thePVEUI);
 		OfficialWelfareModule welfare = ModuleManager.Instance.GetModule<OfficialWelfareModule>();
 		Assert.True(welfare.officialWelfareLoginData.LoginNum >= 1);
 

@@ -111,6 +111,17 @@ public static class Play
 	private static float lastClick = float.MinValue;
 
 	/// <summary>
+	/// The message box (MessageBox) that UIManager shows now, after a replaced one is gone.
+	/// </summary>
+	public static MessageBox Box()
+	{
+		PlayerLoop.RunFrame();
+		GameObject box = GameObject.Find("ThePromptUI(Clone)");
+		Assert.NotNull(box);
+		return box.GetComponent<MessageBox>();
+	}
+
+	/// <summary>
 	/// Clicks a button as NGUI does: SendMessage("OnClick") on its object. Like a user's next tap, it comes when the
 	/// game takes taps again: not while the screen is locked, nor within 0.3 s of the last (UIManager.CheckButtonOnClieck).
 	/// </summary>
@@ -141,6 +152,15 @@ public static class Play
 			Assert.True(game.RunUntil(() => heard.Count > 0, 600), request + " was not answered");
 			return heard.LastContent;
 		}
+	}
+
+	/// <summary>
+	/// Lets the battle play its first action, then skips to its end as the user does (BattleUI's fast-end button).
+	/// </summary>
+	public static void SkipToTheEnd(StartedGame game, BattleScene battle)
+	{
+		Assert.True(game.RunUntil(() => battle.CurrentActionSprite != null && battle.CurrentActionSprite.currentMethod != null, 3000), "no action played");
+		Click(UIManager.Instance.GetUI<BattleUI>(EnumUIType.theBattleUI).button_Login);
 	}
 
 	/// <summary>

@@ -239,7 +239,7 @@ public class ShopTests
 		Play.Click(Play.Screen<BatchBuyItemUI>(game, EnumUIType.theBatchBuyUI).button_Confire);
 		Assert.Equal("[ff0000]" + LanguageManager.Instance.GetText(20005) + "[-]", Play.Tip());
 		Assert.Equal(sent, game.Server.RequestCount("storeBuy"));
-		Play.Click(GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>().button_Confire);
+		Play.Click(Play.Box().button_Confire);
 		RechargeUI recharge = Play.Screen<RechargeUI>(game, EnumUIType.theRechargeUI);
 		RechargeUICell[] choices = recharge.panel_RechargeList.GetComponentsInChildren<RechargeUICell>();
 		Assert.Equal(2, choices.Length);

@@ -79,7 +79,7 @@ public class SnatchTests
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is PlayBackScene, 1200), "the replay did not load");
 		Play.Answered(game, "getTalismanShardList", () =>
 		{
-			SkipToTheEnd((BattleScene)Game.Instance.CurrentScene);
+			Play.SkipToTheEnd(game, (BattleScene)Game.Instance.CurrentScene);
 			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene, 3000), "the replay did not end");
 		});
 		snatchUI = Play.Screen<SnatchUI>(game, EnumUIType.theSnatchUI);
@@ -238,7 +238,7 @@ public class SnatchTests
 		}
 		// Snatching from a player ends one's own avoid-war time: the snatcher confirms.
 		Assert.Equal(LanguageManager.Instance.GetText(1000751), Play.Tip());
-		Dictionary<string, object> check = Play.Answered(game, "checkCanPlunder", () => Play.Click(MessageBox().button_Confire));
+		Dictionary<string, object> check = Play.Answered(game, "checkCanPlunder", () => Play.Click(Play.Box().button_Confire));
 		Assert.Equal(20114L, check["code"]);
 		Assert.Equal(LanguageManager.Instance.GetText(20114), Play.Tip());
 		Assert.Equal(fights, game.Server.RequestCount("getPkInfo"));
@@ -247,10 +247,10 @@ public class SnatchTests
 		// defender gets the fight's report by mail, the snatcher's own avoid-war time ends.
 		lock (game.Server.State.Sync)
 			defender.AvoidWarEndTime = StandIn.GameState.Now() - 1;
-		Play.Answered(game, "PlunderTalisman", () => Play.Click(MessageBox().button_ConfireCenter));
+		Play.Answered(game, "PlunderTalisman", () => Play.Click(Play.Box().button_ConfireCenter));
 		opponents = Play.Screen<TreasureSnatchUI>(game, EnumUIType.theTreasureSnatchUI);
 		Play.Click(() => OpponentCell(opponents, c => c.lable_Name.text == defender.NickName).button_Snatch);
-		Dictionary<string, object> result = Play.Answered(game, "DoPlunderTalisman", () => Play.Click(MessageBox().button_Confire));
+		Dictionary<string, object> result = Play.Answered(game, "DoPlunderTalisman", () => Play.Click(Play.Box().button_Confire));
 		Assert.Equal(-1L, result["effectEndTime"]);
 		Play.Screen<SnatchWinUI>(game, EnumUIType.thePlunderInfoWinUI);
 		Assert.Equal(-1, ModuleManager.Instance.GetModule<PlayerEffectModule>().AvoidWarCountDownId);
@@ -350,15 +350,6 @@ public class SnatchTests
 	}
 
 	/// <summary>
-	/// Lets the battle play its first action, then skips to its end as the user does (BattleUI's fast end).
-	/// </summary>
-	private void SkipToTheEnd(BattleScene battle)
-	{
-		Assert.True(game.RunUntil(() => battle.CurrentActionSprite != null && battle.CurrentActionSprite.currentMethod != null, 3000), "no action played");
-		Play.Click(UIManager.Instance.GetUI<BattleUI>(EnumUIType.theBattleUI).button_Login);
-	}
-
-	/// <summary>
 	/// Opens SnatchUI from the main city (button_Xiuxing, CampaignUI's snatch cell) and waits for its shards.
 	/// </summary>
 	private SnatchUI OpenSnatch()
@@ -387,11 +378,6 @@ public class SnatchTests
 	{
 		Play.Click(snatchUI.button_Avoidwar);
 		return Play.Screen<AvoidWarUI>(game, EnumUIType.theAvoidWarUI);
-	}
-
-	private static MessageBox MessageBox()
-	{
-		return GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>();
 	}
 
 	/// <summary>

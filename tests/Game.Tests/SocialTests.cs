@@ -124,7 +124,7 @@ public class SocialTests
 		Play.Click(() => Cell(friendUI.draggablePanel_Friend, bId).Button_JiaoLiu);
 		jiaoLiu = Play.Screen<FriendJiaoLiuUI>(game, EnumUIType.theFriendJiaoLiuUI);
 		Play.Click(jiaoLiu.Button_ShanHaoYou);
-		Play.Answered(game, "breakFriendShip", () => Play.Click(GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>().button_Confire));
+		Play.Answered(game, "breakFriendShip", () => Play.Click(Play.Box().button_Confire));
 		Assert.Equal(LanguageManager.Instance.GetText(30050), Play.Tip());
 		Assert.Empty(friends.friendList);
 		lock (game.Server.State.Sync)
@@ -273,7 +273,7 @@ public class SocialTests
 		battles = ModuleManager.Instance.GetModule<BattleDataManager>();
 		Assert.Equal(EnumBattleType.PVP_REPORT, battles.LastBattleType);
 		Assert.Equal(battleString.EndsWith("$1"), battles.LastBattleIsWin);
-		SkipToTheEnd((BattleScene)Game.Instance.CurrentScene);
+		Play.SkipToTheEnd(game, (BattleScene)Game.Instance.CurrentScene);
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Play.MainUI() != null, 3000), "the replay did not end");
 		Assert.Equal(before, game.Exceptions.Count);
 	}
@@ -471,21 +471,12 @@ public class SocialTests
 		});
 		ChallengeScene battle = (ChallengeScene)Game.Instance.CurrentScene;
 		Assert.Equal(friendId, ModuleManager.Instance.GetModule<EnemyTeamModule>().EnemyID);
-		SkipToTheEnd(battle);
+		Play.SkipToTheEnd(game, battle);
 		BaseUI result = null;
 		Assert.True(game.RunUntil(() => (result = (BaseUI)UIManager.Instance.GetUI<FriendTiaoZhanWinUI>(EnumUIType.theFriendTiaoZhanWinUI)
 			?? UIManager.Instance.GetUI<FriendTiaoZhanLoseUI>(EnumUIType.theFriendTiaoZhanLoseUI)) != null, 3000), "no result screen");
 		Assert.Equal(battle.IsVictory, result is FriendTiaoZhanWinUI);
 		return result;
-	}
-
-	/// <summary>
-	/// Lets the battle play its first action, then skips to its end as the user does (BattleUI's fast end).
-	/// </summary>
-	private void SkipToTheEnd(BattleScene battle)
-	{
-		Assert.True(game.RunUntil(() => battle.CurrentActionSprite != null && battle.CurrentActionSprite.currentMethod != null, 3000), "no action played");
-		Play.Click(UIManager.Instance.GetUI<BattleUI>(EnumUIType.theBattleUI).button_Login);
 	}
 
 	/// <summary>

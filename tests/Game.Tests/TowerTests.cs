@@ -234,7 +234,7 @@ public class TowerTests
 			// Finishing at once: the four floors left for a gold each, the top reached.
 			Assert.Equal("4", tower.label_FastEndGold.text);
 			Play.Click(tower.button_FastEnd);
-			Assert.Equal(string.Format(LanguageManager.Instance.GetText(30161), 4), Box().label_Text.text);
+			Assert.Equal(string.Format(LanguageManager.Instance.GetText(30161), 4), Play.Box().label_Text.text);
 			ConfirmMessageBox("towerQuicklyComplete");
 			lock (game.Server.State.Sync)
 			{
@@ -281,7 +281,7 @@ public class TowerTests
 
 			// The guardian offers a try at its price (VIPPricePrototype of 103970: 20 gold the first).
 			Play.Click(tower.uiControl);
-			Assert.Equal(string.Format(LanguageManager.Instance.GetText(30162), 20), Box().label_Text.text);
+			Assert.Equal(string.Format(LanguageManager.Instance.GetText(30162), 20), Play.Box().label_Text.text);
 			ConfirmMessageBox("buyHeartNum");
 			Assert.Equal("1", tower.label_Count.text);
 			lock (game.Server.State.Sync)
@@ -294,7 +294,7 @@ public class TowerTests
 
 			// The free reset: back to the first floor with full tries.
 			Play.Click(tower.button_Refresh);
-			Assert.Equal(LanguageManager.Instance.GetText(30158), Box().label_Text.text);
+			Assert.Equal(LanguageManager.Instance.GetText(30158), Play.Box().label_Text.text);
 			ConfirmMessageBox("resetTower");
 			Assert.Equal("第1层", tower.label_LayerCount.text);
 			Assert.Equal("3", tower.label_Count.text);
@@ -461,20 +461,11 @@ public class TowerTests
 	}
 
 	/// <summary>
-	/// The message box on screen (a question; a tip shown before it may still be there too).
-	/// </summary>
-	private static MessageBox Box()
-	{
-		PlayerLoop.RunFrame();
-		return GameObject.Find("ThePromptUI(Clone)").GetComponent<MessageBox>();
-	}
-
-	/// <summary>
 	/// Confirms the message box on screen and waits for the answer of the request it sends.
 	/// </summary>
 	private void ConfirmMessageBox(string request)
 	{
-		Play.Answered(game, request, () => Play.Click(Box().button_Confire));
+		Play.Answered(game, request, () => Play.Click(Play.Box().button_Confire));
 	}
 	#endregion
 }
