@@ -459,10 +459,19 @@ public class BossTests
 	}
 
 	/// <summary>
-	/// The boss waits for its next daily start again, nobody having fought it (the top ten ranks nobody by damage).
+	/// The player leaves the boss's battle screen (its back button), whose look at the boss every 3 seconds stops, and its
+	/// last look is answered; the boss waits for its next daily start again, nobody having fought it (the top ten ranks
+	/// nobody by damage).
 	/// </summary>
 	private void EndBoss()
 	{
+		BossBattleUI battleUI = UIManager.Instance.GetUI<BossBattleUI>(EnumUIType.theBossBattleUI);
+		if (battleUI != null && Game.Instance.CurrentScene is MainScene)
+		{
+			Play.Click(battleUI.button_Back);
+			Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<BossBattleUI>(EnumUIType.theBossBattleUI) == null, 600));
+			game.RunUntil(() => false, 60);
+		}
 		lock (game.Server.State.Sync)
 			game.Server.State.Boss.Schedule(BossHandlers.NextStart(GameState.Now()));
 	}

@@ -72,6 +72,8 @@ public static class Play
 	/// </summary>
 	public static void LogOut(StartedGame game, string rememberedAccount = null)
 	{
+		// From a settled screen: the answers on their way come first.
+		game.RunUntil(() => false, 30);
 		LoginData.Instance.SaveUserAccount(rememberedAccount ?? string.Empty, rememberedAccount == null ? string.Empty : Password);
 		Game.Instance.Logout(true);
 		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is LoginScene && Game.Instance.CurrentScene.State == EnumObjectState.Ready, 600), "no login scene");
