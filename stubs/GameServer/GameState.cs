@@ -114,7 +114,6 @@ namespace GameServerStandIn
 			public int GameLevelId = StartGameLevelId;
 			public Dictionary<string, object> LastDeviceInfo;
 			// What the game's other parts keep of the player, each part under its heading.
-			// Main city (MainCityHandlers)
 			// Campaign and newbie guide (CampaignHandlers)
 			// The story stages open to the player (stage id -> stars won, fights today) and the chapters open
 			// (chapter id -> stars in it, chapter rewards taken); the repeat-fight cooldown and its paid resets.
@@ -349,16 +348,9 @@ namespace GameServerStandIn
 			account.Name = name;
 			accountsByName.Add(name, account);
 		}
-		// Campaign and newbie guide (CampaignHandlers)
-		// Heroes, team, recruiting, destiny (HeroHandlers)
-		// Equipment and treasures (GearHandlers)
-		// Bag, melting, rebirth (BagHandlers)
-		// Pets, battle souls, divination (PetHandlers)
-		// Tower (TowerHandlers)
 		// Arena and tournament (ArenaHandlers)
 		// The arena's ladder: every character, best rank first (a player's rank counts those of its server before it).
 		public readonly List<Player> ArenaLadder = new List<Player>();
-		// Snatch and avoiding war (SnatchHandlers)
 		// World boss, idle hang, monkey (BossHandlers)
 		// The world boss of the server (its run, hp and fighters).
 		public readonly BossHandlers.WorldBoss Boss = new BossHandlers.WorldBoss();
@@ -372,13 +364,11 @@ namespace GameServerStandIn
 		public long NextLegionId = 1;
 		// Tasks, achievements, rankings, reward centre (TaskHandlers)
 		public long NextRewardCenterId = 1;
-		// Official events (EventHandlers)
 		// Welfare and festivals (WelfareHandlers)
 		// The festival the server runs (a FestivalActivePrototype id, 0 none) and its start and end (ms).
 		public int FestivalId;
 		public long FestivalStartTime;
 		public long FestivalEndTime;
-		// Shop, VIP, limited packages, recharge (ShopHandlers)
 
 		public GameState()
 		{
