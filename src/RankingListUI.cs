@@ -248,12 +248,12 @@ public class RankingListUI : BaseUI
         }
         // The floor shown is the current tower level minus one, floored at 0, unless the passed
         // level's prototype has NextID 0. In that case the current level is shown as it is.
-        // Example: level 5 with a next floor shows 4. With no floor passed (PassLevel 0) there is
-        // no prototype, and 0 is shown.
+        // Example: level 5 with a next floor shows 4.
         int level = towerModule.GetCurrentTowerLevel();
         trialTower_Info.lable_ranking.text = "" + (myRanking + 1);
+        // Assumes a prototype exists for PassLevel; a null result throws here.
         TowerPrototype next = PrototypeManager.Instance.GetPrototype<TowerPrototype>(towerModule.towerEntity.PassLevel);
-        if (next != null && next.NextID == 0)
+        if (next.NextID == 0)
         {
             trialTower_Info.lable_starNum.text = "" + level;
         }

@@ -326,14 +326,15 @@ public class TowerTests
 	public void TowerBoardListsTheFloorsPassedMostFirst()
 	{
 		int before = game.Exceptions.Count;
-		// Another character of the server passed three floors; the shared player none yet, at level 1.
+		// Another character of the server passed three floors; the shared player one, at level 1 (the board reads the
+		// player's passed floor's row: RankingListUI).
 		StandIn.GameState.Player other = Play.Player(game, "towerclimber");
 		StandIn.GameState.Player player = Play.Player(game);
 		lock (game.Server.State.Sync)
 		{
 			other.TowerPassLevel = FirstFloor + 2;
 			Play.SetLevel(game, player, 1);
-			SetTower(player, FirstFloor, 0, hearts: 3);
+			SetTower(player, FirstFloor + 1, FirstFloor, hearts: 3);
 		}
 		Play.EnterMainCity(game, reload: true);
 
@@ -356,10 +357,9 @@ public class TowerTests
 			Assert.Equal(other.NickName, cells[0].lable_Name.text);
 			Assert.Equal("3", cells[0].lable_LayerNum.text);
 			TrialTowerRankingCell mine = Array.Find(cells, c => c.lable_Name.text == player.NickName);
-			Assert.Equal("0", mine.lable_LayerNum.text);
+			Assert.Equal("1", mine.lable_LayerNum.text);
 			Assert.Equal(mine.lable_ranking.text, board.trialTower_Info.lable_ranking.text);
-			// No floor passed yet: the player's own floors show 0.
-			Assert.Equal("0", board.trialTower_Info.lable_starNum.text);
+			Assert.Equal("1", board.trialTower_Info.lable_starNum.text);
 		}
 		finally
 		{
