@@ -175,9 +175,12 @@ public class ShopTests
 		Play.EnterMainCity(game, reload: true);
 		int before = game.Exceptions.Count;
 
-		// The VIP packages' entry is the campaign screen's chapter cell (PVEUICell.ButtonOnClick_LimitVipBuy): the test
-		// opens the screen as that cell does, with the act's id.
-		UIManager.Instance.OpenMutexUI(false, EnumUIType.theLimitLevelsToBuyVipUI, act);
+		// The VIP packages' entry: the campaign screen's chapter cell (PVEUICell) shows the offer's button.
+		Play.Click(Play.MainUI().button_PVE);
+		PVEUI pveUI = Play.Screen<PVEUI>(game, EnumUIType.thePVEUI);
+		PVEUICell chapter = null;
+		Assert.True(game.RunUntil(() => (chapter = Array.Find(pveUI.panel_FuBenList.GetComponentsInChildren<PVEUICell>(), c => c.panel_LimitVipBuy.activeInHierarchy)) != null, 300));
+		Play.Click(chapter.button_LimitVipBuy);
 		LimitLevelsToBuyVipUI vipUI = Play.Screen<LimitLevelsToBuyVipUI>(game, EnumUIType.theLimitLevelsToBuyVipUI);
 		LimitLevelsToBuyVipUICell[] vipCells = vipUI.panel_List.GetComponentsInChildren<LimitLevelsToBuyVipUICell>();
 		Assert.Equal(2, vipCells.Length);
