@@ -21,10 +21,6 @@ namespace GameServerStandIn
 		public const int ConditionMajorLevel = 2;
 		public const int ConditionHeroes = 3;
 
-		// Reward ids the wallet takes (EnumBaseProperties). Gold is left out: only a paid purchase grants it.
-		public const int SilverId = 100053;
-		public const int PrestigeId = 100056;
-
 		// Achievement types (AchievementType) and the counts AchievementEntity reads for them.
 		private static readonly string[] finishedCountNames = { null, "dungeonCount", "leadCount", "heroCount", "equipCount" };
 
@@ -74,53 +70,27 @@ namespace GameServerStandIn
 		{
 			foreach (Dictionary<string, string> row in server.Tables.Rows("QuestPrototype"))
 			{
-				if (Int(row, "backID") == 0)
-					player.MainTasks.Add(Int(row, "pid"));
+				if (GameTables.Int(row, "backID") == 0)
+					player.MainTasks.Add(GameTables.Int(row, "pid"));
 			}
 			foreach (Dictionary<string, string> row in server.Tables.Rows("AchievementPrototype"))
 			{
-				if (Int(row, "isOrigin") == 1)
-					player.Achievements.Add(Int(row, "pid"));
+				if (GameTables.Int(row, "isOrigin") == 1)
+					player.Achievements.Add(GameTables.Int(row, "pid"));
 			}
 			foreach (Dictionary<string, string> row in server.Tables.Rows("RewardCenterPrototype"))
 			{
-				RewardCenterEntry entry = new RewardCenterEntry { Id = state.NextRewardCenterId++, Type = Int(row, "pid"), Time = player.CreateTime };
+				RewardCenterEntry entry = new RewardCenterEntry { Id = state.NextRewardCenterId++, Type = GameTables.Int(row, "pid"), Time = player.CreateTime };
 				// The stand-in's own gift: some silver and the first prop of the tables.
-				entry.Goods.Add(new KeyValuePair<int, int>(SilverId, 1000));
+				entry.Goods.Add(new KeyValuePair<int, int>(GameGoods.Silver, 1000));
 				List<Dictionary<string, string>> props = server.Tables.Rows("PropsItemPrototype");
 				if (props.Count > 0)
-					entry.Goods.Add(new KeyValuePair<int, int>(Int(props[0], "pid"), 1));
+					entry.Goods.Add(new KeyValuePair<int, int>(GameTables.Int(props[0], "pid"), 1));
 				player.RewardCenter.Add(entry.Id, entry);
 			}
 		}
 
 		#region Rows, progress and rewards
-		private static int Int(Dictionary<string, string> row, string key)
-		{
-			string value;
-			int number;
-			return row != null && row.TryGetValue(key, out value) && int.TryParse(value, out number) ? number : 0;
-		}
-
-		/// <summary>
-		/// "id=num,id=num" (the tables' reward and condition form) as pairs.
-		/// </summary>
-		private static List<KeyValuePair<int, int>> Pairs(Dictionary<string, string> row, string key)
-		{
-			List<KeyValuePair<int, int>> pairs = new List<KeyValuePair<int, int>>();
-			string value;
-			if (row == null || !row.TryGetValue(key, out value))
-				return pairs;
-			foreach (string part in value.Split(',', StringSplitOptions.RemoveEmptyEntries))
-			{
-				string[] idNum = part.Split('=');
-				int id, num;
-				if (idNum.Length >= 2 && int.TryParse(idNum[0], out id) && int.TryParse(idNum[1], out num))
-					pairs.Add(new KeyValuePair<int, int>(id, num));
-			}
-			return pairs;
-		}
-
 		internal static int MajorLevel(GameState.Player player)
 		{
 			GameState.Hero major = player.Heroes.Find(h => h.HeroId == player.MajorHeroId);
@@ -150,33 +120,23 @@ namespace GameServerStandIn
 		/// </summary>
 		private static int Progress(GameState.Player player, Dictionary<string, string> row, string key, out int need)
 		{
-			List<KeyValuePair<int, int>> condition = Pairs(row, key);
+			List<KeyValuePair<int, int>> condition = GameTables.Pairs(row, key);
 			need = condition.Count > 0 ? condition[0].Value : 0;
 			return condition.Count > 0 ? Math.Min(Progress(player, condition[0].Key), need) : 0;
 		}
 
 		/// <summary>
-		/// Grants the rewards (silver and prestige to the wallet, props to the bag) and lists what was granted
-		/// in the form Utilities.DecodeShowItemList reads.
+		/// Grants the rewards (silver and prestige to the wallet, props to the bag: GameGoods; never gold) and lists what
+		/// was granted in the form Utilities.DecodeShowItemList reads.
 		/// </summary>
-		private JsonArray Grant(GameState.Player player, List<KeyValuePair<int, int>> rewards)
+		private static JsonArray Grant(GameState.Player player, List<KeyValuePair<int, int>> rewards)
 		{
 			JsonArray showMap = new JsonArray();
 			foreach (KeyValuePair<int, int> reward in rewards)
 			{
-				if (reward.Key == SilverId)
-					player.Silver += reward.Value;
-				else if (reward.Key == PrestigeId)
-					player.Reputation += reward.Value;
-				else if (server.Tables.Row("PropsItemPrototype", reward.Key) != null)
-				{
-					int count;
-					player.Items.TryGetValue(reward.Key, out count);
-					player.Items[reward.Key] = count + reward.Value;
-				}
-				else
-					continue;
-				showMap.Add(new JsonObject { ["pid"] = reward.Key, ["num"] = reward.Value });
+				bool kept = reward.Key == GameGoods.Silver || reward.Key == GameGoods.Prestige || GameGoods.Kind(reward.Key) == 1017;
+				if (kept && GameGoods.Give(player, reward.Key, reward.Value, new JsonObject()))
+					showMap.Add(new JsonObject { ["pid"] = reward.Key, ["num"] = reward.Value });
 			}
 			return showMap;
 		}
@@ -216,8 +176,8 @@ namespace GameServerStandIn
 				int need;
 				int num = Progress(player, row, "quest", out need);
 				if (num >= need)
-					score += Int(row, "score");
-				tasks.Add(new JsonObject { ["taskID"] = Int(row, "pid"), ["num"] = num });
+					score += GameTables.Int(row, "score");
+				tasks.Add(new JsonObject { ["taskID"] = GameTables.Int(row, "pid"), ["num"] = num });
 			}
 			return tasks;
 		}
@@ -260,12 +220,12 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(ErrorClaimed, "the daily chest " + pid + " was claimed today");
 			int score;
 			DayTasks(player, out score);
-			if (score < Int(row, "score"))
-				return AccountHandlers.Error(ErrorNotReached, "the daily chest " + pid + " needs " + Int(row, "score") + " points, the player has " + score);
+			if (score < GameTables.Int(row, "score"))
+				return AccountHandlers.Error(ErrorNotReached, "the daily chest " + pid + " needs " + GameTables.Int(row, "score") + " points, the player has " + score);
 			player.DayRewardsTaken.Add(pid);
 			return new JsonObject
 			{
-				["code"] = 0, ["rewardList"] = IntArray(player.DayRewardsTaken), ["showMap"] = Grant(player, Pairs(row, "reward")),
+				["code"] = 0, ["rewardList"] = IntArray(player.DayRewardsTaken), ["showMap"] = Grant(player, GameTables.Pairs(row, "reward")),
 			};
 		}
 		#endregion
@@ -313,10 +273,10 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(ErrorNotReached, "the main task " + taskId + " is not reached");
 			player.MainTasks.RemoveAt(index);
 			player.MainTasksDone.Add(taskId);
-			int next = Int(row, "nextID");
+			int next = GameTables.Int(row, "nextID");
 			if (next != 0 && server.Tables.Row("QuestPrototype", next) != null)
 				player.MainTasks.Insert(index, next);
-			return new JsonObject { ["code"] = 0, ["showMap"] = Grant(player, Pairs(row, "reward")) };
+			return new JsonObject { ["code"] = 0, ["showMap"] = Grant(player, GameTables.Pairs(row, "reward")) };
 		}
 		#endregion
 
@@ -346,7 +306,7 @@ namespace GameServerStandIn
 				entity[finishedCountNames[type]] = 0;
 			foreach (int pid in player.AchievementsDone)
 			{
-				int type = Int(server.Tables.Row("AchievementPrototype", pid), "type");
+				int type = GameTables.Int(server.Tables.Row("AchievementPrototype", pid), "type");
 				if (type > 0 && type < finishedCountNames.Length)
 					entity[finishedCountNames[type]] = entity[finishedCountNames[type]].GetValue<int>() + 1;
 			}
@@ -378,13 +338,13 @@ namespace GameServerStandIn
 			player.Achievements.RemoveAt(index);
 			player.AchievementsDone.Add(pid);
 			JsonObject answer = new JsonObject { ["code"] = 0 };
-			int next = Int(row, "nextID");
+			int next = GameTables.Int(row, "nextID");
 			if (next != 0 && server.Tables.Row("AchievementPrototype", next) != null)
 			{
 				player.Achievements.Insert(index, next);
 				answer["acInfo"] = AchievementInfo(player, next);
 			}
-			answer["showMap"] = Grant(player, Pairs(row, "reward"));
+			answer["showMap"] = Grant(player, GameTables.Pairs(row, "reward"));
 			return answer;
 		}
 		#endregion
