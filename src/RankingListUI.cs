@@ -251,9 +251,8 @@ public class RankingListUI : BaseUI
         // Example: level 5 with a next floor shows 4.
         int level = towerModule.GetCurrentTowerLevel();
         trialTower_Info.lable_ranking.text = "" + (myRanking + 1);
-        // Assumes a prototype exists for PassLevel; a null result throws here.
         TowerPrototype next = PrototypeManager.Instance.GetPrototype<TowerPrototype>(towerModule.towerEntity.PassLevel);
-        if (next.NextID == 0)
+        if (next != null && next.NextID == 0)
         {
             trialTower_Info.lable_starNum.text = "" + level;
         }

@@ -326,8 +326,8 @@ public class TowerTests
 	public void TowerBoardListsTheFloorsPassedMostFirst()
 	{
 		int before = game.Exceptions.Count;
-		// Another character of the server passed three floors; the shared player one, at level 1 (the board reads the
-		// player's passed floor's row: RankingListUI).
+		// Another character of the server passed three floors; the shared player one (then none), at level 1 (the board
+		// reads the player's passed floor's row: RankingListUI).
 		StandIn.GameState.Player other = Play.Player(game, "towerclimber");
 		StandIn.GameState.Player player = Play.Player(game);
 		lock (game.Server.State.Sync)
@@ -360,6 +360,13 @@ public class TowerTests
 			Assert.Equal("1", mine.lable_LayerNum.text);
 			Assert.Equal(mine.lable_ranking.text, board.trialTower_Info.lable_ranking.text);
 			Assert.Equal("1", board.trialTower_Info.lable_starNum.text);
+
+			// With no floor passed (no row for the passed floor) the board opens too and shows 0 floors.
+			lock (game.Server.State.Sync)
+				SetTower(player, FirstFloor, 0, hearts: 3);
+			Play.EnterMainCity(game, reload: true);
+			Play.Answered(game, "getTowerTopList", () => Play.Click(OpenTower().button_Rank));
+			Assert.Equal("0", Play.Screen<RankingListUI>(game, EnumUIType.theRankingUI).trialTower_Info.lable_starNum.text);
 		}
 		finally
 		{
