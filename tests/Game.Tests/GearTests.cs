@@ -19,6 +19,7 @@ public class GearTests
 	private const int GoodWeaponTemplate = 10140105;
 	private const int WeaponShard = 10220101;
 	private const int BookTemplate = 10160101;
+	private const int RareBookTemplate = 10160103;
 	private const int RefineStone = 10176;
 
 	private readonly StartedGame game;
@@ -193,7 +194,11 @@ public class GearTests
 			book = GearHandlers.AddTreasure(player, BookTemplate);
 			forRefine = GearHandlers.AddTreasure(player, BookTemplate);
 			forStrength = GearHandlers.AddTreasure(player, BookTemplate);
-			// The refine's 500 silver and the strengthening's 15 a point of experience (50); the bag expansion's gold.
+			// A quality 4 book and a copy that its refine takes.
+			player.Treasures.RemoveAll(t => t.TemplateId == RareBookTemplate);
+			GearHandlers.AddTreasure(player, RareBookTemplate);
+			GearHandlers.AddTreasure(player, RareBookTemplate);
+			// The refines' 500 silver each and the strengthening's 15 a point of experience (50); the bag expansion's gold.
 			player.Silver = 2000;
 			player.Gold = 375;
 		}
@@ -270,10 +275,18 @@ public class GearTests
 		Play.Click(bagUI.button_Expand);
 		Answer("ExpendTalismanBag", () => Play.Click(Play.Box().button_Confire));
 		Assert.Equal(105, bag.maxTreasureMaxNum);
+
+		// Refine the quality 4 book from the bag's treasure tab: its copy and 500 silver.
+		Play.Click(Cells<BagTreasureCellUI>(bagUI.treasuretableView).First(c => c.label_Zizhi.text == "4").button_JinLian);
+		refining = Play.Screen<TreasureRefiningUI>(game, EnumUIType.theTreasureRefiningUI);
+		Answer("RefineTalisman", () => Play.Click(refining.button_Refining));
+		Assert.Equal(1, bag.GetTreasureList().Single(t => t.TemplateID == RareBookTemplate).RefineLevel);
+		Assert.Equal("1200", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 		lock (game.Server.State.Sync)
 		{
 			Assert.DoesNotContain(player.Treasures, t => t.TemplateId == BookTemplate);
-			Assert.Equal(new long[] { 1700, 0, 105 }, new long[] { player.Silver, player.Gold, player.TreasureBagSize });
+			Assert.Equal(1, player.Treasures.Single(t => t.TemplateId == RareBookTemplate).RefineLevel);
+			Assert.Equal(new long[] { 1200, 0, 105 }, new long[] { player.Silver, player.Gold, player.TreasureBagSize });
 		}
 		Assert.Equal(before, game.Exceptions.Count);
 	}
