@@ -49,10 +49,13 @@ public class BagTests
 			player.Items[Package] = 1;
 			player.Items[Chest] = 1;
 			player.Items[EnergyPill] = 1;
+			player.Items[StaminaPill] = 3;
 			player.BagSize = 100;
 			player.Gold = 375;
 			player.Energy = 5;
 			player.LastUpdateEnergyTime = GameState.Now();
+			player.Vitatly = 5;
+			player.LastUpdateVitatlyTime = GameState.Now();
 		}
 		Play.EnterMainCity(game, reload: true);
 		BagModule bag = ModuleManager.Instance.GetModule<BagModule>();
@@ -82,6 +85,15 @@ public class BagTests
 		Assert.Equal(1, bag.GetPropsDataItemNum(EnergyPill));
 		Assert.Equal("25", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Energy));
 
+		// Two of the three stamina pills, alike: forty stamina and its tip.
+		Play.Click(PropCell(bagUI, StaminaPill).button_Use);
+		number = Play.Screen<SelectNumberUI>(game, EnumUIType.theSelectNumberUI);
+		Play.Click(number.button_Add);
+		Answer("UseItem", () => Play.Click(number.button_Confire));
+		Assert.Equal(string.Format(LanguageManager.Instance.GetText(1000305), 40), Play.Tip());
+		Assert.Equal(1, bag.GetPropsDataItemNum(StaminaPill));
+		Assert.Equal("45", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Vitatly));
+
 		// Sell: nothing ticked is refused with its tip; the pill left sells for 50.
 		Play.Click(bagUI.button_Sell);
 		TheItemSellUIManager sell = Play.Screen<TheItemSellUIManager>(game, EnumUIType.theItemSellUI);
@@ -107,8 +119,8 @@ public class BagTests
 		Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
 		lock (game.Server.State.Sync)
 		{
-			Assert.Equal(new[] { 1, 0, 0, 0 }, new[] { Held(player, Chest), Held(player, Package), Held(player, EnergyPill), Held(player, ChestKey) });
-			Assert.Equal(new[] { silver + 550, 25, 0, 105 }, new[] { player.Silver, player.Energy, player.Gold, player.BagSize });
+			Assert.Equal(new[] { 1, 0, 0, 0, 1 }, new[] { Held(player, Chest), Held(player, Package), Held(player, EnergyPill), Held(player, ChestKey), Held(player, StaminaPill) });
+			Assert.Equal(new[] { silver + 550, 25, 45, 0, 105 }, new[] { player.Silver, player.Energy, player.Vitatly, player.Gold, player.BagSize });
 		}
 		Assert.Equal(before, game.Exceptions.Count);
 	}
