@@ -41,6 +41,7 @@ public static class ScreenContents
 		{ "HeroUIManager.herosoulitemTemplate", "HeroUISoulCell" },
 		{ "HeroChangeManagerUI.heroItemTemplate", "HeroChangeUICell" },
 		{ "TheItemSellUIManager.heroItemTemplate", "HeroSellUICell" },
+		{ "TheItemSwallowUIManager.heroItemTemplate", "HeroSellUICell" },
 	};
 
 	// Slots that a screen's code tells apart by where they stand (a drop on one): laid out in rows on the prefab (screen
