@@ -12,6 +12,8 @@
 //   field and cell field.
 // - A frame animation (PlayFrameAnimation) has its frame count and speed set on the prefab; zero, it never plays to its
 //   end. Listed by script and field.
+// - A list whose cells the screen reuses in place (it fills only those the prefab holds) holds a page of cells under its
+//   panel. Listed by screen script and field.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -67,6 +69,14 @@ public static class ScreenContents
 		{ "SnatchEffectUI.playFrameAnimation", new[] { 8, 2 } },
 	};
 
+	// Lists whose cells a screen reuses in place: a page of cells under the list's panel (screen script.field: cell
+	// script, cells).
+	static readonly Dictionary<string, KeyValuePair<string, int>> s_Pages = new Dictionary<string, KeyValuePair<string, int>>(StringComparer.Ordinal)
+	{
+		// Friends: the recommended and found players (FriendUI.ShowList, card 1; a page is recommendPageSize).
+		{ "FriendUI.draggablePanel_Recommend", new KeyValuePair<string, int>("FriendUICell", 10) },
+	};
+
 	static readonly Dictionary<string, string> s_Beside = new Dictionary<string, string>(StringComparer.Ordinal)
 	{
 		// The strengthen effect (EquipUpUI gets it from its own transform).
@@ -84,7 +94,7 @@ public static class ScreenContents
 	};
 
 	// Puts the listed cell scripts on the templates of a screen script on its (blank) prefab, the listed script beside
-	// it and on its buttons, sets its frame animations and lays out its lists.
+	// it and on its buttons, sets its frame animations, lays out its lists and puts in their pages of cells.
 	public static void Put(Component screen)
 	{
 		Type type = screen.GetType();
@@ -106,6 +116,10 @@ public static class ScreenContents
 					slots[i].transform.localPosition = new Vector3(i % (int)rows[0] * rows[1], -(i / (int)rows[0]) * rows[2], 0f);
 			}
 			Component template = field.GetValue(screen) as Component;
+			KeyValuePair<string, int> page;
+			if (template != null && s_Pages.TryGetValue(type.Name + "." + field.Name, out page))
+				for (int i = 0; i < page.Value; i++)
+					template.transform.Find(page.Key + i).gameObject.AddComponent(type.Assembly.GetType(page.Key, true));
 			string onButton;
 			if (template != null && s_OnButton.TryGetValue(type.Name + "." + field.Name, out onButton))
 				((Behaviour)template.gameObject.AddComponent(type.Assembly.GetType(onButton, true))).enabled = false;

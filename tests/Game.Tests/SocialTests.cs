@@ -41,14 +41,14 @@ public class SocialTests
 		Assert.Equal(LanguageManager.Instance.GetText(30093), Play.Tip());
 		Assert.Equal(finds, game.Server.RequestCount("findPlayerByName"));
 
-		// Find by name, then the recommended players: both list the other player.
-		AddRecommendCells(friendUI);
-		friendUI.input_SearchName.text = "friendsB";
-		Play.Answered(game, "findPlayerByName", () => Play.Click(friendUI.button_Search));
-		Assert.Contains(friends.recommendFriendList, f => f.PlayerID == bId && f.PlayerName == "friendsB");
+		// The recommended players, then find by name: both list the other player, found in a cell of the screen's own.
 		Play.Answered(game, "getRecommendFriendList", () => Play.Click(friendUI.checkbox_Recommend));
 		Assert.Contains(friends.recommendFriendList, f => f.PlayerID == bId);
 		Assert.DoesNotContain(friends.recommendFriendList, f => f.PlayerID == aId);
+		friendUI.input_SearchName.text = "friendsB";
+		Play.Answered(game, "findPlayerByName", () => Play.Click(friendUI.button_Search));
+		Assert.Contains(friends.recommendFriendList, f => f.PlayerID == bId && f.PlayerName == "friendsB");
+		Assert.Equal("friendsB", Cell(friendUI.draggablePanel_Recommend, bId).Label_Name.text);
 
 		// Invite it from its cell, with a postscript: a friend request in its mail box.
 		Play.Click(() => Cell(friendUI.draggablePanel_Recommend, bId).Button_YaoQing);
@@ -315,7 +315,6 @@ public class SocialTests
 		Assert.Equal(LanguageManager.Instance.GetText(30091), TipAfter(() => tiaoZhan.Button_TiaoZhan));
 		Play.Click(tiaoZhan.Button_Close);
 
-		AddRecommendCells(friendUI);
 		friendUI.input_SearchName.text = "refuseA";
 		Play.Answered(game, "findPlayerByName", () => Play.Click(friendUI.button_Search));
 		Assert.Equal(LanguageManager.Instance.GetText(30096), TipAfter(() => Cell(friendUI.draggablePanel_Recommend, aId).Button_YaoQing));
@@ -515,17 +514,6 @@ public class SocialTests
 				return cell;
 		}
 		return null;
-	}
-
-	/// <summary>
-	/// FriendUI shows the recommended players in the cells its prefab holds under the recommend panel (ShowList
-	/// fills and hides those, it makes none): a page of them, as the prefab would hold.
-	/// </summary>
-	private static void AddRecommendCells(FriendUI friendUI)
-	{
-		GameObject cellPrefab = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheFriendUICell_01") as GameObject;
-		for (int i = 0; i < 10; i++)
-			NGUITools.AddChild(friendUI.draggablePanel_Recommend.gameObject, cellPrefab).GetComponent<FriendUICell>();
 	}
 
 	private static string SocialPlayerId(GameState.Player player)
