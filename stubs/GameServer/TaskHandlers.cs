@@ -1,9 +1,9 @@
 // Stand-in for the game server's requests of tasks, achievements, rankings and the reward centre: not a rebuilt server.
 // Daily tasks, main tasks and achievements come from the client's tables (DailyQuestPrototype, DailyRewardPrototype,
 // QuestPrototype, AchievementPrototype); their progress is what the stand-in can count in the player's state (the
-// condition kinds below), a reward is granted once into the player's wallet and bag. The rankings list the characters
-// of the request's server from their state; the reward centre holds one reward per RewardCenterPrototype row, given
-// at character creation, each claimed once.
+// condition kinds below), a reward is granted once into the player's wallet and bag (GameGoods, the answer's itemMap).
+// The rankings list the characters of the request's server from their state; the reward centre holds one reward per
+// RewardCenterPrototype row, given at character creation, each claimed once.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -126,19 +126,23 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Grants the rewards (silver and prestige to the wallet, props to the bag: GameGoods; never gold) and lists what
-		/// was granted in the form Utilities.DecodeShowItemList reads.
+		/// Grants the rewards (silver and prestige to the wallet, props to the bag: GameGoods; never gold) into the answer:
+		/// what was granted in the form Utilities.DecodeShowItemList reads (showMap), and the itemMap's WalletEntity and
+		/// bagItem, which the client applies (no task screen adds the showMap to the wallet or the bag).
 		/// </summary>
-		private static JsonArray Grant(GameState.Player player, List<KeyValuePair<int, int>> rewards)
+		private static JsonObject Grant(GameState.Player player, List<KeyValuePair<int, int>> rewards, JsonObject answer)
 		{
 			JsonArray showMap = new JsonArray();
+			JsonObject itemMap = new JsonObject();
 			foreach (KeyValuePair<int, int> reward in rewards)
 			{
 				bool kept = reward.Key == GameGoods.Silver || reward.Key == GameGoods.Prestige || GameGoods.Kind(reward.Key) == 1017;
-				if (kept && GameGoods.Give(player, reward.Key, reward.Value, new JsonObject()))
+				if (kept && GameGoods.Give(player, reward.Key, reward.Value, itemMap))
 					showMap.Add(new JsonObject { ["pid"] = reward.Key, ["num"] = reward.Value });
 			}
-			return showMap;
+			answer["showMap"] = showMap;
+			answer["itemMap"] = itemMap;
+			return answer;
 		}
 
 		private static JsonArray IntArray(List<int> ids)
@@ -203,7 +207,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Claims a daily chest (pid: DailyRewardPrototype) once the score reaches it, once a day
-		/// (TaskModule.ResponseGetDayTaskRewardData: rewardList, showMap).
+		/// (TaskModule.ResponseGetDayTaskRewardData: rewardList, showMap; itemMap: WalletEntity, bagItem).
 		/// </summary>
 		private JsonObject GetDayTaskReward(GameServer.Request request)
 		{
@@ -223,10 +227,7 @@ namespace GameServerStandIn
 			if (score < GameTables.Int(row, "score"))
 				return AccountHandlers.Error(ErrorNotReached, "the daily chest " + pid + " needs " + GameTables.Int(row, "score") + " points, the player has " + score);
 			player.DayRewardsTaken.Add(pid);
-			return new JsonObject
-			{
-				["code"] = 0, ["rewardList"] = IntArray(player.DayRewardsTaken), ["showMap"] = Grant(player, GameTables.Pairs(row, "reward")),
-			};
+			return Grant(player, GameTables.Pairs(row, "reward"), new JsonObject { ["code"] = 0, ["rewardList"] = IntArray(player.DayRewardsTaken) });
 		}
 		#endregion
 
@@ -251,7 +252,8 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Claims a main task reached (taskID); the next task of its chain takes its place (MainTaskModule.ResponseGetTaskReward: showMap).
+		/// Claims a main task reached (taskID); the next task of its chain takes its place
+		/// (MainTaskModule.ResponseGetTaskReward: showMap; itemMap: WalletEntity, bagItem).
 		/// </summary>
 		private JsonObject GetTaskReward(GameServer.Request request)
 		{
@@ -276,7 +278,7 @@ namespace GameServerStandIn
 			int next = GameTables.Int(row, "nextID");
 			if (next != 0 && server.Tables.Row("QuestPrototype", next) != null)
 				player.MainTasks.Insert(index, next);
-			return new JsonObject { ["code"] = 0, ["showMap"] = Grant(player, GameTables.Pairs(row, "reward")) };
+			return Grant(player, GameTables.Pairs(row, "reward"), new JsonObject { ["code"] = 0 });
 		}
 		#endregion
 
@@ -315,7 +317,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Claims an achievement reached (pid); the next of its chain takes its place, sent as acInfo
-		/// (AchievementModule.ResponseGetAchievementRewardData: acInfo, showMap).
+		/// (AchievementModule.ResponseGetAchievementRewardData: acInfo, showMap; itemMap: WalletEntity, bagItem).
 		/// </summary>
 		private JsonObject GetAchievementReward(GameServer.Request request)
 		{
@@ -344,8 +346,7 @@ namespace GameServerStandIn
 				player.Achievements.Insert(index, next);
 				answer["acInfo"] = AchievementInfo(player, next);
 			}
-			answer["showMap"] = Grant(player, GameTables.Pairs(row, "reward"));
-			return answer;
+			return Grant(player, GameTables.Pairs(row, "reward"), answer);
 		}
 		#endregion
 
@@ -486,7 +487,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Claims one reward (getRewardType 1, rewardID) or all (getRewardType 0) and grants them
-		/// (RewardCenterUI.ResponseGetRewardCenterData: showMap).
+		/// (RewardCenterUI.ResponseGetRewardCenterData: showMap; itemMap: WalletEntity, bagItem).
 		/// </summary>
 		private JsonObject GetRewardCenterRewrard(GameServer.Request request)
 		{
@@ -513,7 +514,7 @@ namespace GameServerStandIn
 				player.RewardCenter.Remove(entry.Id);
 				goods.AddRange(entry.Goods);
 			}
-			return new JsonObject { ["code"] = 0, ["showMap"] = Grant(player, goods) };
+			return Grant(player, goods, new JsonObject { ["code"] = 0 });
 		}
 		#endregion
 	}

@@ -76,6 +76,7 @@ public class TaskTests
 			Assert.Equal(props + 1, player.Items[10170001]);
 			Assert.Contains(10641, player.DayRewardsTaken);
 		}
+		Assert.Equal((silver + 500).ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 
 		// The main task of a new player (log in once) is claimed; the next of its chain (level 40) follows.
 		MainTaskModule mainTaskModule = ModuleManager.Instance.GetModule<MainTaskModule>();
@@ -158,6 +159,7 @@ public class TaskTests
 			Assert.Single(player.RewardCenter);
 			Assert.Equal(silver + 1000, player.Silver);
 		}
+		Assert.Equal((silver + 1000).ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 		Play.Click(rewardCenterUI.button_GetAll);
 		Assert.True(game.RunUntil(() => playerModule.rewardCenterDic.Count == 0, 600));
 		Assert.Equal("0", rewardCenterUI.label_RewardCount.text);
