@@ -541,8 +541,7 @@ namespace GameServerStandIn
 			long times = getType + 1;
 			long silver = FarmReward(server.Tables, player, player.FarmedTime, "coinReward") * times;
 			GameGoods.Give(player, GameGoods.Silver, silver, itemMap);
-			player.HeroSoul += FarmReward(server.Tables, player, player.FarmedTime, "soulReward") * times;
-			itemMap["WalletEntity"] = GameGoods.Wallet(player);
+			GameGoods.GiveHeroSoul(player, FarmReward(server.Tables, player, player.FarmedTime, "soulReward") * times, itemMap);
 			player.FarmStageId = 0;
 			player.FarmEndTime = 0;
 			player.FarmTime = 0;

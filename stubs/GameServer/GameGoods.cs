@@ -1,8 +1,9 @@
 // Stand-in for the game server's goods: not a rebuilt server. Puts the goods of a reward, a purchase or a price into
 // the player's state by the id's kind (the currencies' ids of EnumBaseProperties; else the table its first four digits
-// name, as Utilities.GetItemType reads them), and writes the blocks of the answer's "itemMap" that the client's
-// filtration classes (FiltrationModules) apply: WalletEntity, vitatlyEntity, bagItem, equipList, equipShardList,
-// addTalismanList, addTalismanShardList, petShardList, addHeroList, addHeroShardList.
+// name, as Utilities.GetItemType reads them; will soul, which has no goods id, by GiveHeroSoul), and writes the blocks
+// of the answer's "itemMap" that the client's filtration classes (FiltrationModules) apply: WalletEntity,
+// vitatlyEntity, bagItem, equipList, equipShardList, addTalismanList, addTalismanShardList, petShardList, addHeroList,
+// addHeroShardList.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -88,6 +89,15 @@ namespace GameServerStandIn
 				default:
 					return false;
 			}
+		}
+
+		/// <summary>
+		/// Adds num of will soul (the wallet's heroSoul; num below 0 takes it away): EnumBaseProperties names no goods id
+		/// for it (WillSoul is a property). False (nothing changed) when the player has too little to take.
+		/// </summary>
+		public static bool GiveHeroSoul(GameState.Player player, long num, JsonObject itemMap)
+		{
+			return Wallet(ref player.HeroSoul, num, player, itemMap);
 		}
 
 		/// <summary>

@@ -118,8 +118,7 @@ namespace GameServerStandIn
 			List<int> floors = Floors(server.Tables);
 			Dictionary<string, string> row = server.Tables.Row("TowerPrototype", player.TowerNowLevel);
 			GameGoods.Give(player, GameGoods.Silver, int.Parse(row["coinReward"]), itemMap);
-			player.HeroSoul += int.Parse(row["soulReward"]);
-			itemMap["WalletEntity"] = GameGoods.Wallet(player);
+			GameGoods.GiveHeroSoul(player, int.Parse(row["soulReward"]), itemMap);
 			JsonArray shown = SpecialReward(player, row, itemMap);
 			if (floors.IndexOf(player.TowerNowLevel) > floors.IndexOf(player.TowerPassLevel))
 				player.TowerPassLevel = player.TowerNowLevel;
