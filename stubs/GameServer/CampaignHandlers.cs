@@ -6,7 +6,7 @@
 // will soul and experience that the stage's row names, its first drop, the next stage and chapter opened, the
 // furthest stage as the guide's game level), a continuous fight, bought fights and cooldowns (priced by
 // VIPPricePrototype, as the client shows them), chapter star rewards, the stars top list and heroes revived in battle.
-// The changed stamina, wallet, experience and bag go back in the answer's itemMap (FiltrationModules).
+// The changed stamina, wallet and bag (GameGoods) and experience go back in the answer's itemMap (FiltrationModules).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -38,8 +38,6 @@ namespace GameServerStandIn
 		public const int BookHouseFightMethodId = 103977;
 		// The silver of one revive, times the revives of the round (BattleTrusteeshipUI).
 		public const int ReviveSilver = 200;
-		// Goods ids of the currencies (EnumBaseProperties).
-		public const int SilverId = 100053;
 
 		/// <summary>
 		/// A story stage open to the player: stars won (0 not passed yet) and fights made today.
@@ -282,34 +280,6 @@ namespace GameServerStandIn
 			return new KeyValuePair<int, int>(int.Parse(pair[0]), int.Parse(pair[1]));
 		}
 
-		private static int ItemCount(GameState.Player player, int itemId)
-		{
-			int count;
-			return player.Items.TryGetValue(itemId, out count) ? count : 0;
-		}
-
-		/// <summary>
-		/// Adds (or with a negative count takes) goods: the currencies to the wallet, other ids to the bag; a bag item is
-		/// listed in the itemMap's bagItem with its new count (BagModule.ChangePropItem).
-		/// </summary>
-		private static void GiveGoods(GameState.Player player, int goodsId, int count, JsonObject itemMap)
-		{
-			if (goodsId == SilverId)
-			{
-				player.Silver += count;
-				return;
-			}
-			int total = ItemCount(player, goodsId) + count;
-			if (total > 0)
-				player.Items[goodsId] = total;
-			else
-				player.Items.Remove(goodsId);
-			JsonArray bag = itemMap["bagItem"] as JsonArray;
-			if (bag == null)
-				itemMap["bagItem"] = bag = new JsonArray();
-			bag.Add(new JsonObject { ["templateID"] = goodsId, ["num"] = Math.Max(total, 0) });
-		}
-
 		/// <summary>
 		/// The major hero's experience from a won fight: ten a level of it (what BattleOverWinUI shows).
 		/// </summary>
@@ -338,29 +308,16 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The stamina and wallet as they are now (the itemMap's vitatlyEntity and WalletEntity).
-		/// </summary>
-		private static JsonObject ItemMap(GameState.Player player, JsonObject itemMap)
-		{
-			itemMap["vitatlyEntity"] = AccountHandlers.VitatlyEntity(player);
-			itemMap["WalletEntity"] = GameGoods.Wallet(player);
-			return itemMap;
-		}
-
-		/// <summary>
-		/// The first of a row's showDrop ids, given as many times as the fights (the drop the begin screen shows first);
-		/// its showMap entries.
+		/// The first of a row's showDrop ids, given as many times as the fights (the drop the begin screen shows first;
+		/// never gold); its showMap entries.
 		/// </summary>
 		private static JsonArray GiveDrop(GameState.Player player, Dictionary<string, string> row, int fights, JsonObject itemMap)
 		{
 			JsonArray shown = new JsonArray();
 			string[] drops = row["showDrop"].Split(',', StringSplitOptions.RemoveEmptyEntries);
-			if (drops.Length > 0)
-			{
-				int goodsId = int.Parse(drops[0]);
-				GiveGoods(player, goodsId, fights, itemMap);
+			int goodsId = drops.Length > 0 ? int.Parse(drops[0]) : 0;
+			if (goodsId != GameGoods.Gold && GameGoods.Give(player, goodsId, fights, itemMap))
 				shown.Add(new JsonObject { ["pid"] = goodsId, ["num"] = fights });
-			}
 			return shown;
 		}
 		#endregion
@@ -428,7 +385,7 @@ namespace GameServerStandIn
 			answer["maxGameLevelID"] = player.GameLevelId;
 			answer["starNum"] = StarNum(player);
 			answer["mystery"] = false;
-			answer["itemMap"] = ItemMap(player, itemMap);
+			answer["itemMap"] = itemMap;
 			return answer;
 		}
 
@@ -452,11 +409,11 @@ namespace GameServerStandIn
 		/// </summary>
 		private JsonArray SettleFights(GameState.Player player, Dictionary<string, string> row, Stage stage, int star, int fights, JsonObject itemMap)
 		{
-			player.Vitatly -= int.Parse(row["vitality"]) * fights;
+			GameGoods.Give(player, GameGoods.Vitatly, -int.Parse(row["vitality"]) * fights, itemMap);
 			stage.AttackNum += fights;
 			double times = star > 1 ? 1.5 : 1.0;
-			player.Silver += (long)(int.Parse(row["coinReward"]) * times) * fights;
-			player.HeroSoul += (long)(int.Parse(row["soulReward"]) * times) * fights;
+			GameGoods.Give(player, GameGoods.Silver, (long)(int.Parse(row["coinReward"]) * times) * fights, itemMap);
+			GameGoods.GiveHeroSoul(player, (long)(int.Parse(row["soulReward"]) * times) * fights, itemMap);
 			GiveFightExperience(player, fights, itemMap);
 			return GiveDrop(player, row, fights, itemMap);
 		}
@@ -497,7 +454,7 @@ namespace GameServerStandIn
 			answer["nowDungeon"] = StageEntity(stageId, stage);
 			answer["lastContinuousTime"] = player.LastContinuousTime;
 			answer["mystery"] = false;
-			answer["itemMap"] = ItemMap(player, itemMap);
+			answer["itemMap"] = itemMap;
 			return answer;
 		}
 
@@ -512,15 +469,14 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			int gold = (player.ContinuousPayNum + 1) * 10;
-			if (player.Gold < gold)
+			JsonObject itemMap = new JsonObject();
+			if (!GameGoods.Give(player, GameGoods.Gold, -gold, itemMap))
 				return AccountHandlers.Error(ErrorNoGold, "clearContinuousCooldown: " + gold + " gold needed");
-			player.Gold -= gold;
 			player.ContinuousPayNum++;
 			player.LastContinuousTime = 0;
 			return new JsonObject
 			{
-				["continuousPayNum"] = player.ContinuousPayNum, ["lastContinuousTime"] = player.LastContinuousTime,
-				["itemMap"] = ItemMap(player, new JsonObject()),
+				["continuousPayNum"] = player.ContinuousPayNum, ["lastContinuousTime"] = player.LastContinuousTime, ["itemMap"] = itemMap,
 			};
 		}
 
@@ -543,19 +499,17 @@ namespace GameServerStandIn
 			if (AccountHandlers.Number(request.Data, "recoverType", 0) == 0)
 			{
 				KeyValuePair<int, int> item = ItemParam(1000107);
-				if (ItemCount(player, item.Key) < item.Value)
+				if (!GameGoods.Give(player, item.Key, -item.Value, itemMap))
 					return AccountHandlers.Error(ErrorNotReached, "recoverDungeonNum: " + item.Value + " of item " + item.Key + " needed");
-				GiveGoods(player, item.Key, -item.Value, itemMap);
 			}
 			else
 			{
 				int gold = VipPrice(server.Tables, ResetStageMethodId, 1);
-				if (player.Gold < gold)
+				if (!GameGoods.Give(player, GameGoods.Gold, -gold, itemMap))
 					return AccountHandlers.Error(ErrorNoGold, "recoverDungeonNum: " + gold + " gold needed");
-				player.Gold -= gold;
 			}
 			stage.AttackNum = 0;
-			return new JsonObject { ["nowDungeon"] = StageEntity(stageId, stage), ["itemMap"] = ItemMap(player, itemMap) };
+			return new JsonObject { ["nowDungeon"] = StageEntity(stageId, stage), ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -581,8 +535,9 @@ namespace GameServerStandIn
 			chapter.Rewards[point] = 1;
 			JsonObject itemMap = new JsonObject();
 			foreach (KeyValuePair<int, int> goods in ChapterRewards(chapterId)[point])
-				GiveGoods(player, goods.Key, goods.Value, itemMap);
-			return new JsonObject { ["nowDungeonAct"] = ChapterEntity(chapterId, chapter), ["itemMap"] = ItemMap(player, itemMap) };
+				if (goods.Key != GameGoods.Gold)
+					GameGoods.Give(player, goods.Key, goods.Value, itemMap);
+			return new JsonObject { ["nowDungeonAct"] = ChapterEntity(chapterId, chapter), ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -645,14 +600,14 @@ namespace GameServerStandIn
 			{
 				JsonObject itemMap = new JsonObject();
 				player.EliteAttackNum--;
-				player.Silver += int.Parse(row["coinReward"]);
-				player.HeroSoul += int.Parse(row["soulReward"]);
+				GameGoods.Give(player, GameGoods.Silver, int.Parse(row["coinReward"]), itemMap);
+				GameGoods.GiveHeroSoul(player, int.Parse(row["soulReward"]), itemMap);
 				answer["showMap"] = GiveDrop(player, row, 1, itemMap);
 				player.MaxEliteId = Math.Max(player.MaxEliteId, eliteId);
 				int nextId = int.Parse(row["nextOpenID"]);
 				if (server.Tables.Row("DungeonElitePrototype", nextId) != null && player.EliteStages.Add(nextId))
 					answer["openEliteID"] = nextId;
-				answer["itemMap"] = ItemMap(player, itemMap);
+				answer["itemMap"] = itemMap;
 			}
 			answer["attackNum"] = player.EliteAttackNum;
 			answer["maxEliteID"] = player.MaxEliteId;
@@ -684,15 +639,12 @@ namespace GameServerStandIn
 			if (player.ElitePayNum >= VipPermission(server.Tables, player, EliteFightMethodId))
 				return AccountHandlers.Error(ErrorNoMoreBuys, "recoverDungeonEliteNum: no more elite fights to buy today");
 			int gold = VipPrice(server.Tables, EliteFightMethodId, player.ElitePayNum + 1);
-			if (player.Gold < gold)
+			JsonObject itemMap = new JsonObject();
+			if (!GameGoods.Give(player, GameGoods.Gold, -gold, itemMap))
 				return AccountHandlers.Error(ErrorNoGold, "recoverDungeonEliteNum: " + gold + " gold needed");
-			player.Gold -= gold;
 			player.ElitePayNum++;
 			player.EliteAttackNum++;
-			return new JsonObject
-			{
-				["attackNum"] = player.EliteAttackNum, ["payNum"] = player.ElitePayNum, ["itemMap"] = ItemMap(player, new JsonObject()),
-			};
+			return new JsonObject { ["attackNum"] = player.EliteAttackNum, ["payNum"] = player.ElitePayNum, ["itemMap"] = itemMap };
 		}
 		#endregion
 
@@ -725,9 +677,8 @@ namespace GameServerStandIn
 			else
 			{
 				KeyValuePair<int, int> ticket = ItemParam(1000127);
-				if (activityId != PveMammonId || ItemCount(player, ticket.Key) < ticket.Value)
+				if (activityId != PveMammonId || !GameGoods.Give(player, ticket.Key, -ticket.Value, itemMap))
 					return AccountHandlers.Error(ErrorNoFightsLeft, "dungeonActiveStart: no fights left today in " + activityId);
-				GiveGoods(player, ticket.Key, -ticket.Value, itemMap);
 			}
 			int damage = (int)Math.Max(0, AccountHandlers.Number(request.Data, "damage", 0));
 			int reward = damage / 10;
@@ -740,10 +691,10 @@ namespace GameServerStandIn
 					reward = damage / 10 + int.Parse(row["rewardTotal"]);
 				}
 			}
-			GiveGoods(player, SilverId, reward, itemMap);
+			GameGoods.Give(player, GameGoods.Silver, reward, itemMap);
 			answer["active"] = ActivityItem(server.Tables, activityId, activity);
-			answer["showMap"] = new JsonArray(new JsonObject { ["pid"] = SilverId, ["num"] = reward });
-			answer["itemMap"] = ItemMap(player, itemMap);
+			answer["showMap"] = new JsonArray(new JsonObject { ["pid"] = GameGoods.Silver, ["num"] = reward });
+			answer["itemMap"] = itemMap;
 			return answer;
 		}
 
@@ -781,15 +732,12 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(ErrorNoMoreBuys, "dungeonActiveRecover: no more fights to buy today in " + activityId);
 			int method = activityId == PveMammonId ? TreeFightMethodId : BookHouseFightMethodId;
 			int gold = VipPrice(server.Tables, method, activity.PayNum + 1);
-			if (player.Gold < gold)
+			JsonObject itemMap = new JsonObject();
+			if (!GameGoods.Give(player, GameGoods.Gold, -gold, itemMap))
 				return AccountHandlers.Error(ErrorNoGold, "dungeonActiveRecover: " + gold + " gold needed");
-			player.Gold -= gold;
 			activity.PayNum++;
 			activity.AttackNum++;
-			return new JsonObject
-			{
-				["active"] = ActivityItem(server.Tables, activityId, activity), ["itemMap"] = ItemMap(player, new JsonObject()),
-			};
+			return new JsonObject { ["active"] = ActivityItem(server.Tables, activityId, activity), ["itemMap"] = itemMap };
 		}
 		#endregion
 
@@ -806,10 +754,10 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			int silver = ReviveSilver * (int)Math.Max(1, AccountHandlers.Number(request.Data, "num", 1));
-			if (player.Silver < silver)
+			JsonObject itemMap = new JsonObject();
+			if (!GameGoods.Give(player, GameGoods.Silver, -silver, itemMap))
 				return AccountHandlers.Error(ErrorNoSilver, "resurgenceHero: " + silver + " silver needed");
-			player.Silver -= silver;
-			return new JsonObject { ["code"] = 0, ["itemMap"] = ItemMap(player, new JsonObject()) };
+			return new JsonObject { ["code"] = 0, ["itemMap"] = itemMap };
 		}
 		#endregion
 	}
