@@ -4,7 +4,8 @@
 // shards and treasures in GameState; costs and gains come from the client's tables (EquipmentPrototype,
 // EquipmentComposePrototype, EquipLevelUpPrototype, TalismanPrototype, IntensifyPrototype). Answers carry what the
 // client's handlers read, and in "itemMap" the blocks its filtration classes apply (FiltrationModules: equipList,
-// removeEquipmentList, removeEquipmentShardList, removeTalismanList, bagItem, WalletEntity).
+// removeEquipmentList, removeEquipmentShardList, removeTalismanList, bagItem, WalletEntity; the goods given and taken
+// through GameGoods).
 // It also gives the data load's blocks of them (equipment and its shards, treasures and their shards, what each hero
 // wears), and a new character one piece of equipment for each equipment part and one treasure for each treasure part.
 using System;
@@ -298,20 +299,17 @@ namespace GameServerStandIn
 			GameState.Equipment equipment = FindEquipment(player, AccountHandlers.Number(request.Data, "equipID", 0));
 			if (equipment == null)
 				return AccountHandlers.Error(ErrorNoGear, "StrengEquip: no such equipment");
-			int levels = Strengthen(player, equipment, AccountHandlers.Number(request.Data, "strengType", 0) == 1 ? int.MaxValue : 1);
+			JsonObject itemMap = new JsonObject();
+			int levels = Strengthen(player, equipment, AccountHandlers.Number(request.Data, "strengType", 0) == 1 ? int.MaxValue : 1, itemMap);
 			if (levels == 0)
 				return AccountHandlers.Error(ErrorNotEnough, "StrengEquip: at the highest level or not enough silver");
-			return new JsonObject
-			{
-				["equipment"] = EquipmentEntity(equipment), ["strengList"] = new JsonArray(),
-				["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) },
-			};
+			return new JsonObject { ["equipment"] = EquipmentEntity(equipment), ["strengList"] = new JsonArray(), ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
 		/// Raises the piece by up to the levels while below the cap and the silver pays; returns the levels gained.
 		/// </summary>
-		private int Strengthen(GameState.Player player, GameState.Equipment equipment, int levels)
+		private int Strengthen(GameState.Player player, GameState.Equipment equipment, int levels, JsonObject itemMap)
 		{
 			int cap = 2 * MajorLevel(player);
 			int quality = GameTables.Int(EquipmentRow(equipment), "quality");
@@ -319,9 +317,8 @@ namespace GameServerStandIn
 			while (gained < levels && equipment.StrengLevel < cap)
 			{
 				long cost = StrengthenCost(quality, equipment.StrengLevel);
-				if (cost > player.Silver)
+				if (!GameGoods.Give(player, GameGoods.Silver, -cost, itemMap))
 					break;
-				player.Silver -= cost;
 				equipment.StrengSilver += cost;
 				equipment.StrengLevel++;
 				gained++;
@@ -363,21 +360,16 @@ namespace GameServerStandIn
 			int stones = (refineType == 1 ? NormalRefineStones : 1) * num;
 			long silver = refineType == 2 ? (long)SilverRefineCost * num : 0;
 			long gold = refineType == 3 ? (long)GoldRefineCost * num : 0;
-			int stonesHeld;
-			player.Items.TryGetValue(RefineStoneId, out stonesHeld);
-			if (stonesHeld < stones || player.Silver < silver || player.Gold < gold)
+			if (!GameGoods.Has(player, RefineStoneId, stones) || !GameGoods.Has(player, GameGoods.Silver, silver)
+				|| !GameGoods.Has(player, GameGoods.Gold, gold))
 				return AccountHandlers.Error(ErrorNotEnough, "EquipmentRefine: not enough refining stones, silver or gold");
-			SetItem(player, RefineStoneId, stonesHeld - stones);
-			player.Silver -= silver;
-			player.Gold -= gold;
+			JsonObject itemMap = new JsonObject();
+			GameGoods.Give(player, RefineStoneId, -stones, itemMap);
+			GameGoods.Give(player, GameGoods.Silver, -silver, itemMap);
+			GameGoods.Give(player, GameGoods.Gold, -gold, itemMap);
 			equipment.RefineShow.Clear();
 			foreach (KeyValuePair<int, int> value in Pairs(EquipmentRow(equipment), "refine"))
 				equipment.RefineShow[value.Key] = value.Value * num;
-			JsonObject itemMap = new JsonObject
-			{
-				["bagItem"] = new JsonArray(new JsonObject { ["templateID"] = RefineStoneId, ["num"] = stonesHeld - stones }),
-				["WalletEntity"] = GameGoods.Wallet(player),
-			};
 			return new JsonObject { ["refineShowMap"] = Map(equipment.RefineShow), ["itemMap"] = itemMap };
 		}
 
@@ -427,13 +419,12 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(ErrorNotEnough, "EquipShardCompose: not enough shards");
 			if (EquipmentBagUsed(player) >= player.EquipBagSize)
 				return AccountHandlers.Error(ErrorGearRule, "EquipShardCompose: the equipment bag is full");
-			SetShards(player.EquipmentShards, shardId, held - needed);
-			GameState.Equipment equipment = AddEquipment(player, GameTables.Int(row, "targetID"));
-			return new JsonObject
-			{
-				["shard"] = ShardEntity(shardId, held - needed),
-				["itemMap"] = new JsonObject { ["equipList"] = new JsonArray(EquipmentEntity(equipment)) },
-			};
+			// The shards left come in shard, set after the itemMap: a stack used up would come back at 0 after an
+			// equipShardList entry of 0 had removed it (EquipsModule.SetEquipShardItemData adds a stack it lacks).
+			GameGoods.Give(player, shardId, -needed, new JsonObject());
+			JsonObject itemMap = new JsonObject();
+			GameGoods.Give(player, GameTables.Int(row, "targetID"), 1, itemMap);
+			return new JsonObject { ["shard"] = ShardEntity(shardId, held - needed), ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -465,8 +456,7 @@ namespace GameServerStandIn
 				player.Equipments.Remove(equipment);
 				removed.Add(equipment.EquipId);
 			}
-			player.Silver += silver;
-			return Sold(player, silver, "removeEquipmentList", removed);
+			return Sold(player, silver, new JsonObject { ["removeEquipmentList"] = removed });
 		}
 
 		/// <summary>
@@ -494,23 +484,22 @@ namespace GameServerStandIn
 			foreach (int shardId in sold)
 			{
 				silver += Price(server.Tables.Row("EquipmentComposePrototype", shardId)) * player.EquipmentShards[shardId];
-				player.EquipmentShards.Remove(shardId);
+				// The stacks go in removeEquipmentShardList: an equipShardList count of 0 would flag a shard whose
+				// composeNum is 0 as ready to compose (EquipsModule.SetEquipShardItemData).
+				GameGoods.Give(player, shardId, -player.EquipmentShards[shardId], new JsonObject());
 				removed.Add(shardId);
 			}
-			player.Silver += silver;
-			return Sold(player, silver, "removeEquipmentShardList", removed);
+			return Sold(player, silver, new JsonObject { ["removeEquipmentShardList"] = removed });
 		}
 
 		/// <summary>
-		/// A sale's answer: the silver gained shown (showMap), the sold things removed and the wallet (itemMap).
+		/// A sale's answer: the silver gained given (GameGoods) and shown (showMap), and the itemMap with the sold things
+		/// removed and the wallet.
 		/// </summary>
-		private static JsonObject Sold(GameState.Player player, long silver, string removeBlock, JsonArray removed)
+		private static JsonObject Sold(GameState.Player player, long silver, JsonObject itemMap)
 		{
-			return new JsonObject
-			{
-				["showMap"] = new JsonArray(new JsonObject { ["pid"] = SilverId, ["num"] = silver }),
-				["itemMap"] = new JsonObject { [removeBlock] = removed, ["WalletEntity"] = GameGoods.Wallet(player) },
-			};
+			GameGoods.Give(player, GameGoods.Silver, silver, itemMap);
+			return new JsonObject { ["showMap"] = new JsonArray(new JsonObject { ["pid"] = SilverId, ["num"] = silver }), ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -523,9 +512,10 @@ namespace GameServerStandIn
 			GameState.Player player = account.FindPlayer(request, out error);
 			if (player == null)
 				return error;
-			if (!Expand(player, ref player.EquipBagSize, 30))
+			JsonObject itemMap = Expand(player, ref player.EquipBagSize, 30);
+			if (itemMap == null)
 				return AccountHandlers.Error(ErrorNotEnough, "expandEquipmentBag: not enough gold");
-			return new JsonObject { ["maxEquipNum"] = player.EquipBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) } };
+			return new JsonObject { ["maxEquipNum"] = player.EquipBagSize, ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -538,19 +528,22 @@ namespace GameServerStandIn
 			GameState.Player player = account.FindPlayer(request, out error);
 			if (player == null)
 				return error;
-			if (!Expand(player, ref player.EquipShardBagSize, 50))
+			JsonObject itemMap = Expand(player, ref player.EquipShardBagSize, 50);
+			if (itemMap == null)
 				return AccountHandlers.Error(ErrorNotEnough, "ExpandEquipShardBag: not enough gold");
-			return new JsonObject { ["maxShardNum"] = player.EquipShardBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) } };
+			return new JsonObject { ["maxShardNum"] = player.EquipShardBagSize, ["itemMap"] = itemMap };
 		}
 
-		private static bool Expand(GameState.Player player, ref int size, int baseSize)
+		/// <summary>
+		/// Takes the gold of a bag expansion and adds the slots: the itemMap with the wallet, null without the gold.
+		/// </summary>
+		private static JsonObject Expand(GameState.Player player, ref int size, int baseSize)
 		{
-			long cost = (size - baseSize) * 5 + 25;
-			if (cost > player.Gold)
-				return false;
-			player.Gold -= cost;
+			JsonObject itemMap = new JsonObject();
+			if (!GameGoods.Give(player, GameGoods.Gold, -((size - baseSize) * 5 + 25), itemMap))
+				return null;
 			size += ExpandSlots;
-			return true;
+			return itemMap;
 		}
 		#endregion
 
@@ -638,10 +631,9 @@ namespace GameServerStandIn
 			}
 			if (fed.Count == 0)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengTalisman: nothing to feed");
-			long silver = (long)exp * TreasureExpSilver;
-			if (silver > player.Silver)
+			JsonObject itemMap = new JsonObject();
+			if (!GameGoods.Give(player, GameGoods.Silver, -(long)exp * TreasureExpSilver, itemMap))
 				return AccountHandlers.Error(ErrorNotEnough, "StrengTalisman: not enough silver");
-			player.Silver -= silver;
 			JsonArray removed = new JsonArray();
 			foreach (GameState.Treasure material in fed)
 			{
@@ -652,11 +644,8 @@ namespace GameServerStandIn
 			int quality = GameTables.Int(TreasureRow(treasure), "quality");
 			while (treasure.StrengLevel < TreasureMaxLevel && TreasureLevelExp(treasure.StrengLevel + 1, quality) <= treasure.Exp)
 				treasure.StrengLevel++;
-			return new JsonObject
-			{
-				["equipTalisman"] = TreasureEntity(treasure),
-				["itemMap"] = new JsonObject { ["removeTalismanList"] = removed, ["WalletEntity"] = GameGoods.Wallet(player) },
-			};
+			itemMap["removeTalismanList"] = removed;
+			return new JsonObject { ["equipTalisman"] = TreasureEntity(treasure), ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -705,9 +694,9 @@ namespace GameServerStandIn
 					return AccountHandlers.Error(ErrorNotEnough, "RefineTalisman: not enough treasures " + templateId);
 				used.AddRange(found.GetRange(0, need.Value));
 			}
-			if (silver > player.Silver)
+			JsonObject itemMap = new JsonObject();
+			if (!GameGoods.Give(player, GameGoods.Silver, -silver, itemMap))
 				return AccountHandlers.Error(ErrorNotEnough, "RefineTalisman: not enough silver");
-			player.Silver -= silver;
 			JsonArray removed = new JsonArray();
 			foreach (GameState.Treasure material in used)
 			{
@@ -717,11 +706,8 @@ namespace GameServerStandIn
 			treasure.RefineLevel++;
 			foreach (KeyValuePair<int, int> value in Pairs(row, "refine"))
 				treasure.Refine[value.Key] = value.Value * treasure.RefineLevel;
-			return new JsonObject
-			{
-				["equipTalisman"] = TreasureEntity(treasure),
-				["itemMap"] = new JsonObject { ["removeTalismanList"] = removed, ["WalletEntity"] = GameGoods.Wallet(player) },
-			};
+			itemMap["removeTalismanList"] = removed;
+			return new JsonObject { ["equipTalisman"] = TreasureEntity(treasure), ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -753,8 +739,7 @@ namespace GameServerStandIn
 				player.Treasures.Remove(treasure);
 				removed.Add(treasure.TalismanId);
 			}
-			player.Silver += silver;
-			return Sold(player, silver, "removeTalismanList", removed);
+			return Sold(player, silver, new JsonObject { ["removeTalismanList"] = removed });
 		}
 
 		/// <summary>
@@ -767,9 +752,10 @@ namespace GameServerStandIn
 			GameState.Player player = account.FindPlayer(request, out error);
 			if (player == null)
 				return error;
-			if (!Expand(player, ref player.TreasureBagSize, 30))
+			JsonObject itemMap = Expand(player, ref player.TreasureBagSize, 30);
+			if (itemMap == null)
 				return AccountHandlers.Error(ErrorNotEnough, "ExpendTalismanBag: not enough gold");
-			return new JsonObject { ["maxNum"] = player.TreasureBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) } };
+			return new JsonObject { ["maxNum"] = player.TreasureBagSize, ["itemMap"] = itemMap };
 		}
 		#endregion
 
@@ -837,12 +823,13 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(ErrorNoGear, "AutoStrengEquipment: no such hero");
 			JsonArray upList = new JsonArray();
 			JsonArray equipList = new JsonArray();
+			JsonObject itemMap = new JsonObject();
 			foreach (int part in EquipParts)
 			{
 				GameState.Equipment equipment = player.Equipments.Find(e => e.HeroId == hero.HeroId && EquipmentPart(e) == part);
 				if (equipment == null)
 					continue;
-				int levels = Strengthen(player, equipment, int.MaxValue);
+				int levels = Strengthen(player, equipment, int.MaxValue, itemMap);
 				if (levels == 0)
 					continue;
 				upList.Add(new JsonObject { ["equipID"] = equipment.EquipId, ["upLevel"] = equipment.StrengLevel });
@@ -850,11 +837,7 @@ namespace GameServerStandIn
 			}
 			if (upList.Count == 0)
 				return AccountHandlers.Error(ErrorNotEnough, "AutoStrengEquipment: nothing could be strengthened");
-			return new JsonObject
-			{
-				["upList"] = upList, ["equipList"] = equipList,
-				["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) },
-			};
+			return new JsonObject { ["upList"] = upList, ["equipList"] = equipList, ["itemMap"] = itemMap };
 		}
 		#endregion
 
@@ -928,22 +911,6 @@ namespace GameServerStandIn
 		{
 			int price;
 			return row != null && Pairs(row, "price").TryGetValue(SilverId, out price) ? price : 0;
-		}
-
-		private static void SetItem(GameState.Player player, int templateId, int num)
-		{
-			if (num > 0)
-				player.Items[templateId] = num;
-			else
-				player.Items.Remove(templateId);
-		}
-
-		private static void SetShards(SortedDictionary<int, int> shards, int shardId, int num)
-		{
-			if (num > 0)
-				shards[shardId] = num;
-			else
-				shards.Remove(shardId);
 		}
 
 		/// <summary>
