@@ -3,9 +3,10 @@
 // the battle team (a hero into a slot, the formation, a partner discharged), the shop's hero draws, destiny and the
 // great soldiers' gifts, from the player's heroes, shards, items, wallet, team and the rest of this part in GameState,
 // with the fields the client's handlers read; what an answer changes in the client's other modules comes in its itemMap
-// (FiltrationModules: WalletEntity, addHeroList, removeHeroList, bagItem, manualAddExpInfo). The costs and gains are
-// the ones the client shows (the tables' prices, the hero experience of HeroItemData, the draws' gold); talents are
-// the client's own (TalentModule, from the hero's advance). It also gives a new character its starting heroes.
+// (FiltrationModules: WalletEntity, addHeroList, removeHeroList, bagItem, manualAddExpInfo; the goods given and taken
+// through GameGoods). The costs and gains are the ones the client shows (the tables' prices, the hero experience of
+// HeroItemData, the draws' gold); talents are the client's own (TalentModule, from the hero's advance). It also gives
+// a new character its starting heroes.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -98,10 +99,8 @@ namespace GameServerStandIn
 				player.Team.Add(0);
 			foreach (int templateId in startHeroes)
 				AddHero(player, templateId);
-			player.HeroShards[StartShardId] = StartShardNum;
-			int items;
-			player.Items.TryGetValue(StartAdvanceItem, out items);
-			player.Items[StartAdvanceItem] = items + 1;
+			GameGoods.Give(player, StartShardId, StartShardNum, new JsonObject());
+			GameGoods.Give(player, StartAdvanceItem, 1, new JsonObject());
 		}
 
 		#region Player's heroes
@@ -272,7 +271,7 @@ namespace GameServerStandIn
 				}
 				if (fed.Count == 0)
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: no hero to feed");
-				if (player.Silver < exp)
+				if (!GameGoods.Has(player, GameGoods.Silver, exp))
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: not enough silver");
 				JsonArray removed = new JsonArray();
 				foreach (GameState.Hero food in fed)
@@ -296,16 +295,15 @@ namespace GameServerStandIn
 				}
 				if (exp == 0)
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: not enough hero soul");
-				player.HeroSoul -= exp;
+				GameGoods.GiveHeroSoul(player, -exp, itemMap);
 			}
 			else
 			{
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "StrengHero: unknown strengType " + type);
 			}
-			player.Silver -= exp;
+			GameGoods.Give(player, GameGoods.Silver, -exp, itemMap);
 			hero.Exp += exp;
 			ApplyHeroLevel(player, hero);
-			itemMap["WalletEntity"] = GameGoods.Wallet(player);
 			return new JsonObject { ["hero"] = HeroEntry(server.Tables, player, hero), ["itemMap"] = itemMap };
 		}
 
@@ -358,26 +356,14 @@ namespace GameServerStandIn
 			List<GameState.Hero> copies = player.Heroes.FindAll(h => h != hero && h.TemplateId == hero.TemplateId && h.Exp == 0 && !InTeam(player, h.HeroId));
 			foreach (KeyValuePair<int, int> need in needs)
 			{
-				int have;
-				if (need.Key == SilverId)
-					have = (int)Math.Min(player.Silver, int.MaxValue);
-				else if (need.Key == SelfHeroReq)
-					have = copies.Count;
-				else
-					player.Items.TryGetValue(need.Key, out have);
-				if (have < need.Value)
+				if (need.Key == SelfHeroReq ? copies.Count < need.Value : !GameGoods.Has(player, need.Key, need.Value))
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AdvanceHero: not enough of " + need.Key);
 			}
 			JsonObject itemMap = new JsonObject();
-			JsonArray bagItems = new JsonArray();
 			JsonArray removed = new JsonArray();
 			foreach (KeyValuePair<int, int> need in needs)
 			{
-				if (need.Key == SilverId)
-				{
-					player.Silver -= need.Value;
-				}
-				else if (need.Key == SelfHeroReq)
+				if (need.Key == SelfHeroReq)
 				{
 					for (int i = 0; i < need.Value; i++)
 					{
@@ -387,19 +373,11 @@ namespace GameServerStandIn
 				}
 				else
 				{
-					int left = player.Items[need.Key] - need.Value;
-					if (left > 0)
-						player.Items[need.Key] = left;
-					else
-						player.Items.Remove(need.Key);
-					bagItems.Add(new JsonObject { ["templateID"] = need.Key, ["num"] = left });
+					GameGoods.Give(player, need.Key, -need.Value, itemMap);
 				}
 			}
 			hero.TemplateId = nextId;
 			hero.ClassLevel++;
-			itemMap["WalletEntity"] = GameGoods.Wallet(player);
-			if (bagItems.Count > 0)
-				itemMap["bagItem"] = bagItems;
 			if (removed.Count > 0)
 				itemMap["removeHeroList"] = removed;
 			return new JsonObject { ["hero"] = HeroEntry(server.Tables, player, hero), ["itemMap"] = itemMap };
@@ -424,17 +402,12 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "CompoundHero: not enough shards " + shardId);
 			if (HeroesOutsideTeam(player) >= player.HeroBagSize)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "CompoundHero: the hero bag is full");
-			int left = have - need;
-			if (left > 0)
-				player.HeroShards[shardId] = left;
-			else
-				player.HeroShards.Remove(shardId);
-			GameState.Hero hero = AddHero(player, GameTables.Int(row, "targetID"));
-			return new JsonObject
-			{
-				["heroShard"] = new JsonObject { ["shardID"] = shardId, ["num"] = left },
-				["itemMap"] = new JsonObject { ["addHeroList"] = new JsonArray(HeroEntry(server.Tables, player, hero)) },
-			};
+			// The shards left come in heroShard, set after the itemMap: a stack used up would come back at 0 after an
+			// addHeroShardList entry of 0 had removed it (HeroModule.SetHeroShardItemData adds a stack it lacks).
+			GameGoods.Give(player, shardId, -need, new JsonObject());
+			JsonObject itemMap = new JsonObject();
+			GameGoods.Give(player, GameTables.Int(row, "targetID"), 1, itemMap);
+			return new JsonObject { ["heroShard"] = new JsonObject { ["shardID"] = shardId, ["num"] = have - need }, ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -468,12 +441,9 @@ namespace GameServerStandIn
 				player.Heroes.Remove(hero);
 				removed.Add(hero.HeroId);
 			}
-			player.Silver += silver;
-			return new JsonObject
-			{
-				["showMap"] = new JsonArray(new JsonObject { ["pid"] = SilverId, ["num"] = silver }),
-				["itemMap"] = new JsonObject { ["removeHeroList"] = removed, ["WalletEntity"] = GameGoods.Wallet(player) },
-			};
+			JsonObject itemMap = new JsonObject { ["removeHeroList"] = removed };
+			GameGoods.Give(player, GameGoods.Silver, silver, itemMap);
+			return new JsonObject { ["showMap"] = new JsonArray(new JsonObject { ["pid"] = SilverId, ["num"] = silver }), ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -487,11 +457,11 @@ namespace GameServerStandIn
 			if (player == null)
 				return error;
 			int cost = (player.HeroBagSize - 100) * 5 + 25;
-			if (cost < 0 || player.Gold < cost)
+			JsonObject itemMap = new JsonObject();
+			if (cost < 0 || !GameGoods.Give(player, GameGoods.Gold, -cost, itemMap))
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "ExpandHeroBag: not enough gold");
-			player.Gold -= cost;
 			player.HeroBagSize += HeroBagStep;
-			return new JsonObject { ["maxSellNum"] = player.HeroBagSize, ["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) } };
+			return new JsonObject { ["maxSellNum"] = player.HeroBagSize, ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -585,11 +555,9 @@ namespace GameServerStandIn
 				gold = TenDrawGold;
 			else if (type != DrawLow && type != DrawMiddle && type != DrawHigh && type != DrawGuideMiddle)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "DrawHero: unknown drawType " + type);
-			int items;
-			player.Items.TryGetValue(RecruitItemId, out items);
-			if (type == DrawLow && items < 1)
+			if (type == DrawLow && !GameGoods.Has(player, RecruitItemId, 1))
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "DrawHero: no recruit item");
-			if (player.Gold < gold)
+			if (!GameGoods.Has(player, GameGoods.Gold, gold))
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "DrawHero: not enough gold");
 			if (HeroesOutsideTeam(player) + count > player.HeroBagSize)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "DrawHero: the hero bag is full");
@@ -603,14 +571,8 @@ namespace GameServerStandIn
 
 			JsonObject itemMap = new JsonObject();
 			if (type == DrawLow)
-			{
-				if (items > 1)
-					player.Items[RecruitItemId] = items - 1;
-				else
-					player.Items.Remove(RecruitItemId);
-				itemMap["bagItem"] = new JsonArray(new JsonObject { ["templateID"] = RecruitItemId, ["num"] = items - 1 });
-			}
-			player.Gold -= gold;
+				GameGoods.Give(player, RecruitItemId, -1, itemMap);
+			GameGoods.Give(player, GameGoods.Gold, -gold, itemMap);
 			if (gold == 0 && (type == DrawMiddle || type == DrawHigh))
 			{
 				if (type == DrawMiddle)
@@ -624,12 +586,8 @@ namespace GameServerStandIn
 				player.FirstHighDrawn = true;
 			if (tier == 2)
 				player.HighDraws += count;
-			JsonArray added = new JsonArray();
 			int templateId = GameTables.Int(drawn, "pid");
-			for (int i = 0; i < count; i++)
-				added.Add(HeroEntry(server.Tables, player, AddHero(player, templateId)));
-			itemMap["addHeroList"] = added;
-			itemMap["WalletEntity"] = GameGoods.Wallet(player);
+			GameGoods.Give(player, templateId, count, itemMap);
 			return new JsonObject
 			{
 				["heroDrawEntity"] = HeroDrawEntity(player),
@@ -714,16 +672,16 @@ namespace GameServerStandIn
 			Dictionary<string, string> next = NextDestiny(server.Tables, player);
 			if (next == null)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "destinyAdd: every destiny is lit");
-			if (player.DestinyPoints < DestinyPointCost || player.Silver < DestinySilverCost)
+			JsonObject itemMap = new JsonObject();
+			if (player.DestinyPoints < DestinyPointCost || !GameGoods.Give(player, GameGoods.Silver, -DestinySilverCost, itemMap))
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "destinyAdd: not enough destiny points or silver");
 			player.DestinyPoints -= DestinyPointCost;
-			player.Silver -= DestinySilverCost;
 			player.DestinyId = GameTables.Int(next, "pid");
 			player.DestinyNum++;
 			return new JsonObject
 			{
 				["lead"] = HeroEntry(server.Tables, player, Major(player)), ["destinyEntity"] = DestinyEntity(server.Tables, player),
-				["itemMap"] = new JsonObject { ["WalletEntity"] = GameGoods.Wallet(player) },
+				["itemMap"] = itemMap,
 			};
 		}
 		#endregion
@@ -783,7 +741,7 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AddManualExp: no great soldier " + charactorId);
 			bool all = AccountHandlers.Number(request.Data, "useType", 0) == 1;
 			int exp = 0;
-			JsonArray bagItems = new JsonArray();
+			JsonObject itemMap = new JsonObject();
 			foreach (long id in IdList(request.Data, "useIDList"))
 			{
 				int have;
@@ -794,13 +752,9 @@ namespace GameServerStandIn
 					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AddManualExp: no gift " + id);
 				int used = all ? have : 1;
 				exp += used * gain;
-				if (have > used)
-					player.Items[(int)id] = have - used;
-				else
-					player.Items.Remove((int)id);
-				bagItems.Add(new JsonObject { ["templateID"] = id, ["num"] = have - used });
+				GameGoods.Give(player, (int)id, -used, itemMap);
 			}
-			if (bagItems.Count == 0)
+			if (exp == 0)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "AddManualExp: no gift");
 			manual.Exp += exp;
 			while (true)
@@ -810,12 +764,12 @@ namespace GameServerStandIn
 					break;
 				manual.Level++;
 			}
-			JsonObject info = new JsonObject
+			itemMap["manualAddExpInfo"] = new JsonObject
 			{
 				["templateID"] = manual.CharactorId, ["level"] = manual.Level, ["exp"] = manual.Exp, ["crit"] = false,
 				["rate"] = CelebrityRate(server.Tables, manual.Level),
 			};
-			return new JsonObject { ["itemMap"] = new JsonObject { ["manualAddExpInfo"] = info, ["bagItem"] = bagItems } };
+			return new JsonObject { ["itemMap"] = itemMap };
 		}
 		#endregion
 
