@@ -151,7 +151,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// Sells whole stacks of the props of sellList (template ids) that can be sold, at their silver price each
 		/// (TheItemSellUIManager.CalcSellList). TheItemSellUIManager reads showMap; BagModule.ResponsePropsSell the
-		/// props left (bagList); the wallet comes in the itemMap.
+		/// props left (bagList); the props sold and the wallet come in the itemMap.
 		/// </summary>
 		private JsonObject ItemSell(GameServer.Request request)
 		{
@@ -170,12 +170,12 @@ namespace GameServerStandIn
 			if (sold.Count == 0)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "ItemSell: nothing to sell");
 			long silver = 0;
+			JsonObject itemMap = new JsonObject();
 			foreach (int id in sold)
 			{
 				silver += (long)Price(server.Tables.Row("PropsItemPrototype", id)) * player.Items[id];
-				player.Items.Remove(id);
+				GameGoods.Give(player, id, -player.Items[id], itemMap);
 			}
-			JsonObject itemMap = new JsonObject();
 			GameGoods.Give(player, GameGoods.Silver, silver, itemMap);
 			return new JsonObject
 			{
@@ -285,13 +285,13 @@ namespace GameServerStandIn
 			{
 				GameState.Hero hero = player.Heroes.Find(h => h.HeroId == id);
 				fee = (hero.ClassLevel + 1) * 20;
-				if (player.Gold < fee)
+				if (!GameGoods.Has(player, GameGoods.Gold, fee))
 					return AccountHandlers.Error(GearHandlers.ErrorNotEnough, "Rebirth: not enough gold");
 				Add(gained, GameGoods.Silver, hero.Exp);
 				Dictionary<string, string> former;
 				while ((former = server.Tables.Rows("HeroPrototype").Find(r => GameTables.Int(r, "nextID") == hero.TemplateId && GameTables.Int(r, "pid") != hero.TemplateId)) != null)
 				{
-					// The copies of the hero an advance took (SelfHeroReq) are not returned: GameGoods gives no heroes yet.
+					// The copies of the hero an advance took (SelfHeroReq) are not returned.
 					foreach (KeyValuePair<int, int> need in GameTables.Pairs(server.Tables.Row("AdvancedRequestPrototype", GameTables.Int(former, "nextReq")), "itemReq"))
 						if (need.Key != SelfHeroReq)
 							Add(gained, need.Key, need.Value);
@@ -310,7 +310,7 @@ namespace GameServerStandIn
 			{
 				GameState.Equipment equipment = player.Equipments.Find(e => e.EquipId == id);
 				fee = 50;
-				if (player.Gold < fee)
+				if (!GameGoods.Has(player, GameGoods.Gold, fee))
 					return AccountHandlers.Error(GearHandlers.ErrorNotEnough, "Rebirth: not enough gold");
 				Add(gained, GameGoods.Silver, equipment.StrengSilver);
 				equipment.StrengLevel = 1;
@@ -322,7 +322,7 @@ namespace GameServerStandIn
 				GameState.Treasure treasure = player.Treasures.Find(t => t.TalismanId == id);
 				int quality = GameTables.Int(row, "quality");
 				fee = quality == 4 ? 20 : quality == 5 ? 50 : 0;
-				if (player.Gold < fee)
+				if (!GameGoods.Has(player, GameGoods.Gold, fee))
 					return AccountHandlers.Error(GearHandlers.ErrorNotEnough, "Rebirth: not enough gold");
 				Add(gained, GameGoods.Silver, (long)treasure.Exp * GearHandlers.TreasureExpSilver);
 				foreach (Dictionary<string, string> cost in server.Tables.Rows("IntensifyPrototype"))
