@@ -66,7 +66,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Renames the character for RenameGold gold; the name shows in the next data load (playerEntity).
-		/// PlayerModifyNameUI.ResponseModifyNameData keeps the name it sent.
+		/// PlayerModifyNameUI.ResponseModifyNameData keeps the name it sent; the wallet comes in the itemMap.
 		/// </summary>
 		private JsonObject ChangePlayerName(GameServer.Request request)
 		{
@@ -79,11 +79,11 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "the name is empty");
 			if (state.IsNickNameTaken(player.ServerId, nickName))
 				return AccountHandlers.Error(AccountHandlers.ErrorNameTaken, "the name " + nickName + " is taken");
-			if (player.Gold < RenameGold)
+			JsonObject itemMap = new JsonObject();
+			if (!GameGoods.Give(player, GameGoods.Gold, -RenameGold, itemMap))
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "a rename costs " + RenameGold + " gold");
-			player.Gold -= RenameGold;
 			player.NickName = nickName;
-			return new JsonObject { ["nickName"] = nickName };
+			return new JsonObject { ["nickName"] = nickName, ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -108,7 +108,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Grants the props of a CD key the server holds and not used yet, into the bag; the answer's showMap
-		/// lists them (CDKeyUI.ResponseCDKeyResult, Utilities.DecodeShowItemList).
+		/// lists them (CDKeyUI.ResponseCDKeyResult, Utilities.DecodeShowItemList), its itemMap the bag's new counts.
 		/// </summary>
 		private JsonObject CdKey(GameServer.Request request)
 		{
@@ -125,14 +125,13 @@ namespace GameServerStandIn
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "the CD key " + key + " was used already");
 			state.UsedCdKeys.Add(key);
 			JsonArray showMap = new JsonArray();
+			JsonObject itemMap = new JsonObject();
 			foreach (KeyValuePair<int, int> item in reward)
 			{
-				int count;
-				player.Items.TryGetValue(item.Key, out count);
-				player.Items[item.Key] = count + item.Value;
+				GameGoods.Give(player, item.Key, item.Value, itemMap);
 				showMap.Add(new JsonObject { ["pid"] = item.Key, ["num"] = item.Value });
 			}
-			return new JsonObject { ["showMap"] = showMap };
+			return new JsonObject { ["showMap"] = showMap, ["itemMap"] = itemMap };
 		}
 
 		/// <summary>

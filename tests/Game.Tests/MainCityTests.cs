@@ -193,6 +193,8 @@ public class MainCityTests : IDisposable
 			Assert.Equal("Hero Renamed", player.NickName);
 			Assert.Equal(0, player.Gold);
 		}
+		// The answer's wallet shows at once.
+		Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
 		// The next data load brings the new name.
 		Play.EnterMainCity(game, account, reload: true);
 		Assert.Equal("Hero Renamed", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.PlayerName));
@@ -234,6 +236,7 @@ public class MainCityTests : IDisposable
 		ShowItemUI shown = Play.Screen<ShowItemUI>(game, EnumUIType.theShowItemUI);
 		lock (game.Server.State.Sync)
 			Assert.Equal(had + reward.Value, player.Items[reward.Key]);
+		Assert.Equal(had + reward.Value, ModuleManager.Instance.GetModule<BagModule>().GetPropsDataItemNum(reward.Key));
 		UIManager.Instance.CloseMutexUI(EnumUIType.theShowItemUI);
 		Exchange(cdKey, key, MessageControllerString.notification_message_error);
 		lock (game.Server.State.Sync)
