@@ -5,7 +5,7 @@
 // password, disbanding, hall donations and upgrades, shop purchases and upgrades, visits) with the blocks that
 // LegionModule and the legion screens read. Costs, rewards and buildings come from the client's legion tables
 // (LegionBuildPrototype, LegionDevotePrototype, LegionShopPrototype, LegionVisitRewardPrototype); nothing resets
-// by day.
+// by day. The goods given or taken (all but the contribution) go through GameGoods, into the answer's itemMap.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -26,10 +26,8 @@ namespace GameServerStandIn
 		// The VIP purchase of visits paid with gold (LegionModule.LEGION_VISIT_METHOD_ID).
 		public const int VisitMethodId = 103978;
 		// Item ids of the currencies (EnumBaseProperties) and of the contribution (LegionHistoryUICell).
-		public const int Vitatly = 100051;
 		public const int Silver = 100053;
 		public const int Gold = 100054;
-		public const int Prestige = 100056;
 		public const int Contribution = 100057;
 		public const int Construction = 100058;
 		// LegionBuildPrototype types of the hall, the shop and the visit building.
@@ -237,37 +235,30 @@ namespace GameServerStandIn
 			}
 		}
 
-		private static void Pay(GameState.Player player, int id, long count)
+		/// <summary>
+		/// Takes a cost a legion table names: contribution here, the goods through GameGoods (into the itemMap).
+		/// </summary>
+		private static void Pay(GameState.Player player, int id, long count, JsonObject itemMap)
 		{
-			switch (id)
-			{
-				case Silver: player.Silver -= count; break;
-				case Gold: player.Gold -= count; break;
-				case Contribution: player.LegionDevote -= count; break;
-			}
+			if (id == Contribution)
+				player.LegionDevote -= count;
+			else
+				GameGoods.Give(player, id, -count, itemMap);
 		}
 
 		/// <summary>
-		/// Gives what a legion table names as a reward: silver, prestige, stamina, contribution; any other id is a
-		/// prop into the bag.
+		/// Gives what a legion table names as a reward: contribution here, the goods (silver, prestige, stamina,
+		/// props) through GameGoods (into the itemMap).
 		/// </summary>
-		private static void Give(GameState.Player player, int id, int count)
+		private static void Give(GameState.Player player, int id, int count, JsonObject itemMap)
 		{
-			switch (id)
+			if (id == Contribution)
 			{
-				case Silver: player.Silver += count; break;
-				case Prestige: player.Reputation += count; break;
-				case Vitatly: player.Vitatly += count; break;
-				case Contribution:
-					player.LegionDevote += count;
-					player.LegionDevoteTotal += count;
-					break;
-				default:
-					int have;
-					player.Items.TryGetValue(id, out have);
-					player.Items[id] = have + count;
-					break;
+				player.LegionDevote += count;
+				player.LegionDevoteTotal += count;
 			}
+			else
+				GameGoods.Give(player, id, count, itemMap);
 		}
 		#endregion
 
@@ -456,7 +447,7 @@ namespace GameServerStandIn
 
 		/// <summary>
 		/// Creates a legion paid with silver or gold (legionName, legionType "silver"/"gold"), the player its leader;
-		/// answers all its blocks (LegionCreateUI.ResponseCreateLegionData).
+		/// answers all its blocks (LegionCreateUI.ResponseCreateLegionData) and the wallet in the itemMap.
 		/// </summary>
 		private JsonObject LegionCreate(GameServer.Request request)
 		{
@@ -472,15 +463,14 @@ namespace GameServerStandIn
 			if (state.Legions.Exists(l => l.ServerId == player.ServerId && l.Name == name))
 				return AccountHandlers.Error(AccountHandlers.ErrorNameTaken, "the legion name " + name + " is taken");
 			bool gold = AccountHandlers.Text(request.Data, "legionType") == "gold";
-			if (gold ? player.Gold < CreateGold : player.Silver < CreateSilver)
+			JsonObject itemMap = new JsonObject();
+			if (!GameGoods.Give(player, gold ? Gold : Silver, gold ? -CreateGold : -CreateSilver, itemMap))
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "not enough " + (gold ? "gold" : "silver"));
-			if (gold)
-				player.Gold -= CreateGold;
-			else
-				player.Silver -= CreateSilver;
 			foreach (Legion other in state.Legions)
 				other.Applys.RemoveAll(a => a.Player == player);
-			return LegionAll(NewLegion(state, server.Tables, player, name));
+			JsonObject answer = LegionAll(NewLegion(state, server.Tables, player, name));
+			answer["itemMap"] = itemMap;
+			return answer;
 		}
 
 		/// <summary>
@@ -719,7 +709,8 @@ namespace GameServerStandIn
 		/// <summary>
 		/// A donation to the hall (legionType build, buildType a LegionDevotePrototype id: its cost paid, its
 		/// construction points to the legion and contribution to the player) or the hall's upgrade (upgrade);
-		/// answers the legion, the hall, the members and the history (LegionHallUI.ResponseOperateLegionHallData).
+		/// answers the legion, the hall, the members and the history (LegionHallUI.ResponseOperateLegionHallData), the
+		/// goods in the itemMap.
 		/// </summary>
 		private JsonObject LegionHall(GameServer.Request request)
 		{
@@ -730,6 +721,7 @@ namespace GameServerStandIn
 			Legion legion = MyLegion(request, player, out error);
 			if (legion == null)
 				return error;
+			JsonObject itemMap = new JsonObject();
 			if (AccountHandlers.Text(request.Data, "legionType") == "upgrade")
 			{
 				error = Upgrade(legion, ref legion.HallPid);
@@ -751,13 +743,13 @@ namespace GameServerStandIn
 						return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "not enough " + cost.Key);
 				}
 				foreach (KeyValuePair<int, int> cost in costs)
-					Pay(player, cost.Key, cost.Value);
+					Pay(player, cost.Key, cost.Value, itemMap);
 				foreach (KeyValuePair<int, int> reward in GameTables.Pairs(row, "devoteReward"))
 				{
 					if (reward.Key == Construction)
 						legion.Devote += reward.Value;
 					else
-						Give(player, reward.Key, reward.Value);
+						Give(player, reward.Key, reward.Value, itemMap);
 				}
 				player.LegionBuildType = buildType;
 				player.LegionBuildTime = GameState.Now();
@@ -766,14 +758,14 @@ namespace GameServerStandIn
 			return new JsonObject
 			{
 				["legionEntity"] = LegionEntity(legion), ["legionHall"] = LegionHallEntity(legion),
-				["members"] = Members(legion), ["legionHistorys"] = Historys(legion),
+				["members"] = Members(legion), ["legionHistorys"] = Historys(legion), ["itemMap"] = itemMap,
 			};
 		}
 
 		/// <summary>
 		/// Buys a prop (legionType buy, itemID: a row of the legion shop table, paid with contribution) or a gem good
 		/// (buy3: from the legion's stock, once a player), or upgrades the shop (upgrade); answers the legion, the
-		/// shop, the members and the history (LegionShopUI.ResponseOperateLegionShopData).
+		/// shop, the members and the history (LegionShopUI.ResponseOperateLegionShopData), the goods in the itemMap.
 		/// </summary>
 		private JsonObject LegionShop(GameServer.Request request)
 		{
@@ -785,6 +777,7 @@ namespace GameServerStandIn
 			if (legion == null)
 				return error;
 			string type = AccountHandlers.Text(request.Data, "legionType");
+			JsonObject itemMap = new JsonObject();
 			if (type == "upgrade")
 			{
 				if (BuildLevel(legion.ShopPid) >= BuildLevel(legion.HallPid))
@@ -829,14 +822,14 @@ namespace GameServerStandIn
 				if (type == "buy3")
 					legion.GemStock[itemId] = left - 1;
 				bought[itemText] = already + 1;
-				Give(player, itemId, num);
+				Give(player, itemId, num, itemMap);
 			}
 			else
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "unknown legionType " + type);
 			return new JsonObject
 			{
 				["legionEntity"] = LegionEntity(legion), ["legionShop"] = LegionShopEntity(legion),
-				["members"] = Members(legion), ["legionHistorys"] = Historys(legion),
+				["members"] = Members(legion), ["legionHistorys"] = Historys(legion), ["itemMap"] = itemMap,
 			};
 		}
 
@@ -844,7 +837,8 @@ namespace GameServerStandIn
 		/// A visit paid with contribution (legionType devote: the player's one open visit) or gold (gold: the VIP
 		/// price of the next purchase, counted in vipInfo), which gives the reward of the visit building's
 		/// LegionVisitRewardPrototype row; or the building's upgrade (upgrade). Answers the legion, the visit
-		/// building, the history and the members (LegionVisitsUI.ResponseOperateLegionVisiterData).
+		/// building, the history and the members (LegionVisitsUI.ResponseOperateLegionVisiterData), the goods in the
+		/// itemMap.
 		/// </summary>
 		private JsonObject LegionGG(GameServer.Request request)
 		{
@@ -855,7 +849,8 @@ namespace GameServerStandIn
 			Legion legion = MyLegion(request, player, out error);
 			if (legion == null)
 				return error;
-			JsonObject answer = new JsonObject();
+			JsonObject itemMap = new JsonObject();
+			JsonObject answer = new JsonObject { ["itemMap"] = itemMap };
 			string type = AccountHandlers.Text(request.Data, "legionType");
 			if (type == "upgrade")
 			{
@@ -883,9 +878,8 @@ namespace GameServerStandIn
 				{
 					Dictionary<string, string> price = server.Tables.Rows("VIPPricePrototype").Find(r => Number(r, "methodID") == VisitMethodId);
 					long cost = Number(price, "price") + player.LegionGoldVisits * Number(price, "pricePlus");
-					if (player.Gold < cost)
+					if (!GameGoods.Give(player, Gold, -cost, itemMap))
 						return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "not enough gold");
-					player.Gold -= cost;
 					player.LegionGoldVisits++;
 					answer["vipInfo"] = new JsonObject
 					{
@@ -894,7 +888,7 @@ namespace GameServerStandIn
 					};
 				}
 				foreach (KeyValuePair<int, int> item in GameTables.Pairs(reward, "reward"))
-					Give(player, item.Key, item.Value);
+					Give(player, item.Key, item.Value, itemMap);
 				legion.VisitCount++;
 				AddHistory(legion, player, "visit", reward["pid"]);
 			}

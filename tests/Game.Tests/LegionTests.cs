@@ -50,6 +50,7 @@ public class LegionTests
 			Assert.Equal("Iron Wolves", game.Server.State.Legions.Find(l => l.Id == legionId).Name);
 		}
 		Assert.Equal(legionId, PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.GroupID));
+		Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 
 		// Back to the main city, and in again: the legion's screen from LegionInfo.
 		Play.Click(Controls(legionUI).button_MainPage[0]);
@@ -345,6 +346,7 @@ public class LegionTests
 			Assert.Equal(1000, player.Silver);
 			Assert.Equal("visit", legion.Historys[legion.Historys.Count - 1].Type);
 		}
+		Assert.Equal("1000", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 		Play.Click(reward.button_Confire);
 		// The visit rewards of each level of the building.
 		Play.Click(visits.button_RewardView);
@@ -369,6 +371,7 @@ public class LegionTests
 			Assert.Equal(40, player.LegionDevote);
 			Assert.Equal(props + 1, player.Items[10173]);
 		}
+		Assert.Equal(props + 1, ModuleManager.Instance.GetModule<BagModule>().GetPropsDataItemNum(10173));
 		Play.Click(shop.button_Close);
 		Play.Click(Controls(Play.Screen<LegionUI>(game, EnumUIType.theLegionUI)).button_MainPage[0]);
 		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<LegionUI>(EnumUIType.theLegionUI) == null, 100));
