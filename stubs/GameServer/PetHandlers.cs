@@ -5,8 +5,9 @@
 // What the server decides comes from the client's tables: the shard counts (PetComposePrototype,
 // PetRankupPrototype), the skill slots and special skill (PetPrototype), a learned skill (the first
 // PetSkillPrototype row the pet lacks), its values (property + intensify x level) and the special
-// skill's item and interval (PetSpecialSkillPrototype). Battle souls and divination send nothing:
-// their modules hold what their screens show.
+// skill's item and interval (PetSpecialSkillPrototype), a skill lock's gold (PetLockSkillPrototype;
+// the gold and the item through GameGoods, in the answer's itemMap). Battle souls and divination send
+// nothing: their modules hold what their screens show.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -292,7 +293,9 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Locks or unlocks the pet's skill (PetSkillViewUI; PetModule.ResponseLockSkill reads petID and petSkill).
+		/// Locks the pet's skill for the gold of the PetLockSkillPrototype row of one lock more than it has (refused
+		/// with too little), or unlocks it for nothing (PetSkillViewUI; PetModule.ResponseLockSkill reads petID and
+		/// petSkill; the wallet comes in the itemMap).
 		/// </summary>
 		private JsonObject LockSkill(GameServer.Request request)
 		{
@@ -304,8 +307,20 @@ namespace GameServerStandIn
 			PetSkill skill = pet.Skills.Find(s => s.SkillId == skillId && skillId != 0);
 			if (skill == null)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "lockSkill: pet " + pet.PetId + " has no skill " + skillId);
+			JsonObject itemMap = new JsonObject();
+			if (!skill.Locked)
+			{
+				// The gold is the row's price after its "=" (PetModule.GetLockSkillCost).
+				int locks = pet.Skills.FindAll(s => s.Locked).Count + 1;
+				Dictionary<string, string> row = server.Tables.Rows("PetLockSkillPrototype").Find(r => Attribute(r, "locks") == locks);
+				if (row == null)
+					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "lockSkill: no price for lock " + locks);
+				int gold = GameTables.Pairs(row, "price")[0].Value;
+				if (!GameGoods.Give(account.FindPlayer(request, out error), GameGoods.Gold, -gold, itemMap))
+					return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "lockSkill: lock " + locks + " costs " + gold + " gold");
+			}
 			skill.Locked = !skill.Locked;
-			return new JsonObject { ["petID"] = pet.PetId, ["petSkill"] = SkillJson(server.Tables, skill) };
+			return new JsonObject { ["petID"] = pet.PetId, ["petSkill"] = SkillJson(server.Tables, skill), ["itemMap"] = itemMap };
 		}
 
 		/// <summary>
@@ -332,7 +347,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// The working pet's special skill item, once its interval (rewardTime seconds) has passed since the time
 		/// started; the time starts again (PetSpecialSkillControl; PetModule.ResponseSpecialSkill reads petID,
-		/// SpecialSkillTime and the items shown, showMap).
+		/// SpecialSkillTime and the items shown, showMap; the bag's new counts come in the itemMap).
 		/// </summary>
 		private JsonObject GetSpecialSkillItem(GameServer.Request request)
 		{
@@ -349,16 +364,15 @@ namespace GameServerStandIn
 			if (now < due)
 				return AccountHandlers.Error(AccountHandlers.ErrorBadRequest, "GetSpecialSkillItem: the item is due in " + (due - now) / 1000 + " s");
 			JsonArray showMap = new JsonArray();
+			JsonObject itemMap = new JsonObject();
 			foreach (KeyValuePair<string, int> item in Pairs(special, "rewardItem"))
 			{
 				int templateId = int.Parse(item.Key);
-				int count;
-				player.Items.TryGetValue(templateId, out count);
-				player.Items[templateId] = count + item.Value;
+				GameGoods.Give(player, templateId, item.Value, itemMap);
 				showMap.Add(new JsonObject { ["pid"] = templateId, ["num"] = item.Value });
 			}
 			pet.SpecialSkillTime = now;
-			return new JsonObject { ["petID"] = pet.PetId, ["SpecialSkillTime"] = pet.SpecialSkillTime, ["showMap"] = showMap };
+			return new JsonObject { ["petID"] = pet.PetId, ["SpecialSkillTime"] = pet.SpecialSkillTime, ["showMap"] = showMap, ["itemMap"] = itemMap };
 		}
 		#endregion
 

@@ -173,6 +173,9 @@ public class PetTests
 	public void LearnLockAndForgetPetSkillsAndTakeTheSpecialSkillItem()
 	{
 		int before = game.Exceptions.Count;
+		// The gold of the first skill lock (PetLockSkillPrototype: 100).
+		lock (game.Server.State.Sync)
+			Play.Player(game).Gold = 100;
 		// The first pet at work for longer than its special skill's interval (3600 s), with two skill points.
 		GameState.Player player = EnterWithPets(new Dictionary<int, int>(), new PetHandlers.Pet
 		{
@@ -195,6 +198,7 @@ public class PetTests
 			Play.Click(petUI.SpecialSkill.BtnReward);
 			Assert.True(game.RunUntil(() => taken.Count > 0, 600));
 		}
+		Assert.Equal(items + 1, ModuleManager.Instance.GetModule<BagModule>().GetPropsDataItemNum(10170001));
 		lock (game.Server.State.Sync)
 		{
 			Assert.Equal(items + 1, player.Items[10170001]);
@@ -227,6 +231,11 @@ public class PetTests
 			Assert.True(game.RunUntil(() => locked.Count > 0, 600));
 		}
 		Assert.True(petModule.GetPetItemData(1).PetSkill[0].SkillLock);
+		Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
+		// A second lock (200) with no gold left: refused, the skill stays unlocked.
+		Play.Click(comprehend.grid_Skill.transform.GetChild(1));
+		Play.Answered(game, MessageControllerString.notification_message_error, () => Play.Click(Play.Screen<PetSkillViewUI>(game, EnumUIType.thePetSkillView).BtnLock));
+		Assert.False(petModule.GetPetItemData(1).PetSkill[1].SkillLock);
 
 		// Forget: the unlocked skill goes, its point comes back; the locked one stays.
 		using (Heard reset = Heard.Listen("ResetPetSkill"))
