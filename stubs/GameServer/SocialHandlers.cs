@@ -325,13 +325,14 @@ namespace GameServerStandIn
 		private static JsonObject TakeEnergy(GameState.Player player, int gifts)
 		{
 			GameState.Recover(player, GameState.Now());
-			player.Energy += gifts * PresentEnergy;
+			JsonObject itemMap = new JsonObject();
+			GameGoods.Give(player, GameGoods.Energy, gifts * PresentEnergy, itemMap);
 			player.PresentNum -= gifts;
 			return new JsonObject
 			{
 				["code"] = 0, ["presentList"] = PresentList(player), ["presentNum"] = player.PresentNum,
-				["showMap"] = new JsonArray(new JsonObject { ["pid"] = 100052, ["num"] = gifts * PresentEnergy }),
-				["itemMap"] = new JsonObject { ["vitatlyEntity"] = AccountHandlers.VitatlyEntity(player) },
+				["showMap"] = new JsonArray(new JsonObject { ["pid"] = GameGoods.Energy, ["num"] = gifts * PresentEnergy }),
+				["itemMap"] = itemMap,
 			};
 		}
 
