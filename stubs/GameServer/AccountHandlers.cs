@@ -40,11 +40,14 @@ namespace GameServerStandIn
 		private readonly GameServer server;
 		private readonly GameState state;
 		private readonly Dictionary<string, Func<GameServer.Request, JsonObject>> handlers;
+		// The tables the status flags read: the parts ask PlayerStatusEntity without a server (one server a process).
+		private static GameTables statusTables;
 
 		public AccountHandlers(GameServer server)
 		{
 			this.server = server;
 			state = server.State;
+			statusTables = server.Tables;
 			handlers = new Dictionary<string, Func<GameServer.Request, JsonObject>>(StringComparer.Ordinal)
 			{
 				{ "registerUser", RegisterUser },
@@ -414,15 +417,24 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The status flags PlayerModule.LoadPlayerStatusEntityData reads: rewards waiting in the reward centre
-		/// (MainUI shows its button), no invitations, mail, friend requests or finished tasks, experience
-		/// multiplier 1, no festival.
+		/// The status flags PlayerModule.LoadPlayerStatusEntityData reads, as MainUI shows them: a friend request
+		/// waiting in the mail box (invite), a mail not yet seen in the mail box (news: the mail dot), rewards waiting
+		/// in the reward centre (its button), an energy gift the player may take (friend: the friend dot), a chest of
+		/// TaskUI (a DailyRewardPrototype row with a reward) that today's score reaches and not claimed (task: the
+		/// task dot); experience multiplier 1, no festival.
 		/// </summary>
 		internal static JsonObject PlayerStatusEntity(GameState.Player player)
 		{
+			int score;
+			TaskHandlers.NewDay(player);
+			TaskHandlers.DayTasks(statusTables, player, out score);
+			bool chest = statusTables.Rows("DailyRewardPrototype").Exists(r => GameTables.Pairs(r, "reward").Count > 0
+				&& GameTables.Int(r, "score") <= score && !player.DayRewardsTaken.Contains(GameTables.Int(r, "pid")));
 			return new JsonObject
 			{
-				["invite"] = 0, ["news"] = 0, ["reward"] = player.RewardCenter.Count > 0 ? 1 : 0, ["friend"] = 0, ["task"] = 0, ["expStatus"] = 1, ["festivalID"] = 0,
+				["invite"] = player.Mails.Exists(m => m.MailType == SocialHandlers.MailFriend && m.Status == SocialHandlers.StatusRequest) ? 1 : 0,
+				["news"] = player.Mails.Exists(m => !m.Seen) ? 1 : 0, ["reward"] = player.RewardCenter.Count > 0 ? 1 : 0,
+				["friend"] = player.Presents.Count > 0 && player.PresentNum > 0 ? 1 : 0, ["task"] = chest ? 1 : 0, ["expStatus"] = 1, ["festivalID"] = 0,
 			};
 		}
 

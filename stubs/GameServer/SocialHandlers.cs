@@ -61,6 +61,8 @@ namespace GameServerStandIn
 			public string Message;
 			public long CreateTime;
 			public long ReportId;
+			// Listed by getMailBox since it came (else the status's news flag lights the mail dot).
+			public bool Seen;
 		}
 
 		/// <summary>
@@ -540,7 +542,7 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// The mail box, newest first (EmailModule.ResponseGetMailBoxData: mailEntity.mailList).
+		/// The mail box, newest first, its mails seen from then on (EmailModule.ResponseGetMailBoxData: mailEntity.mailList).
 		/// </summary>
 		private JsonObject GetMailBox(GameServer.Request request)
 		{
@@ -550,7 +552,10 @@ namespace GameServerStandIn
 				return error;
 			JsonArray mailList = new JsonArray();
 			for (int i = player.Mails.Count - 1; i >= 0; i--)
+			{
 				mailList.Add(MailEntry(player.Mails[i]));
+				player.Mails[i].Seen = true;
+			}
 			return new JsonObject { ["code"] = 0, ["mailEntity"] = new JsonObject { ["mailList"] = mailList } };
 		}
 

@@ -154,7 +154,7 @@ namespace GameServerStandIn
 		/// <summary>
 		/// A new day (UTC) empties the list of daily chests claimed.
 		/// </summary>
-		private static void NewDay(GameState.Player player)
+		internal static void NewDay(GameState.Player player)
 		{
 			long today = GameState.Now() / 86400000L;
 			if (player.DayRewardsDay != today)
@@ -165,13 +165,14 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>
-		/// Every daily task of the table with its progress; score is the points of those reached.
+		/// Every daily task of the table with its progress; score is the points of those reached (also the main city's
+		/// task flag, AccountHandlers.PlayerStatusEntity).
 		/// </summary>
-		private JsonArray DayTasks(GameState.Player player, out int score)
+		internal static JsonArray DayTasks(GameTables tables, GameState.Player player, out int score)
 		{
 			score = 0;
 			JsonArray tasks = new JsonArray();
-			foreach (Dictionary<string, string> row in server.Tables.Rows("DailyQuestPrototype"))
+			foreach (Dictionary<string, string> row in tables.Rows("DailyQuestPrototype"))
 			{
 				int need;
 				int num = Progress(player, row, "quest", out need);
@@ -193,7 +194,7 @@ namespace GameServerStandIn
 				return error;
 			NewDay(player);
 			int score;
-			JsonArray tasks = DayTasks(player, out score);
+			JsonArray tasks = DayTasks(server.Tables, player, out score);
 			return new JsonObject
 			{
 				["code"] = 0,
@@ -219,7 +220,7 @@ namespace GameServerStandIn
 			if (player.DayRewardsTaken.Contains(pid))
 				return AccountHandlers.Error(ErrorClaimed, "the daily chest " + pid + " was claimed today");
 			int score;
-			DayTasks(player, out score);
+			DayTasks(server.Tables, player, out score);
 			if (score < GameTables.Int(row, "score"))
 				return AccountHandlers.Error(ErrorNotReached, "the daily chest " + pid + " needs " + GameTables.Int(row, "score") + " points, the player has " + score);
 			player.DayRewardsTaken.Add(pid);

@@ -250,6 +250,11 @@ public class SocialTests
 			Assert.Empty(c.Friends);
 		}
 		Play.Click(emailUI.button_Close);
+		// The mails seen, the mail dot goes out; a mail of another player lights it at the next heartbeat.
+		Assert.True(game.RunUntil(() => !Play.MainUI().sprite_Mail.gameObject.activeSelf, 3000), "the mail dot stays lit");
+		lock (game.Server.State.Sync)
+			GiveMail(b, c, SocialHandlers.StatusMessage, "Still there?");
+		Assert.True(game.RunUntil(() => Play.MainUI().sprite_Mail.gameObject.activeSelf, 3000), "no mail dot");
 
 		// mailB fights its new friend; the report of that fight goes to mailA's mail box (as the battles that send
 		// their battle string leave one).
