@@ -40,14 +40,11 @@ namespace GameServerStandIn
 		private readonly GameServer server;
 		private readonly GameState state;
 		private readonly Dictionary<string, Func<GameServer.Request, JsonObject>> handlers;
-		// The tables the status flags read: the parts ask PlayerStatusEntity without a server (one server a process).
-		private static GameTables statusTables;
 
 		public AccountHandlers(GameServer server)
 		{
 			this.server = server;
 			state = server.State;
-			statusTables = server.Tables;
 			handlers = new Dictionary<string, Func<GameServer.Request, JsonObject>>(StringComparer.Ordinal)
 			{
 				{ "registerUser", RegisterUser },
@@ -350,7 +347,7 @@ namespace GameServerStandIn
 			// PlayerModule
 			answer["vitatlyEntity"] = VitatlyEntity(player);
 			answer["walletEntity"] = GameGoods.Wallet(player);
-			answer["playerStatusEntity"] = PlayerStatusEntity(player);
+			answer["playerStatusEntity"] = PlayerStatusEntity(server.Tables, player);
 			// HeroModule, BattleTeamModule
 			JsonObject heroList = new JsonObject();
 			foreach (GameState.Hero hero in player.Heroes)
@@ -423,12 +420,12 @@ namespace GameServerStandIn
 		/// TaskUI (a DailyRewardPrototype row with a reward) that today's score reaches and not claimed (task: the
 		/// task dot); experience multiplier 1, no festival.
 		/// </summary>
-		internal static JsonObject PlayerStatusEntity(GameState.Player player)
+		internal static JsonObject PlayerStatusEntity(GameTables tables, GameState.Player player)
 		{
 			int score;
 			TaskHandlers.NewDay(player);
-			TaskHandlers.DayTasks(statusTables, player, out score);
-			bool chest = statusTables.Rows("DailyRewardPrototype").Exists(r => GameTables.Pairs(r, "reward").Count > 0
+			TaskHandlers.DayTasks(tables, player, out score);
+			bool chest = tables.Rows("DailyRewardPrototype").Exists(r => GameTables.Pairs(r, "reward").Count > 0
 				&& GameTables.Int(r, "score") <= score && !player.DayRewardsTaken.Contains(GameTables.Int(r, "pid")));
 			return new JsonObject
 			{
@@ -558,7 +555,7 @@ namespace GameServerStandIn
 			{
 				msgList.Add(new JsonObject
 				{
-					["body"] = new JsonObject { ["playerStatusEntity"] = PlayerStatusEntity(player) },
+					["body"] = new JsonObject { ["playerStatusEntity"] = PlayerStatusEntity(server.Tables, player) },
 					["receiverDateTime"] = now, ["receiverType"] = 5, ["receiverID"] = Text(request.Data, "playerID"),
 					["senderID"] = "0", ["senderName"] = "system", ["senderSex"] = 0, ["senderPhotoID"] = 0,
 					["senderGroupID"] = "0", ["senderVipLevel"] = 0, ["senderType"] = 5, ["type"] = 1,

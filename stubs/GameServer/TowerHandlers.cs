@@ -196,7 +196,7 @@ namespace GameServerStandIn
 					["lock"] = player.TowerTopReached, ["clear"] = player.TowerClearing, ["heartBuyNum"] = player.TowerHeartBuys,
 					["maxHeartBuyNum"] = CampaignHandlers.VipPermission(server.Tables, player, HeartMethodId), ["hideList"] = hideList,
 				},
-				["playerStatusEntity"] = AccountHandlers.PlayerStatusEntity(player),
+				["playerStatusEntity"] = AccountHandlers.PlayerStatusEntity(server.Tables, player),
 			};
 			if (itemMap.Count > 0)
 				answer["itemMap"] = itemMap;
