@@ -56,16 +56,16 @@ public abstract class Action : IAction, ICommand
 
 	public void Execute()
 	{
-		OnExecute();
-		// Set after OnExecute, so Start is raised only once the action's work has run.
+		// Set before OnExecute, so a Completed state raised by the action's work is not overwritten.
 		State = EnumActionState.Start;
+		OnExecute();
 	}
 
 	protected virtual void OnExecute() { }
 
 	protected void Finish()
 	{
-		State = EnumActionState.Completed;
+		state = EnumActionState.Completed;
 		DoFinish();
 	}
 	#endregion

@@ -81,8 +81,7 @@ public class Process : IProcess
 	{
 		if (state == EnumActionState.Completed)
 		{
-			// Unsubscribe first. Action.Finish reports Completed twice, and the second report must
-			// not advance the queue again.
+			// Unsubscribe first, so a later report from this action cannot advance the queue again.
 			sender.ActionStateChanged -= HandleNodeActionStateChanged;
 			// The finished action is taken to be the head. When it is the last one left the
 			// process ends; otherwise it is dropped and the next run begins.
