@@ -110,6 +110,11 @@ public class ArenaShopPrototype : BasePrototype
         limitId = 0;
         limitCount = 0;
 
+        if (DictLimit == null)
+        {
+            return false;
+        }
+
         foreach (KeyValuePair<int, int> temp in DictLimit)
         {
             limitId = temp.Key;
