@@ -28,12 +28,11 @@ public class BagPropsCellUI : ListItemBase
     public override void SetItemCellData(object data)
     {
         source = (PropsItemData)data;
-        // The head button is tagged with the prototype id. This line reads
-        // source.propsItemPrototype.PrototypeId before the null check below.
-        UIManager.SetButtonEventHandlerSign(source.propsItemPrototype.PrototypeId.ToString(), button_Head.gameObject);
         PropsItemPrototype prototype = source.propsItemPrototype;
         if (prototype != null)
         {
+            // The head button is tagged with the prototype id.
+            UIManager.SetButtonEventHandlerSign(prototype.PrototypeId.ToString(), button_Head.gameObject);
             lable_Num.text = "" + source.ItemNum;
             lable_Name.text = Utilities.GetQualityColorStr(prototype.Quality) + prototype.Name;
             lable_Desc.text = prototype.Desc;
