@@ -59,9 +59,12 @@ public class BagTreasureCellUI : ListItemBase {
 		Utilities.SetObjIsActive(sprite_NewObtain.gameObject, false);
 		// Each button is tagged with the prototype id in decimal text, e.g. prototype 2001 gives
 		// "2001".
-		UIManager.SetButtonEventHandlerSign(string.Empty + treasureData.talismanPrototype.PrototypeId, button_Head.gameObject);
-		UIManager.SetButtonEventHandlerSign(string.Empty + treasureData.talismanPrototype.PrototypeId, button_QiangHua.gameObject);
-		UIManager.SetButtonEventHandlerSign(string.Empty + treasureData.talismanPrototype.PrototypeId, button_JinLian.gameObject);
+		if(treasureData.talismanPrototype != null)
+		{
+			UIManager.SetButtonEventHandlerSign(string.Empty + treasureData.talismanPrototype.PrototypeId, button_Head.gameObject);
+			UIManager.SetButtonEventHandlerSign(string.Empty + treasureData.talismanPrototype.PrototypeId, button_QiangHua.gameObject);
+			UIManager.SetButtonEventHandlerSign(string.Empty + treasureData.talismanPrototype.PrototypeId, button_JinLian.gameObject);
+		}
 
 		heroModule =  ModuleManager.Instance.GetModule<HeroModule>();
 
