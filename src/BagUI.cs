@@ -603,9 +603,9 @@ public class BagUI : BaseUI
 					}
 					return ;
 			}
-			// A single item is used straight away. A stack opens the number picker only when
-			// IsUseMulit is true; otherwise the click does nothing.
-			if(propsData.ItemNum == 1)
+			// A single item, or a stack whose prototype is not IsUseMulit, is used one at a time
+			// straight away. A stack of an IsUseMulit item opens the number picker.
+			if(propsData.ItemNum == 1 || !prop_prototype.IsUseMulit)
 			{
 				if(bagModule != null)
 				{

@@ -432,7 +432,7 @@ public class BagUIManager : BaseUI
             {
                 if (useType != EnumUseType.IncreaseGeneralLike)
                 {
-                    if (propsItemData.ItemNum == 1)
+                    if (propsItemData.ItemNum == 1 || !propsItemPrototype.IsUseMulit)
                     {
                         if (this.bagModule != null)
                         {
