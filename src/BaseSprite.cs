@@ -345,11 +345,15 @@ public class BaseSprite : IDynamicProperty, IInteract, ILoad, IUpdate
         {
             foreach (SpriteAction action in actions)
             {
+                if (action == currentAction) { continue; }
                 action.ActionStateChanged -= new ActionHandler(HandleActionActionComplateHandler);
                 action.Cancel();
             }
-            actions.Clear();
-            actions = null;
+            actions.RemoveAll(a => a != currentAction);
+            if (actions.Count <= 0)
+            {
+                actions = null;
+            }
         }
     }
 
