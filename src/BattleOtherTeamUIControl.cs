@@ -430,6 +430,10 @@ public class BattleOtherTeamUIControl : MonoBehaviour
 			if(posTag == 1000105 ||  posTag == 1000106)
 			{
 				TreasureItemData treasureItem = enemyModule.GetTreasureItemData(equipId);
+				if(treasureItem == null || treasureItem.TemplateID == 0)
+				{
+					return;
+				}
 				//打开宝物详细 无羁绊是有羁绊
 				if(treasureItem.talismanPrototype.dicFetter.Count > 0)
 				{
@@ -443,6 +447,10 @@ public class BattleOtherTeamUIControl : MonoBehaviour
 			else
 			{
 				EquipItemData equipItem = enemyModule.GetEquipItemData(equipId);
+				if(equipItem == null || equipItem.TemplateId == 0)
+				{
+					return;
+				}
 				if(equipItem.equipmentPrototype.SetID == 0)
 				{
 					UIManager.Instance.OpenMutexUI(true, EnumUIType.theEquipInfoUI);

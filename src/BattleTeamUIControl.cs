@@ -224,6 +224,8 @@ public class BattleTeamUIControl : MonoBehaviour {
             {
                 //查看装备信息
                 EquipItemData equipItemData = equipsModule.GetEquipItemData(_equipId);
+                if (equipItemData == null)
+                    return;
 
                 // An equip with a set id of 0 is not part of a suit and opens the plain info
                 // screen.
