@@ -94,6 +94,10 @@ public class BattleOtherTeamUIPartner : MonoBehaviour
     {
         UIDraggablePanel panel = Panel_DescList.GetComponent<UIDraggablePanel>();
         panel.SetDragAmount(0f, 0f, false);
+        foreach (BattleTeamUIPartnerCell oldCell in Panel_DescList.GetComponentsInChildren<BattleTeamUIPartnerCell>(true))
+        {
+            UnityEngine.Object.Destroy(oldCell.gameObject);
+        }
         float offSetY_Start = 60f;
         float OffSetY_Each = -60f;
         // Rows start at y 60 and go down 60 per hero without friendships, or 30 per friendship, so
