@@ -175,13 +175,13 @@ public class HaloTalent : BattleTalent
 
     /// <summary>
     /// The config format is "propertyId=value", for example "5=0.2". The value is parsed with the
-    /// current culture's decimal separator.
+    /// invariant culture's decimal separator.
     /// </summary>
     public override void Load(string data)
     {
         string[] values = data.Split('=');
         this.propertyID = int.Parse(values[0]);
-        this.value = float.Parse(values[1]);
+        this.value = float.Parse(values[1], System.Globalization.CultureInfo.InvariantCulture);
     }
 
     /// <summary>
