@@ -211,6 +211,8 @@ public class BattleTeamUIControl : MonoBehaviour {
             if (partId == 1000105 || partId == 1000106)
             {
                 TreasureItemData treasureItemData = bagModule.GetTreasureData(_equipId);
+                if (treasureItemData == null)
+                    return;
                 if (treasureItemData.talismanPrototype.dicFetter.Count > 0)
                 {
                     UIManager.Instance.OpenMutexUI(true, EnumUIType.theTreasureInfoUI,EnumUIType.theTeamUI, treasureItemData, heroId, partId);
