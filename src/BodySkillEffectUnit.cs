@@ -145,7 +145,7 @@ public class BodySkillEffectUnit : EffectUnit
         {
             module = ModuleManager.Instance.GetModule<EnemyTeamModule>();
         }
-        List<int> tem = module.GetTeamHeroPrototypeIDList();
+        List<int> tem = module != null ? module.GetTeamHeroPrototypeIDList() : new List<int>();
         personList = new List<int>();
         for (int i = 0; i < tem.Count; i++)
         {
