@@ -129,13 +129,13 @@ public class WorldBossDamageInfo
 {
     public string name;
     /// <summary>
-    /// Parsed as int, so a damage value above Int32.MaxValue throws OverflowException.
+    /// Parsed as long and capped at Int32.MaxValue to fit the int field.
     /// </summary>
     public int damage;
 
     public WorldBossDamageInfo(Dictionary<string, object> jd)
     {
         name = jd["name"].ToString();
-        damage = int.Parse(jd["damage"].ToString());
+        damage = (int)Math.Min(Int64.Parse(jd["damage"].ToString()), int.MaxValue);
     }
 }
