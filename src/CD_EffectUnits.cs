@@ -18,8 +18,7 @@ public class PlayAnimationEffectUnit : EffectUnit
 
     /// <summary>
     /// The three lists are indexed by the same selectIndex, so speed and end type need at least as
-    /// many entries as names. If animationEndType is absent, mode holds only one entry, and a
-    /// random index above 0 would then be out of range.
+    /// many entries as names. Any end types missing after parsing are filled with Once.
     /// </summary>
     private List<string> animationName = new List<string>();
     private List<float> animationSpeed = new List<float>();
@@ -63,8 +62,7 @@ public class PlayAnimationEffectUnit : EffectUnit
             List<string> list = Utilities.SplitString(type, ',');
             for (int i = 0; i < list.Count; i++)
             {
-                // 0 loops, 1 plays once, and 2 clamps forever. Any other value adds nothing, which
-                // shortens mode relative to the name list.
+                // 0 loops, 1 plays once, and 2 clamps forever. Any other value adds nothing here.
                 int v = int.Parse(list[i]);
                 switch (v)
                 {
@@ -84,6 +82,10 @@ public class PlayAnimationEffectUnit : EffectUnit
         {
             mode.Add(UnityEngine.WrapMode.Once);
         }
+        while (mode.Count < animationName.Count)
+        {
+            mode.Add(UnityEngine.WrapMode.Once);
+        }
 
 
         if (data.Attributes["stopAnimation"] != null)
@@ -98,12 +100,12 @@ public class PlayAnimationEffectUnit : EffectUnit
         {
             if (childName != null)
             {
+                // FindChild returning null would throw here, so childName must name an
+                // existing child.
+                childObject = m_SpecialSprite.gameObject.transform.FindChild(childName).gameObject;
+                AnimationControl control = childObject.AddComponent<AnimationControl>();
                 if (!isStopAnimation)
                 {
-                    // FindChild returning null would throw here, so childName must name an
-                    // existing child.
-                    childObject = m_SpecialSprite.gameObject.transform.FindChild(childName).gameObject;
-                    AnimationControl control = childObject.AddComponent<AnimationControl>();
                     control.AnimationOnceComplete += HandleAnimationOnceComplete;
                 }
             }
@@ -124,10 +126,9 @@ public class PlayAnimationEffectUnit : EffectUnit
     {
         if (childObject != null)
         {
-            // AddComponent adds a new component rather than fetching the existing one. The Idle
-            // play and the unsubscribe therefore act on that new component, not on the one that
-            // raised this event.
-            AnimationControl control = childObject.AddComponent<AnimationControl>();
+            // GetComponent fetches the existing component, so the Idle play and the unsubscribe
+            // act on the one that raised this event.
+            AnimationControl control = childObject.GetComponent<AnimationControl>();
 
             // Only a once-mode animation falls back to a looping Idle. Loop and clamp keep their
             // last state.
@@ -226,12 +227,20 @@ public class PlayAnimationEffectUnit : EffectUnit
                     AnimationControl control = childObject.GetComponent<AnimationControl>();
                     control.PlayAnimation(animationName[selectIndex], 0.05f, animationSpeed[selectIndex] / 1000.0f, mode[selectIndex], false/**isNormalize*/);
                 }
+                else
+                {
+                    childObject.GetComponent<AnimationControl>().StopAnimation();
+                }
             }
             else
             {
                 if (!isStopAnimation)
                 {
                     m_SpecialSprite.SetShow(animationName[selectIndex], animationSpeed[selectIndex] / 1000.0f, mode[selectIndex], false/**isNormalize*/);
+                }
+                else
+                {
+                    m_SpecialSprite.StopShow();
                 }
             }
         }
