@@ -207,16 +207,33 @@ public class CameraUnit : MethodUnit
                 acc = float.Parse(targetID);
             }
 
-            // The sprite is looked up once here without a null check. The anchor below copies the
+            // 配置时间 ms
+            if (methodParametersFlagList.ContainsKey(cameraParameterName[(int)EnumCameraParameterName.time]))
+            {
+                string targetID = item.SKillPrototype.methodParameters[item.currentIndex].GetValueByKey(cameraParameterKeyName[(int)EnumCameraParameterName.time]);
+                time = float.Parse(targetID);
+                time *= 0.001f;
+            }
+            else if (cameraParameterKeyName[(int)EnumCameraParameterName.time] != null)
+            {
+                string targetID = cameraParameterKeyName[(int)EnumCameraParameterName.time];
+                time = float.Parse(targetID);
+                time *= 0.001f;
+            }
+
+            // The sprite is looked up once here; if it is missing, OnUpdate retries. The anchor below copies the
             // sprite's position at Init time plus the offset, so it does not follow the sprite if
             // the sprite moves afterwards.
             BaseSprite sp = scene.GetSpriteByID(spriteID) as BaseSprite;
-            // This new GameObject is the move destination. It is owned by this step and destroyed
-            // in Destroy.
-            GameObject obj = new GameObject();
-            obj.transform.position = sp.transform.position + offset;
+            if(sp != null)
+            {
+                // This new GameObject is the move destination. It is owned by this step and destroyed
+                // in Destroy.
+                GameObject obj = new GameObject();
+                obj.transform.position = sp.transform.position + offset;
 
-            m_TargetTransform = obj.transform;
+                m_TargetTransform = obj.transform;
+            }
         }
         else if (m_nTargetType == CameraMoveEffectTargetType.EnumMoveToPosition)
         {
