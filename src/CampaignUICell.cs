@@ -29,6 +29,8 @@ public class CampaignUICell : MonoBehaviour
                 }
                 
                 this.lable_Num.text = "" + towerModule.towerEntity.FreeResetNum;
+                this.sprite_Tips.gameObject.SetActive(true);
+                this.lable_Num.gameObject.SetActive(true);
             }
             else
             {
