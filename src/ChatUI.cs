@@ -415,12 +415,13 @@ public class ChatUI : BaseUI
     private void ClearChatMsgList(int channel)
     {
         var draggablePanel = this.getMsgListDraggablePanel(channel);
-        // Destroy is deferred to the frame end, so these children still count in childCount until
-        // then.
+        // Destroy is deferred to the frame end, so the children are detached to drop them from
+        // childCount at once.
         foreach (Transform msgItemTransform in draggablePanel.transform)
         {
             UnityEngine.Object.Destroy(msgItemTransform.gameObject);
         }
+        draggablePanel.transform.DetachChildren();
     }
 
     /// <summary>

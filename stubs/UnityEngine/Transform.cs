@@ -65,6 +65,11 @@ namespace UnityEngine
 
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
+		public void DetachChildren()
+		{
+			foreach (Transform child in m_Children.ToArray())
+				child.parent = null;
+		}
 
 		// Finds a child by name, or a descendant by path "a/b/c"; a blank object makes the blank child it lacks.
 		public Transform Find(string name)
