@@ -112,7 +112,9 @@ public class CountDownTimeModule : BaseObject, IUpdate
         for (int i = 0; i < timerIds.Count; ++i)
         {
             int timerId = timerIds[i];
-            CountDownTimeData countDownTimeData = dicCountDownTimes[timerId];
+            CountDownTimeData countDownTimeData;
+            if (!dicCountDownTimes.TryGetValue(timerId, out countDownTimeData))
+                continue;
             // A paused timer does not update passTime, but it keeps its end time, so it fires at
             // once if resumed after that time.
             if (countDownTimeData.GetCountDownTimePause())
