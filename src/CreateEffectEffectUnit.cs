@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -51,17 +52,17 @@ public class CreateEffectEffectUnit : EffectUnit
             // Vector attributes must hold three comma-separated numbers; fewer parts throw on
             // indexing, and extra parts are ignored.
             string[] temprot = rot.Split(new char[] { ',' });
-            rotation.x = float.Parse(temprot[0]);
-            rotation.y = float.Parse(temprot[1]);
-            rotation.z = float.Parse(temprot[2]);
+            rotation.x = float.Parse(temprot[0], CultureInfo.InvariantCulture);
+            rotation.y = float.Parse(temprot[1], CultureInfo.InvariantCulture);
+            rotation.z = float.Parse(temprot[2], CultureInfo.InvariantCulture);
         }
         if (data.Attributes["position"] != null)
         {
             string pos = data.Attributes["position"].Value;
             string[] temppos = pos.Split(new char[] { ',' });
-            position.x = float.Parse(temppos[0]);
-            position.y = float.Parse(temppos[1]);
-            position.z = float.Parse(temppos[2]);
+            position.x = float.Parse(temppos[0], CultureInfo.InvariantCulture);
+            position.y = float.Parse(temppos[1], CultureInfo.InvariantCulture);
+            position.z = float.Parse(temppos[2], CultureInfo.InvariantCulture);
         }
         if (data.Attributes["delay"] != null)
         {
@@ -75,9 +76,9 @@ public class CreateEffectEffectUnit : EffectUnit
             {
                 string pos = data.Attributes["targetPosition"].Value;
                 string[] temppos = pos.Split(new char[] { ',' });
-                targetPosition.x = float.Parse(temppos[0]);
-                targetPosition.y = float.Parse(temppos[1]);
-                targetPosition.z = float.Parse(temppos[2]);
+                targetPosition.x = float.Parse(temppos[0], CultureInfo.InvariantCulture);
+                targetPosition.y = float.Parse(temppos[1], CultureInfo.InvariantCulture);
+                targetPosition.z = float.Parse(temppos[2], CultureInfo.InvariantCulture);
             }
             if (data.Attributes["speed"] != null)
             {

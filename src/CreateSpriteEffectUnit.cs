@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -38,33 +39,33 @@ public class CreateSpriteEffectUnit : EffectUnit
             {
                 string pos = data.Attributes["position"].Value;
                 string[] temppos = pos.Split(new char[] { ',' });
-                position.x = float.Parse(temppos[0]);
-                position.y = float.Parse(temppos[1]);
-                position.z = float.Parse(temppos[2]);
+                position.x = float.Parse(temppos[0], CultureInfo.InvariantCulture);
+                position.y = float.Parse(temppos[1], CultureInfo.InvariantCulture);
+                position.z = float.Parse(temppos[2], CultureInfo.InvariantCulture);
             }
             if (data.Attributes["rotation"] != null)
             {
                 string rot = data.Attributes["rotation"].Value;
                 string[] temprot = rot.Split(new char[] { ',' });
-                rotation.x = float.Parse(temprot[0]);
-                rotation.y = float.Parse(temprot[1]);
-                rotation.z = float.Parse(temprot[2]);
+                rotation.x = float.Parse(temprot[0], CultureInfo.InvariantCulture);
+                rotation.y = float.Parse(temprot[1], CultureInfo.InvariantCulture);
+                rotation.z = float.Parse(temprot[2], CultureInfo.InvariantCulture);
             }
             if (data.Attributes["scale"] != null)
             {
                 string sca = data.Attributes["scale"].Value;
                 string[] tempsca = sca.Split(new char[] { ',' });
-                scale.x = float.Parse(tempsca[0]);
-                scale.y = float.Parse(tempsca[1]);
-                scale.z = float.Parse(tempsca[2]);
+                scale.x = float.Parse(tempsca[0], CultureInfo.InvariantCulture);
+                scale.y = float.Parse(tempsca[1], CultureInfo.InvariantCulture);
+                scale.z = float.Parse(tempsca[2], CultureInfo.InvariantCulture);
             }
             if (data.Attributes["offset"] != null)// 创建角色时，其有的光效面片会有偏移，给出修改空间，根据模型原点做偏移
             {
                 string offs = data.Attributes["offset"].Value;
                 string[] tempoffs = offs.Split(new char[] { ',' });
-                offset.x = float.Parse(tempoffs[0]);
-                offset.y = float.Parse(tempoffs[1]);
-                offset.z = float.Parse(tempoffs[2]);
+                offset.x = float.Parse(tempoffs[0], CultureInfo.InvariantCulture);
+                offset.y = float.Parse(tempoffs[1], CultureInfo.InvariantCulture);
+                offset.z = float.Parse(tempoffs[2], CultureInfo.InvariantCulture);
             }
             if (data.Attributes["layer"] != null)
             {
