@@ -289,6 +289,7 @@ public class EffectManager
             Vector3 pos = effectObject.transform.localScale;
             // Reparented before Enter so the effect is set up under the given UI parent.
             effectObject.transform.parent = parentTrans;
+            effectObject.transform.localScale = pos;
 
             uiEffectAI.depth = depth;
 
