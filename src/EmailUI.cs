@@ -28,7 +28,7 @@ public class EmailUI : BaseUI
     private bool[] isOpenCard = new bool[4];
 
     /// <summary>
-    /// pageSize is also raised by MoreEmailList, so it is not a fixed size.
+    /// pageSize is the fixed number of mails per page; MoreEmailList advances curPage instead.
     /// </summary>
     private int pageSize = 10;
     private int curPage = 1;
@@ -202,9 +202,9 @@ public class EmailUI : BaseUI
                 {
                     Destroy(tempObj);
                 }// 然后 移除该对象
-                // Raising pageSize by 1 makes the page one mail longer; ShowEmailList then adds to
+                // Advancing curPage by 1 loads the next page; ShowEmailList then adds it after
                 // the existing cells without clearing them.
-                pageSize += 1;
+                curPage += 1;
                 ShowEmailList(curCard, false);
             }
             else
