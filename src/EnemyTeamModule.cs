@@ -108,8 +108,8 @@ public class EnemyTeamModule : BaseTeamModule
     }
 
     /// <summary>
-    /// Properties are added on top of what each hero already has, so each call adds the same
-    /// bonuses again.
+    /// The equipment, treasure and destiny groups are cleared before they are added, so each
+    /// call replaces those bonuses.
     /// </summary>
     public void RefreshHeroProperties()
     {
@@ -123,6 +123,8 @@ public class EnemyTeamModule : BaseTeamModule
                 continue;
             }
             ItemData itemData = GetHeroItemData(itemId);
+            dictbattleHeroList[itemId].ClearPropertiesBySystem(PropertiesRelationSystem.equip);
+            dictbattleHeroList[itemId].ClearPropertiesBySystem(PropertiesRelationSystem.treasure);
 
             // Counts equipped pieces per set ID for this hero only, so set bonuses never mix
             // between heroes.
@@ -270,6 +272,7 @@ public class EnemyTeamModule : BaseTeamModule
         }
         if (protaginstData != null)
         {
+            protaginstData.ClearPropertiesBySystem(PropertiesRelationSystem.destiny);
             for (int i = 0; i < destinyAttribute.Count; i++)
             {
                 protaginstData.AddPropertiesBySystem(PropertiesRelationSystem.destiny, (EnumSpriteProperties)destinyAttribute[i].proId,
