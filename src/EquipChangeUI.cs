@@ -18,6 +18,7 @@ public class EquipChangeUI : BaseUI
 
     long heroId;
     int equipPart;
+    Coroutine addEquipListRoutine;
     public override EnumUIType GetUIType()
     {
         return EnumUIType.theEquipChangeUI;
@@ -78,6 +79,11 @@ public class EquipChangeUI : BaseUI
     #region 装备
     private void RefreshEquipList(Notification notify)
     {
+        if (addEquipListRoutine != null)
+        {
+            StopCoroutine(addEquipListRoutine);
+            addEquipListRoutine = null;
+        }
         ClearEquipListItem();
 
         UIDraggablePanel  panel_EquipList_Drag = panel_EquipList.GetComponent<UIDraggablePanel>();
@@ -108,7 +114,7 @@ public class EquipChangeUI : BaseUI
         }
 
         // Y already points below the fourth row, so the coroutine continues the column from there.
-        StartCoroutine(AddEquipList(Y,equipList));
+        addEquipListRoutine = StartCoroutine(AddEquipList(Y,equipList));
     }
 
     IEnumerator AddEquipList(float Y,List<EquipItemData> equipList)

@@ -26,6 +26,7 @@ public class HeroChangeUI : BaseUI
 	/// to true.
 	/// </summary>
 	public int addTeamPos;
+	private Coroutine addHeroListRoutine;
 	
 	public override EnumUIType GetUIType ()
 	{
@@ -110,6 +111,10 @@ public class HeroChangeUI : BaseUI
 	
 	#region hero
 	private void RefreshHeroList(Notification notify){
+		if(addHeroListRoutine != null){
+			StopCoroutine(addHeroListRoutine);
+			addHeroListRoutine = null;
+		}
 		// Old rows are destroyed immediately, before new ones are added. Otherwise
 		// GetComponentsInChildren would still find them on the next refresh.
 		ClearHeroListItem();
@@ -137,7 +142,7 @@ public class HeroChangeUI : BaseUI
 		
 		// Y is already 10 steps down when there are 10 or more heroes, so later rows carry on
 		// directly below row 10.
-		StartCoroutine(AddHeroList(y,changeHeroList));
+		addHeroListRoutine = StartCoroutine(AddHeroList(y,changeHeroList));
 	}
 	/// <summary>
 	/// Adds rows from index 10 onward with no tween, one every 0.1 seconds, so a long list is

@@ -26,6 +26,7 @@ namespace UnityEngine
 			IEnumerator routine = PlayerLoop.CallMessage(this, methodName, value, true) as IEnumerator;
 			return routine == null ? null : PlayerLoop.StartCoroutine(this, routine);
 		}
+		public void StopCoroutine(Coroutine routine) { routine.m_Done = true; }
 		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
 
 		// Calls the method by name after time seconds (scaled time), then every repeatRate seconds.
