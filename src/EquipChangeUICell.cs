@@ -75,6 +75,7 @@ public class EquipChangeUICell : ListItemBase
             }
             else
             {
+                panel_Prop[i].SetActive(true);
                 // The property key doubles as the text id for its name.
                 int keyLanguage = list[i];
                 label_PropName[i].text = LanguageManager.Instance.GetText(keyLanguage);
