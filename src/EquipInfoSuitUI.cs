@@ -280,9 +280,9 @@ public class EquipInfoSuitUI : BaseUI
         List<int> keyWords = new List<int>(source.dicProperty.Keys);
         List<int> keyWordsRe = new List<int>(source.dicRefine.Keys);
 
-        // Only four slots are filled here and keys are not merged, so a key present in both
-        // dictionaries is counted twice: it shows once with the summed value and again as a
-        // refine-only line.
+        // Refine keys already shown with a base key are dropped, so a key present in both
+        // dictionaries shows only once, with the summed value. Only four slots are filled here.
+        keyWordsRe.RemoveAll(k => keyWords.Contains(k));
         for (int i = 0; i < 4; i++)
         {
             if (i >= keyWords.Count + keyWordsRe.Count)
