@@ -126,6 +126,7 @@ public class EquipSellUICell : ListItemBase {
 				continue;
 			}
 
+			panel_Prop[i].SetActive (true);
 			int key = proList[i];
 			label_PropName[i].text = LanguageManager.Instance.GetText(key);
 			// The refine bonus is added before truncating to int. For example, 10.6 + 2.7 shows
