@@ -161,18 +161,18 @@ public class EquipUICell : ListItemBase
 				{
 					// The refine bonus is added to the base value before truncation, for example
 					// 12.6 plus 3.7 shows as 16.
-					tempNumber = (int)(source.dicProperty[tempPropertyID] + source.dicRefine[tempPropertyID]);
+					tempNumber = (float)(source.dicProperty[tempPropertyID] + source.dicRefine[tempPropertyID]);
 				}
 				else
 				{
-					tempNumber = (int)source.dicProperty[tempPropertyID];
+					tempNumber = (float)source.dicProperty[tempPropertyID];
 				}
-				label_PropValue[i].text = "" +  tempNumber;
-                // Values below 1 get a percent sign, so a value that truncates to zero shows as
-                // "0%".
+				label_PropValue[i].text = "" +  (int)tempNumber;
+                // Values below 1 are fractions shown as a percentage, so 0.05 shows as "5%"
+                // instead of being truncated to "0%".
                 if (tempNumber < 1)
                 {
-                    label_PropValue[i].text = "" + tempNumber + "%";
+                    label_PropValue[i].text = "" + tempNumber * 100 + "%";
                 }
 			}
 		}
