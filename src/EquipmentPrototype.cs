@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -103,16 +104,16 @@ public class EquipmentPrototype : BasePrototype
         Dictionary<string, string> property = GetPrototypeDictionary(data, "property");
         foreach (var item in property)
         {
-            // float.Parse follows the current culture, so a decimal point can misparse where the
-            // locale uses a comma.
-            dicProperty.Add(int.Parse(item.Key), float.Parse(item.Value));
+            // float.Parse uses the invariant culture, so a decimal point reads the same in every
+            // locale.
+            dicProperty.Add(int.Parse(item.Key), float.Parse(item.Value, CultureInfo.InvariantCulture));
         }
 
         dicIntensify = new Dictionary<int, float>();
         Dictionary<string, string> intensify = GetPrototypeDictionary(data, "intensify");
         foreach (var item in intensify)
         {
-            dicIntensify.Add(int.Parse(item.Key), float.Parse(item.Value));
+            dicIntensify.Add(int.Parse(item.Key), float.Parse(item.Value, CultureInfo.InvariantCulture));
         }
 
         dicRefine = new Dictionary<int, int>();

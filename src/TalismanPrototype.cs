@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 
@@ -182,7 +183,7 @@ public class TalismanPrototype : BasePrototype
 
         foreach (KeyValuePair<string, string> pair in dicTemp)
         {
-            dicProperty.Add(int.Parse(pair.Key), float.Parse(pair.Value));
+            dicProperty.Add(int.Parse(pair.Key), float.Parse(pair.Value, CultureInfo.InvariantCulture));
         }
 
         this.dicIntensify = new Dictionary<int, float>();
@@ -190,7 +191,7 @@ public class TalismanPrototype : BasePrototype
 
         foreach (KeyValuePair<string, string> pair in dicTemp)
         {
-            dicIntensify.Add(int.Parse(pair.Key), float.Parse(pair.Value));
+            dicIntensify.Add(int.Parse(pair.Key), float.Parse(pair.Value, CultureInfo.InvariantCulture));
         }
 
         this.dicRefine = new Dictionary<int, int>();
@@ -208,7 +209,7 @@ public class TalismanPrototype : BasePrototype
         dicTemp = GetPrototypeDictionary(data, "unlockProperty1");
         foreach (KeyValuePair<string, string> pair in dicTemp)
         {
-            dicTemp2.Add(int.Parse(pair.Key), float.Parse(pair.Value));
+            dicTemp2.Add(int.Parse(pair.Key), float.Parse(pair.Value, CultureInfo.InvariantCulture));
         }
         if (dicTemp2.Count > 0)
         {
@@ -219,7 +220,7 @@ public class TalismanPrototype : BasePrototype
         dicTemp = GetPrototypeDictionary(data, "unlockProperty2");
         foreach (KeyValuePair<string, string> pair in dicTemp)
         {
-            dicTemp2.Add(int.Parse(pair.Key), float.Parse(pair.Value));
+            dicTemp2.Add(int.Parse(pair.Key), float.Parse(pair.Value, CultureInfo.InvariantCulture));
         }
         if (dicTemp2.Count > 0)
         {
