@@ -27,9 +27,8 @@ public class FightValueRankingCell : MonoBehaviour {
 			lable_LegionNum.text = info.GroupName;
 		}
 		
-		// Ranks 1 to 3 show a sprite from index rank-1. A rank of 0 or below would give a negative
-		// index.
-		if (info.Ranking <= 3)
+		// Ranks 1 to 3 show a sprite from index rank-1; a rank of 0 or below keeps the number.
+		if (info.Ranking >= 1 && info.Ranking <= 3)
 		{
 			lable_ranking.gameObject.SetActive(false);
 			AtlasManager.SetSpriteName(sprite_ranking, SpriteNamesList.TopRankingNum[(int)info.Ranking - 1]);
