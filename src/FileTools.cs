@@ -231,7 +231,7 @@ public class FileTools
 	public static float[] SplitToFloatArray(string str)
 	{
 		// Fields split on '|', and blank fields become 0. For example "1||2.5" gives [1, 0, 2.5].
-		// The parse uses the current culture and throws on bad text.
+		// The parse uses the invariant culture and throws on bad text.
 		string[] strs = str.Split('|');
         float[] values = new float[strs.Length];
 		for (int i = 0; i < values.Length; ++i)
@@ -243,7 +243,7 @@ public class FileTools
 			}
 			else
 			{
-                values[i] = float.Parse(strValue);
+                values[i] = float.Parse(strValue, System.Globalization.CultureInfo.InvariantCulture);
 			}
 		}
 		return values;
