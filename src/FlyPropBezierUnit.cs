@@ -78,6 +78,7 @@ public class FlyPropBezierUnit : MethodUnit
         }
 
         effectObjList.Clear();
+        bezierList.Clear();
         base.OnCancel();
     }
 
