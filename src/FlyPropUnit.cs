@@ -55,6 +55,8 @@ public class FlyPropUnit : MethodUnit
         }
 
         effectObjList.Clear();
+        speedList.Clear();
+        forwardList.Clear();
         base.OnCancel();
     }
 
