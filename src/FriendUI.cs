@@ -389,6 +389,7 @@ public class FriendUI : BaseUI
 		for(int i = isOpenCard.Length - 1; i >= 0; i--){
 			isOpenCard [i] = false;
 		}
+		friendCurPage = 1;
 		clickCard (curCard);
 	}
 

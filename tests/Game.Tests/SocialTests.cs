@@ -328,17 +328,29 @@ public class SocialTests
 		Assert.Equal(0, game.Server.RequestCount("getFriendEnergy") + game.Server.RequestCount("getAllFriendEnergy")
 			+ game.Server.RequestCount("getPkInfo") + game.Server.RequestCount("addFriend") - requestsBefore);
 
-		// With its energy spent (on the stand-in, then logging in again), refuseA takes both gifts at once.
+		// With its energy spent (on the stand-in, then logging in again), refuseA takes both gifts at once, with
+		// the second page of its eleven friends shown: the refresh shows the first page again. The ten more are on
+		// the second server, out of the first one's boards.
 		lock (game.Server.State.Sync)
+		{
 			a.Energy = GameState.StartEnergy - 5;
+			for (int i = 0; i < 10; i++)
+				a.Friends.Add(SocialPlayerId(game.Server.State.CreatePlayer(game.Server.State.Servers[1].Id,
+					game.Server.State.AddAccount("refuseF" + i, Play.Password, null).Id, "refuseF" + i, 0)));
+		}
 		Play.LogOut(game);
 		Play.EnterMainCity(game, "refuseA");
 		friendUI = OpenFriends();
+		Transform friendRows = friendUI.draggablePanel_Friend.transform;
+		Play.Click(friendRows.GetChild(friendRows.childCount - 1).GetComponent<FriendUICell>().Button_GengDuo);
 		Play.Click(friendUI.checkbox_Naili);
 		Assert.Equal(2, ModuleManager.Instance.GetModule<FriendModule>().giftList.Count);
 		Play.Answered(game, "getAllFriendEnergy", () => Play.Click(friendUI.button_Lingqu));
 		Assert.Empty(ModuleManager.Instance.GetModule<FriendModule>().giftList);
 		Assert.Equal(LanguageManager.Instance.GetText(30166), Play.Tip());
+		Play.Click(friendUI.checkbox_Friend);
+		game.RunUntil(() => false, 1);
+		Assert.Equal(10, Array.FindAll(friendRows.GetComponentsInChildren<FriendUICell>(), c => c.friendData != null).Length);
 		lock (game.Server.State.Sync)
 		{
 			Assert.Empty(a.Presents);
