@@ -5,8 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Root bootstrap object that lives across scene loads. The first instance becomes Game.Instance
-/// and runs OnLoad; later instances still apply the screen, frame rate and timer settings and are
-/// kept alive too.
+/// and runs OnLoad; later instances are destroyed.
 /// </summary>
 public class Game : MonoBehaviour, IGame {
 	private IUpdate element;
@@ -78,6 +77,9 @@ public class Game : MonoBehaviour, IGame {
 		if (gameInstance == null) {
 			gameInstance = this;
 			OnLoad();
+		} else if (gameInstance != this) {
+			Destroy(gameObject);
+			return;
 		}
 
 		Screen.sleepTimeout = -1; //屏幕休眠时间：不休眠
@@ -99,9 +101,11 @@ public class Game : MonoBehaviour, IGame {
 	}
 
 	private void Update() {
-		// Dividing by timeScale measures real elapsed time; a timeScale of 0 would make this
-		// infinite.
-		UIManager.Instance.openUITimeCount += Time.deltaTime / Time.timeScale;
+		// Dividing by timeScale measures real elapsed time; frames with a timeScale of 0 are
+		// skipped.
+		if (Time.timeScale > 0f) {
+			UIManager.Instance.openUITimeCount += Time.deltaTime / Time.timeScale;
+		}
 
 		// Registered updaters, the current scene and the back key all stay idle until the loader
 		// or a test entry sets the state to Ready.
@@ -134,6 +138,9 @@ public class Game : MonoBehaviour, IGame {
 	}
 
 	private void OnDestroy() {
+		if (gameInstance != this) {
+			return;
+		}
 		CancelInvoke();
 		OnRelease();
 	}
