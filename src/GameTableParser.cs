@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -40,9 +41,9 @@ public class GameTableParser : MonoBehaviour
                 if (temp.Contains(","))
                 {
                     string[] vec = temp.Split(',');
-                    roundOffset.x = float.Parse(vec[0]);
-                    roundOffset.y = float.Parse(vec[1]);
-                    roundOffset.z = float.Parse(vec[2]);
+                    roundOffset.x = float.Parse(vec[0], CultureInfo.InvariantCulture);
+                    roundOffset.y = float.Parse(vec[1], CultureInfo.InvariantCulture);
+                    roundOffset.z = float.Parse(vec[2], CultureInfo.InvariantCulture);
                 }
             }
 
@@ -62,9 +63,9 @@ public class GameTableParser : MonoBehaviour
                             string[] vec = temp.Split(',');
 
 
-                            // float.Parse uses the current culture, so a decimal point in the XML
-                            // can misparse where the culture uses a comma.
-                            tmpData.rotation = new Vector3(float.Parse(vec[0]), float.Parse(vec[1]), float.Parse(vec[2]));
+                            // float.Parse uses the invariant culture, so a decimal point in the XML
+                            // parses the same whatever the device culture.
+                            tmpData.rotation = new Vector3(float.Parse(vec[0], CultureInfo.InvariantCulture), float.Parse(vec[1], CultureInfo.InvariantCulture), float.Parse(vec[2], CultureInfo.InvariantCulture));
                         }
                     }
 
