@@ -67,7 +67,7 @@ public class LikeabilityPrototype : BasePrototype
             {
                 //重复执行
                 int checkTimes = (tempItemData.Level - 1) % 10;
-                if (checkTimes > 0 && checkTimes < data.Prototype.Count)
+                if (checkTimes >= 0 && checkTimes < data.Prototype.Count)
                 {
                     pId = data.Prototype[checkTimes];
                     //当属性为血量时
