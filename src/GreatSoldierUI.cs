@@ -435,12 +435,17 @@ public class GreatSoldierUI:BaseUI
             propsList.Add(Item);
         }
 
-        // With no gift items the shop panel replaces the gift panel. Nothing here switches them
-        // back when items return.
+        // With no gift items the shop panel replaces the gift panel; when items return the gift
+        // panel is shown again.
         if (tempPropsList.Count < 1)
         {
             Utilities.SetObjIsActive(panel_Shop.gameObject, true);
             Utilities.SetObjIsActive(panel_Props.gameObject, false);
+        }
+        else
+        {
+            Utilities.SetObjIsActive(panel_Shop.gameObject, false);
+            Utilities.SetObjIsActive(panel_Props.gameObject, true);
         }
     }
 
