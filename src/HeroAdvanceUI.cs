@@ -215,6 +215,7 @@ public class HeroAdvanceUI : BaseUI
     {
         // Old cells are destroyed first, because the list is rebuilt every time the data is set.
         ClearGoodsListItem();
+        isAdvanceNeedMaterial = true;
 
         // Resets the scroll to the start so the new cells are not drawn scrolled off-screen.
         panel_List.GetComponent<UIDraggablePanel>().SetDragAmount(0, 0, false);
@@ -344,9 +345,10 @@ public class HeroAdvanceUI : BaseUI
 
         if (isAdvanceMax)
         {
-            // At max rank only one model is created, and it is not stored in a field, so OnRelease
-            // and later calls do not destroy it.
+            // At max rank only one model is created, and it is kept in objHeroLeft so OnRelease
+            // and later calls destroy it.
             GameObject obj = Utilities.CreateUIModel(9, MainPanel.gameObject, source.HeroPrefabPath, scaler, true);
+            objHeroLeft = obj;
             obj.transform.localPosition = new Vector3(-80, 75, -1);
             obj.transform.rotation = Quaternion.Euler(new Vector3(0, 180, 0));
         }
