@@ -73,8 +73,8 @@ public class HeroSellUICell : ListItemBase
         {
             lable_RefineLevel.text = "" + Source.ClassLevel;
         }
-        // Stars are only ever hidden here, never shown again, so a reused cell keeps stars hidden
-        // for a previous hero of lower quality. Example: with 5 star sprites and quality 3, stars
+        // Each star is shown or hidden by the current hero's quality, so a reused cell matches the
+        // hero it now shows. Example: with 5 star sprites and quality 3, stars
         // 3 and 4 are hidden.
         for (int i = 0; i < sprite_Star.Length; i++)
         {
@@ -82,10 +82,15 @@ public class HeroSellUICell : ListItemBase
             {
                 sprite_Star[i].gameObject.SetActive(false);
             }
+            else
+            {
+                sprite_Star[i].gameObject.SetActive(true);
+            }
         }
 
         if (Source.Type == EnumHeroType.Hero)
         {
+            sprite_Kind.gameObject.SetActive(true);
             AtlasManager.SetSpriteName(sprite_Kind, Source.heroPrototype.TypeIcon);
         }
         else
