@@ -58,13 +58,16 @@ public class HeroUISoulCell : ListItemBase
         AtlasManager.SetSpriteName(this.sprite_BackHead, source.heroPrototype.BackIcon1);
         AtlasManager.SetSpriteName(this.sprite_Head, source.heroComposePrototype.Icon);
 
-        // Stars above quality are hidden, but none are shown again here, so a recycled cell keeps
-        // stars hidden by an earlier, lower-quality bind.
+        // Stars up to quality are shown and stars above it are hidden on every bind.
         for (int i = 0; i < this.sprite_Star.Length; i++)
         {
             if (i >= source.heroComposePrototype.Quality)
             {
                 this.sprite_Star[i].gameObject.SetActive(false);
+            }
+            else
+            {
+                this.sprite_Star[i].gameObject.SetActive(true);
             }
         }
 
