@@ -114,11 +114,19 @@ public class LegionControllCell : MonoBehaviour {
 
 
 	/// <summary>
-	/// A guild refresh switches the bar to a main layout, even when it sits on the hall screen.
+	/// A guild refresh switches the bar to a main layout, unless it sits on a hall layout, which is kept.
 	/// </summary>
 	void ResponseGetLegionMembersListData( Notification notify )
 	{
-		if( legionModule.legionData.MyLegionState == EnumLegionState.normal )
+		if( panel_Hall.gameObject.activeSelf )
+		{
+			SetControllType( EnumLegionControllType.hall );
+		}
+		else if( panel_HallManager.gameObject.activeSelf )
+		{
+			SetControllType( EnumLegionControllType.hall_manager );
+		}
+		else if( legionModule.legionData.MyLegionState == EnumLegionState.normal )
 		{
 			SetControllType( EnumLegionControllType.main );
 		}
