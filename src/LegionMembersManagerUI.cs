@@ -143,6 +143,11 @@ public class LegionMembersManagerUI : BaseUI
 
             //军团长
             case EnumLegionState.legatus:
+                if (legionMembersItemData.isMySelf)
+                {
+                    panel_MySelf.gameObject.SetActive(true);
+                    break;
+                }
 
                 panel_Legatus.gameObject.SetActive(true);
 
