@@ -176,6 +176,7 @@ public class LegionVisitsUI : BaseUI
 
         panel_PayGold.gameObject.SetActive(true);
         panel_VisitNum.gameObject.SetActive(true);
+        button_Visits.gameObject.SetActive(true);
         // A member VisitNum of 1 shows only the contribution panel; any other value shows the gold
         // path and the remaining VIP purchase count.
         if (legionModule.myLegionMembersItemData.VisitNum == 1)
