@@ -60,9 +60,9 @@ public class LimitLevelsToBuyModule : BaseObject , ILoadServerSourceData
 				var jsonOBj = limitList[i] as Dictionary<string, object>;
 				LimitLevelsRewardData data = LimitLevelsRewardData.GetLimitLevelsRewardData( jsonOBj );
 
-				//这里不继续添加数据 因为是按id排序的
+				//过期数据跳过，继续处理后面的数据
 				if ( data.OverTime < GameTimeManager.Instance.getServerTimeMilliSecond() )
-					break;
+					continue;
 				
 				this.limitLevelRewardList.Add( data.ActId, data );
 
