@@ -804,7 +804,8 @@ public class LoginModule : BaseObject, ILoadServerSourceData, IUpdate
         catch (Exception)
         {
             // A step that cannot be resolved or throws is skipped and the next one is sent at
-            // once; its CheckSendMsgState registration stays in place.
+            // once; its CheckSendMsgState registration is removed.
+            MessageController.Instance.RemoveNotification(msg.NotifyName, CheckSendMsgState);
             SendSingleMsg();
             return;
         }
