@@ -136,7 +136,7 @@ public class MainTaskModule : BaseObject, ILoadServerSourceData
             case EnumMainTaskRefreshType.RefreshData:
                 //刷新数据，告诉玩家可领取的奖励
                 GameDebug.Log("======================刷新了任务数据=========================");
-                GameDebug.Log(ComplateTaskList.Count);
+                GameDebug.Log(ComplateTaskList == null ? 0 : ComplateTaskList.Count);
                 break;
             case EnumMainTaskRefreshType.ReloadList:
                 //重新加载界面，刷数据
@@ -149,8 +149,8 @@ public class MainTaskModule : BaseObject, ILoadServerSourceData
                 break;
         }
          
-        // ComplateTaskList must already be set by the time this runs; if the first reply had no
-        // "mainTask" it is still null here.
+        // If the first reply had no "mainTask", ComplateTaskList is still null here and the check
+        // is skipped.
         CheckIsTaskComplate();
     }
 
@@ -206,7 +206,7 @@ public class MainTaskModule : BaseObject, ILoadServerSourceData
     /// </summary>
     public void CheckIsTaskComplate() {
         List<QuestPrototype> questList = PrototypeManager.Instance.GetPrototypeList<QuestPrototype>(1113);
-        if (ComplateTaskList.Count >= questList.Count)
+        if (ComplateTaskList != null && ComplateTaskList.Count >= questList.Count)
         {
             Notification notify = new Notification("closeMainTaskIcon", this, null);
             notify.Send(false);
