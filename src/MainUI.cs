@@ -102,6 +102,7 @@ public class MainUI : BaseUI
 
     private Vector3 levelGiftPos = Vector3.zero;
     private Vector3 levelParentPos = Vector3.zero;
+    private List<GameObject> levelDigitObjs = new List<GameObject>();
 
     [HideInInspector]
     public bool isShowFunctionPanel = false;
@@ -1069,6 +1070,11 @@ public class MainUI : BaseUI
         // The tip group is reset to the position recorded in OnLoad on every call. Without this,
         // each refresh would add the centring offset on top of the previous one.
         obj_LevelRewardTips.transform.localPosition = levelParentPos;
+        foreach (GameObject digitObj in levelDigitObjs)
+        {
+            UnityEngine.Object.Destroy(digitObj);
+        }
+        levelDigitObjs.Clear();
         bool haveNewTask = false;
         string iconStr = string.Empty;
         int maxLevelConfig = 0;
@@ -1144,6 +1150,7 @@ public class MainUI : BaseUI
                     else
                     {
                         GameObject go = NGUITools.AddChild(sprite_Level.transform.parent.gameObject,sprite_Level.gameObject);
+                        levelDigitObjs.Add(go);
                         go.transform.localPosition = new Vector3(tempVec.x - (count - 1 - i) * width.x, tempVec.y, tempVec.z);
                         go.transform.localScale = sprite_Level.transform.localScale;
                         UISprite sprite = go.GetComponent<UISprite>();
