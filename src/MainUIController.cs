@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Turns left-button drags into camera movement through DragCamera. A press that lands on a
-/// layer-12 object is held as a tap instead. Nothing runs while a mutex UI is open.
+/// layer-12 object is held as a tap instead. While a mutex UI is open only a release is taken.
 /// </summary>
 public class MainUIController : MonoBehaviour
 {
@@ -41,7 +41,17 @@ public class MainUIController : MonoBehaviour
     void Update()
     {
         if (!isCheck)
+        {
+            // A release while a mutex UI is open still ends the drag, so it does not go on after
+            // the UI closes.
+            if (Input.GetMouseButtonUp(0) && mIsMouseDown && !mIsMouseUp)
+            {
+                dragcamera.Press(false);
+                mIsMouseDown = false;
+                mIsMouseUp = true;
+            }
             return;
+        }
 
         if (Input.GetMouseButtonDown(0))
         {
@@ -61,6 +71,9 @@ public class MainUIController : MonoBehaviour
             if (mIsTriggerUI && mCurrTriggerUI != null)
             {
                 mIsTriggerUI = false;
+                mIsMouseDown = false;
+                mIsMouseUp = true;
+                dragcamera.Press(false);
 
                 return;
             }
@@ -108,7 +121,7 @@ public class MainUIController : MonoBehaviour
 
     private void OpenMutexUI(Notification notify)
     {
-        // While a mutex UI is open, Update and LateUpdate return at once.
+        // While a mutex UI is open, LateUpdate returns at once and Update only takes a release.
         isCheck = false;
     }
 
