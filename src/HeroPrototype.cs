@@ -130,19 +130,19 @@ public class HeroPrototype : BasePrototype
         }
         if (data.Attributes["baseHP"] != null)
         {
-            BaseHP = float.Parse(data.Attributes["baseHP"].Value);
+            BaseHP = float.Parse(data.Attributes["baseHP"].Value, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (data.Attributes["baseATK"] != null)
         {
-            BaseATK = float.Parse(data.Attributes["baseATK"].Value);
+            BaseATK = float.Parse(data.Attributes["baseATK"].Value, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (data.Attributes["baseDEF"] != null)
         {
-            BaseDEF = float.Parse(data.Attributes["baseDEF"].Value);
+            BaseDEF = float.Parse(data.Attributes["baseDEF"].Value, System.Globalization.CultureInfo.InvariantCulture);
         }
         if (data.Attributes["baseRES"] != null)
         {
-            BaseRES = float.Parse(data.Attributes["baseRES"].Value);
+            BaseRES = float.Parse(data.Attributes["baseRES"].Value, System.Globalization.CultureInfo.InvariantCulture);
         }
         // The skill list always has exactly three slots, main, sub and counter, with 0 filling any
         // missing one, so callers can index 0 to 2.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 /// <summary>
@@ -124,26 +125,26 @@ public class MajorHeroPrototype : BasePrototype
             Spirit = Int32.Parse(data.Attributes["spirit"].Value);
         }
 
-        // The stats are parsed with Single.Parse, which follows the current culture's number
+        // The stats are parsed with Single.Parse using the invariant culture's number
         // format.
         if (data.Attributes["baseHP"] != null)
         {
-            BaseHP = Single.Parse(data.Attributes["baseHP"].Value);
+            BaseHP = Single.Parse(data.Attributes["baseHP"].Value, CultureInfo.InvariantCulture);
         }
 
         if (data.Attributes["baseATK"] != null)
         {
-            BaseATK = Single.Parse(data.Attributes["baseATK"].Value);
+            BaseATK = Single.Parse(data.Attributes["baseATK"].Value, CultureInfo.InvariantCulture);
         }
 
         if (data.Attributes["baseDEF"] != null)
         {
-            BaseDEF = Single.Parse(data.Attributes["baseDEF"].Value);
+            BaseDEF = Single.Parse(data.Attributes["baseDEF"].Value, CultureInfo.InvariantCulture);
         }
 
         if (data.Attributes["baseRES"] != null)
         {
-            BaseRES = Single.Parse(data.Attributes["baseRES"].Value);
+            BaseRES = Single.Parse(data.Attributes["baseRES"].Value, CultureInfo.InvariantCulture);
         }
 
         // Always exactly three entries in fixed order: main, sub, counter. A missing skill is
