@@ -40,6 +40,9 @@ public class MeltChoseUI : BaseUI
     /// The tab that opens first; also sent back in the "MeltChoseUI_OK" notification.
     /// </summary>
     EnumMeltChoseType currChoseUIType = EnumMeltChoseType.addHeroList;
+    private Coroutine heroListCoroutine;
+    private Coroutine equipListCoroutine;
+    private Coroutine treasureListCoroutine;
 
     public override EnumUIType GetUIType()
     {
@@ -145,6 +148,19 @@ public class MeltChoseUI : BaseUI
         }
 
         SetCheckOnTabState((EnumMeltChoseType)param1);
+
+        switch (currChoseUIType)
+        {
+            case EnumMeltChoseType.addEquipList:
+                SetSelectNum(equipsModule.meltEquipList.Count, 5);
+                break;
+            case EnumMeltChoseType.addHeroList:
+                SetSelectNum(heroModule.meltHeroList.Count, 5);
+                break;
+            case EnumMeltChoseType.addTreasureList:
+                SetSelectNum(bagModule.addTreasureMeltList.Count, 5);
+                break;
+        }
     }
 
     // 设置当前页签
@@ -275,7 +291,11 @@ public class MeltChoseUI : BaseUI
         }
 
         // Y is passed on already moved below row four, so later rows go on from -250.
-        StartCoroutine(AddHeroList(Y, dicData));
+        if (heroListCoroutine != null)
+        {
+            StopCoroutine(heroListCoroutine);
+        }
+        heroListCoroutine = StartCoroutine(AddHeroList(Y, dicData));
     }
 
     /// <summary>
@@ -373,7 +393,11 @@ public class MeltChoseUI : BaseUI
             }
         }
 
-        StartCoroutine(AddEquipList(Y, dicData));
+        if (equipListCoroutine != null)
+        {
+            StopCoroutine(equipListCoroutine);
+        }
+        equipListCoroutine = StartCoroutine(AddEquipList(Y, dicData));
     }
 
     /// <summary>
@@ -467,7 +491,11 @@ public class MeltChoseUI : BaseUI
             }
         }
 
-        StartCoroutine(AddTreasureList(Y, dicData));
+        if (treasureListCoroutine != null)
+        {
+            StopCoroutine(treasureListCoroutine);
+        }
+        treasureListCoroutine = StartCoroutine(AddTreasureList(Y, dicData));
     }
 
     /// <summary>

@@ -309,6 +309,19 @@ public class MeltChoseUIManager : BaseUI
         }
 
         SetCheckOnTabState((EnumMeltChoseType)param1);
+
+        switch (currChoseUIType)
+        {
+            case EnumMeltChoseType.addEquipList:
+                SetSelectNum(equipsModule.meltEquipList.Count, 5);
+                break;
+            case EnumMeltChoseType.addHeroList:
+                SetSelectNum(heroModule.meltHeroList.Count, 5);
+                break;
+            case EnumMeltChoseType.addTreasureList:
+                SetSelectNum(bagModule.addTreasureMeltList.Count, 5);
+                break;
+        }
     }
 
     // 设置当前页签
