@@ -114,9 +114,8 @@ public class MeltChoseUIManager : BaseUI
     /// </summary>
     private void InitEquipList()
     {
-        // AddRange adds to the copy without clearing it, so every opening of this tab appends the
-        // module's ids again.
-        meltEquipList.AddRange(equipsModule.meltEquipList);
+        // The copy is replaced on every opening of this tab, so it always matches the module's ids.
+        meltEquipList = new List<long>(equipsModule.meltEquipList);
 
         this.equipMeltList = equipsModule.GetEquipMeltList(meltType);
 
@@ -132,7 +131,7 @@ public class MeltChoseUIManager : BaseUI
     private void InitHeroList()
     {
 
-        meltHeroList.AddRange(heroModule.meltHeroList);
+        meltHeroList = new List<long>(heroModule.meltHeroList);
 
         this.heroMeltList = heroModule.GetHeroMeltList(meltType);
 
@@ -144,7 +143,7 @@ public class MeltChoseUIManager : BaseUI
     {
         //记录一份
 
-        addTreasureMeltList.AddRange(bagModule.addTreasureMeltList);
+        addTreasureMeltList = new List<long>(bagModule.addTreasureMeltList);
 
         this.treasureMeltList = bagModule.GetTreasureMeltList(meltType);
         treasuretableView.ReloadData();
@@ -188,7 +187,7 @@ public class MeltChoseUIManager : BaseUI
         ListItemBase item = tableView.DequeueReusableItem() as ListItemBase;
         if (item == null)
         {
-            item = equiptableView.CreateNewItem(heroItemTemplate) as ListItemBase;
+            item = herotableView.CreateNewItem(heroItemTemplate) as ListItemBase;
         }
 
         HeroSellUICell heroSell = item.GetComponent<HeroSellUICell>();
@@ -210,7 +209,7 @@ public class MeltChoseUIManager : BaseUI
         ListItemBase item = tableView.DequeueReusableItem() as ListItemBase;
         if (item == null)
         {
-            item = equiptableView.CreateNewItem(treasureItemTemplate) as ListItemBase;
+            item = treasuretableView.CreateNewItem(treasureItemTemplate) as ListItemBase;
         }
 
         BagTreasureSellCellUI treasureSell = item.GetComponent<BagTreasureSellCellUI>();

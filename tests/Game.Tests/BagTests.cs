@@ -165,6 +165,14 @@ public class BagTests
 		melt = Play.Screen<MeltUI>(game, EnumUIType.theMeltUI);
 		Play.Click(melt.button_AddEquip);
 		Assert.Equal(2, equips.meltEquipList.Count);
+		// Their tab on the choice screen left and opened again, then Back: the two pieces, each once.
+		Play.Click(melt.button_AddMelt[0]);
+		MeltChoseUIManager pieces = Play.Screen<MeltChoseUIManager>(game, EnumUIType.theMeltChoseUI);
+		Play.Click(pieces.checkbox_addHeroList);
+		Play.Click(pieces.checkbox_addEquipList);
+		Play.Click(pieces.button_Back);
+		melt = Play.Screen<MeltUI>(game, EnumUIType.theMeltUI);
+		Assert.Equal(2, equips.meltEquipList.Count);
 		Answer("Smelt", () => Play.Click(melt.button_StartMelt));
 		MeltSuccessUI success = Play.Screen<MeltSuccessUI>(game, EnumUIType.theMeltSuccessUI);
 		Assert.Equal(new[] { RefineStone, GameGoods.Silver }, success.listGoods.Select(g => g.basePrototype.PrototypeId).OrderBy(id => id));
