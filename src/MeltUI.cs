@@ -264,6 +264,7 @@ public class MeltUI : BaseUI
         if (type == EnumMeltType.meltList)
         {
             SetCheckOnTabState(EnumMeltType.meltList);
+            ResetAddMeltInfo();
             switch (currChoseType)
             {
                 case EnumMeltChoseType.addHeroList:
@@ -284,6 +285,7 @@ public class MeltUI : BaseUI
         else if (type == EnumMeltType.rebirthList)
         {
             SetCheckOnTabState(EnumMeltType.rebirthList);
+            ResetAddRebirthInfo();
             SetRebirthInfo(currChoseType);
         }
     }
