@@ -213,9 +213,10 @@ public class MoveToHomeUnit : MethodUnit {
     }
 
     protected override void OnExecute() {
-        // With no attacker, base.OnExecute never runs, so this step is neither registered for
-        // updates nor finished here.
+        // With no attacker, base.OnExecute never runs, so this step is not registered for
+        // updates and finishes at once.
         if (AttackSprite == null || AttackSprite.gameObject == null) {
+            Finish();
             return;
         }
 
