@@ -21,12 +21,17 @@ public class MoveToTargetUnit : MethodUnit
     protected override void OnExecute()
     {
         FightSprite sprite;
-        // With an empty list targetObj stays as before, null on first use, and the LookAt below
-        // throws.
+        // With an empty list there is no target, so the unit finishes at once.
         if (UnderAttackSprites.Count > 0)
         {
             sprite = UnderAttackSprites[0];
             targetObj = sprite.gameObject;
+        }
+        else
+        {
+            targetObj = null;
+            Finish();
+            return;
         }
 
         AttackSprite.gameObject.transform.LookAt(targetObj.transform);
