@@ -69,12 +69,15 @@ public class NewbieGuideUI : BaseUI
 				this.obj_BoxParent.transform.localPosition = fullscreenData.BoxPos;
 				this.sprite_Guide.transform.localPosition = fullscreenData.EnvoyPos;
 				this.lable_FunDesc.text = fullscreenData.DialogueContent;
-				// The flip is never undone, so a later left-side box on the same instance stays
-				// mirrored.
 				if (!fullscreenData.IsLeft)
 				{
 					this.sprite_Guide.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 					this.sprite_Tips.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+				}
+				else
+				{
+					this.sprite_Guide.transform.localRotation = Quaternion.identity;
+					this.sprite_Tips.transform.localRotation = Quaternion.identity;
 				}
 			}
 			// Drag lists stay locked while the guide shows; OnRelease unlocks them.
@@ -181,6 +184,11 @@ public class NewbieGuideUI : BaseUI
 			{
 				this.sprite_Guide.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
 				this.sprite_Tips.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+			}
+			else
+			{
+				this.sprite_Guide.transform.localRotation = Quaternion.identity;
+				this.sprite_Tips.transform.localRotation = Quaternion.identity;
 			}
 		}
 		Game.Instance.isLockDragList = true;
