@@ -248,6 +248,10 @@ public class ObjectPoolManager
 			// path, so "Effects/Hit" spawns as "Hit".
 			string[] prefabNameArray = prefabName.Split('/');
             Transform instance = spawnPool.Spawn(prefabNameArray[prefabNameArray.Length - 1], position, rotation);
+            if (instance == null)
+            {
+                return null;
+            }
 			PreLoadObject preLoadObject = instance.gameObject.GetComponent<PreLoadObject>();
 
             // The pool name is stamped on first spawn and reused on later reuses, so Despawn can
