@@ -119,6 +119,10 @@ public class OfficialEventsDrawPayUI : BaseUI
 
     private void show()
     {
+        if (itemList == null)
+        {
+            return;
+        }
         // Builds the id by joining digits: curCard 2 gives "10922", which is 10922. It only holds
         // while curCard is a single digit.
         int pid = Int32.Parse(1092.ToString() + string.Empty + curCard);
