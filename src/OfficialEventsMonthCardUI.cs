@@ -21,6 +21,7 @@ public class OfficialEventsMonthCardUI : BaseUI
     private OfficialEventsMonthCardData officialEventsMonthCardData;
     private GameObject goodsCellPrefab;
     private MonthCardPrototype monthCardPrototype;
+    private List<GameObject> rewardCells = new List<GameObject>();
     //月卡配表id
     static int MonthCardPrototype_pid = 10841;
     #endregion
@@ -64,8 +65,7 @@ public class OfficialEventsMonthCardUI : BaseUI
     {
         // OnLoadData also runs from FreshMonthCard, not only on the first open.
         lable_days.text = string.Empty + officialEventsMonthCardData.Days;
-        // SetMonthCardReward adds new cells on every call and never clears the old ones. Each
-        // refresh therefore stacks another set of reward cells on the panel.
+        // SetMonthCardReward removes the cells from the previous call before adding new ones.
         SetMonthCardReward();
         //没领取
         if (officialEventsMonthCardData.Stat == 0)
@@ -113,6 +113,11 @@ public class OfficialEventsMonthCardUI : BaseUI
     /// </summary>
     private void SetMonthCardReward()
     {
+        foreach (GameObject cell in rewardCells)
+        {
+            GameObject.Destroy(cell);
+        }
+        rewardCells.Clear();
         if (monthCardPrototype != null && monthCardPrototype.DailyReward != null && monthCardPrototype.DailyReward.Count > 0)
         {
             int i = 0;
@@ -141,6 +146,7 @@ public class OfficialEventsMonthCardUI : BaseUI
         // next statement.
         BasePrototype prototype = PrototypeManager.Instance.GetPrototype<BasePrototype>(pid);
         GameObject item = NGUITools.AddChild(go, goodsCellPrefab);
+        rewardCells.Add(item);
 
         item.GetComponent<GoodsCell>().SetGoodsCellData(
             pid,
