@@ -527,7 +527,7 @@ public class OfficialEventsModule : BaseObject, ILoadServerSourceData
             officialEventsTimeLimitData.setData(dict);
         }
         //UI通知 
-        if (officialEventsTimeLimitData != null && officialEventsTimeLimitData.Free == 1)
+        if (officialEventsTimeLimitData != null && officialEventsTimeLimitData.Free > 0)
         {
             UINoticeCentre.Instance.AddNoticeActiveUI(EnumNoticeUI.Notice_TimeLimitGod,-3000,1);  
         }

@@ -243,7 +243,7 @@ public class OfficialEventsTimeLimitUI : BaseUI
     private void ButtonOnClick_Free(ButtonScript obj, object args, object param1, object param2)
     {
         // Free draws are only sent while the client sees one available.
-        if (officialEventsTimeLimitData.Free == 1)
+        if (officialEventsTimeLimitData.Free > 0)
         {
             officialEventsModule.SendEventTimeLimitDrawHeroMessage(0, 0);
         }
