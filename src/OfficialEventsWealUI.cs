@@ -23,6 +23,7 @@ public class OfficialEventsWealUI : BaseUI {
 	EnumOfficialEventsType currentEvent = EnumOfficialEventsType.welfare;
 
 	private GameObject prefab;
+	private List<GameObject> rewardCells = new List<GameObject>();
 	
 	
 	public override EnumUIType GetUIType() {
@@ -347,6 +348,12 @@ public class OfficialEventsWealUI : BaseUI {
 	}
 
 	private void showRewardList(List<WealItem> itemList) {
+		foreach (GameObject cell in rewardCells) {
+			if (cell != null) {
+				GameObject.Destroy(cell);
+			}
+		}
+		rewardCells.Clear();
 		if (itemList == null) {
 			return;
 		}
@@ -354,9 +361,9 @@ public class OfficialEventsWealUI : BaseUI {
 		float y = 60;
 		int i = 0;
 		foreach (WealItem var in itemList) {
-			// New rows are added with no clearing, so loading again stacks them on top of the old
-			// ones.
+			// Rows from the previous load are removed above before these are added.
 			GameObject listCell = NGUITools.AddChild(drag_Panel.gameObject, prefab);
+			rewardCells.Add(listCell);
 			OfficialEventsWealItem script = listCell.GetComponent<OfficialEventsWealItem>();
 			if (script != null) {
 				script.SetData(var);
