@@ -107,6 +107,10 @@ public class OfficialFestivalErTongJieUI : BaseUI
         if (vitatlyPrototype.buyLimitList.Count == 0)
         {
             vitatlyHasBuyCount = 99999;
+            if (shopModule.buyItemsDic.ContainsKey("" + vitatlyPrototype.ItemId))
+            {
+                vitatlyBuyCount = shopModule.buyItemsDic["" + vitatlyPrototype.ItemId];
+            }
             //判断是否涨价
             if (vitatlyPrototype.PricePlus == 0)
             {
@@ -114,8 +118,6 @@ public class OfficialFestivalErTongJieUI : BaseUI
             }
             else
             {
-                // BuyCount is only read from the shop data in the limited branch, so here it stays
-                // at its previous value, initially 0.
                 label_VitatlyGold.text = "" + (vitatlyPrototype.Price + vitatlyPrototype.PricePlus * vitatlyBuyCount);
             }
         }
@@ -163,6 +165,10 @@ public class OfficialFestivalErTongJieUI : BaseUI
         if (energyPrototype.buyLimitList.Count == 0)
         {
             energyHasBuyCount = 99999;
+            if (shopModule.buyItemsDic.ContainsKey("" + energyPrototype.ItemId))
+            {
+                energyBuyCount = shopModule.buyItemsDic["" + energyPrototype.ItemId];
+            }
             //判断是否涨价
             if (energyPrototype.PricePlus == 0)
             {

@@ -111,14 +111,19 @@ public class OfficialFestivalYuanXiaoUI : BaseUI
 		{
 			vitatlyHasBuyCount = 99999;
 			
+			if(shopModule.buyItemsDic.ContainsKey(string.Empty + vitatlyPrototype.ItemId))
+			{
+				vitatlyBuyCount = shopModule.buyItemsDic[string.Empty + vitatlyPrototype.ItemId];
+			}
+			
 			if(vitatlyPrototype.PricePlus == 0)
 			{
 				label_VitatlyGold.text = string.Empty + vitatlyPrototype.Price;
 			}
 			else
 			{
-				// In this branch vitatlyBuyCount is only ever its earlier value, since it is read
-				// from the shop only when a limit list exists.
+				// In this branch vitatlyBuyCount is read from the shop just above, as in the
+				// limited branch.
 				label_VitatlyGold.text = string.Empty + (vitatlyPrototype.Price + (vitatlyPrototype.PricePlus * vitatlyBuyCount));
 			}
 		}
@@ -165,6 +170,11 @@ public class OfficialFestivalYuanXiaoUI : BaseUI
 		if(energyPrototype.buyLimitList.Count == 0)
 		{
 			energyHasBuyCount = 99999;
+			
+			if(shopModule.buyItemsDic.ContainsKey(string.Empty + energyPrototype.ItemId))
+			{
+				energyBuyCount = shopModule.buyItemsDic[string.Empty + energyPrototype.ItemId];
+			}
 			
 			if(energyPrototype.PricePlus == 0)
 			{

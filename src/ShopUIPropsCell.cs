@@ -65,14 +65,16 @@ public class ShopUIPropsCell : MonoBehaviour
 		{
 			this.label_Count.gameObject.SetActive(false);
 			this.hasBuyCount = 99999;
+			if (this.shopModule.buyItemsDic.ContainsKey(string.Empty + this.source.ItemId))
+			{
+				this.buyCount = this.shopModule.buyItemsDic[string.Empty + this.source.ItemId];
+			}
 			if (this.source.PricePlus == 0)
 			{
 				this.label_Money.text = string.Empty + this.source.Price;
 			}
 			else
 			{
-				// buyCount is only loaded in the limited branch, so here it is whatever a previous
-				// call left (0 on a fresh cell).
 				this.label_Money.text = string.Empty + (this.source.Price + this.source.PricePlus * this.buyCount);
 			}
 		}
