@@ -157,7 +157,7 @@ public class OfficialWelfareLoginUI : BaseUI
                 }
 
                 //如果当前登录次数 小于 Recieve中Day 则不刷新
-                if (officialWelfareModule.officialWelfareLoginData.LoginNum < pair.Value.Days)
+                if ((officialWelfareModule.officialWelfareLoginData != null ? officialWelfareModule.officialWelfareLoginData.LoginNum : 1) < pair.Value.Days)
                 {
                     break;
                 }
