@@ -43,7 +43,10 @@ public class OfficialWelfareOnLineUI : BaseUI
         Show();
         RefreshRewardList(null);
         base.OnLoadData();
-        UIManager.SetButtonEventHandlerSign(onlineTimeRewardPrototype.PrototypeId + "", button_Get.gameObject);
+        if (onlineTimeRewardPrototype != null)
+        {
+            UIManager.SetButtonEventHandlerSign(onlineTimeRewardPrototype.PrototypeId + "", button_Get.gameObject);
+        }
     }
 
     /// <summary>
@@ -122,6 +125,11 @@ public class OfficialWelfareOnLineUI : BaseUI
         foreach (Transform temp in panel_List.transform)
         {
             Destroy(temp.gameObject);
+        }
+
+        if (onlineTimeRewardPrototype == null)
+        {
+            return;
         }
 
         float positionX = 0;
