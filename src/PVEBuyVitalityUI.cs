@@ -186,6 +186,8 @@ public class PVEBuyVitalityUI : BaseUI
         }
         else
         {
+            buyCount = 0;
+
             hasBuyCount = buyTimesLimit;
         }
 
@@ -202,8 +204,7 @@ public class PVEBuyVitalityUI : BaseUI
         }
         else
         {
-            // buyCount keeps its last value when the item has no entry, so this relies on the
-            // dictionary only growing.
+            // buyCount is 0 when the item has no entry yet.
             label_Money.text = "" + (itemShopPrototype.Price + itemShopPrototype.PricePlus * buyCount);
         }
     }
