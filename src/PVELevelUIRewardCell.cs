@@ -98,6 +98,7 @@ public class PVELevelUIRewardCell : MonoBehaviour
         }
 
         int index = 0;
+        dicPVERewardUIData.Clear();
         // Chest order follows the dictionary's enumeration order, and each chest takes the next
         // index from 0 upward.
         foreach (var item in Source.dungeonActPrototype.dicRewardTypeList)
@@ -130,8 +131,6 @@ public class PVELevelUIRewardCell : MonoBehaviour
             {
                 SetRewardState(index, item.Key, 0);
             }
-            // Add throws on a repeated index, so a second Show on the same cell fails unless the
-            // dictionary is cleared first.
             dicPVERewardUIData.Add(index, new PVERewardUIData(item.Value, state, Source.dungeonActPrototype.dicRewardList[item.Value]));
             index++;
         }
