@@ -518,6 +518,7 @@ public class PVEModule : BaseObject, ILoadServerSourceData
     {
         //每次获得掉落前 都把掉落列表清空
         pveNormalDropList.Clear();
+        pveNormalSpecialDropList.Clear();
 
         Dictionary<string, object> ht = notify.Content as Dictionary<string, object>;
 
