@@ -245,7 +245,7 @@ public class PVEUICell : BagCheckFull
     /// </summary>
     void ShowHangReward(Notification notify)
     {
-        if(isActive && pveModule.CheckEliteLevelPass(pveEliteItemData.dungeonElitePrototype.PrototypeId))
+        if(isActive && currPveType == EnumPVEType.elite && pveModule.CheckEliteLevelPass(pveEliteItemData.dungeonElitePrototype.PrototypeId))
         {
             if(pveEliteItemData.dungeonElitePrototype.PrototypeId == hangModule.HangDungeonPid)
             {
@@ -266,7 +266,7 @@ public class PVEUICell : BagCheckFull
     /// </summary>
     void ShowHangRewardList(Notification notify)
     {
-        if(isActive && pveModule.CheckEliteLevelPass(pveEliteItemData.dungeonElitePrototype.PrototypeId))
+        if(isActive && currPveType == EnumPVEType.elite && pveModule.CheckEliteLevelPass(pveEliteItemData.dungeonElitePrototype.PrototypeId))
         {
             if(hangModule.goodsList == null)
             {
@@ -727,7 +727,7 @@ public class PVEUICell : BagCheckFull
     /// </summary>
     void HangNodificationBack(Notification notify)
     {
-        if(isActive && pveModule.CheckEliteLevelPass(pveEliteItemData.dungeonElitePrototype.PrototypeId))
+        if(isActive && currPveType == EnumPVEType.elite && pveModule.CheckEliteLevelPass(pveEliteItemData.dungeonElitePrototype.PrototypeId))
         {
             if(hangModule.HangDungeonPid != pveEliteItemData.dungeonElitePrototype.PrototypeId)
             {

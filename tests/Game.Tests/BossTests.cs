@@ -297,6 +297,9 @@ public class BossTests
 			Play.EnterMainCity(game, reload: true);
 			HangModule hang = ModuleManager.Instance.GetModule<HangModule>();
 			Assert.True(hang.IsHang);
+			// It runs out while the chapters' map is open.
+			Play.Click(Play.MainUI().button_PVE);
+			Play.Screen<PVEUI>(game, EnumUIType.thePVEUI);
 			// The game's frames run faster than the clock: the client's countdown ends first, the stand-in's time after.
 			Assert.True(game.RunUntil(() => hang.isTimeComplete && GameState.Now() > end, 3000), "the hang did not run out");
 			Play.Click(Play.MainUI().button_Hang);
