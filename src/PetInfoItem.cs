@@ -51,7 +51,7 @@ public class PetInfoItem : MonoBehaviour {
         petPrototype = pp;
         currentIndex = index;
         // Recipe whose target is this pet; it supplies the shard count needed to unlock. If none
-        // matches, the locked branch of show has no recipe to read.
+        // matches, the locked branch of show shows a target of 0 and no unlock button.
         petComposePrototype = PrototypeManager.Instance.GetPrototypeList<PetComposePrototype>(1024).Find(p => p.TargetId == petPrototype.PrototypeId);
     }
 
@@ -155,8 +155,8 @@ public class PetInfoItem : MonoBehaviour {
             Lbl_Name.gameObject.SetActive(false);
 
             // A locked pet's target is the unlock recipe count, not a rank-up cost.
-            maxShardValue = petComposePrototype.ComposeNum;
-            if (shardValue >= petComposePrototype.ComposeNum)
+            maxShardValue = petComposePrototype != null ? petComposePrototype.ComposeNum : 0;
+            if (petComposePrototype != null && shardValue >= petComposePrototype.ComposeNum)
             {
                 Btn_Unlock.gameObject.SetActive(true);
             }
