@@ -249,8 +249,8 @@ public class PetModule : BaseObject, ILoadServerSourceData
                 data.SetSpecialSkillTime(SpecialSkillTime);
                 data.SetWorked(true);
                 ChangePet(data);
-                // Bonuses are recomputed only for the pet being deployed; unWorkPet below does not
-                // touch the hero's pet bonuses.
+                // Bonuses are recomputed only for the pet being deployed; unWorkPet below clears the
+                // hero's pet bonuses only when no pet is left deployed.
                 setPetProperties(data);
             }
         }
@@ -262,6 +262,10 @@ public class PetModule : BaseObject, ILoadServerSourceData
             {
                 data.SetWorked(false);
                 ChangePet(data);
+                if (PetList.Find(p => p.Worked) == null)
+                {
+                    ModuleManager.Instance.GetModule<HeroModule>().GetMajorHeroItemData().ClearPropertiesBySystem(PropertiesRelationSystem.pet);
+                }
             }
         }
 
@@ -317,9 +321,12 @@ public class PetModule : BaseObject, ILoadServerSourceData
         {
             PetItemData pet = GetPetItemData(petId);
 
-            // Recomputed whenever a pet id is present, even when that pet is not deployed, because
-            // setPetProperties does not check Worked.
-            setPetProperties(pet);
+            // Recomputed only when that pet is deployed, because setPetProperties does not check
+            // Worked.
+            if (pet.Worked)
+            {
+                setPetProperties(pet);
+            }
         }
 
         MessageController.Instance.SendNotification("ui_PetInfo_Fresh", this);
@@ -335,8 +342,12 @@ public class PetModule : BaseObject, ILoadServerSourceData
             PetItemData pet = PetItemData.GetPetItemData(petData);
             ChangePet(pet);
 
-            // A reset changes the skill stats, so the hero bonus is rebuilt from the returned pet.
-            setPetProperties(pet);
+            // A reset changes the skill stats, so the hero bonus is rebuilt from the returned pet
+            // when it is deployed.
+            if (pet.Worked)
+            {
+                setPetProperties(pet);
+            }
         }
         MessageController.Instance.SendNotification("ui_PetInfo_Fresh", this);
     }
