@@ -116,8 +116,9 @@ public class PetSkillInfoUI : BaseUI
         var posCell = pos1;
         PetTalentPrototype petTalentPro = null;
         var talentList = curPetData.PetProData.PetTalentList;
-        // Cells are added on every call and never removed, so showing a second pet adds to the
-        // cells already there.
+        // Cells from the previous pet are removed first, so each call shows only this pet's cells.
+        foreach (var oldCell in panel_TalentSkill.obj_SkillPanel.GetComponentsInChildren<PetTalentSkillCell>(true))
+            Object.Destroy(oldCell.gameObject);
         for (var i = 0; i < talentList.Count; i++)
         {
             petTalentPro = PrototypeManager.Instance.GetPrototype<PetTalentPrototype>(talentList[i]);
@@ -155,8 +156,11 @@ public class PetSkillInfoUI : BaseUI
     {
         // A special skill ID of 0 means the pet has none, and the panel is hidden, which moves the
         // talent panel up into its place.
+        foreach (var oldCell in panel_SpecialSkill.obj_SkillPanel.GetComponentsInChildren<PetSpecialSkillCell>(true))
+            Object.Destroy(oldCell.gameObject);
         if (curPetData.SpecialSkillID != 0)
         {
+            panel_SpecialSkill.obj_SkillPanel.SetActive(true);
             var specialSkillPro = PrototypeManager.Instance.GetPrototype<PetSpecialSkillPrototype>(
                 curPetData.SpecialSkillID);
             if (specialSkillPro != null)
@@ -212,6 +216,8 @@ public class PetSkillInfoUI : BaseUI
         var posCell = Vector2.zero;
         PetSkillData skillItem = null;
         var SkillList = curPetData.PetSkill;
+        foreach (var oldCell in panel_NormalSkill.obj_SkillPanel.GetComponentsInChildren<PetSkillCell>(true))
+            Object.Destroy(oldCell.gameObject);
         for (var i = 0; i < SkillList.Count; i++)
         {
             var objSkillCtrl = NGUITools.AddChild(panel_NormalSkill.obj_SkillPanel, objSkillNomalCell);
