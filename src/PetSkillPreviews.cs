@@ -31,10 +31,14 @@ public class PetSkillPreviews : MonoBehaviour
     /// <param name="petData"> 宠物数据 </param>
     public void SetPetItemData(PetItemData petData)
     {
-        // Cells are only ever built the first time, so a later pet with a different quality keeps
-        // the first pet's list.
-        if (petData != null && petSkillCellList.Count < 1)
+        // Cells from the previous pet are removed and the list is rebuilt for the current pet.
+        if (petData != null)
         {
+            for (var c = 0; c < petSkillCellList.Count; c++)
+            {
+                Destroy(petSkillCellList[c]);
+            }
+            petSkillCellList.Clear();
             var cellPos = Vector2.zero;
             PetSkillPrototype skillPro = null;
             var keyList = new List<int>(petSkillList.Keys);
