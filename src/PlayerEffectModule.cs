@@ -112,7 +112,7 @@ public class PlayerEffectModule : BaseObject, ILoadServerSourceData
             CountDownTimeModule.Instance.RemoveCountDownTime(AvoidWarCountDownId);
             AvoidWarCountDownId = -1;
         }
-        for (int i = 0; i < playerEffectList.Count; i++)
+        for (int i = playerEffectList.Count - 1; i >= 0; i--)
         {
             playerEffectList.RemoveAt(i);
         }
