@@ -99,6 +99,11 @@ public class PlayerModule :BaseObject, ILoadServerSourceData
 			// instead of a negative value, since -1 is the "not counting" marker.
 			if(countDownVitatlyMaxTime < 0) countDownVitatlyMaxTime = cdSpeed*recoverVitatlyTime;
 		}
+		else
+		{
+			countDownVitatlyTime = -1;
+			countDownVitatlyMaxTime = -1;
+		}
 		
 		// Same calculation for energy, with 15*60 = 900 s per point.
 		if(Energy < EnergyMax)
@@ -111,6 +116,11 @@ public class PlayerModule :BaseObject, ILoadServerSourceData
 			int cdSpeed = EnergyMax-Energy;
 			countDownEnergyMaxTime = cdSpeed*recoverEnergyTime-spendSec;
 			if(countDownEnergyMaxTime < 0) countDownEnergyMaxTime = cdSpeed*recoverEnergyTime;
+		}
+		else
+		{
+			countDownEnergyTime = -1;
+			countDownEnergyMaxTime = -1;
 		}
 	}
 	
@@ -153,7 +163,7 @@ public class PlayerModule :BaseObject, ILoadServerSourceData
 			{
 				Energy += 1;
 				PlayerPropertyData.Instance.SetPropertyData(EnumBaseProperties.Energy,Energy);
-				countDownEnergyTime = recoverEnergyTime;
+				countDownEnergyTime = recoverEnergyTime-1;
 			}
 		}
 		if(countDownEnergyMaxTime != -1)
@@ -199,7 +209,7 @@ public class PlayerModule :BaseObject, ILoadServerSourceData
 		PlayerPropertyData.Instance.SetPropertyData(EnumBaseProperties.Energy,Energy);
 		PlayerPropertyData.Instance.SetPropertyData(EnumBaseProperties.EnergyMax,EnergyMax);
 		// Called after every field is set, because the countdowns depend on the current values,
-		// the maxima and the timestamps. Countdowns are not reset when a value is already at its
+		// the maxima and the timestamps. Countdowns are switched off when a value is already at its
 		// maximum.
 		SetCountDownTime();
 	}
