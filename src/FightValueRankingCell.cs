@@ -30,6 +30,7 @@ public class FightValueRankingCell : MonoBehaviour {
 		// Ranks 1 to 3 show a sprite from index rank-1; a rank of 0 or below keeps the number.
 		if (info.Ranking >= 1 && info.Ranking <= 3)
 		{
+			sprite_ranking.gameObject.SetActive(true);
 			lable_ranking.gameObject.SetActive(false);
 			AtlasManager.SetSpriteName(sprite_ranking, SpriteNamesList.TopRankingNum[(int)info.Ranking - 1]);
 			AtlasManager.SetSpriteName(sprite_rankingBack, SpriteNamesList.TopRankingBack[(int)info.Ranking - 1]);
@@ -37,6 +38,7 @@ public class FightValueRankingCell : MonoBehaviour {
 		else
 		{
 			sprite_ranking.gameObject.SetActive(false);
+			lable_ranking.gameObject.SetActive(true);
 			// All other ranks use the last background entry.
 			AtlasManager.SetSpriteName(sprite_rankingBack, SpriteNamesList.TopRankingBack[SpriteNamesList.TopRankingBack.Length - 1]);
 		}

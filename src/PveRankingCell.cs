@@ -30,11 +30,12 @@ public class PveRankingCell : MonoBehaviour {
 		lable_level.text = string.Empty + topInfo.Level;
 		lable_StarNum.text = string.Empty + topInfo.StarNum;
 		lable_FightValue.text = string.Empty + topInfo.FightValue;
-		// Ranks 1 to 3 swap the number label for sprites. The else branch does not turn the label
-		// back on, so a reused cell keeps it hidden.
+		// Ranks 1 to 3 swap the number label for sprites. The else branch turns the label
+		// back on, so a reused cell shows it again.
 		if (topNum <= 3)
 		{
 			sprite_TopThree.gameObject.SetActive(true);
+			sprite_ranking.gameObject.SetActive(true);
 			lable_ranking.gameObject.SetActive(false);
 			AtlasManager.SetSpriteName(sprite_ranking, SpriteNamesList.TopRankingNum[topNum - 1]);
 			AtlasManager.SetSpriteName(sprite_rankingBack, SpriteNamesList.TopRankingBack[topNum - 1]);
@@ -43,6 +44,7 @@ public class PveRankingCell : MonoBehaviour {
 		{
 			sprite_ranking.gameObject.SetActive(false);
 			sprite_TopThree.gameObject.SetActive(false);
+			lable_ranking.gameObject.SetActive(true);
 			AtlasManager.SetSpriteName(sprite_rankingBack, SpriteNamesList.TopRankingBack[SpriteNamesList.TopRankingBack.Length - 1]);
 			// Sets a fixed scale for rank labels from 4 up.
 			lable_ranking.transform.localScale = new Vector3(20,20,1);

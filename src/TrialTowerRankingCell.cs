@@ -34,6 +34,7 @@ public class TrialTowerRankingCell : MonoBehaviour
         // 1. Other ranks keep the numeric label and use the last background entry.
         if (ranking <= 3)
         {
+            sprite_ranking.gameObject.SetActive(true);
             lable_ranking.gameObject.SetActive(false);
             AtlasManager.SetSpriteName(sprite_ranking, SpriteNamesList.TopRankingNum[ranking - 1]);
             AtlasManager.SetSpriteName(sprite_rankingBack, SpriteNamesList.TopRankingBack[ranking - 1]);
@@ -41,6 +42,7 @@ public class TrialTowerRankingCell : MonoBehaviour
         else
         {
             sprite_ranking.gameObject.SetActive(false);
+            lable_ranking.gameObject.SetActive(true);
             AtlasManager.SetSpriteName(sprite_rankingBack, SpriteNamesList.TopRankingBack[SpriteNamesList.TopRankingBack.Length - 1]);
         }
         // The VIP effect is shown only from VIP level 5 up and hidden otherwise.

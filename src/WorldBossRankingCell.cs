@@ -36,6 +36,7 @@ public class WorldBossRankingCell : MonoBehaviour
         // Ranks 1 to 3 show the badge sprite indexed by ranking - 1; ranking must be at least 1.
         if (ranking <= 3)
         {
+            sprite_ranking.gameObject.SetActive(true);
             lable_ranking.gameObject.SetActive(false);
             AtlasManager.SetSpriteName(sprite_ranking, SpriteNamesList.TopRankingNum[ranking - 1]);
             AtlasManager.SetSpriteName(sprite_rankingBack, SpriteNamesList.TopRankingBack[ranking - 1]);
@@ -43,6 +44,7 @@ public class WorldBossRankingCell : MonoBehaviour
         else
         {
             sprite_ranking.gameObject.SetActive(false);
+            lable_ranking.gameObject.SetActive(true);
             AtlasManager.SetSpriteName(sprite_rankingBack, SpriteNamesList.TopRankingBack[SpriteNamesList.TopRankingBack.Length - 1]);
         }
         lable_level.text = "" + info.Level;
