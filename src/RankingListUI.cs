@@ -98,9 +98,7 @@ public class RankingListUI : BaseUI
     /// </summary>
     private void SwitchCurRanking()
     {
-        // Each case turns on its own panel and turns off the others. The contest case leaves
-        // fightValue_Info as it was, so a fight-value panel shown earlier stays visible under the
-        // contest panel.
+        // Each case turns on its own panel and turns off the others.
         switch (ranking_Type)
         {
             case Ranking_Type.Ranking_Pve:
@@ -122,6 +120,7 @@ public class RankingListUI : BaseUI
                 trialTower_Info.SetActive(false);
                 contest_Info.SetActive(true);
                 worldBoss_Info.SetActive(false);
+                fightValue_Info.SetActive(false);
                 break;
             case Ranking_Type.Ranking_WorldBoss:
                 ranking_Info.SetActive(false);
