@@ -35,7 +35,7 @@ public class RestoreCameraEffect : BaseCameraEffect
         if( !moveFinish)
         {
             // moveSpeed is in units per second, along the direction fixed in Init.
-            camera.transform.position += forward * moveSpeed * ElapsedSeconds;
+            camera.transform.position = Vector3.MoveTowards(camera.transform.position, finalPosition, moveSpeed * ElapsedSeconds);
             //当与物体的距离小于阈值的时候，使得摄像机定位到物体的位置
             float moveDis = Vector3.Distance(camera.transform.position, finalPosition);
             // Within 0.05 units, the position snaps exactly to finalPosition.
@@ -47,11 +47,11 @@ public class RestoreCameraEffect : BaseCameraEffect
         }
         if (! rotateFinish)
         {
-            // Each frame covers the fraction ElapsedSeconds * rotateSpeed of the remaining Euler
-            // difference. Example: 0.1 closes 10% of the gap, and Lerp clamps any fraction of 1 or
+            // Each frame covers the fraction ElapsedSeconds * rotateSpeed of the remaining rotation.
+            // Example: 0.1 closes 10% of the gap, and Slerp clamps any fraction of 1 or
             // more to a snap.
-            camera.transform.rotation = Quaternion.Euler(Vector3.Lerp(camera.transform.rotation.eulerAngles, finalRotation, ElapsedSeconds * rotateSpeed));
-            float rotateDis = Vector3.Distance(camera.transform.rotation.eulerAngles, finalRotation);
+            camera.transform.rotation = Quaternion.Slerp(camera.transform.rotation, Quaternion.Euler(finalRotation), ElapsedSeconds * rotateSpeed);
+            float rotateDis = Quaternion.Angle(camera.transform.rotation, Quaternion.Euler(finalRotation));
             if (rotateDis < 0.05f)
             {
                 camera.transform.rotation = Quaternion.Euler(finalRotation);
