@@ -65,11 +65,11 @@ public class RotateCameraEffect : BaseCameraEffect
 
             tmpAngle += ElapsedSeconds * Math.Abs(speed);
 
-            // On the overshooting frame the step is rescaled. With angle 90, tmpAngle 95 and speed
-            // 10, the step becomes 0.5 s, a 5 degree turn.
+            // On the overshooting frame the step is rescaled. With angle 90, tmpAngle 95 after a 10
+            // degree step and speed 10, the step becomes 0.5 s, a 5 degree turn.
             if (tmpAngle - angle >= 0)
             {
-                ElapsedSeconds = (tmpAngle - angle) / Math.Abs(speed);
+                ElapsedSeconds -= (tmpAngle - angle) / Math.Abs(speed);
             }
 
             // Horizontal orbit around the world up axis. The sign of speed picks the direction.
@@ -83,7 +83,7 @@ public class RotateCameraEffect : BaseCameraEffect
 
             if (tmpAngle - angle >= 0)
             {
-                ElapsedSeconds = (tmpAngle - angle) / Math.Abs(speed);
+                ElapsedSeconds -= (tmpAngle - angle) / Math.Abs(speed);
             }
 
             // Vertical orbit around target's own right axis, so it follows the target's facing.
