@@ -116,9 +116,8 @@ public class ShopUIBuyHeroCell : MonoBehaviour
 					this.label_Tips.text = "免费抽取一次";
 					this.sprite_Gole.gameObject.SetActive(false);
 					this.sprite_Free.gameObject.SetActive(true);
-					// The money label is hidden here but never reactivated in the paid branch, so
-					// a cell that leaves the free state keeps it hidden until something else
-					// enables it.
+					// The money label is hidden here; the paid branch shows it again when the
+					// cell leaves the free state.
 					this.label_Money.gameObject.SetActive(false);
 				}
 				else
@@ -128,6 +127,7 @@ public class ShopUIBuyHeroCell : MonoBehaviour
 					this.sprite_Gole.gameObject.SetActive(true);
 					this.sprite_Free.gameObject.SetActive(false);
 					this.label_Money.text = "80";
+					this.label_Money.gameObject.SetActive(true);
 					// FirstBule == 0 shows the first-purchase badge only while the draw is paid.
 					if (this.shopModule.FirstBule == 0)
 					{
@@ -152,6 +152,7 @@ public class ShopUIBuyHeroCell : MonoBehaviour
 					this.sprite_Gole.gameObject.SetActive(true);
 					this.sprite_Free.gameObject.SetActive(false);
 					this.label_Money.text = "280";
+					this.label_Money.gameObject.SetActive(true);
 					if (this.shopModule.FirstPurple == 0)
 					{
 						this.panel_FirstBuy.SetActive(true);
