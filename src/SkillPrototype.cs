@@ -161,19 +161,19 @@ public class SkillPrototype : BasePrototype
         if (data.Attributes["angerChangeRatio"] != null)
         {
             string v = data.Attributes["angerChangeRatio"].Value;
-            // Ratios are parsed with int.Parse and then widened to float, so a value such as "0.5"
-            // throws instead of loading.
+            // Ratios are parsed as floats in the invariant culture, so a value such as "0.5"
+            // loads as a fraction.
             if (v.Contains(","))
             {
                 string[] strArray = v.Split(',');
                 foreach (string st in strArray)
                 {
-                    angerChangeRatios.Add(int.Parse(st));
+                    angerChangeRatios.Add(float.Parse(st, System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
             else if (!v.Equals(string.Empty))
             {
-                angerChangeRatios.Add(int.Parse(v));
+                angerChangeRatios.Add(float.Parse(v, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
 
