@@ -44,6 +44,7 @@ public class SnatchLoseUI : BaseUI
 		UIManager.SetButtonEventHandler (button_AdjustmentTeam.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_AdjustmentTeam,true);
 		UIManager.SetButtonEventHandler (button_EquipStrengthen.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_EquipStrengthen,true);
 		UIManager.SetButtonEventHandler (button_HeroCultivate.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_HeroCultivate,true);
+		UIManager.SetButtonEventHandler (button_UpgradeBattleSoul.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_UpgradeBattleSoul,true);
 		UIManager.SetButtonEventHandler (button_OtherTeam.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_OtherTeam,true);
 		UIManager.SetButtonEventHandler (button_PlayBack.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_PlayBack,true);
 		UIManager.SetButtonEventHandler (button_Confirm.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Confirm,true);
