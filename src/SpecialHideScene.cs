@@ -47,6 +47,8 @@ public class SpecialHideScene : FastEndBattleScene
         if (dungeonProto == null)
         {
             Game.Instance.ChangeScene((int)EnumSceneType.MainCity);
+            base.battleEnd(isSuccess);
+            return;
         }
 
         bool isGetSkin = false;
