@@ -553,6 +553,7 @@ public class SpriteBattleData : IDynamicProperty, IBattleTalentExecutor
                         //普通攻击未全部被闪避时，怒气加2点
                         if (skillPrototype.Equals(skillList[0]) && i == 0 && targetSpriteList.Count != nullNum)
                         {
+                            anger = GetProperty(EnumSpriteProperties.AngerValue);
                             anger.Content = (int)(anger.Content) + 2;
                         }
 
@@ -631,6 +632,7 @@ public class SpriteBattleData : IDynamicProperty, IBattleTalentExecutor
                         //普通攻击首段，怒气加2点
                         if (skillPrototype.Equals(skillList[0]) && i == 0)
                         {
+                            anger = GetProperty(EnumSpriteProperties.AngerValue);
                             anger.Content = (int)(anger.Content) + 2;
                         }
                         break;
