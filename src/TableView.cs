@@ -50,7 +50,7 @@ public class TableView : UIPanel {
 			dragPanel = go.AddComponent<UIDraggablePanel>();
 			go.transform.parent = this.gameObject.transform; 
 			go.transform.localPosition = Vector3.zero;
-			go.transform.localScale = Vector3.zero;
+			go.transform.localScale = Vector3.one;
 			go.name = "DragablePanel";
 			}
 			dragPanel.GetComponent<UIPanel>().clipping = UIDrawCall.Clipping.HardClip;
