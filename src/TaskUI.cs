@@ -146,10 +146,11 @@ public class TaskUI : BaseUI {
 	}
 	
 	/// <summary>
-	/// Adds a new row per task on each call, without removing rows already there.
+	/// Removes the rows already there, then adds a new row per task.
 	/// </summary>
 	public void ResetList()
 	{
+		ClearList();
 		List<TaskInfo> list = taskModule.DayTaskEntity.TaskInfoList;
 		
 		Label_curScore.text = ""+taskModule.DayTaskEntity.Score;
