@@ -31,6 +31,7 @@ public class TheItemSellUI : BaseUI
     GameObject objTreasureCell;
     #endregion
     EnumItemSellType itemSellType;
+    int equipListVersion;
     public override EnumUIType GetUIType()
     {
         return EnumUIType.theItemSellUI;
@@ -141,6 +142,7 @@ public class TheItemSellUI : BaseUI
         // The selection is cleared together with the rows, so the totals never count entries whose
         // rows are gone.
         equipsModule.sellEquipList.Clear();
+        equipListVersion++;
         ClearSellEquipListItem();
 
         var draggablePanel = panel_SellList.GetComponent<UIDraggablePanel>();
@@ -173,6 +175,7 @@ public class TheItemSellUI : BaseUI
 
     IEnumerator AddSellEquipList(float Y, List<EquipItemData> equipList)
     {
+        int version = equipListVersion;
         // The first extra row waits 0.1 s, and each further row another 0.1 s, spreading the
         // instantiation over frames.
         yield return new WaitForSeconds(0.1f);
@@ -183,6 +186,10 @@ public class TheItemSellUI : BaseUI
             // entry, not only added ones.
             if (index >= 4)
             {
+                if (version != equipListVersion)
+                {
+                    yield break;
+                }
                 GameObject item = NGUITools.AddChild(panel_SellList.gameObject, objEquipSellCell);
                 EquipSellUICell equipUICell = item.GetComponent<EquipSellUICell>();
                 equipUICell.SetEquipSellUICellType(equipList[i], EnumEquipSellUICellType.equipSell);
