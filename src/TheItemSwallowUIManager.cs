@@ -43,7 +43,8 @@ public class TheItemSwallowUIManager : BaseUI
 	void InitHeroListData()
 	{
 		// Takes a snapshot of the selection as it was on entry, so Close can put it back. The
-		// snapshot list is never cleared, so each reopen adds to it.
+		// snapshot list is cleared first, so each reopen starts from the current selection.
+		saveSwallowList.Clear();
 		saveSwallowList.AddRange(heroModule.swallowHeroList);
 		swallowList = heroModule.GetHeroSwallowList (heroItemData.HeroId);
 
@@ -114,9 +115,9 @@ public class TheItemSwallowUIManager : BaseUI
 	//按钮控制关闭
     void ButtonOnClick_Close(ButtonScript obj, object args, object param1, object param2)
     {
-		// Close restores the entry snapshot by assigning the list itself, so from here on the
-		// module and this screen share one list object.
-		heroModule.swallowHeroList = saveSwallowList;
+		// Close restores the entry snapshot by assigning a copy of it, so the module and this
+		// screen keep separate list objects.
+		heroModule.swallowHeroList = new List<long>(saveSwallowList);
         ConfireSelect();
     }
 
