@@ -81,6 +81,7 @@ public class TowerHideLayerUI : BaseUI
         float pos = 82f;
         for (int i = 0; i < (towerModule.towerEntity.hideInfoList.Count); i++)
         {
+            bool isDuplicate = false;
             for (int j = 0; j < TowerHideInfoList.Count; j++)
             {
                 // An entry whose OverTime and TemplateID both match one already listed bumps that
@@ -88,19 +89,24 @@ public class TowerHideLayerUI : BaseUI
                 if (TowerHideInfoList[j].OverTime == towerModule.towerEntity.hideInfoList[i].OverTime && TowerHideInfoList[j].TemplateID == towerModule.towerEntity.hideInfoList[i].TemplateID)
                 {
                     TowerHideCellList[j].AddCount();
+                    isDuplicate = true;
                     break;
                 }
 
             }
-            // Every entry is appended here, even a duplicate or an expired one, so this list can
-            // grow longer than the cell list.
+            if (isDuplicate)
+            {
+                continue;
+            }
+            // Each entry is appended here; one that gets no cell is removed again below, so this
+            // list stays aligned with the cell list.
             TowerHideInfoList.Add(towerModule.towerEntity.hideInfoList[i]);
             if (TowerHideInfoList.Count == 0)
             {
                 return;
             }
             // Milliseconds left, measured against server time rather than the device clock.
-            long overTime = (TowerHideInfoList[i].OverTime) - GameTimeManager.Instance.getServerTimeMilliSecond();
+            long overTime = (TowerHideInfoList[TowerHideInfoList.Count - 1].OverTime) - GameTimeManager.Instance.getServerTimeMilliSecond();
             if (overTime >= 0)
             {
                 GameObject objCell = NGUITools.AddChild(panel_HideLayerList.gameObject, objHideLayerCell);
@@ -114,14 +120,18 @@ public class TowerHideLayerUI : BaseUI
                 // never get a cell.
                 if (overTime <= 0)
                 {
-                    TowerHideCellList[i].SetTime("已超时");
-                    TowerHideCellList[i].IsTimeOut = true;
+                    hideCell.SetTime("已超时");
+                    hideCell.IsTimeOut = true;
                     // -1 marks a cell that has no countdown, and OnUpdate shows it as timed out.
                     timeIDList.Add(-1);
                     continue;
                 }
                 int iTimeID = CountDownTimeModule.Instance.RegisterCountDownTime(EnumCountDownTimeType.CountDown_MSecond, overTime, null, null);
                 timeIDList.Add(iTimeID);
+            }
+            else
+            {
+                TowerHideInfoList.RemoveAt(TowerHideInfoList.Count - 1);
             }
         }
     }
@@ -139,6 +149,9 @@ public class TowerHideLayerUI : BaseUI
         {
             UnityEngine.Object.DestroyImmediate(listTeamCell[i].gameObject);
         }
+        TowerHideInfoList.Clear();
+        TowerHideCellList.Clear();
+        timeIDList.Clear();
     }
     #endregion
     /// <summary>

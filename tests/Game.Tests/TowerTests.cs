@@ -105,7 +105,7 @@ public class TowerTests
 	{
 		int before = game.Exceptions.Count;
 		// Floors 1 and 2 passed, each having opened a hidden floor (the second one's guards too strong to beat); a third
-		// hidden floor closes in four seconds.
+		// hidden floor closes in four seconds. The strong one is held twice with the same closing time: one row, count 2.
 		long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 		StandIn.GameState.Player player = SetUp(p =>
 		{
@@ -113,6 +113,7 @@ public class TowerTests
 			p.HiddenFloors.Add(new StandIn.TowerHandlers.HiddenFloor { HideId = 901, OverTime = now + 4000, TemplateId = 10490001, FloorId = FirstFloor });
 			p.HiddenFloors.Add(new StandIn.TowerHandlers.HiddenFloor { HideId = 902, OverTime = now + 3600000, TemplateId = 10490001, FloorId = FirstFloor });
 			p.HiddenFloors.Add(new StandIn.TowerHandlers.HiddenFloor { HideId = 903, OverTime = now + 3600000, TemplateId = 10490002, FloorId = FirstFloor + 1 });
+			p.HiddenFloors.Add(new StandIn.TowerHandlers.HiddenFloor { HideId = 904, OverTime = now + 3600000, TemplateId = 10490002, FloorId = FirstFloor + 1 });
 			p.Vitatly = 60;
 		});
 		try
@@ -125,6 +126,7 @@ public class TowerTests
 			TowerUI tower = OpenTower();
 			TowerHideLayerUI hidden = OpenHiddenFloors(tower);
 			Assert.Equal(3, HiddenCells(hidden).Length);
+			Assert.Equal("2", HiddenCells(hidden)[2].label_Count.text);
 
 			// The first hidden floor's time runs out while its list is open: refused with its tip, no fight is sent.
 			Assert.True(game.RunUntil(() => HiddenCells(hidden)[0].label_Time.text == "已超时", 6000), "the hidden floor did not time out");
