@@ -413,9 +413,9 @@ public class TowerModule : BaseObject, ILoadServerSourceData
             {
                 if (countDownTimeID != -1)
                 {
-                    // A stopped sweep removes its timer, but countDownTimeID keeps its old value
-                    // here.
+                    // A stopped sweep removes its timer and clears countDownTimeID.
                     CountDownTimeModule.Instance.RemoveCountDownTime(countDownTimeID);
+                    countDownTimeID = -1;
                 }
             }
         }
