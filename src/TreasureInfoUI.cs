@@ -403,6 +403,7 @@ public class TreasureInfoUI: BaseUI
             }
             else if (uiParams[1] is TalismanPrototype)
             {
+                curTreasureData = null;
                 talismanPro = (TalismanPrototype)uiParams[1];
             }
             // The display is built before heroId and partId are read. The display does not use

@@ -221,12 +221,8 @@ public class TreasureNoFetterInfoUI : BaseUI
 	        lable_Aptitude.text = string.Empty + talismanPro.Aptitude;
 			SetStarNum(talismanPro.Quality);
 	
-			// Non-upgradable treasures hide the bag upgrade button. Nothing here turns it back on
-			// for a later item.
-			if (!talismanPro.IsCanIntensify)
-			{
-				button_BagStrengthen.gameObject.SetActive(false);
-			}
+			// Non-upgradable treasures hide the bag upgrade button; upgradable ones show it.
+			button_BagStrengthen.gameObject.SetActive(talismanPro.IsCanIntensify);
         }
 	}
 
@@ -261,6 +257,7 @@ public class TreasureNoFetterInfoUI : BaseUI
             }
             else if (uiParams[1] is TalismanPrototype)
             {
+                curTreasureData = null;
                 talismanPro = (TalismanPrototype)uiParams[1];
             }
             ShowTreasureInfo();
