@@ -113,6 +113,7 @@ public class TreasureRefiningUI : BaseUI
         // Old material cells are destroyed first, because this method runs again after every
         // successful refine and would otherwise stack new cells on top of the old ones.
         ClearGoodsCell();
+        isRefining = true;
         //提炼等级
         int curRefinlevel = curTreasureData.RefineLevel;
         // The displayed level is clamped to RefineMax. At the cap the refine button is also
@@ -121,6 +122,10 @@ public class TreasureRefiningUI : BaseUI
         {
             curRefinlevel = curTreasureData.talismanPrototype.RefineMax;
             button_Refining.isEnabled = false;
+        }
+        else
+        {
+            button_Refining.isEnabled = true;
         }
 
         for (int i = 0; i < refiningFront.Length; i++)
