@@ -30,6 +30,7 @@ public class TreasureSnatchUI : BaseUI
 	public UILabel label_Gold;
 	public UILabel label_FightPower;
 	private GameObject objHeroCell;
+	private List<GameObject> snatchCellList = new List<GameObject>();
 	#endregion Enum
 	private SnatchModule snatchModule;
 	private TalismanComposePrototype talismanComposePro;
@@ -121,11 +122,21 @@ public class TreasureSnatchUI : BaseUI
 
 		List<PlunderInfo> plunderInfoList = snatchModule.GetPlunderInfoList();
 
+		for(int j = 0; j < snatchCellList.Count; j++)
+		{
+			if(snatchCellList[j] != null)
+			{
+				Destroy(snatchCellList[j]);
+			}
+		}
+		snatchCellList.Clear();
+
 		for(int i = 0; i < plunderInfoList.Count;i++)
 		{
-			// New rows are added as children without clearing old ones. Each call therefore stacks
-			// another set of rows under panel_CellList.
+			// New rows are added as children of panel_CellList. Rows from an earlier call are
+			// destroyed before the list is rebuilt.
 			GameObject objItem = NGUITools.AddChild(panel_CellList.gameObject,objHeroCell);
+			snatchCellList.Add(objItem);
 			tempPos.x = 0;
 			tempPos.y = initPos.y - i * unitsPosY;
 			objItem.transform.localPosition = tempPos;
