@@ -140,7 +140,7 @@ public class TreasureStrengthenChoseUI : BaseUI
     private void ButtonOnClick_Back(ButtonScript obj, object args, object param1, object param2)
     {
         // Cancel puts back the selection snapshot taken in SetItemData.
-        bagModule.addTreasureExpList = treasureDataList;
+        bagModule.addTreasureExpList = new List<long>(treasureDataList);
 
         switch (back_uiType)
         {
