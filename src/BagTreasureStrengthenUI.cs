@@ -171,10 +171,14 @@ public class BagTreasureStrengthenUI : BaseUI
             // slots. The auto-fill asks the module for at most button_StrengthenExp.Length items.
             for (int i = 0; i < expList.Count; i++)
             {
+                tempTreasureItemData = this.bagModule.GetTreasureData(expList[i]);
+                if (tempTreasureItemData == null)
+                {
+                    continue;
+                }
                 this.sprite_StrengthenExp[i].gameObject.SetActive(true);
                 this.sprite_StrengthenButton[i].gameObject.SetActive(true);
 
-                tempTreasureItemData = this.bagModule.GetTreasureData(expList[i]);
                 AtlasManager.SetSpriteName(this.sprite_StrengthenExp[i], tempTreasureItemData.talismanPrototype.Icon);
                 AtlasManager.SetSpriteName(this.sprite_StrengthenButton[i], tempTreasureItemData.talismanPrototype.BackIcon1);
 

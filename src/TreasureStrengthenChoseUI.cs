@@ -90,10 +90,14 @@ public class TreasureStrengthenChoseUI : BaseUI
         // 109.5, so the third row sits at y = -70.5.
         for (int i = 0; i < bagModule.addTreasureExpList.Count; i++ )
         {
+            TreasureItemData treasureData = bagModule.GetTreasureData(bagModule.addTreasureExpList[i]);
+            if (treasureData == null)
+            {
+                continue;
+            }
             GameObject objCell = NGUITools.AddChild(panle_ListCell.gameObject, objTreasureCell) as GameObject;
             BagTreasureSellCellUI cell = objCell.GetComponent<BagTreasureSellCellUI>();
             cell.IsCheck = true;
-            TreasureItemData treasureData = bagModule.GetTreasureData(bagModule.addTreasureExpList[i]);
             cell.SetTreasureSellData(TreasureSellEnum.TreasureSell_Exp, treasureData);
             objCell.transform.localPosition = new Vector3(0, posX, 0);
             posX += -90;
@@ -187,6 +191,10 @@ public class TreasureStrengthenChoseUI : BaseUI
         for (int i = 0; i < selectNum; i++)
         {
             treasureData = bagModule.GetTreasureData(bagModule.addTreasureExpList[i]);
+            if (treasureData == null)
+            {
+                continue;
+            }
             
             exp = 0;
 

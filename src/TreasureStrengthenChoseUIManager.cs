@@ -132,7 +132,7 @@ public class TreasureStrengthenChoseUIManager : BaseUI
     private void ButtonOnClick_Back(ButtonScript obj, object args, object param1, object param2)
     {
         // Cancel restores the selection captured in SetItemData.
-        bagModule.addTreasureExpList = treasureDataList;
+        bagModule.addTreasureExpList = new List<long>(treasureDataList);
         switch (back_uiType)
         {
             case EnumUIType.theTreasureStrengthenUI:
@@ -172,6 +172,10 @@ public class TreasureStrengthenChoseUIManager : BaseUI
         for (int i = 0; i < selectNum; i++)
         {
             treasureData = bagModule.GetTreasureData(bagModule.addTreasureExpList[i]);
+            if (treasureData == null)
+            {
+                continue;
+            }
 
             exp = 0;
 
