@@ -353,6 +353,11 @@ public class UIManager
         foreach (EnumUIType key in keyList)
         {
             GameObject value = dicAllOpenUI[key];
+            if (value == null)
+            {
+                dicAllOpenUI.Remove(key);
+                continue;
+            }
 
             BaseUI baseUi = value.GetComponent<BaseUI>();
             if (baseUi != null)
