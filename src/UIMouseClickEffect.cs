@@ -10,7 +10,7 @@ public class UIMouseClickEffect : UIEffectAI
 	{
         Vector2 pos = Input.mousePosition;
         Vector3 worldPos = UICamera.currentCamera.ScreenToWorldPoint(new Vector3(pos.x, pos.y, 1));
-        gameObject.transform.localPosition = worldPos;
+        gameObject.transform.position = worldPos;
 
         if (Input.GetMouseButtonUp(0))
         {
