@@ -40,6 +40,7 @@ public class UISpriteAnimaStrengthen : MonoBehaviour
     public void PlayeEffect(GameObject parent, AnimaStrengthenType strengThenType, List<int> param, EffectSelfData.CompleteMethod complateFuction)
     {
         this.ClearUIEffect();
+        this.isRelease = false;
         this.effectParent = parent;
 
         // A null list keeps the previous parameters.
@@ -111,14 +112,15 @@ public class UISpriteAnimaStrengthen : MonoBehaviour
                 UIFontSpriteEffectManager.Instance.PlayEffect(FontSpriteEffectEnum.FontSprite_StrengThenCritical, effectParent, PlayMultiEffect, Vector3.zero, paramList[index].ToString());
             }
 
-            // The UI is looked up once and cached. If it is missing, index is not advanced, but
-            // the next step has already been queued above.
+            // The UI is looked up once and cached. If it is missing, the value is not shown, but
+            // index still advances because the next step has already been queued above.
             if (this.equipUpUI == null)
             {
                 this.equipUpUI = UIManager.Instance.GetUI<EquipUpUI>(EnumUIType.theEquipUpUI);
             }
             if (this.equipUpUI == null)
             {
+                index++;
                 return;
             }
 
