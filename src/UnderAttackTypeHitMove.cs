@@ -12,9 +12,9 @@ public class UnderAttackTypeHitMove : UnderAttackTypeBase
     bool isMove = false;
     public override void Init()
     {
-        // If Hurt cannot play, nothing is set up and m_bIsFinish stays false, so the owning unit
-        // keeps waiting.
-        if (UnderAttackSprite.animationControl.CanPlay("Hurt"))
+        // If Hurt cannot play, nothing is set up and the reaction finishes at once.
+        bool canPlayHurt = UnderAttackSprite.animationControl.CanPlay("Hurt");
+        if (canPlayHurt)
         {
             if (UnderAttackSprite.underAttackType == null)
             {
@@ -34,6 +34,10 @@ public class UnderAttackTypeHitMove : UnderAttackTypeBase
         }
         
         base.Init();
+        if (!canPlayHurt)
+        {
+            m_bIsFinish = true;
+        }
     }
 
     public override void OnExecute(float ElapsedSeconds)
