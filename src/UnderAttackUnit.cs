@@ -46,6 +46,7 @@ public class UnderAttackUnit : MethodUnit
 
     public override void OnUpdate(float ElapsedSeconds)
     {
+        bool allFinished = true;
         for (int i = 0; i < underAttackList.Count; i++)
         {
             // Dead or missing targets are skipped so they cannot hold up completion.
@@ -56,11 +57,14 @@ public class UnderAttackUnit : MethodUnit
                 underAttackList[i].OnExecute(ElapsedSeconds);
                 if (!underAttackList[i].m_bIsFinish)
                 {
-                    // Returns on the first unfinished reaction, so later reactions are not ticked
-                    // on this frame.
-                    return;
+                    // Every reaction is ticked on this frame; completion waits for all of them.
+                    allFinished = false;
                 }
             }
+        }
+        if (!allFinished)
+        {
+            return;
         }
         Game.Instance.UnRegisterUpdateObject(this);
         Finish();
