@@ -211,6 +211,8 @@ public class BattleTeamUIControl : MonoBehaviour {
             if (partId == 1000105 || partId == 1000106)
             {
                 TreasureItemData treasureItemData = bagModule.GetTreasureData(_equipId);
+                if (treasureItemData == null)
+                    return;
                 if (treasureItemData.talismanPrototype.dicFetter.Count > 0)
                 {
                     UIManager.Instance.OpenMutexUI(true, EnumUIType.theTreasureInfoUI,EnumUIType.theTeamUI, treasureItemData, heroId, partId);
@@ -224,6 +226,8 @@ public class BattleTeamUIControl : MonoBehaviour {
             {
                 //查看装备信息
                 EquipItemData equipItemData = equipsModule.GetEquipItemData(_equipId);
+                if (equipItemData == null)
+                    return;
 
                 // An equip with a set id of 0 is not part of a suit and opens the plain info
                 // screen.

@@ -90,10 +90,14 @@ public class TreasureStrengthenChoseUI : BaseUI
         // 109.5, so the third row sits at y = -70.5.
         for (int i = 0; i < bagModule.addTreasureExpList.Count; i++ )
         {
+            TreasureItemData treasureData = bagModule.GetTreasureData(bagModule.addTreasureExpList[i]);
+            if (treasureData == null)
+            {
+                continue;
+            }
             GameObject objCell = NGUITools.AddChild(panle_ListCell.gameObject, objTreasureCell) as GameObject;
             BagTreasureSellCellUI cell = objCell.GetComponent<BagTreasureSellCellUI>();
             cell.IsCheck = true;
-            TreasureItemData treasureData = bagModule.GetTreasureData(bagModule.addTreasureExpList[i]);
             cell.SetTreasureSellData(TreasureSellEnum.TreasureSell_Exp, treasureData);
             objCell.transform.localPosition = new Vector3(0, posX, 0);
             posX += -90;
@@ -140,7 +144,7 @@ public class TreasureStrengthenChoseUI : BaseUI
     private void ButtonOnClick_Back(ButtonScript obj, object args, object param1, object param2)
     {
         // Cancel puts back the selection snapshot taken in SetItemData.
-        bagModule.addTreasureExpList = treasureDataList;
+        bagModule.addTreasureExpList = new List<long>(treasureDataList);
 
         switch (back_uiType)
         {
@@ -187,6 +191,10 @@ public class TreasureStrengthenChoseUI : BaseUI
         for (int i = 0; i < selectNum; i++)
         {
             treasureData = bagModule.GetTreasureData(bagModule.addTreasureExpList[i]);
+            if (treasureData == null)
+            {
+                continue;
+            }
             
             exp = 0;
 
