@@ -14,7 +14,7 @@ public class AchievementModule : BaseObject, IUpdate
 	public List<AchievementPrototype> RenWuAchievementList;
 
     // 武将成就列表
-	public List<AchievementPrototype> WuVelnovikAchievementList;
+	public List<AchievementPrototype> WuJiangAchievementList;
 
     // 装备成就列表
 	public List<AchievementPrototype> ZhuangBeiAchievementList;
@@ -39,7 +39,7 @@ public class AchievementModule : BaseObject, IUpdate
 		// earlier contents rather than appending duplicates.
 		FuBenAchievementList = new List<AchievementPrototype>();
 		RenWuAchievementList = new List<AchievementPrototype>();
-		WuVelnovikAchievementList = new List<AchievementPrototype>();
+		WuJiangAchievementList = new List<AchievementPrototype>();
 		ZhuangBeiAchievementList = new List<AchievementPrototype>();
 
 		Dictionary<int, AchievementPrototype> achievementTable = PrototypeManager.Instance.GetPrototypeTable<AchievementPrototype>();
@@ -58,8 +58,8 @@ public class AchievementModule : BaseObject, IUpdate
 			    case AchievementType.RenWu:
 				    RenWuAchievementList.Add(achievementProt);
 				    break;
-			    case AchievementType.WuVelnovik:
-				    WuVelnovikAchievementList.Add(achievementProt);
+			    case AchievementType.WuJiang:
+				    WuJiangAchievementList.Add(achievementProt);
 				    break;
 			    case AchievementType.ZhuangBei:
 				    ZhuangBeiAchievementList.Add(achievementProt);
@@ -89,8 +89,8 @@ public class AchievementModule : BaseObject, IUpdate
 			    return FuBenAchievementList;
 		    case AchievementType.RenWu:
 			    return RenWuAchievementList;
-		    case AchievementType.WuVelnovik:
-			    return WuVelnovikAchievementList;
+		    case AchievementType.WuJiang:
+			    return WuJiangAchievementList;
 		    case AchievementType.ZhuangBei:
 			    return ZhuangBeiAchievementList;
 		}

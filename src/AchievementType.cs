@@ -5,6 +5,6 @@ public enum AchievementType
 {
     FuBen = 1,
     RenWu,
-    WuVelnovik,
+    WuJiang,
     ZhuangBei,
 }

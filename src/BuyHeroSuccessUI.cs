@@ -76,7 +76,7 @@ public class BuyHeroSuccessUI : BaseUI
     {
         shopModule = ModuleManager.Instance.GetModule<ShopModule>();
         officialEventsModule =ModuleManager.Instance.GetModule<OfficialEventsModule>();
-        objNameCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheChouWuVelnovikOverUICell") as GameObject;
+        objNameCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheChouWuJiangOverUICell") as GameObject;
         /**********添加事件监听***********/
         UIManager.SetButtonEventHandler(button_LowBack.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Back, null, null);
         UIManager.SetButtonEventHandler(button_LowBuy.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_LowBuy, null, null);

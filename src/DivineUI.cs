@@ -33,7 +33,7 @@ public class DivineUI : BaseUI
     protected override void OnLoad()
     {
         //预制
-        objReward = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheZhanXingVelnovikLiUI") as GameObject;
+        objReward = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheZhanXingJiangLiUI") as GameObject;
         objExplain = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/ZhanXingShuoMingCell") as GameObject;
         //按钮事件
         UIManager.SetButtonEventHandler(button_Explain.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Explain,true);

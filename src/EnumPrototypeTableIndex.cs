@@ -3,6 +3,6 @@
 /// </summary>
 public enum EnumPrototypeTableIndex
 {
-    TheBiWuVelnovikLiYuLan = 1114, // TournamentRewardPrototype
+    TheBiWuJiangLiYuLan = 1114, // TournamentRewardPrototype
     LevelReward = 1069,
 }

@@ -161,7 +161,7 @@ public enum EnumUIType
     theSystemMenuUI,
     theTowerHideLayerUI,
     theGameQuitUI,
-    theChaKanVelnovikLiUI,
+    theChaKanJiangLiUI,
     theRewardCenterUI,
     theGongGaoUI,
     theBatchBuyUI,

@@ -26,8 +26,8 @@ public class GreatSoldierSuccessUI : BaseUI
     {
         curSuccessList = new List<GameObject>();
         soldiermodule = ModuleManager.Instance.GetModule<GreatSoldierModule>() as GreatSoldierModule;
-        objReachCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingVelnovikChengJiuCell_01") as GameObject;
-        objNotReachCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingVelnovikChengJiuCell_02") as GameObject;
+        objReachCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingJiangChengJiuCell_01") as GameObject;
+        objNotReachCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingJiangChengJiuCell_02") as GameObject;
         UIManager.SetButtonEventHandler(button_Back.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Back);
         base.OnLoad();
     }

@@ -104,8 +104,8 @@ public class GreatSoldierUI:BaseUI
         bagModule = ModuleManager.Instance.GetModule<BagModule>();
         soldierModule = ModuleManager.Instance.GetModule<GreatSoldierModule>();
 
-        objPrototype = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingVelnovikShuXingCell") as GameObject;
-        objProps = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingVelnovikLiWuCell") as GameObject;
+        objPrototype = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingJiangShuXingCell") as GameObject;
+        objProps = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingJiangLiWuCell") as GameObject;
         UIManager.SetButtonEventHandler(button_greatSoldierRecord.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_GreatSoldierRecord, false);
         UIManager.SetButtonEventHandler(button_greatSoldierSuccess.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_GreatSoldierSuccess, false);
         UIManager.SetButtonEventHandler(button_Shop.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Shop, false);

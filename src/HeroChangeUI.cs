@@ -40,7 +40,7 @@ public class HeroChangeUI : BaseUI
 		bagModule=ModuleManager.Instance.GetModule<BagModule>();
 		battleTeamModule =ModuleManager.Instance.GetModule<BattleTeamModule>();
 		
-		objHeroCell=ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheChoseWuVelnovikCell") as GameObject;
+		objHeroCell=ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheChoseWuJiangCell") as GameObject;
 		
 		UIManager.SetButtonEventHandler(button_Close.gameObject,EnumButtonEvent.OnClick,ButtonOnClick_Close,null,null);
 		

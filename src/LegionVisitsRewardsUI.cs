@@ -26,7 +26,7 @@ public class LegionVisitsRewardsUI : BaseUI
 
     protected override void OnLoad()
     {
-        objRewardCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheGongHuiPinChaVelnovikLiCell") as GameObject;
+        objRewardCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheGongHuiPinChaJiangLiCell") as GameObject;
 
         UIManager.SetButtonEventHandler(button_Back.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Back, null, null);
 

@@ -59,7 +59,7 @@ public class MeltChoseUI : BaseUI
 
         // Cell prefabs are loaded once and cloned per row; a failed load or a different type
         // leaves these null, because "as" yields null.
-        objHeroCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheWuVelnovikSellUICell") as GameObject;
+        objHeroCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheWuJiangSellUICell") as GameObject;
         objEquipCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheEquipSellUICell") as GameObject;
         objTreasureCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheBaoWuSellUICell") as GameObject;
 

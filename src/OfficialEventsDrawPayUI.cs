@@ -14,7 +14,7 @@ public class OfficialEventsDrawPayUI : BaseUI
     public UICheckbox Checkbox_02;
     public UICheckbox Checkbox_03;
     public UIButton Button_ChongZhi;
-    public UIButton Button_ChouVelnovik;
+    public UIButton Button_ChouJiang;
     public UIButton Button_LingQu;
     public UIButton Button_YiLingQu;
     public UIButton Button_BuKeLingQu;
@@ -50,7 +50,7 @@ public class OfficialEventsDrawPayUI : BaseUI
         UIManager.SetButtonEventHandler(Checkbox_02.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Checkbox_02);
         UIManager.SetButtonEventHandler(Checkbox_03.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Checkbox_03);
         UIManager.SetButtonEventHandler(Button_ChongZhi.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Recharge);
-        UIManager.SetButtonEventHandler(Button_ChouVelnovik.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_ChouVelnovik);
+        UIManager.SetButtonEventHandler(Button_ChouJiang.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_ChouJiang);
         UIManager.SetButtonEventHandler(Button_LingQu.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_LingQu);
         MessageController.Instance.AddNotification("ui_fresh_pay_reward", FreshPayReward);
         MessageController.Instance.AddNotification("recharge_reward_refresh", FreshPayReward);
@@ -138,11 +138,11 @@ public class OfficialEventsDrawPayUI : BaseUI
         // card's pid has not been rewarded yet.
         if (officialEventsPayRewardData.PayTotal >= chargeActiveItem.Gold && !officialEventsPayRewardData.isReward(pid))
         {
-            Button_ChouVelnovik.isEnabled = true;
+            Button_ChouJiang.isEnabled = true;
         }
         else
         {
-            Button_ChouVelnovik.isEnabled = false;
+            Button_ChouJiang.isEnabled = false;
         }
 
         // State 1 means claimable, 2 means claimed, and any other value means not claimable. This
@@ -195,7 +195,7 @@ public class OfficialEventsDrawPayUI : BaseUI
         UIManager.Instance.OpenMutexUI(false,EnumUIType.theRechargeUI);
     }
 
-    private void ButtonOnClick_ChouVelnovik(ButtonScript obj, object args, object param1, object param2)
+    private void ButtonOnClick_ChouJiang(ButtonScript obj, object args, object param1, object param2)
     {
         // The same concatenated id as in show(), sent as a string.
         string str = (1092.ToString() + string.Empty + curCard);

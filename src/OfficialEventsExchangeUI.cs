@@ -90,7 +90,7 @@ public class OfficialEventsExchangeUI : BaseUI
         GameDebug.Log("ButtonOnClick_yulan");
 
         ExchangePrototype prototype = PrototypeManager.Instance.GetPrototype<ExchangePrototype>(jianglipid);
-        UIManager.Instance.OpenMutexUI(false, EnumUIType.theChaKanVelnovikLiUI, prototype.ResultList, "限时兑换奖励预览","显示所有可能获取的奖励");
+        UIManager.Instance.OpenMutexUI(false, EnumUIType.theChaKanJiangLiUI, prototype.ResultList, "限时兑换奖励预览","显示所有可能获取的奖励");
     }
 
     private void show()

@@ -23,7 +23,7 @@ public class OfficialEventsLoginUI : BaseUI
 
     protected override void OnLoad()
     {
-        objCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheDengLuVelnovikLiUICell") as GameObject;
+        objCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheDengLuJiangLiUICell") as GameObject;
 
         eventsModule = ModuleManager.Instance.GetModule<OfficialEventsModule>();
 

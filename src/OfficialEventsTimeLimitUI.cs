@@ -35,7 +35,7 @@ public class OfficialEventsTimeLimitUI : BaseUI
     public UISprite[] Sprite_Star;
 
     public UIDraggablePanel JiFenPanel;
-    public Transform ShenVelnovikPanel;
+    public Transform ShenJiangPanel;
 
     public GameObject GO_BuyFree;
     public GameObject GO_BuyMoney;
@@ -83,7 +83,7 @@ public class OfficialEventsTimeLimitUI : BaseUI
         offsetDraggablePanelPosition = JiFenPanel.transform.localPosition;
         offsetDraggablePanelClipRange = JiFenPanel.transform.GetComponent<UIPanel>().clipRange;
 
-        cellPrefab = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheXianShiWuVelnovikUICell") as GameObject;
+        cellPrefab = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheXianShiWuJiangUICell") as GameObject;
 
         startTime = GameTimeManager.Instance.getDateTime(officialEventsTimeLimitData.StartTime);
         endTime = GameTimeManager.Instance.getDateTime(officialEventsTimeLimitData.EndTime);
@@ -288,7 +288,7 @@ public class OfficialEventsTimeLimitUI : BaseUI
                 Path = CurrentHeroPrototype.PrefabPath;
             }
 
-            GameObject hero = Utilities.CreateUIModel(8, ShenVelnovikPanel.gameObject, Path, scal, false);
+            GameObject hero = Utilities.CreateUIModel(8, ShenJiangPanel.gameObject, Path, scal, false);
             
             // Heroes sit 300 units apart horizontally, facing the camera after the 180-degree
             // turn.

@@ -65,7 +65,7 @@ public class PVELevelUI : BaseUI
 
         objLevelCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheFuBenUI_GuanKaCell") as GameObject;
 
-        objLevelRewardCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheFuBenUI_VelnovikLiCell") as GameObject;
+        objLevelRewardCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheFuBenUI_JiangLiCell") as GameObject;
 
         UIManager.SetButtonEventHandler(button_Back.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Back);
         UIManager.SetButtonEventHandler(button_PaiHang.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_PaiHang);

@@ -83,7 +83,7 @@ public class RewardCenterUI : BaseUI
         // Saves the panel's starting position so every refresh can scroll back to the top.
         dragPanelPos = dragRewardPanel.transform.localPosition;
         playerModule = ModuleManager.Instance.GetModule<PlayerModule>();
-        this.objCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheLingVelnovikZhongXinUICell") as GameObject;
+        this.objCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheLingJiangZhongXinUICell") as GameObject;
 
         UIManager.SetButtonEventHandler(button_Close.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Close, null);
         UIManager.SetButtonEventHandler(button_GetAll.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_GetAll, null);

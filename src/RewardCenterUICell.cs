@@ -53,7 +53,7 @@ public class RewardCenterUICell:MonoBehaviour
     private void Awake()
     {
         // The goods-cell prefab is loaded in Awake, before Source can be assigned.
-        objRewardCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheLingVelnovikZhongXinGoodsCell") as GameObject;
+        objRewardCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheLingJiangZhongXinGoodsCell") as GameObject;
     }
 
     /// <summary>

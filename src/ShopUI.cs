@@ -69,8 +69,8 @@ public class ShopUI : BaseUI
 
         shopModule = ModuleManager.Instance.GetModule<ShopModule>() as ShopModule;
 
-        objBuyCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/ChouWuVelnovikUICell") as GameObject;
-        objBuyViewCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/ChouWuVelnovikUICell_View") as GameObject;
+        objBuyCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/ChouWuJiangUICell") as GameObject;
+        objBuyViewCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/ChouWuJiangUICell_View") as GameObject;
         objPropsCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheShopCell_Props") as GameObject;
         objGiftBagCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheShopCell_GiftBag") as GameObject;
 

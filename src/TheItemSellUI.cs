@@ -45,7 +45,7 @@ public class TheItemSellUI : BaseUI
 
         objEquipSellCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheEquipSellUICell") as GameObject;
         objEquipShardSellCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheEquipShardSellUICell") as GameObject;
-        objHeroSellCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheWuVelnovikSellUICell") as GameObject;
+        objHeroSellCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheWuJiangSellUICell") as GameObject;
         objPropsSellCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheBagSellCell") as GameObject;
         objTreasureCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheBaoWuSellUICell") as GameObject;
 

@@ -27,7 +27,7 @@ public class TheItemSwallowUI : BaseUI
     {
         heroModule = ModuleManager.Instance.GetModule<HeroModule>();
         // The cell prefab is loaded once per load and then instantiated for each row.
-        objHeroCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheWuVelnovikSellUICell") as GameObject;
+        objHeroCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheWuJiangSellUICell") as GameObject;
 
         UIManager.SetButtonEventHandler(button_Close.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Close);
         UIManager.SetButtonEventHandler(button_Confire.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Confire);

@@ -15,7 +15,7 @@ public class TournamentRewardUI : BaseUI
 
     protected override void OnLoad()
     {
-        objCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheBiWuVelnovikLiYuLanCell") as GameObject;
+        objCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheBiWuJiangLiYuLanCell") as GameObject;
 
         UIManager.SetButtonEventHandler(Btn_Close.gameObject, EnumButtonEvent.OnClick, Btn_Close_Click);
 
@@ -37,7 +37,7 @@ public class TournamentRewardUI : BaseUI
     {
         // The rows come from the reward preview table and are shown in the order that list
         // returns.
-        List<TournamentRewardPrototype> list = PrototypeManager.Instance.GetPrototypeList<TournamentRewardPrototype>((int)EnumPrototypeTableIndex.TheBiWuVelnovikLiYuLan);
+        List<TournamentRewardPrototype> list = PrototypeManager.Instance.GetPrototypeList<TournamentRewardPrototype>((int)EnumPrototypeTableIndex.TheBiWuJiangLiYuLan);
         for (int i = 0; i < list.Count; i++)
         {
             // Cells are added on every OnLoadData call, and the grid is laid out once at the end.

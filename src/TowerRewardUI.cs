@@ -40,7 +40,7 @@ public class TowerRewardUI : BaseUI
 
     protected override void OnLoad()
     {
-        objRewardCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheTongTianTaVelnovikLiCell") as GameObject;
+        objRewardCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheTongTianTaJiangLiCell") as GameObject;
         towerPrototypeTable = PrototypeManager.Instance.GetPrototypeTable<TowerPrototype>(1048);
         objGoodsCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/GoodsCell_High") as GameObject;
         UIManager.SetButtonEventHandler(button_Close.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Close, null, null);

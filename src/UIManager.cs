@@ -491,19 +491,19 @@ public class UIManager
                 path = "Prefabs/UI/TheHeroUI1";
                 break;
             case EnumUIType.theHeroAdvanceSuccessUI:
-                path = "Prefabs/UI/TheWuVelnovikJinJieChengGongUI";
+                path = "Prefabs/UI/TheWuJiangJinJieChengGongUI";
                 break;
             case EnumUIType.theHeroInfoUI:
-                path = "Prefabs/UI/TheWuVelnovikMessageUI";
+                path = "Prefabs/UI/TheWuJiangMessageUI";
                 break;
             case EnumUIType.theHeroAdvanceUI:
-                path = "Prefabs/UI/TheWuVelnovikJinJieUI";
+                path = "Prefabs/UI/TheWuJiangJinJieUI";
                 break;
             case EnumUIType.theHeroUpUI:
-                path = "Prefabs/UI/TheWuVelnovikUpUI";
+                path = "Prefabs/UI/TheWuJiangUpUI";
                 break;
             case EnumUIType.theHeroChangeUI:
-                path = "Prefabs/UI/TheChoseWuVelnovikUI1";
+                path = "Prefabs/UI/TheChoseWuJiangUI1";
                 break;
 
             //副本界面
@@ -523,13 +523,13 @@ public class UIManager
                 path = "Prefabs/UI/TheCaiShenYeUI";
                 break;
             case EnumUIType.thePVERewardUI:
-                path = "Prefabs/UI/TheFuBenVelnovikLiUI";
+                path = "Prefabs/UI/TheFuBenJiangLiUI";
                 break;
             case EnumUIType.thePVEBuyCountUI:
                 path = "Prefabs/UI/TheFuBenBuyCountUI";
                 break;
             case EnumUIType.thePVEContinuousFIghtRewardUI:
-                path = "Prefabs/UI/TheFuBenZhanDouVelnovikLiUI";
+                path = "Prefabs/UI/TheFuBenZhanDouJiangLiUI";
                 break;
             case EnumUIType.thePVEBuyVitalityUI:
                 path = "Prefabs/UI/TheFuBenTiLiGouMaIUI";
@@ -551,7 +551,7 @@ public class UIManager
                 path = "Prefabs/UI/TheBattleOverUILose";
                 break;
             case EnumUIType.theBattleOverSpecialRewardUI:
-                path = "Prefabs/UI/TheFuBenTianVelnovikBaoWuUI";
+                path = "Prefabs/UI/TheFuBenTianJiangBaoWuUI";
                 break;
 
             case EnumUIType.theBattleOverActivityTreeUI:
@@ -597,10 +597,10 @@ public class UIManager
 
             //抽武将界面
             case EnumUIType.theBuyHeroSuccessUI:
-                path = "Prefabs/UI/TheChouWuVelnovikOverUI";
+                path = "Prefabs/UI/TheChouWuJiangOverUI";
                 break;
             case EnumUIType.theBuyHeroViewUI:
-                path = "Prefabs/UI/TheChouVelnovikYuLanUI";
+                path = "Prefabs/UI/TheChouJiangYuLanUI";
                 break;
 
             //商店界面
@@ -653,13 +653,13 @@ public class UIManager
 
             //名将界面
             case EnumUIType.theGreatSoldierUI:
-                path = "Prefabs/UI/TheMingVelnovikUI";
+                path = "Prefabs/UI/TheMingJiangUI";
                 break;
             case EnumUIType.theGreatSoldierCataloguedUI:
-                path = "Prefabs/UI/TheMingVelnovikLuUI";
+                path = "Prefabs/UI/TheMingJiangLuUI";
                 break;
             case EnumUIType.theGreatSoldierSuccessUI:
-                path = "Prefabs/UI/TheMingVelnovikChengJiuUI";
+                path = "Prefabs/UI/TheMingJiangChengJiuUI";
                 break;
 
             //天塔界面
@@ -667,7 +667,7 @@ public class UIManager
                 path = "Prefabs/UI/TheTongTianTaUI";
                 break;
             case EnumUIType.theTowerRewardUI:
-                path = "Prefabs/UI/TheTongTianTaVelnovikLiUI";
+                path = "Prefabs/UI/TheTongTianTaJiangLiUI";
                 break;
             case EnumUIType.theTowerRankUI:
                 path = "Prefabs/UI/TheTongTianTaPaiMingUI";
@@ -765,7 +765,7 @@ public class UIManager
                 path = "Prefabs/UI/TheGongHuiPinChaTangUI";
                 break;
             case EnumUIType.theLegionVisitsRewardsUI:
-                path = "Prefabs/UI/TheGongHuiPinChaTang_VelnovikLiUI";
+                path = "Prefabs/UI/TheGongHuiPinChaTang_JiangLiUI";
                 break;
             case EnumUIType.theLegionListUI:
                 path = "Prefabs/UI/TheGongHuiLieBiaoUI";
@@ -777,7 +777,7 @@ public class UIManager
                 path = "Prefabs/UI/TheGongHuiGuanLiUI";
                 break;
             case EnumUIType.theLegionVisitsShowRewardUI:
-                path = "Prefabs/UI/TheGongHuiPinChaVelnovikLiUI";
+                path = "Prefabs/UI/TheGongHuiPinChaJiangLiUI";
                 break;
             //劫取公会
             case EnumUIType.thePlunderInfoWinUI:
@@ -867,7 +867,7 @@ public class UIManager
                 path = "Prefabs/UI/TheMeiRiRenWuUI";
                 break;
             case EnumUIType.theTaskRewardUI:
-                path = "Prefabs/UI/TheMeiRiRenWuVelnovikLiUI";
+                path = "Prefabs/UI/TheMeiRiRenWuJiangLiUI";
                 break;
             //成就界面
             case EnumUIType.theAchievementUI:
@@ -925,7 +925,7 @@ public class UIManager
                 break;
             //精彩活动-限时武将
             case EnumUIType.theOfficialEventsTimeLimitUI:
-                path = "Prefabs/UI/TheJingCaiHuoDong_XianShiWuVelnovikUI";
+                path = "Prefabs/UI/TheJingCaiHuoDong_XianShiWuJiangUI";
                 break;
             //精彩活动-充值送礼
             case EnumUIType.theOfficialEventsPayUI:
@@ -936,7 +936,7 @@ public class UIManager
                 path = "Prefabs/UI/TheJingCaiHuoDong_XiaoFeiSongLiUI";
                 break;
             case EnumUIType.theOfficialEventsPayRewardUI:
-                path = "Prefabs/UI/TheJingCaiHuoDong_ChongZhiChouVelnovikUI";
+                path = "Prefabs/UI/TheJingCaiHuoDong_ChongZhiChouJiangUI";
                 break;
             case EnumUIType.theOfficialEventsCreditsRewardUI:
                 path = "Prefabs/UI/TheJingCaiHuoDong_FuLiFanPaiUI";
@@ -979,7 +979,7 @@ public class UIManager
                 break;
             //点奖励物品查看界面
             case EnumUIType.theShowItemUI:
-                path = "Prefabs/UI/TheVelnovikLiTiShiUI";
+                path = "Prefabs/UI/TheJiangLiTiShiUI";
                 break;
             //boss
             case EnumUIType.theBossUI:
@@ -1027,12 +1027,12 @@ public class UIManager
                 path = "Prefabs/UI/TheGameQuitUI";
                 break;
             //一键查看奖励界面
-            case EnumUIType.theChaKanVelnovikLiUI:
-                path = "Prefabs/UI/TheChaKanVelnovikLiUI";
+            case EnumUIType.theChaKanJiangLiUI:
+                path = "Prefabs/UI/TheChaKanJiangLiUI";
                 break;
             //领奖中心界面
             case EnumUIType.theRewardCenterUI:
-                path = "Prefabs/UI/TheLingVelnovikDaTingUI";
+                path = "Prefabs/UI/TheLingJiangDaTingUI";
                 break;
 
             ///公告界面
@@ -1078,7 +1078,7 @@ public class UIManager
 
             //奖励描述界面
             case EnumUIType.theAwardDescUI:
-                path = "Prefabs/UI/TheVelnovikLiMiaoShuUI";
+                path = "Prefabs/UI/TheJiangLiMiaoShuUI";
                 break;
 
             //vip礼包商品描述
@@ -1200,7 +1200,7 @@ public class UIManager
                 break;
             // 等级礼包奖励提示
             case EnumUIType.theLevelGiftTipsUI:
-                path = "Prefabs/UI/TheDengJiLiBaoVelnovikLiTiShiUI";
+                path = "Prefabs/UI/TheDengJiLiBaoJiangLiTiShiUI";
                 break;
             // 限购礼包
             case EnumUIType.theLimitLevelsToBuyVipUI:
@@ -1211,7 +1211,7 @@ public class UIManager
                 break;
             // 筋斗云奖励提示
             case EnumUIType.theOfficialWelfareJinDouYunUI:
-                path = "Prefabs/UI/TheJinDouYunVelnovikLiTiShiiUI";
+                path = "Prefabs/UI/TheJinDouYunJiangLiTiShiiUI";
                 break;
             // 主线任务
             case EnumUIType.theMainTaskUI:
@@ -1246,7 +1246,7 @@ public class UIManager
                 break;
             //比武奖励界面
             case EnumUIType.theTournamentRewardUI:
-                path = "Prefabs/UI/TheBiWuVelnovikLiUI";
+                path = "Prefabs/UI/TheBiWuJiangLiUI";
                 break;
             //宠物传承界面
             case EnumUIType.thePetInherit:
@@ -1290,11 +1290,11 @@ public class UIManager
                 break;
             //精彩活动-登录奖励
             case EnumUIType.theOfficialEventsLoginUI:
-                path = "Prefabs/UI/TheJingCaiHuoDong_DengLuVelnovikLiUI";
+                path = "Prefabs/UI/TheJingCaiHuoDong_DengLuJiangLiUI";
                 break;
             //精彩活动-幸运码翻牌
             case EnumUIType.theOfficialEventsLuckReward:
-                path = "Prefabs/UI/TheJingCaiHuoDong_XingYunChouVelnovikUI";
+                path = "Prefabs/UI/TheJingCaiHuoDong_XingYunChouJiangUI";
                 break;
             //宠物个性列表
             case EnumUIType.thePetSkillpreviewUI:

@@ -12,12 +12,12 @@ namespace DataCenter
         public List<AchievementInfo> AchievementInfoList;
         private List<AchievementInfo> FuBenAchievementInfoList;
         private List<AchievementInfo> RenWuAchievementInfoList;
-        private List<AchievementInfo> WuVelnovikAchievementInfoList;
+        private List<AchievementInfo> WuJiangAchievementInfoList;
         private List<AchievementInfo> ZhuangBeiAchievementInfoList;
 
         public int FuBenFinishNum = 0;
         public int RenWuFinishNum = 0;
-        public int WuVelnovikFinishNum = 0;
+        public int WuJiangFinishNum = 0;
         public int ZhuangBeiFinishNum = 0;
 
         public AchievementEntity()
@@ -25,7 +25,7 @@ namespace DataCenter
             AchievementInfoList = new List<AchievementInfo>();
             FuBenAchievementInfoList = new List<AchievementInfo>();
             RenWuAchievementInfoList = new List<AchievementInfo>();
-            WuVelnovikAchievementInfoList = new List<AchievementInfo>();
+            WuJiangAchievementInfoList = new List<AchievementInfo>();
             ZhuangBeiAchievementInfoList = new List<AchievementInfo>();
         }
         public AchievementEntity(Dictionary<string, object> dicData)
@@ -33,7 +33,7 @@ namespace DataCenter
             AchievementInfoList = new List<AchievementInfo>();
             FuBenAchievementInfoList = new List<AchievementInfo>();
             RenWuAchievementInfoList = new List<AchievementInfo>();
-            WuVelnovikAchievementInfoList = new List<AchievementInfo>();
+            WuJiangAchievementInfoList = new List<AchievementInfo>();
             ZhuangBeiAchievementInfoList = new List<AchievementInfo>();
             setData(dicData);
         }
@@ -58,7 +58,7 @@ namespace DataCenter
             // makes int.Parse throw.
             if (dicData.ContainsKey("heroCount"))
             {
-                WuVelnovikFinishNum = int.Parse(dicData["heroCount"].ToString());
+                WuJiangFinishNum = int.Parse(dicData["heroCount"].ToString());
             }
 
             if (dicData.ContainsKey("dungeonCount"))
@@ -85,7 +85,7 @@ namespace DataCenter
         {
             FuBenAchievementInfoList.Clear();
             RenWuAchievementInfoList.Clear();
-            WuVelnovikAchievementInfoList.Clear();
+            WuJiangAchievementInfoList.Clear();
             ZhuangBeiAchievementInfoList.Clear();
             foreach (AchievementInfo acInfo in AchievementInfoList)
             {
@@ -97,8 +97,8 @@ namespace DataCenter
                     case AchievementType.RenWu:
                         RenWuAchievementInfoList.Add(acInfo);
                         break;
-                    case AchievementType.WuVelnovik:
-                        WuVelnovikAchievementInfoList.Add(acInfo);
+                    case AchievementType.WuJiang:
+                        WuJiangAchievementInfoList.Add(acInfo);
                         break;
                     case AchievementType.ZhuangBei:
                         ZhuangBeiAchievementInfoList.Add(acInfo);
@@ -120,8 +120,8 @@ namespace DataCenter
                     return FuBenFinishNum;
                 case AchievementType.RenWu:
                     return RenWuFinishNum;
-                case AchievementType.WuVelnovik:
-                    return WuVelnovikFinishNum;
+                case AchievementType.WuJiang:
+                    return WuJiangFinishNum;
                 case AchievementType.ZhuangBei:
                     return ZhuangBeiFinishNum;
                 default:
@@ -136,8 +136,8 @@ namespace DataCenter
                     return FuBenAchievementInfoList;
                 case AchievementType.RenWu:
                     return RenWuAchievementInfoList;
-                case AchievementType.WuVelnovik:
-                    return WuVelnovikAchievementInfoList;
+                case AchievementType.WuJiang:
+                    return WuJiangAchievementInfoList;
                 case AchievementType.ZhuangBei:
                     return ZhuangBeiAchievementInfoList;
                 // An unknown type returns null rather than an empty list.

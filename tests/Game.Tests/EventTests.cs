@@ -140,7 +140,7 @@ public class EventTests
 		// The pay draw: its cards need the gold paid in; the stand-in refuses a draw as unpaid.
 		OfficialEventsDrawPayUI payDraw = Open<OfficialEventsDrawPayUI>(events, EnumOfficialEventsType.drawPay, EnumUIType.theOfficialEventsPayRewardUI);
 		Assert.True(game.RunUntil(() => payDraw.Label_RMB.text == "6", 600));
-		Assert.False(payDraw.Button_ChouVelnovik.isEnabled);
+		Assert.False(payDraw.Button_ChouJiang.isEnabled);
 		Assert.Equal(AccountHandlers.ErrorUnpaid, Refused(() => module.SendEventDrawPayMessage(null, "10921")));
 		lock (game.Server.State.Sync)
 			Assert.Equal(new long[] { 4, 20 }, new long[] { player.Items[FirstProp], player.Gold });

@@ -310,7 +310,7 @@ public class PetTests
 		Play.Click(explain.button_Close);
 		Assert.False(explain.gameObject.activeSelf);
 		Play.Click(divine.button_Lookreward);
-		DivineRewardUI reward = GameObject.Find("TheZhanXingVelnovikLiUI(Clone)").GetComponent<DivineRewardUI>();
+		DivineRewardUI reward = GameObject.Find("TheZhanXingJiangLiUI(Clone)").GetComponent<DivineRewardUI>();
 		Assert.True(reward.gameObject.activeSelf);
 		Play.Click(reward.button_Close);
 		Assert.False(reward.gameObject.activeSelf);

@@ -5,19 +5,19 @@ using UnityEngine;
 /// Reward preview list: items come from a pid-to-count dictionary, a GoodsBean list, or a
 /// comma-separated pid string, laid out four per row.
 /// </summary>
-public class ChaKanVelnovikLiUI : BaseUI
+public class ChaKanJiangLiUI : BaseUI
 {
 	public UIButton Button_Close;
 	public UILabel Label_Title;
 	public UILabel Label_Desc;
 	public UIDraggablePanel cellPanel;
 	private GameObject goodsCellPrefab;
-	private string velnovikLi;
-	private Dictionary<int, int> velnovikLiDic;
-	private List<GoodsBean> velnovikLiList;
+	private string jiangLi;
+	private Dictionary<int, int> jiangLiDic;
+	private List<GoodsBean> jiangLiList;
 	public override EnumUIType GetUIType()
 	{
-		return EnumUIType.theChaKanVelnovikLiUI;
+		return EnumUIType.theChaKanJiangLiUI;
 	}
 	protected override void OnLoad()
 	{
@@ -33,15 +33,15 @@ public class ChaKanVelnovikLiUI : BaseUI
 			// show() prefers dictionary, then list, then string.
 			if (uiParams[0] is Dictionary<int, int>)
 			{
-				this.velnovikLiDic = (uiParams[0] as Dictionary<int, int>);
+				this.jiangLiDic = (uiParams[0] as Dictionary<int, int>);
 			}
 			else if (uiParams[0] is List<GoodsBean>)
 			{
-				this.velnovikLiList = (uiParams[0] as List<GoodsBean>);
+				this.jiangLiList = (uiParams[0] as List<GoodsBean>);
 			}
 			else if (uiParams[0] is string)
 			{
-				this.velnovikLi = (uiParams[0] as string);
+				this.jiangLi = (uiParams[0] as string);
 			}
 			if (uiParams.Length >= 2)
 			{
@@ -67,10 +67,10 @@ public class ChaKanVelnovikLiUI : BaseUI
 	}
 	private void show()
 	{
-		if (this.velnovikLiDic != null)
+		if (this.jiangLiDic != null)
 		{
 			int num = 0;
-			foreach (KeyValuePair<int, int> current in this.velnovikLiDic)
+			foreach (KeyValuePair<int, int> current in this.jiangLiDic)
 			{
 				// Grid of four columns 64 apart and rows 60 apart: item 5 sits at (-26, 40).
 				float x = (float)(-90 + 64 * (num % 4));
@@ -79,10 +79,10 @@ public class ChaKanVelnovikLiUI : BaseUI
 				num++;
 			}
 		}
-		else if (this.velnovikLiList != null)
+		else if (this.jiangLiList != null)
 		{
 			int num2 = 0;
-			foreach (GoodsBean current2 in this.velnovikLiList)
+			foreach (GoodsBean current2 in this.jiangLiList)
 			{
 				float x2 = (float)(-90 + 64 * (num2 % 4));
 				float y2 = 100f - (float)(60 * (num2 / 4));
@@ -90,9 +90,9 @@ public class ChaKanVelnovikLiUI : BaseUI
 				num2++;
 			}
 		}
-		else if (this.velnovikLi != null)
+		else if (this.jiangLi != null)
 		{
-			string[] array = this.velnovikLi.Split(new char[]
+			string[] array = this.jiangLi.Split(new char[]
 			{
 				','
 			});
