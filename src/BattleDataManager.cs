@@ -555,8 +555,7 @@ public class BattleDataManager : BaseObject {
         if (currentSingleActionData.underAttackReactionLists.Count <= currentUnderAttackReactionIndex) {
             return null;
         }
-        List<EnumUnderAttackReaction> underAttackReaction = currentSingleActionData.underAttackReactionLists[currentUnderAttackReactionIndex];
-        return underAttackReaction;
+        return currentSingleActionData.underAttackReactionLists[currentUnderAttackReactionIndex];
     }
 
     public List<int> GetBlkPositionIndexList() {
@@ -605,8 +604,7 @@ public class BattleDataManager : BaseObject {
         if (currentSingleActionData.damageRanges.Count <= currentDamageRangeIndex) {
             return 0;
         }
-        float damageRange = currentSingleActionData.damageRanges[currentDamageRangeIndex];
-        return damageRange;
+        return currentSingleActionData.damageRanges[currentDamageRangeIndex];
     }
 
     public bool GetAngerChangeRatio() {

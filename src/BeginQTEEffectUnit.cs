@@ -29,8 +29,7 @@ public class BeginQTEEffectUnit : EffectUnit
             for (int i = 0; i < tempList.Count; i++)
             {
                 string[] values = tempList[i].Split(',');
-                Vector3 tempVector;
-                tempVector = new Vector3();
+                Vector3 tempVector = new Vector3();
                 tempVector.x = float.Parse(values[0]);
                 tempVector.y = float.Parse(values[1]);
                 tempVector.z = float.Parse(values[2]);
@@ -43,8 +42,7 @@ public class BeginQTEEffectUnit : EffectUnit
             for (int i = 0; i < tempList.Count; i++)
             {
                 string[] values = tempList[i].Split(',');
-                Vector3 tempVector;
-                tempVector = new Vector3();
+                Vector3 tempVector = new Vector3();
                 tempVector.x = float.Parse(values[0]);
                 tempVector.y = float.Parse(values[1]);
                 tempVector.z = float.Parse(values[2]);

@@ -97,10 +97,9 @@ public class ChaKanJiangLiUI : BaseUI
 				','
 			});
 			int num3 = 0;
-			string[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < array.Length; i++)
 			{
-				string text = array2[i];
+				string text = array[i];
 				float x3 = (float)(-90 + 64 * (num3 % 4));
 				float y3 = 100f - (float)(60 * (num3 / 4));
 				// Each pid shows a count of 1; int.Parse throws on an empty or non-numeric entry,

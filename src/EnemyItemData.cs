@@ -180,23 +180,20 @@ public class EnemyItemData : ItemData
     public override float Force()
     {
         float forcebase = GetPropertiesBySystem(PropertiesRelationSystem.bases, EnumSpriteProperties.Force);
-        float forceAll = forcebase;
-        return forceAll;
+        return forcebase;
     }
 
     //智力
     public override float Spirit()
     {
         float spiritbase = GetPropertiesBySystem(PropertiesRelationSystem.bases, EnumSpriteProperties.Spirit);
-        float spiritAll = spiritbase;
-        return spiritAll;
+        return spiritbase;
     }
 
     //神力
     public override float Godhood()
     {
         float godhoodbase = GetPropertiesBySystem(PropertiesRelationSystem.bases, EnumSpriteProperties.Godhood);
-        float godhoodAll = godhoodbase;
-        return godhoodAll;
+        return godhoodbase;
     }
 }

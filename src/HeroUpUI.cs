@@ -675,8 +675,6 @@ public class HeroUpUI : BaseUI
     /// </summary>
     private int getHeroExpLevel(int quality, int exp, int level)
     {
-        int tempLevel = level;
-
         for (var i = level; i < 9999; i++)
         {
             int expLen = getHeroNextExp(i, quality);
@@ -687,6 +685,6 @@ public class HeroUpUI : BaseUI
             }
         }
 
-        return tempLevel;
+        return level;
     }
 }

@@ -181,8 +181,7 @@ public class MethodUnit : Action, IUpdate {
                 methodParametersFlagList.Add(keyName, prototype.xmlNode.Attributes[keyName].Value.Remove(0, 1));
                 return UnityEngine.Vector3.zero;
             }
-            Vector3 v;
-            v = new Vector3();
+            Vector3 v = new Vector3();
             string[] strList = prototype.xmlNode.Attributes[keyName].Value.Split(',');
             v.x = float.Parse(strList[0]);
             v.y = float.Parse(strList[1]);

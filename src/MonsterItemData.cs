@@ -80,7 +80,6 @@ public class MonsterItemData : ItemData
     public override float Godhood()
     {
         float godhoodbase = GetPropertiesBySystem(PropertiesRelationSystem.bases, EnumSpriteProperties.Godhood);
-        float godhoodAll = godhoodbase;
-        return godhoodAll;
+        return godhoodbase;
     }
 }

@@ -319,8 +319,6 @@ public class OfficialEventsTimeLimitUI : BaseUI
     /// </summary>
     private void ShowList(bool isClear)
     {
-        UIDraggablePanel obj = JiFenPanel;
-
         if (isClear)
         {
             ClearCellPanelChild();
@@ -335,7 +333,7 @@ public class OfficialEventsTimeLimitUI : BaseUI
             for (int i = 0; i < list.Count; i++)
             {
                 offsetY = -20 * i - 5;
-                GameObject item = NGUITools.AddChild(obj.gameObject, cellPrefab);
+                GameObject item = NGUITools.AddChild(JiFenPanel.gameObject, cellPrefab);
 
                 item.GetComponent<OfficialEventsTimeLimitUICell>().setData(i, list[i]);
                 item.transform.localPosition = new Vector3(0, offsetY, 0.3f);
