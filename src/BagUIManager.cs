@@ -313,22 +313,22 @@ public class BagUIManager : BaseUI
 
     private void ButtonOnClick_Expand(ButtonScript obj, object args, object param1, object param2)
     {
-        bool flag = false;
+        bool hasEnoughGold = false;
         string tips = string.Empty;
         // Gold is stored as a string and parsed; too little gold for the current tab's expand cost
         // opens recharge instead of the confirm box.
-        int num = int.Parse(PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
+        int gold = int.Parse(PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
         if (this.mCurState == EnumBagUIListType.Bag_PropsList)
         {
             tips = string.Format(LanguageManager.Instance.GetText(1000307), this.bagModule.PropsExpandCost);
-            flag = (num >= this.bagModule.PropsExpandCost);
+            hasEnoughGold = (gold >= this.bagModule.PropsExpandCost);
         }
         else if (this.mCurState == EnumBagUIListType.Bag_TreasureList)
         {
             tips = string.Format(LanguageManager.Instance.GetText(1000307), this.bagModule.TreasureExpandCost);
-            flag = (num >= this.bagModule.TreasureExpandCost);
+            hasEnoughGold = (gold >= this.bagModule.TreasureExpandCost);
         }
-        if (!flag)
+        if (!hasEnoughGold)
         {
             RechargeModule.OpenRechargeUI();
             return;
@@ -350,19 +350,19 @@ public class BagUIManager : BaseUI
         }
         else if (this.mCurState == EnumBagUIListType.Bag_TreasureList)
         {
-            Notification notification2 = new Notification("ExpendTalismanBag", this, null);
-            notification2["notification_connect_ui"] = true;
-            notification2.Send(true, true, null);
+            Notification notification = new Notification("ExpendTalismanBag", this, null);
+            notification["notification_connect_ui"] = true;
+            notification.Send(true, true, null);
         }
     }
 
     private void ResponseExpandBagPropsData(Notification notify)
     {
         GameDebug.Log("扩充道具背包格子成功！！！！");
-        Dictionary<string, object> dictionary = notify.Content as Dictionary<string, object>;
+        Dictionary<string, object> content = notify.Content as Dictionary<string, object>;
         // Server reply carries the new slot maximum as "maxNum", for example 100 becoming 110,
         // which then shows in the counter.
-        this.bagModule.maxPropsMaxNum = int.Parse(dictionary["maxNum"].ToString());
+        this.bagModule.maxPropsMaxNum = int.Parse(content["maxNum"].ToString());
         this.SetGuidNum();
         GameController.Instance.AddUIButtonSequence("2202");
     }
@@ -370,8 +370,8 @@ public class BagUIManager : BaseUI
     private void ResponseExpandTreasureData(Notification notify)
     {
         GameDebug.Log("扩充宝物背包格子成功！！！！");
-        Dictionary<string, object> dictionary = notify.Content as Dictionary<string, object>;
-        this.bagModule.maxTreasureMaxNum = int.Parse(dictionary["maxNum"].ToString());
+        Dictionary<string, object> content = notify.Content as Dictionary<string, object>;
+        this.bagModule.maxTreasureMaxNum = int.Parse(content["maxNum"].ToString());
         this.SetGuidNum();
         GameController.Instance.AddUIButtonSequence("2203");
     }
@@ -384,20 +384,20 @@ public class BagUIManager : BaseUI
         {
             // Recovery, currency, pet exp and general-like items, and items of SortId 1 or 2, skip
             // the free-space check; all others stop here when a bag they need is full.
-            bool flag = true;
+            bool needsBagSpace = true;
             EnumUseType useType = propsItemPrototype.GetUseType();
             if (useType == EnumUseType.RecoverStamina || useType == EnumUseType.RecoverVit || useType == EnumUseType.IncreaseSilverCoin || useType == EnumUseType.IncreaseGold || useType == EnumUseType.IncreasePetExp || useType == EnumUseType.IncreaseGeneralLike || propsItemPrototype.SortId == 1 || propsItemPrototype.SortId == 2)
             {
-                flag = false;
+                needsBagSpace = false;
             }
-            if (flag && this.IsBagFull(propsItemPrototype))
+            if (needsBagSpace && this.IsBagFull(propsItemPrototype))
             {
                 return;
             }
-            int num = 0;
-            // Fills num with the limit's value: a required level, or the template id of a prop
+            int limitValue = 0;
+            // Fills limitValue with the limit's value: a required level, or the template id of a prop
             // that must be owned.
-            UseTypeLimitConditions useTypeLimit = propsItemPrototype.GetUseTypeLimit(ref num);
+            UseTypeLimitConditions useTypeLimit = propsItemPrototype.GetUseTypeLimit(ref limitValue);
             if (useTypeLimit != UseTypeLimitConditions.UseTypeLimit_Level)
             {
                 if (useTypeLimit != UseTypeLimitConditions.UseTypeLimit_Props)
@@ -406,9 +406,9 @@ public class BagUIManager : BaseUI
                 else
                 {
                     // An id of zero means no prop is required.
-                    if (num != 0 && this.bagModule.GetPropsData(num) == null)
+                    if (limitValue != 0 && this.bagModule.GetPropsData(limitValue) == null)
                     {
-                        BasePrototype prototype = PrototypeManager.Instance.GetPrototype<BasePrototype>(num);
+                        BasePrototype prototype = PrototypeManager.Instance.GetPrototype<BasePrototype>(limitValue);
                         UIManager.Instance.OpenMessageTips(LanguageManager.Instance.GetText(1000794) + Utilities.GetQualityColorStr(prototype.Quality) + prototype.Name + "[-]");
                         return;
                     }
@@ -418,9 +418,9 @@ public class BagUIManager : BaseUI
             {
                 HeroModule module = ModuleManager.Instance.GetModule<HeroModule>();
                 string propertyData = PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.MajorLevel);
-                if (int.Parse(propertyData) < num)
+                if (int.Parse(propertyData) < limitValue)
                 {
-                    string tips = string.Format(LanguageManager.Instance.GetText(30067), num);
+                    string tips = string.Format(LanguageManager.Instance.GetText(30067), limitValue);
                     UIManager.Instance.OpenMessageTips(tips);
                     return;
                 }
@@ -443,18 +443,18 @@ public class BagUIManager : BaseUI
                     {
                         // Picker maximum is the stack size, capped by how many of the required
                         // prop the player holds, for example 8 items with 5 props gives 5.
-                        int num2 = propsItemData.ItemNum;
+                        int maxCount = propsItemData.ItemNum;
                         if (useTypeLimit == UseTypeLimitConditions.UseTypeLimit_Props)
                         {
-                            PropsItemData propsData = this.bagModule.GetPropsData(num);
-                            if (propsData != null && propsData.ItemNum < num2)
+                            PropsItemData propsData = this.bagModule.GetPropsData(limitValue);
+                            if (propsData != null && propsData.ItemNum < maxCount)
                             {
-                                num2 = propsData.ItemNum;
+                                maxCount = propsData.ItemNum;
                             }
                         }
                         UIManager.Instance.OpenMutexUI(false, EnumUIType.theSelectNumberUI, new object[0]);
-                        SelectNumberUI uI = UIManager.Instance.GetUI<SelectNumberUI>(EnumUIType.theSelectNumberUI);
-                        uI.SetUsePropsSelectNumberData(propsItemData.TemplateID, Utilities.GetQualityColorStr(propsItemPrototype.Quality) + propsItemPrototype.Name, num2);
+                        SelectNumberUI selectNumberUI = UIManager.Instance.GetUI<SelectNumberUI>(EnumUIType.theSelectNumberUI);
+                        selectNumberUI.SetUsePropsSelectNumberData(propsItemData.TemplateID, Utilities.GetQualityColorStr(propsItemPrototype.Quality) + propsItemPrototype.Name, maxCount);
                     }
                 }
                 else if (LevelLimitManager.Instance.CheckOpenGreatSoliderLevel())

@@ -69,43 +69,43 @@ public class ChaKanJiangLiUI : BaseUI
 	{
 		if (this.jiangLiDic != null)
 		{
-			int num = 0;
-			foreach (KeyValuePair<int, int> current in this.jiangLiDic)
+			int index = 0;
+			foreach (KeyValuePair<int, int> reward in this.jiangLiDic)
 			{
 				// Grid of four columns 64 apart and rows 60 apart: item 5 sits at (-26, 40).
-				float x = (float)(-90 + 64 * (num % 4));
-				float y = 100f - (float)(60 * (num / 4));
-				this.addGoodsItem(x, y, current.Key, current.Value, this.cellPanel.gameObject);
-				num++;
+				float x = (float)(-90 + 64 * (index % 4));
+				float y = 100f - (float)(60 * (index / 4));
+				this.addGoodsItem(x, y, reward.Key, reward.Value, this.cellPanel.gameObject);
+				index++;
 			}
 		}
 		else if (this.jiangLiList != null)
 		{
-			int num2 = 0;
-			foreach (GoodsBean current2 in this.jiangLiList)
+			int index = 0;
+			foreach (GoodsBean reward in this.jiangLiList)
 			{
-				float x2 = (float)(-90 + 64 * (num2 % 4));
-				float y2 = 100f - (float)(60 * (num2 / 4));
-				this.addGoodsItem(x2, y2, current2.Pid, current2.Num, this.cellPanel.gameObject);
-				num2++;
+				float x = (float)(-90 + 64 * (index % 4));
+				float y = 100f - (float)(60 * (index / 4));
+				this.addGoodsItem(x, y, reward.Pid, reward.Num, this.cellPanel.gameObject);
+				index++;
 			}
 		}
 		else if (this.jiangLi != null)
 		{
-			string[] array = this.jiangLi.Split(new char[]
+			string[] pids = this.jiangLi.Split(new char[]
 			{
 				','
 			});
-			int num3 = 0;
-			for (int i = 0; i < array.Length; i++)
+			int index = 0;
+			for (int i = 0; i < pids.Length; i++)
 			{
-				string text = array[i];
-				float x3 = (float)(-90 + 64 * (num3 % 4));
-				float y3 = 100f - (float)(60 * (num3 / 4));
+				string pid = pids[i];
+				float x = (float)(-90 + 64 * (index % 4));
+				float y = 100f - (float)(60 * (index / 4));
 				// Each pid shows a count of 1; int.Parse throws on an empty or non-numeric entry,
 				// including one from a trailing comma.
-				this.addGoodsItem(x3, y3, int.Parse(text), 1, this.cellPanel.gameObject);
-				num3++;
+				this.addGoodsItem(x, y, int.Parse(pid), 1, this.cellPanel.gameObject);
+				index++;
 			}
 		}
 	}
@@ -120,8 +120,8 @@ public class ChaKanJiangLiUI : BaseUI
 	{
 		// The prototype is dereferenced without a null check, so pid must exist.
 		BasePrototype prototype = PrototypeManager.Instance.GetPrototype<BasePrototype>(pid);
-		GameObject gameObject = NGUITools.AddChild(go, this.goodsCellPrefab);
-		gameObject.GetComponent<GoodsCell>().SetGoodsCellData(prototype.PrototypeId, prototype.BackIcon1, prototype.Icon, string.Empty + num, Utilities.GetQualityColorStr(prototype.Quality) + prototype.Name, EnumGoodsCellNumPos.NULL, false, false, prototype.Quality, true);
-		gameObject.transform.localPosition = new Vector3(x, y, 0f);
+		GameObject cell = NGUITools.AddChild(go, this.goodsCellPrefab);
+		cell.GetComponent<GoodsCell>().SetGoodsCellData(prototype.PrototypeId, prototype.BackIcon1, prototype.Icon, string.Empty + num, Utilities.GetQualityColorStr(prototype.Quality) + prototype.Name, EnumGoodsCellNumPos.NULL, false, false, prototype.Quality, true);
+		cell.transform.localPosition = new Vector3(x, y, 0f);
 	}
 }

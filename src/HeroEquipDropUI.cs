@@ -136,21 +136,21 @@ public class HeroEquipDropUI : BaseUI
 		float y = 30f;
         // Keys are stage IDs and values are passed on to the cell; a stage the player has not
         // reached yet gets a placeholder item flagged false.
-        foreach (KeyValuePair<int, int> dictionary in heroShardItemData.heroComposePrototype.dicDropStage)
+        foreach (KeyValuePair<int, int> dropStage in heroShardItemData.heroComposePrototype.dicDropStage)
 		{
             GameObject cell = NGUITools.AddChild(panel_FuBenList.gameObject, objFuBenCell);
 			PVEUICell FubenCell = cell.GetComponent<PVEUICell>();
 
-            if (pveModule.GetPVEBigLevelList().ContainsKey(dictionary.Key))
+            if (pveModule.GetPVEBigLevelList().ContainsKey(dropStage.Key))
             {
-                PVEBigItemData pveBigItemData = pveModule.GetPVEBigItemData(dictionary.Key);
-                FubenCell.SetPVEBigItemData(pveBigItemData, true,dictionary.Value);
+                PVEBigItemData pveBigItemData = pveModule.GetPVEBigItemData(dropStage.Key);
+                FubenCell.SetPVEBigItemData(pveBigItemData, true,dropStage.Value);
 
             }
             else
             {
-                PVEBigItemData pveBigItemData = new PVEBigItemData(dictionary.Key, 0, null);
-                FubenCell.SetPVEBigItemData(pveBigItemData, false,dictionary.Value);
+                PVEBigItemData pveBigItemData = new PVEBigItemData(dropStage.Key, 0, null);
+                FubenCell.SetPVEBigItemData(pveBigItemData, false,dropStage.Value);
             }
 
 			cell.transform.localPosition = new Vector3(0, y, 0);
@@ -195,21 +195,21 @@ public class HeroEquipDropUI : BaseUI
 		float y = 30f;
         // Same layout as the hero list: rows from y = 30 downward in steps of 70, with unreached
         // stages shown as placeholders.
-        foreach (KeyValuePair<int, int> dictionary in equipShardItemData.equipmentComposePrototype.dicDropStage)
+        foreach (KeyValuePair<int, int> dropStage in equipShardItemData.equipmentComposePrototype.dicDropStage)
 		{
 			GameObject cell = NGUITools.AddChild(panel_FuBenList.gameObject, objFuBenCell);
 			PVEUICell FubenCell = cell.GetComponent<PVEUICell>();
 			
-			if (pveModule.GetPVEBigLevelList().ContainsKey(dictionary.Key))
+			if (pveModule.GetPVEBigLevelList().ContainsKey(dropStage.Key))
 			{
-				PVEBigItemData pveBigItemData = pveModule.GetPVEBigItemData(dictionary.Key);
-				FubenCell.SetPVEBigItemData(pveBigItemData, true,dictionary.Value);
+				PVEBigItemData pveBigItemData = pveModule.GetPVEBigItemData(dropStage.Key);
+				FubenCell.SetPVEBigItemData(pveBigItemData, true,dropStage.Value);
 				
 			}
 			else
 			{
-				PVEBigItemData pveBigItemData = new PVEBigItemData(dictionary.Key, 0, null);
-				FubenCell.SetPVEBigItemData(pveBigItemData, false,dictionary.Value);
+				PVEBigItemData pveBigItemData = new PVEBigItemData(dropStage.Key, 0, null);
+				FubenCell.SetPVEBigItemData(pveBigItemData, false,dropStage.Value);
 			}
 			
 			cell.transform.localPosition = new Vector3(0, y, 0);

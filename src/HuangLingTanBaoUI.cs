@@ -91,158 +91,158 @@ public class HuangLingTanBaoUI : BaseUI
 	}
 	private void setFiveData()
 	{
-		Dictionary<int, int> dictionary = null;
+		Dictionary<int, int> rewards = null;
 		switch (this.rewardPreview)
 		{
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_HuangLingTanBao:
 			if (this.gravePrototype != null && this.gravePrototype.fiveContents != null && this.gravePrototype.fiveContents.Count > 0)
 			{
-				dictionary = this.gravePrototype.fiveContents;
+				rewards = this.gravePrototype.fiveContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_ZuanShiLiHe:
 			if (this.activeDetail != null && this.activeDetail.fiveContents != null && this.activeDetail.fiveContents.Count > 0)
 			{
-				dictionary = this.activeDetail.fiveContents;
+				rewards = this.activeDetail.fiveContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_FangBianPao:
 			// These three events show the five tier only when the four tier is also non-empty.
 			if (this.activeDetail != null && this.activeDetail.fiveContents != null && this.activeDetail.fiveContents.Count > 0 && this.activeDetail.fourContents != null && this.activeDetail.fourContents.Count > 0)
 			{
-				dictionary = this.activeDetail.fiveContents;
+				rewards = this.activeDetail.fiveContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_51DianZan:
 			if (this.activeDetail != null && this.activeDetail.fiveContents != null && this.activeDetail.fiveContents.Count > 0 && this.activeDetail.fourContents != null && this.activeDetail.fourContents.Count > 0)
 			{
-				dictionary = this.activeDetail.fiveContents;
+				rewards = this.activeDetail.fiveContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_ZhengGuMoHe:
 			if (this.activeDetail != null && this.activeDetail.fiveContents != null && this.activeDetail.fiveContents.Count > 0 && this.activeDetail.fourContents != null && this.activeDetail.fourContents.Count > 0)
 			{
-				dictionary = this.activeDetail.fiveContents;
+				rewards = this.activeDetail.fiveContents;
 			}
 			break;
 		}
-		if (dictionary != null)
+		if (rewards != null)
 		{
-			int num = 0;
-			foreach (KeyValuePair<int, int> current in dictionary)
+			int index = 0;
+			foreach (KeyValuePair<int, int> reward in rewards)
 			{
 				// Four columns 60 apart, rows 60 down from y 40: item 4 sits at (-90, -20).
-				int x = -90 + 60 * (num % 4);
-				int y = 40 - 60 * (num / 4);
-				this.addGoodsItem(x, y, current.Key, current.Value, this.go_five);
-				num++;
+				int x = -90 + 60 * (index % 4);
+				int y = 40 - 60 * (index / 4);
+				this.addGoodsItem(x, y, reward.Key, reward.Value, this.go_five);
+				index++;
 			}
 		}
 	}
 	private void setFourData()
 	{
-		Dictionary<int, int> dictionary = null;
+		Dictionary<int, int> rewards = null;
 		switch (this.rewardPreview)
 		{
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_HuangLingTanBao:
 			if (this.gravePrototype != null && this.gravePrototype.fourContents != null && this.gravePrototype.fourContents.Count > 0)
 			{
-				dictionary = this.gravePrototype.fourContents;
+				rewards = this.gravePrototype.fourContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_ZuanShiLiHe:
 			if (this.activeDetail != null && this.activeDetail.fourContents != null && this.activeDetail.fourContents.Count > 0)
 			{
-				dictionary = this.activeDetail.fourContents;
+				rewards = this.activeDetail.fourContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_FangBianPao:
 			if (this.activeDetail != null && this.activeDetail.fourContents != null && this.activeDetail.fourContents.Count > 0)
 			{
-				dictionary = this.activeDetail.fourContents;
+				rewards = this.activeDetail.fourContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_51DianZan:
 			if (this.activeDetail != null && this.activeDetail.fourContents != null && this.activeDetail.fourContents.Count > 0)
 			{
-				dictionary = this.activeDetail.fourContents;
+				rewards = this.activeDetail.fourContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_ZhengGuMoHe:
 			if (this.activeDetail != null && this.activeDetail.fourContents != null && this.activeDetail.fourContents.Count > 0)
 			{
-				dictionary = this.activeDetail.fourContents;
+				rewards = this.activeDetail.fourContents;
 			}
 			break;
 		}
-		if (dictionary != null)
+		if (rewards != null)
 		{
-			int num = 0;
-			foreach (KeyValuePair<int, int> current in dictionary)
+			int index = 0;
+			foreach (KeyValuePair<int, int> reward in rewards)
 			{
-				int x = -90 + 60 * (num % 4);
-				int y = 40 - 60 * (num / 4);
-				this.addGoodsItem(x, y, current.Key, current.Value, this.go_four);
-				num++;
+				int x = -90 + 60 * (index % 4);
+				int y = 40 - 60 * (index / 4);
+				this.addGoodsItem(x, y, reward.Key, reward.Value, this.go_four);
+				index++;
 			}
 		}
 	}
 	private void setThreeData()
 	{
-		Dictionary<int, int> dictionary = null;
+		Dictionary<int, int> rewards = null;
 		switch (this.rewardPreview)
 		{
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_HuangLingTanBao:
 			if (this.gravePrototype != null && this.gravePrototype.threeContents != null && this.gravePrototype.threeContents.Count > 0)
 			{
-				dictionary = this.gravePrototype.threeContents;
+				rewards = this.gravePrototype.threeContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_ZuanShiLiHe:
 			if (this.activeDetail != null && this.activeDetail.threeContents != null && this.activeDetail.threeContents.Count > 0)
 			{
-				dictionary = this.activeDetail.threeContents;
+				rewards = this.activeDetail.threeContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_FangBianPao:
 			if (this.activeDetail != null && this.activeDetail.threeContents != null && this.activeDetail.threeContents.Count > 0)
 			{
-				dictionary = this.activeDetail.threeContents;
+				rewards = this.activeDetail.threeContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_51DianZan:
 			if (this.activeDetail != null && this.activeDetail.threeContents != null && this.activeDetail.threeContents.Count > 0)
 			{
-				dictionary = this.activeDetail.threeContents;
+				rewards = this.activeDetail.threeContents;
 			}
 			break;
 		case HuangLingTanBaoUI.RewardPreviewEnum.RewardPreview_ZhengGuMoHe:
 			if (this.activeDetail != null && this.activeDetail.threeContents != null && this.activeDetail.threeContents.Count > 0)
 			{
-				dictionary = this.activeDetail.threeContents;
+				rewards = this.activeDetail.threeContents;
 			}
 			break;
 		}
-		if (dictionary != null)
+		if (rewards != null)
 		{
-			int num = 0;
-			foreach (KeyValuePair<int, int> current in dictionary)
+			int index = 0;
+			foreach (KeyValuePair<int, int> reward in rewards)
 			{
-				int x = -90 + 60 * (num % 4);
-				int y = 40 - 60 * (num / 4);
-				this.addGoodsItem(x, y, current.Key, current.Value, this.go_three);
-				num++;
+				int x = -90 + 60 * (index % 4);
+				int y = 40 - 60 * (index / 4);
+				this.addGoodsItem(x, y, reward.Key, reward.Value, this.go_three);
+				index++;
 			}
 		}
 	}
 	private void addGoodsItem(int x, int y, int pid, int num, GameObject go)
 	{
 		BasePrototype prototype = PrototypeManager.Instance.GetPrototype<BasePrototype>(pid);
-		GameObject gameObject = NGUITools.AddChild(go, this.goodsCellPrefab);
+		GameObject cell = NGUITools.AddChild(go, this.goodsCellPrefab);
 		// "[-]" closes the NGUI colour tag opened by the quality colour; quality -1 is passed
 		// instead of the item's quality.
-		gameObject.GetComponent<GoodsCell>().SetGoodsCellData(prototype.PrototypeId, prototype.BackIcon1, prototype.Icon, string.Empty + num, Utilities.GetQualityColorStr(prototype.Quality) + prototype.Name + "[-]", EnumGoodsCellNumPos.NULL, false, false, -1, true);
-		gameObject.transform.localPosition = new Vector3((float)x, (float)y, 0f);
+		cell.GetComponent<GoodsCell>().SetGoodsCellData(prototype.PrototypeId, prototype.BackIcon1, prototype.Icon, string.Empty + num, Utilities.GetQualityColorStr(prototype.Quality) + prototype.Name + "[-]", EnumGoodsCellNumPos.NULL, false, false, -1, true);
+		cell.transform.localPosition = new Vector3((float)x, (float)y, 0f);
 	}
 	private void showText()
 	{

@@ -129,26 +129,26 @@ public class NewbieGuideUI : BaseUI
 	{
 		this.DelectEffect();
 		// CeilToInt rounds odd sizes up so the hole is never narrower than requested.
-		int num = Mathf.CeilToInt(normalData.BorderSize.x * 0.5f);
-		int num2 = Mathf.CeilToInt(normalData.BorderSize.y * 0.5f);
+		int halfWidth = Mathf.CeilToInt(normalData.BorderSize.x * 0.5f);
+		int halfHeight = Mathf.CeilToInt(normalData.BorderSize.y * 0.5f);
 		Vector3 localPosition = this.sprite_Up.transform.localPosition;
-		localPosition.y = normalData.LocalPos.y + (float)num2;
+		localPosition.y = normalData.LocalPos.y + (float)halfHeight;
 		this.sprite_Up.transform.localPosition = localPosition;
 		localPosition = this.sprite_Down.transform.localPosition;
-		localPosition.y = normalData.LocalPos.y - (float)num2;
+		localPosition.y = normalData.LocalPos.y - (float)halfHeight;
 		this.sprite_Down.transform.localPosition = localPosition;
 		localPosition = this.sprite_Left.transform.localPosition;
-		localPosition.x = normalData.LocalPos.x - (float)num;
+		localPosition.x = normalData.LocalPos.x - (float)halfWidth;
 		// Top strip y minus half-height equals the hole centre, so the side strips are centred
 		// vertically on the hole.
-		localPosition.y = this.sprite_Up.transform.localPosition.y - (float)num2;
+		localPosition.y = this.sprite_Up.transform.localPosition.y - (float)halfHeight;
 		Vector3 localScale = this.sprite_Left.transform.localScale;
 		// Side strips span exactly the hole height.
-		localScale.y = (float)num2 * 2f;
+		localScale.y = (float)halfHeight * 2f;
 		this.sprite_Left.transform.localScale = localScale;
 		this.sprite_Left.transform.localPosition = localPosition;
 		localPosition = this.sprite_Right.transform.localPosition;
-		localPosition.x = normalData.LocalPos.x + (float)num;
+		localPosition.x = normalData.LocalPos.x + (float)halfWidth;
 		// Must follow the left strip's y assignment, since the right strip copies it.
 		localPosition.y = this.sprite_Left.transform.localPosition.y;
 		this.sprite_Right.transform.localScale = localScale;
@@ -159,7 +159,7 @@ public class NewbieGuideUI : BaseUI
 		localPosition.x = normalData.LocalPos.x;
 		this.sprite_Left.transform.localPosition = localPosition;
 		Vector3 position = this.sprite_Left.transform.position;
-		localPosition.x = normalData.LocalPos.x - (float)num;
+		localPosition.x = normalData.LocalPos.x - (float)halfWidth;
 		this.sprite_Left.transform.localPosition = localPosition;
 		this.obj_BoxParent.SetActive(normalData.IsShowBox);
 		this.sprite_Guide.gameObject.SetActive(normalData.IsShowBox);
@@ -171,12 +171,12 @@ public class NewbieGuideUI : BaseUI
 		}
 		if (normalData.IsShowBox)
 		{
-			Vector3 localPosition2 = this.lable_FunDesc.transform.localPosition;
-			Vector3 localScale2 = this.sprite_Tips.transform.localScale;
-			localPosition2.y += (normalData.BoxHeight - localScale2.y) * 0.5f;
-			this.lable_FunDesc.transform.localPosition = localPosition2;
-			localScale2.y = normalData.BoxHeight;
-			this.sprite_Tips.transform.localScale = localScale2;
+			Vector3 descPosition = this.lable_FunDesc.transform.localPosition;
+			Vector3 tipsScale = this.sprite_Tips.transform.localScale;
+			descPosition.y += (normalData.BoxHeight - tipsScale.y) * 0.5f;
+			this.lable_FunDesc.transform.localPosition = descPosition;
+			tipsScale.y = normalData.BoxHeight;
+			this.sprite_Tips.transform.localScale = tipsScale;
 			this.obj_BoxParent.transform.localPosition = normalData.BoxPos;
 			this.sprite_Guide.transform.localPosition = normalData.EnvoyPos;
 			this.lable_FunDesc.text = normalData.DialogueContent;
