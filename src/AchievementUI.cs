@@ -26,7 +26,7 @@ public class AchievementUI : BaseUI {
 	protected override void OnLoad ()
 	{
 		curCard = 1;
-		achievementModule = ModuleManager.Instance.GetModule<AchievementModule>() as AchievementModule;
+		achievementModule = ModuleManager.Instance.GetModule<AchievementModule>();
 		UIManager.SetButtonEventHandler(Button_Close.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Close, null);
 		for(int i = 1; i <= checkbox_Card.Length; i++)
 		{

@@ -18,7 +18,7 @@ public class AchievementUICell : MonoBehaviour {
 	// Use this for initialization
 	void Awake ()
 	{
-		achievementModule = ModuleManager.Instance.GetModule<AchievementModule>() as AchievementModule;
+		achievementModule = ModuleManager.Instance.GetModule<AchievementModule>();
 		UIManager.SetButtonEventHandler(button_LingQu.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_LingQu, null);
 	}	
 	

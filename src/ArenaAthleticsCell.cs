@@ -30,7 +30,7 @@ public class ArenaAthleticsCell : MonoBehaviour
 
 	void Awake()
 	{
-		arenaModule = ModuleManager.Instance.GetModule<ArenaModule>() as ArenaModule;
+		arenaModule = ModuleManager.Instance.GetModule<ArenaModule>();
 	}
 	
 	void StartCountdown()

@@ -167,7 +167,7 @@ public class BattleOtherTeamUIControl : MonoBehaviour
 		// label_FriendShip must have at least as many entries as the hero has friendship flags.
 		for (int i = 0 ;i < sourceData.friendshipFlags.Count ;i++)
 		{
-			FriendshipFlag friendshipFlag = sourceData.friendshipFlags[i] as FriendshipFlag;
+			FriendshipFlag friendshipFlag = sourceData.friendshipFlags[i];
 			if(friendshipFlag.isActivate)
 			{
 				label_FriendShip[i].text = "[630000]" + friendshipFlag.friendShipPrototype.Name + "[-]";

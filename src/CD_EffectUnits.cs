@@ -984,7 +984,7 @@ public class UIConditionEffectUnit : EffectUnit
 
     public UIConditionEffectUnit()
     {
-        guideModule = ModuleManager.Instance.GetModule<NewbieGuideModule>() as NewbieGuideModule;
+        guideModule = ModuleManager.Instance.GetModule<NewbieGuideModule>();
         // This subscription is never removed in Destroy, so it outlives the unit.
         MessageController.Instance.AddNotification("gamescene_changecomplete", new ControllerHandler(ChangeSceneComplate));
     }

@@ -224,7 +224,7 @@ public class CameraUnit : MethodUnit
             // The sprite is looked up once here; if it is missing, OnUpdate retries. The anchor below copies the
             // sprite's position at Init time plus the offset, so it does not follow the sprite if
             // the sprite moves afterwards.
-            BaseSprite sp = scene.GetSpriteByID(spriteID) as BaseSprite;
+            BaseSprite sp = scene.GetSpriteByID(spriteID);
             if(sp != null)
             {
                 // This new GameObject is the move destination. It is owned by this step and destroyed

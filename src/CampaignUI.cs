@@ -141,7 +141,7 @@ public class CampaignUI : BaseUI
         float y = 150;
         for (var i=0; i<this.huodongName.Length; i++)
         {
-            var go = NGUITools.AddChild(this.panel_List.gameObject, this.objCell) as UnityEngine.GameObject;
+            var go = NGUITools.AddChild(this.panel_List.gameObject, this.objCell);
             var campaignUICell = go.GetComponent<CampaignUICell>();
             // The loop index doubles as the CampaignType value and as the click parameter that
             // selects the case in ButtonOnClick_Campaign.

@@ -70,13 +70,13 @@ public class ChatInfoUI : BaseUI
             // and the other.
             if(this.chatMessageData.senderSex == 0)
             {
-                var proto = PrototypeManager.Instance.GetPrototype<BasePrototype>(1042101) as BasePrototype;
+                var proto = PrototypeManager.Instance.GetPrototype<BasePrototype>(1042101);
                 AtlasManager.SetSpriteName(this.Sprite_Head, proto.Icon);
                 AtlasManager.SetSpriteName(this.Sprite_BackIcon, "blue");
             }    
             else
             {
-                var proto = PrototypeManager.Instance.GetPrototype<BasePrototype>(1042201) as BasePrototype;
+                var proto = PrototypeManager.Instance.GetPrototype<BasePrototype>(1042201);
                 AtlasManager.SetSpriteName(this.Sprite_Head, proto.Icon);
                 AtlasManager.SetSpriteName(this.Sprite_BackIcon, "purple");
             }

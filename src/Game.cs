@@ -116,7 +116,7 @@ public class Game : MonoBehaviour, IGame {
 		// Walks the list in Order sequence; changing the list from inside an OnUpdate shifts
 		// indices during this loop.
 		for (int i = 0; i < lstUpdateObjects.Count; i++) {
-			element = lstUpdateObjects[i] as IUpdate;
+			element = lstUpdateObjects[i];
 			element.OnUpdate(Time.deltaTime);
 		}
 

@@ -51,7 +51,7 @@ public class GreatSoldierCataloguedUI : BaseUI
         dragPanel = panel_greatSoldier.GetComponent<UIDraggablePanel>();
         // Remembered so each race switch can scroll the panel back to where it started.
         srcPos = dragPanel.transform.localPosition;
-        soldiermodule = ModuleManager.Instance.GetModule<GreatSoldierModule>() as GreatSoldierModule;
+        soldiermodule = ModuleManager.Instance.GetModule<GreatSoldierModule>();
         objGreatSoldierCatalogueCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingJianLuCell") as GameObject;
         objGreatSoldierCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingJianCell") as GameObject;
 
@@ -190,7 +190,7 @@ public class GreatSoldierCataloguedUI : BaseUI
             int totalnumber = 0;
             List<GreatSoldierItemData> tempsoldierlist = null;
             GreatSoldierItemData tempsoldier = (GreatSoldierItemData)param1;
-            GreatSoldierModule soldiremodule = ModuleManager.Instance.GetModule<GreatSoldierModule>() as GreatSoldierModule;
+            GreatSoldierModule soldiremodule = ModuleManager.Instance.GetModule<GreatSoldierModule>();
             // totalnumber is filled by the module and goes along with the list to the general
             // screen.
             tempsoldierlist = soldiremodule.GetSoliderList(tempsoldier, out totalnumber);

@@ -25,7 +25,7 @@ public class GreatSoldierSuccessUI : BaseUI
     protected override void OnLoad()
     {
         curSuccessList = new List<GameObject>();
-        soldiermodule = ModuleManager.Instance.GetModule<GreatSoldierModule>() as GreatSoldierModule;
+        soldiermodule = ModuleManager.Instance.GetModule<GreatSoldierModule>();
         objReachCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingJiangChengJiuCell_01") as GameObject;
         objNotReachCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/MingJiangChengJiuCell_02") as GameObject;
         UIManager.SetButtonEventHandler(button_Back.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Back);
@@ -79,7 +79,7 @@ public class GreatSoldierSuccessUI : BaseUI
         int soldierlevel = soldiermodule.GetAllGreatSoldierLevel(); 
         // Table 1034 is read as the achievement table; if the cast fails the result is null and
         // reading Keys fails.
-        Dictionary<int, LikeabilitySuccessPrototype> successPrototype = PrototypeManager.Instance.GetPrototypeTable<LikeabilitySuccessPrototype>(1034) as Dictionary<int, LikeabilitySuccessPrototype>;
+        Dictionary<int, LikeabilitySuccessPrototype> successPrototype = PrototypeManager.Instance.GetPrototypeTable<LikeabilitySuccessPrototype>(1034);
         // Rows follow the dictionary's key enumeration order, which Dictionary does not promise to
         // be sorted.
         List<int> successLevelList = new List<int>(successPrototype.Keys);

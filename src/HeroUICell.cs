@@ -34,8 +34,8 @@ public class HeroUICell : ListItemBase
     {
         // Modules are fetched once here; SetItemCellData relies on battleTeamModule and heroModule
         // being set before the first bind.
-        heroModule = ModuleManager.Instance.GetModule<HeroModule>() as HeroModule;
-        battleTeamModule = ModuleManager.Instance.GetModule<BattleTeamModule>() as BattleTeamModule;
+        heroModule = ModuleManager.Instance.GetModule<HeroModule>();
+        battleTeamModule = ModuleManager.Instance.GetModule<BattleTeamModule>();
 
         UIManager.SetButtonEventHandler(this.button_Head.gameObject,
                                                    EnumButtonEvent.OnClick,
@@ -193,7 +193,7 @@ public class HeroUICell : ListItemBase
             this.sprite_Battle.gameObject.SetActive(true);
         }
 
-        VipModule vipModule = ModuleManager.Instance.GetModule<VipModule>() as VipModule;
+        VipModule vipModule = ModuleManager.Instance.GetModule<VipModule>();
         // The VIP effect shows only on the major hero, and only from VIP level 5 upward.
         if (vipModule.GetVipLevel() >= 5 && heroModule.majorHeroId == source.HeroId)
         {

@@ -60,8 +60,8 @@ public class HeroUIManager : BaseUI
         this.herosoultableView.itemForRowAtIndexPath = this.GetHeroSoulItem;
         this.herosoultableView.numOfRows = this.HeroSoulNumOfRows;
 
-        heroModule = ModuleManager.Instance.GetModule<HeroModule>() as HeroModule;
-        battleTeamModule = ModuleManager.Instance.GetModule<BattleTeamModule>() as BattleTeamModule;
+        heroModule = ModuleManager.Instance.GetModule<HeroModule>();
+        battleTeamModule = ModuleManager.Instance.GetModule<BattleTeamModule>();
 
         UIManager.SetButtonEventHandler(this.button_Expand.gameObject,
                                                    EnumButtonEvent.OnClick,

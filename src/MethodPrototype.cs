@@ -52,7 +52,7 @@ public class MethodUnitPrototype
     /// </summary>
     public BMDMethodUnit CreateBMDMethodUnit()
     {
-        SkillModule skillModule = ModuleManager.Instance.GetModule<SkillModule>() as SkillModule;
+        SkillModule skillModule = ModuleManager.Instance.GetModule<SkillModule>();
         if (skillModule.BMDMethodUnitTypeList.ContainsKey(m_DataClsName))
         {
             Type type = skillModule.BMDMethodUnitTypeList[m_DataClsName];

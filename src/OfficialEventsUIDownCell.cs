@@ -120,7 +120,7 @@ public class OfficialEventsUIDownCell : MonoBehaviour {
     /// <param name="param1"></param>
     /// <param name="param2"></param>
     private void ButtonOnClick_Shop(ButtonScript obj, object args, object param1, object param2) {
-        ShopModule module = ModuleManager.Instance.GetModule<ShopModule>() as ShopModule;
+        ShopModule module = ModuleManager.Instance.GetModule<ShopModule>();
         // The shop is not opened directly; the hero-list shop data is requested first through the
         // shop module.
         module.SendShopInfoDataMessage(EnumShopUIListType.buyHeroList);

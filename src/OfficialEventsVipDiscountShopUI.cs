@@ -57,7 +57,7 @@ public class OfficialEventsVipDiscountShopUI : BaseUI {
 
     // 跳转充值UI
     private void BtnRecharge_Click(ButtonScript obj, object args, object param1, object param2) {
-        RechargeModule rechargeModule = ModuleManager.Instance.GetModule<RechargeModule>() as RechargeModule;
+        RechargeModule rechargeModule = ModuleManager.Instance.GetModule<RechargeModule>();
         rechargeModule.SendRechargeInfoDataMessage(true, false);
     }
 

@@ -93,7 +93,7 @@ public class OfficialEventsVipGrowUpUI : BaseUI
     #region 按钮事件
     private void ButtonOnClick_Recharge(ButtonScript obj, object args, object param1, object param2)
     {
-        RechargeModule rechargeModule = ModuleManager.Instance.GetModule<RechargeModule>() as RechargeModule;
+        RechargeModule rechargeModule = ModuleManager.Instance.GetModule<RechargeModule>();
         rechargeModule.SendRechargeInfoDataMessage(true, false);
     }
 

@@ -41,9 +41,9 @@ public class OfficialFestivalErTongJieUI : BaseUI
 
     protected override void OnLoad()
     {
-        shopModule = ModuleManager.Instance.GetModule<ShopModule>() as ShopModule;
-        festivalModule = ModuleManager.Instance.GetModule<OfficialFestivalModule>() as OfficialFestivalModule;
-        bagModule = ModuleManager.Instance.GetModule<BagModule>() as BagModule;
+        shopModule = ModuleManager.Instance.GetModule<ShopModule>();
+        festivalModule = ModuleManager.Instance.GetModule<OfficialFestivalModule>();
+        bagModule = ModuleManager.Instance.GetModule<BagModule>();
         //活动时间 
         festivalActivePrototype = PrototypeManager.Instance.GetPrototype<FestivalActivePrototype>(1105006);
         //活动详情

@@ -24,8 +24,8 @@ public class OfficialFestivalEventsNianShouUI : BaseUI
         //挑战按钮
         UIManager.SetButtonEventHandler(button_Begin.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Begin);
         //boss模块
-        bossModule = ModuleManager.Instance.GetModule<BossModule>() as BossModule;
-        festivalModule = ModuleManager.Instance.GetModule<OfficialFestivalModule>() as OfficialFestivalModule;
+        bossModule = ModuleManager.Instance.GetModule<BossModule>();
+        festivalModule = ModuleManager.Instance.GetModule<OfficialFestivalModule>();
 
         FestivalActiveDetailPrototype activePrototype = PrototypeManager.Instance.GetPrototype<FestivalActiveDetailPrototype>(1106001);
         if (activePrototype != null)

@@ -16,7 +16,7 @@ public class OfficialFestivalEventsUI : BaseUI
     }
     protected override void OnLoad()
     {
-        festivalModule = ModuleManager.Instance.GetModule<OfficialFestivalModule>() as OfficialFestivalModule;
+        festivalModule = ModuleManager.Instance.GetModule<OfficialFestivalModule>();
         festivalCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheJieRiHuoDongUI_BTCell") as GameObject;
         MessageController.Instance.AddNotification("OfficialFestivalOnClick", OpenFestivalUI);
         base.OnLoad();

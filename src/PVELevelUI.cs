@@ -46,15 +46,15 @@ public class PVELevelUI : BaseUI
 
     protected override void OnLoad()
     {
-        pveModule = ModuleManager.Instance.GetModule<PVEModule>() as PVEModule;
+        pveModule = ModuleManager.Instance.GetModule<PVEModule>();
 
-        heroModule = ModuleManager.Instance.GetModule<HeroModule>() as HeroModule;
+        heroModule = ModuleManager.Instance.GetModule<HeroModule>();
 
-        rankingModule = ModuleManager.Instance.GetModule<RankingListModule>() as RankingListModule;
+        rankingModule = ModuleManager.Instance.GetModule<RankingListModule>();
 
-        limitLevelsToBuyModule = ModuleManager.Instance.GetModule<LimitLevelsToBuyModule>() as LimitLevelsToBuyModule;
+        limitLevelsToBuyModule = ModuleManager.Instance.GetModule<LimitLevelsToBuyModule>();
 
-        limitLevelsToBuyVipModule = ModuleManager.Instance.GetModule<LimitLevelsToBuyVipModule>() as LimitLevelsToBuyVipModule;
+        limitLevelsToBuyVipModule = ModuleManager.Instance.GetModule<LimitLevelsToBuyVipModule>();
          
         Source = pveModule.GetPVEBigItemData(pveModule.currBattleBigLevel);
 
@@ -172,7 +172,7 @@ public class PVELevelUI : BaseUI
     {
         if (Source.dungeonActPrototype.NextID != 0)
         {
-            DungeonActPrototype dap = PrototypeManager.Instance.GetPrototype<DungeonActPrototype>(Source.dungeonActPrototype.NextID) as DungeonActPrototype;
+            DungeonActPrototype dap = PrototypeManager.Instance.GetPrototype<DungeonActPrototype>(Source.dungeonActPrototype.NextID);
              
             if (dap.OpenLevel > int.Parse(PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.MajorLevel)))
             {

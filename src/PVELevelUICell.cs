@@ -103,7 +103,7 @@ public class PVELevelUICell : MonoBehaviour
 
     private void Awake()
     {
-        pveModule = ModuleManager.Instance.GetModule<PVEModule>() as PVEModule;
+        pveModule = ModuleManager.Instance.GetModule<PVEModule>();
 
         UIManager.SetButtonEventHandler(button_Self.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Self);
 

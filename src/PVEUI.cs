@@ -384,7 +384,7 @@ public class PVEUI : BaseUI
 
     void ShowHangRewardListBack(Notification notify)
     {
-        HangModule hangModule = ModuleManager.Instance.GetModule<HangModule>() as HangModule;
+        HangModule hangModule = ModuleManager.Instance.GetModule<HangModule>();
        
         // The list is cleared after it is shown so that a repeat notification does not open it a
         // second time.
@@ -397,7 +397,7 @@ public class PVEUI : BaseUI
 
     void ShowReceiveHangReward(Notification notify)
     {
-        HangModule hangModule = ModuleManager.Instance.GetModule<HangModule>() as HangModule;
+        HangModule hangModule = ModuleManager.Instance.GetModule<HangModule>();
 
         // Needs a goods list and a positive hang dungeon id before the item popup is opened.
         if (hangModule.goodsList != null && hangModule.HangDungeonPid > 0)

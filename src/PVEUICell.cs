@@ -141,10 +141,10 @@ public class PVEUICell : BagCheckFull
         srcScal = sprite_State.transform.localScale;
         Utilities.SetObjIsActive(lable_Mammon.gameObject, false);
         Utilities.SetObjIsActive(lable_MammonDesc.gameObject, false);
-        bagModule = ModuleManager.Instance.GetModule<BagModule>() as BagModule;
-        limitLevelsToBuyModule = ModuleManager.Instance.GetModule<LimitLevelsToBuyModule>() as LimitLevelsToBuyModule;
-        limitLevelsToBuyVipModule = ModuleManager.Instance.GetModule<LimitLevelsToBuyVipModule>() as LimitLevelsToBuyVipModule;
-        pveModule = ModuleManager.Instance.GetModule<PVEModule>() as PVEModule;
+        bagModule = ModuleManager.Instance.GetModule<BagModule>();
+        limitLevelsToBuyModule = ModuleManager.Instance.GetModule<LimitLevelsToBuyModule>();
+        limitLevelsToBuyVipModule = ModuleManager.Instance.GetModule<LimitLevelsToBuyVipModule>();
+        pveModule = ModuleManager.Instance.GetModule<PVEModule>();
         pveUI = UIManager.Instance.GetUI<PVEUI>(EnumUIType.thePVEUI);
 
         UIManager.SetButtonEventHandler(button_Self.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Self);
@@ -169,7 +169,7 @@ public class PVEUICell : BagCheckFull
             MessageController.Instance.AddNotification("GameTimerCount_OneSecond", ResponseOneSecondData);
             MessageController.Instance.AddNotification("showHangRewardButton", ShowHangReward);
             MessageController.Instance.AddNotification("showHangRewardList", ShowHangRewardList);
-            hangModule = ModuleManager.Instance.GetModule<HangModule>() as HangModule;
+            hangModule = ModuleManager.Instance.GetModule<HangModule>();
         }
     }
 

@@ -67,7 +67,7 @@ public class ShopUI : BaseUI
         // A single bag-full checker is shared by every item cell and by the purchase handler.
         checkFull = gameObject.AddComponent<BagCheckFull>();
 
-        shopModule = ModuleManager.Instance.GetModule<ShopModule>() as ShopModule;
+        shopModule = ModuleManager.Instance.GetModule<ShopModule>();
 
         objBuyCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/ChouWuJiangUICell") as GameObject;
         objBuyViewCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/ChouWuJiangUICell_View") as GameObject;

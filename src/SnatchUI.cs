@@ -83,8 +83,8 @@ public class SnatchUI : BaseUI
         treasureList = new List<GameObject>();
         dictTreasure = new Dictionary<int, int>();
         dictIndexTreasure = new Dictionary<int, int>();
-        snatchModule = ModuleManager.Instance.GetModule<SnatchModule>() as SnatchModule;
-        playerEffectModule = ModuleManager.Instance.GetModule<PlayerEffectModule>() as PlayerEffectModule;
+        snatchModule = ModuleManager.Instance.GetModule<SnatchModule>();
+        playerEffectModule = ModuleManager.Instance.GetModule<PlayerEffectModule>();
         talismandragPanel = panle_TalismanCellList.GetComponent<UIDraggablePanel>();
         dragSrcPos = talismandragPanel.transform.localPosition;
 
@@ -266,7 +266,7 @@ public class SnatchUI : BaseUI
                 debrisList.Add(itemObj);
             }
         }
-        BagModule bagModule = ModuleManager.Instance.GetModule<BagModule>() as BagModule;
+        BagModule bagModule = ModuleManager.Instance.GetModule<BagModule>();
         lable_AvoidwarNum.text = "" + bagModule.GetPropsDataItemNum(itemAvoidwarId);
         this.StartCoroutine(AddTreasureDebris(tempTalismanList));        
     }
@@ -575,7 +575,7 @@ public class SnatchUI : BaseUI
 
     private void ResponseAvoidWarData(Notification notify)
     {
-        BagModule bagModule = ModuleManager.Instance.GetModule<BagModule>() as BagModule;
+        BagModule bagModule = ModuleManager.Instance.GetModule<BagModule>();
         lable_AvoidwarNum.text = "" + bagModule.GetPropsDataItemNum(itemAvoidwarId);
         label_Gold.text = PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold);
     }

@@ -68,8 +68,8 @@ public class SpriteBattleData : IDynamicProperty, IBattleTalentExecutor
 
         // Both modules are fetched here, so UseSkill and the talent methods fail on a fighter that
         // was never loaded.
-        skillModule = ModuleManager.Instance.GetModule<SkillModule>() as SkillModule;
-        battleDataManager = ModuleManager.Instance.GetModule<BattleDataManager>() as BattleDataManager;
+        skillModule = ModuleManager.Instance.GetModule<SkillModule>();
+        battleDataManager = ModuleManager.Instance.GetModule<BattleDataManager>();
 
         spriteID = selfData.spriteID;
         positionIndex = selfData.positionIndex;

@@ -164,7 +164,7 @@ public class TaskUI : BaseUI {
 		float pos = 80f;
 		for (int i = 0; i < list.Count; i++)
 		{
-			GameObject obj = (GameObject)NGUITools.AddChild(draggablePanel_TaskCell.gameObject,taskCellUIPrefab);
+			GameObject obj = NGUITools.AddChild(draggablePanel_TaskCell.gameObject,taskCellUIPrefab);
 			TaskUICell ce = obj.GetComponent<TaskUICell>();
 			if(ce != null)
 			{

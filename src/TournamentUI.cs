@@ -97,8 +97,8 @@ public class TournamentUI : BaseUI
         label_Silver.text = PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver);
         label_Gold.text = PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold);
 
-        tournamentModule = ModuleManager.Instance.GetModule<TournamentModule>() as TournamentModule;
-        heroModule = ModuleManager.Instance.GetModule<HeroModule>() as HeroModule;
+        tournamentModule = ModuleManager.Instance.GetModule<TournamentModule>();
+        heroModule = ModuleManager.Instance.GetModule<HeroModule>();
 
         // These four subscriptions must stay paired with the removals in OnRelease, or a released
         // screen would still receive refresh and fight messages.
@@ -467,7 +467,7 @@ public class TournamentUI : BaseUI
         // The fight details go to the arena module, the battle type is set to tournament PVP, and
         // only then does the scene change, so the fight scene reads them in that order.
         Dictionary<string, object> dic = notify.Content as Dictionary<string, object>;
-        ArenaModule arenaModule = ModuleManager.Instance.GetModule<ArenaModule>() as ArenaModule;
+        ArenaModule arenaModule = ModuleManager.Instance.GetModule<ArenaModule>();
         arenaModule.ResponseChallengerInfo(dic);
 
         heroModule.currentBattleType = EnumBattleType.PVP_Tournament;

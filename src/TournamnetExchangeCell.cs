@@ -29,8 +29,8 @@ public class TournamnetExchangeCell : MonoBehaviour
     void Start()
     {
         UIManager.SetButtonEventHandler(Btn_Exchange.gameObject, EnumButtonEvent.OnClick, Btn_Exchange_Click, null, null);
-        bagCheckFull = gameObject.GetComponent<BagCheckFull>() as BagCheckFull;
-        tournamentModule = ModuleManager.Instance.GetModule<TournamentModule>() as TournamentModule;
+        bagCheckFull = gameObject.GetComponent<BagCheckFull>();
+        tournamentModule = ModuleManager.Instance.GetModule<TournamentModule>();
     }
 
     private void Btn_Exchange_Click(ButtonScript obj, object args, object param1, object param2)

@@ -26,7 +26,7 @@ public class TowerBattleOverLoseUI : BaseUI
 
     protected override void OnLoad()
     {
-        towerModule = ModuleManager.Instance.GetModule<TowerModule>() as TowerModule;
+        towerModule = ModuleManager.Instance.GetModule<TowerModule>();
 
         UIManager.SetButtonEventHandler(button_Confire.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Confire, null, null);
         UIManager.SetButtonEventHandler(button_HeroUp.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_HeroUp, null, null);

@@ -31,8 +31,8 @@ public class TowerBattleOverWinUI : BaseUI
 
     protected override void OnLoad()
     {
-        heroModule = ModuleManager.Instance.GetModule<HeroModule>() as HeroModule;
-        towerModule = ModuleManager.Instance.GetModule<TowerModule>() as TowerModule;
+        heroModule = ModuleManager.Instance.GetModule<HeroModule>();
+        towerModule = ModuleManager.Instance.GetModule<TowerModule>();
 
         objGoodsCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/GoodsCell") as GameObject;
 

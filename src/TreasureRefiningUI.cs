@@ -239,7 +239,7 @@ public class TreasureRefiningUI : BaseUI
                 //以自己本书为道具
                 if (pair.Key == selfPropsId)
                 {
-                    sortItemObj = NGUITools.AddChild(panel_NeedCostPanel.gameObject, objgoodsCell) as GameObject;
+                    sortItemObj = NGUITools.AddChild(panel_NeedCostPanel.gameObject, objgoodsCell);
                     itemPosition = sortItemObj.transform.localPosition;
                     itemPosition.x = posStart.x + i * itemSpacing;
                     sortItemObj.transform.localPosition = itemPosition;
@@ -257,7 +257,7 @@ public class TreasureRefiningUI : BaseUI
                     proto = PrototypeManager.Instance.GetPrototype<BasePrototype>(pair.Key);
                     if (proto != null)
                     {
-                        sortItemObj = NGUITools.AddChild(panel_NeedCostPanel.gameObject, objgoodsCell) as GameObject;
+                        sortItemObj = NGUITools.AddChild(panel_NeedCostPanel.gameObject, objgoodsCell);
                         itemPosition = sortItemObj.transform.localPosition;
                         itemPosition.x = posStart.x + i * itemSpacing;
                         sortItemObj.transform.localPosition = itemPosition;

@@ -95,7 +95,7 @@ public class TreasureStrengthenChoseUI : BaseUI
             {
                 continue;
             }
-            GameObject objCell = NGUITools.AddChild(panle_ListCell.gameObject, objTreasureCell) as GameObject;
+            GameObject objCell = NGUITools.AddChild(panle_ListCell.gameObject, objTreasureCell);
             BagTreasureSellCellUI cell = objCell.GetComponent<BagTreasureSellCellUI>();
             cell.IsCheck = true;
             cell.SetTreasureSellData(TreasureSellEnum.TreasureSell_Exp, treasureData);
@@ -112,7 +112,7 @@ public class TreasureStrengthenChoseUI : BaseUI
             // Candidates already listed as selected are skipped, so every treasure appears once.
             if (!selectTreasureDict.ContainsKey(canAddTreasureList[i].ItemId))
             {
-                GameObject objCell = NGUITools.AddChild(panle_ListCell.gameObject, objTreasureCell) as GameObject;
+                GameObject objCell = NGUITools.AddChild(panle_ListCell.gameObject, objTreasureCell);
                 BagTreasureSellCellUI cell = objCell.GetComponent<BagTreasureSellCellUI>();
                 cell.SetTreasureSellData(TreasureSellEnum.TreasureSell_Exp, canAddTreasureList[i]);
                 objCell.transform.localPosition = new Vector3(0, posX, 0);
