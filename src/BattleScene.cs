@@ -356,7 +356,7 @@ public class BattleScene : BaseScene
                 {
                     // The recorded attacker position and camp must match a live entry in
                     // showBattleSpriteList. A null slot here would throw.
-                    currentActionSprite = GetSpriteByPositionIndex(actionData.attackerPositionIndex, (EnumCampType)actionData.attackerCamp);
+                    currentActionSprite = GetSpriteByPositionIndex(actionData.attackerPositionIndex, actionData.attackerCamp);
                     currentActionSprite.UseSkill(actionData);
                 }
             }

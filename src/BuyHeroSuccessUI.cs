@@ -282,7 +282,7 @@ public class BuyHeroSuccessUI : BaseUI
             {
                 nameList[index].SetActive(true);
                 BuyHeroSuccessUICell buyHeroSuccessUICell = nameList[index].GetComponent<BuyHeroSuccessUICell>();
-                buyHeroSuccessUICell.Show(buyType, Utilities.GetQualityColorStr((int)(BuyHeroControll.Instance.currHeroPrototype.Quality)) + BuyHeroControll.Instance.currHeroPrototype.Name, BuyHeroControll.Instance.currHeroPrototype.Quality);
+                buyHeroSuccessUICell.Show(buyType, Utilities.GetQualityColorStr(BuyHeroControll.Instance.currHeroPrototype.Quality) + BuyHeroControll.Instance.currHeroPrototype.Name, BuyHeroControll.Instance.currHeroPrototype.Quality);
             }
         }
         else
@@ -291,7 +291,7 @@ public class BuyHeroSuccessUI : BaseUI
             {
                 objSingleName.SetActive(true);
                 BuyHeroSuccessUICell buyHeroSuccessUICell = objSingleName.GetComponent<BuyHeroSuccessUICell>();
-                buyHeroSuccessUICell.Show(buyType, Utilities.GetQualityColorStr((int)(BuyHeroControll.Instance.currHeroPrototype.Quality)) + BuyHeroControll.Instance.currHeroPrototype.Name, BuyHeroControll.Instance.currHeroPrototype.Quality);
+                buyHeroSuccessUICell.Show(buyType, Utilities.GetQualityColorStr(BuyHeroControll.Instance.currHeroPrototype.Quality) + BuyHeroControll.Instance.currHeroPrototype.Name, BuyHeroControll.Instance.currHeroPrototype.Quality);
             }
         }
     }

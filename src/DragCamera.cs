@@ -169,7 +169,7 @@ public class DragCamera : IgnoreTimeScale
 		}
 		else
 		{
-			mMomentum += (Vector2)scale * (mScroll * 20f);
+			mMomentum += scale * (mScroll * 20f);
 			mScroll = NGUIMath.SpringLerp(mScroll, 0f, 20f, delta);
 
 			// Below 0.01 the glide counts as stopped.

@@ -259,14 +259,14 @@ public class EmailModule : BaseObject, IUpdate
 							// Each map id opens its own war scene. Unknown ids fall back to
 							// FABAO_WAR.
 							switch (sceneId) {
-							case (int)EnumMap.FABAO:
+							case EnumMap.FABAO:
 								Game.Instance.ChangeScene (EnumMap.FABAO_WAR);
 
 								break;
-							case (int)EnumMap.BINGQI:
+							case EnumMap.BINGQI:
 								Game.Instance.ChangeScene (EnumMap.BINGQI_WAR);
 								break;
-							case (int)EnumMap.DAODIAN:
+							case EnumMap.DAODIAN:
 								Game.Instance.ChangeScene (EnumMap.DEIDAO_WAR);
 								break;
 							default:

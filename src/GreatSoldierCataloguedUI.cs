@@ -134,7 +134,7 @@ public class GreatSoldierCataloguedUI : BaseUI
                 catalogGo.transform.localPosition = new Vector3(0f, rowy + (i / collumi) * (collumw), 0f);
                 curGreatSoldierCataloguedCellList.Add(catalogGo);
             }
-            row = (int)(i / collumi);
+            row = i / collumi;
             // Indexing the row list works only because row i/4 was created on the step where i % 4
             // was 0.
             GameObject goCell = NGUITools.AddChild(curGreatSoldierCataloguedCellList[row].gameObject, objGreatSoldierCell);

@@ -45,8 +45,8 @@ public class MessageBox : UIScalEffect
     /// </summary>
     public void SetOKButtonFun(OnTouchButtonHandler handler, object param)
     {
-        UIManager.SetButtonEventHandler(button_Confire.gameObject, EnumButtonEvent.OnClick, handler, param, (int)0);
-        UIManager.SetButtonEventHandler(button_ConfireCenter.gameObject, EnumButtonEvent.OnClick, handler, param, (int)0);
+        UIManager.SetButtonEventHandler(button_Confire.gameObject, EnumButtonEvent.OnClick, handler, param, 0);
+        UIManager.SetButtonEventHandler(button_ConfireCenter.gameObject, EnumButtonEvent.OnClick, handler, param, 0);
     }
 
     /// <summary>
@@ -54,7 +54,7 @@ public class MessageBox : UIScalEffect
     /// </summary>
     public void SetCancelButtonFun(OnTouchButtonHandler handler, object param)
     {
-        UIManager.SetButtonEventHandler(button_Cancle.gameObject, EnumButtonEvent.OnClick, handler, param, (int)0);
-        UIManager.SetButtonEventHandler(button_Back.gameObject, EnumButtonEvent.OnClick, handler, param, (int)0);
+        UIManager.SetButtonEventHandler(button_Cancle.gameObject, EnumButtonEvent.OnClick, handler, param, 0);
+        UIManager.SetButtonEventHandler(button_Back.gameObject, EnumButtonEvent.OnClick, handler, param, 0);
     }
 }

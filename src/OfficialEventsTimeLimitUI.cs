@@ -129,7 +129,7 @@ public class OfficialEventsTimeLimitUI : BaseUI
     {
         // Content is a 1-based hero index, so 1 selects Contects[0].
         int index = (int)notify.Content;
-        int id = (int)officialEventsTimeLimitData.GetLimitHeroPrototype().Contects[index-1];        
+        int id = officialEventsTimeLimitData.GetLimitHeroPrototype().Contects[index-1];        
         HeroPrototype CurrentHeroPrototype = PrototypeManager.Instance.GetPrototype<HeroPrototype>(id);
         if (CurrentHeroPrototype != null)
         {
@@ -267,7 +267,7 @@ public class OfficialEventsTimeLimitUI : BaseUI
         ClearUIeEffect();
         for (int i = 0; i < officialEventsTimeLimitData.GetLimitHeroPrototype().Contects.Count; i++)
         {
-            int id = (int)officialEventsTimeLimitData.GetLimitHeroPrototype().Contects[i];
+            int id = officialEventsTimeLimitData.GetLimitHeroPrototype().Contects[i];
             HeroPrototype CurrentHeroPrototype = PrototypeManager.Instance.GetPrototype<HeroPrototype>(id);
 
             if (i == 0)

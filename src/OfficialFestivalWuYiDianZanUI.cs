@@ -77,7 +77,7 @@ public class OfficialFestivalWuYiDianZanUI : BaseUI
 		// After the deadline the display stays at zero instead of counting a negative time.
 		if(diffValue > 0)
 		{
-			Lbl_RemainTime.text = GameTimeManager.Instance.getTimeClockText((long)(diffValue / 1000));
+			Lbl_RemainTime.text = GameTimeManager.Instance.getTimeClockText(diffValue / 1000);
 		}
 		else 
 		{

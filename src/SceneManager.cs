@@ -84,7 +84,7 @@ public class SceneManager
     public void RegisterAllScene()
     {
         // 普通副本
-        Dictionary<int, DungeonPrototype> dungeonPrototypes = PrototypeManager.Instance.GetPrototypeTable<DungeonPrototype>((int)SceneType.Dungeon);
+        Dictionary<int, DungeonPrototype> dungeonPrototypes = PrototypeManager.Instance.GetPrototypeTable<DungeonPrototype>(SceneType.Dungeon);
         // Ids from the dungeon table are registered directly as scene ids, so they must not clash
         // with SceneID values or with other tables.
         foreach (var dungeon in dungeonPrototypes)
@@ -103,13 +103,13 @@ public class SceneManager
             }
         }
         // 精英副本
-        Dictionary<int, DungeonElitePrototype> dungeonElitePrototypes = PrototypeManager.Instance.GetPrototypeTable<DungeonElitePrototype>((int)SceneType.Elite);
+        Dictionary<int, DungeonElitePrototype> dungeonElitePrototypes = PrototypeManager.Instance.GetPrototypeTable<DungeonElitePrototype>(SceneType.Elite);
         foreach (var dungeon in dungeonElitePrototypes)
         {
             RegisterScene(dungeon.Key, "" + dungeon.Value.Prefab, typeof(PVEEliteScene), null);
         }
         // 活动副本
-        Dictionary<int, ActiveDungeonPrototype> activeDungeonPrototypes = PrototypeManager.Instance.GetPrototypeTable<ActiveDungeonPrototype>((int)SceneType.Acivity);
+        Dictionary<int, ActiveDungeonPrototype> activeDungeonPrototypes = PrototypeManager.Instance.GetPrototypeTable<ActiveDungeonPrototype>(SceneType.Acivity);
         foreach (var dungeon in activeDungeonPrototypes)
         {
             // Only the boss and night activities use PVEActivityScene; every other activity
@@ -124,14 +124,14 @@ public class SceneManager
             }
         }
         // 通天塔
-        Dictionary<int, TowerPrototype> towerPrototypes = PrototypeManager.Instance.GetPrototypeTable<TowerPrototype>((int)SceneType.Tower);
+        Dictionary<int, TowerPrototype> towerPrototypes = PrototypeManager.Instance.GetPrototypeTable<TowerPrototype>(SceneType.Tower);
         foreach (var dungeon in towerPrototypes)
         {
             RegisterScene(dungeon.Key, dungeon.Value.ScenePrefab, typeof(TowerScene), null);
         }
 
         // 隐藏塔
-        Dictionary<int, HideTowerPrototype> hideTowerPrototypes = PrototypeManager.Instance.GetPrototypeTable<HideTowerPrototype>((int)SceneType.HideTowerLevel);
+        Dictionary<int, HideTowerPrototype> hideTowerPrototypes = PrototypeManager.Instance.GetPrototypeTable<HideTowerPrototype>(SceneType.HideTowerLevel);
         foreach (var dungeon in hideTowerPrototypes)
         {
             RegisterScene(dungeon.Key, dungeon.Value.ScenePrefab, typeof(HideTowerScene), null);

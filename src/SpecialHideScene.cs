@@ -46,7 +46,7 @@ public class SpecialHideScene : FastEndBattleScene
         DungeonPrototype dungeonProto = PrototypeManager.Instance.GetPrototype<DungeonPrototype>(pveModule.currBattleSmallLevel);
         if (dungeonProto == null)
         {
-            Game.Instance.ChangeScene((int)EnumSceneType.MainCity);
+            Game.Instance.ChangeScene(EnumSceneType.MainCity);
             base.battleEnd(isSuccess);
             return;
         }
@@ -77,7 +77,7 @@ public class SpecialHideScene : FastEndBattleScene
         // With no skin granted it returns to the main city at once.
         if (!isGetSkin)
         {
-            Game.Instance.ChangeScene((int)EnumSceneType.MainCity);
+            Game.Instance.ChangeScene(EnumSceneType.MainCity);
         }
        
 

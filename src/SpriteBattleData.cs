@@ -108,7 +108,7 @@ public class SpriteBattleData : IDynamicProperty, IBattleTalentExecutor
         // 受反伤加成
         AddProperty((int)EnumSpriteProperties.BeReplyBonus, selfData.GetProperties(EnumSpriteProperties.BeReplyBonus));
         //怒气值初始值加成
-        float angerValue = (float)selfData.GetProperties(EnumSpriteProperties.BaseAngerValue);
+        float angerValue = selfData.GetProperties(EnumSpriteProperties.BaseAngerValue);
         // Starting anger never goes below 2. A base of 1.5 starts at 2; a base of 3.7 is floored
         // to 3.
         if (angerValue < 2f)
@@ -122,12 +122,12 @@ public class SpriteBattleData : IDynamicProperty, IBattleTalentExecutor
         }
         // These zero and one seeds exist because GetProperty throws on a missing key, and later
         // code reads them unconditionally.
-        AddProperty((int)EnumSpriteProperties.TalentInMineValueIncrease, (int)0);
-        AddProperty((int)EnumSpriteProperties.TalentInMineAddBuff, (int)0);
-        AddProperty((int)EnumSpriteProperties.NumOfAttackersIncrease, (int)0);
-        AddProperty((int)EnumSpriteProperties.ReceiveDamageIncrease, (int)0);
+        AddProperty((int)EnumSpriteProperties.TalentInMineValueIncrease, 0);
+        AddProperty((int)EnumSpriteProperties.TalentInMineAddBuff, 0);
+        AddProperty((int)EnumSpriteProperties.NumOfAttackersIncrease, 0);
+        AddProperty((int)EnumSpriteProperties.ReceiveDamageIncrease, 0);
         // This raw ID is seeded to 0 like the named entries around it.
-        AddProperty(100076, (int)0);
+        AddProperty(100076, 0);
         // Seeded at 0 as FightSprite.OnLoad seeds them: DamageData reads them (crit bonus by camp, crit damage up and down).
         AddProperty(100071, 0f);
         AddProperty(100072, 0f);
@@ -136,15 +136,15 @@ public class SpriteBattleData : IDynamicProperty, IBattleTalentExecutor
         AddProperty(100094, 0f);
         AddProperty(100095, 0f);
         //最大技能使用次数
-        AddProperty((int)EnumSpriteProperties.UnderAttackTalentSkillUseCount, (int)1);
+        AddProperty((int)EnumSpriteProperties.UnderAttackTalentSkillUseCount, 1);
         // Each talent counter starts at 1, so an on-hit or on-death talent fires once unless
         // something raises the counter. Relive does not reset it.
-        AddProperty((int)EnumSpriteProperties.DeadTalentSkillUseCount, (int)1);
+        AddProperty((int)EnumSpriteProperties.DeadTalentSkillUseCount, 1);
         // 中毒后损失系数
-        AddProperty((int)EnumSpriteProperties.PoisonIncrease, (float)selfData.GetProperties(EnumSpriteProperties.PoisonIncrease));
-        AddProperty((int)EnumSpriteProperties.PoisonReduce, (float)selfData.GetProperties(EnumSpriteProperties.PoisonReduce));
-        AddProperty((int)EnumSpriteProperties.FireIncrease, (float)selfData.GetProperties(EnumSpriteProperties.FireIncrease));
-        AddProperty((int)EnumSpriteProperties.FireReduce, (float)selfData.GetProperties(EnumSpriteProperties.FireReduce));
+        AddProperty((int)EnumSpriteProperties.PoisonIncrease, selfData.GetProperties(EnumSpriteProperties.PoisonIncrease));
+        AddProperty((int)EnumSpriteProperties.PoisonReduce, selfData.GetProperties(EnumSpriteProperties.PoisonReduce));
+        AddProperty((int)EnumSpriteProperties.FireIncrease, selfData.GetProperties(EnumSpriteProperties.FireIncrease));
+        AddProperty((int)EnumSpriteProperties.FireReduce, selfData.GetProperties(EnumSpriteProperties.FireReduce));
 
         // 怒气值
         AddProperty((int)EnumSpriteProperties.BaseAngerValue, selfData.GetProperties(EnumSpriteProperties.BaseAngerValue));
@@ -1693,7 +1693,7 @@ public class SpriteBattleData : IDynamicProperty, IBattleTalentExecutor
         hp.SetValueWithoutEvent((float)hpMax.Content);
 
         //每次复活怒气取值
-        float angerValue = (float)selfData.GetProperties(EnumSpriteProperties.BaseAngerValue);
+        float angerValue = selfData.GetProperties(EnumSpriteProperties.BaseAngerValue);
         // The same rule as Load: anger resets to at least 2, with the base value floored.
         if (angerValue < 2f)
         {

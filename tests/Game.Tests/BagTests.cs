@@ -262,7 +262,7 @@ public class BagTests
 		Assert.Equal("40", melt.label_RebirthMoney.text);
 		Answer("Rebirth", () => Play.Click(melt.button_Rebirth));
 		HeroItemData reborn = heroes.GetHeroItemData(advanced.HeroId);
-		Assert.Equal(new[] { MeltHero, 1, 0, 0 }, new[] { reborn.TemplateId, reborn.Level, reborn.ClassLevel, (int)reborn.Exp });
+		Assert.Equal(new[] { MeltHero, 1, 0, 0 }, new[] { reborn.TemplateId, reborn.Level, reborn.ClassLevel, reborn.Exp });
 		Assert.Equal(1, bag.GetPropsDataItemNum(StaminaPill));
 		Assert.Equal((silver + 2250).ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 
