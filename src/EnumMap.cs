@@ -4,10 +4,10 @@
 /// </summary>
 public static class EnumMap
 {
-    public const int FABAO = 14; // SceneID.SnatchBattle
-    public const int FABAO_WAR = 11; // SceneID.SnatchBattlePlayBack
-    public const int BINGQI = 7; // SceneID.ArenaBattle
-    public const int BINGQI_WAR = 13; // SceneID.ArenaBattlePlayBack
-    public const int DAODIAN = 8; // SceneID.PvpCombat
-    public const int DEIDAO_WAR = 12; // SceneID.PvpCombatPlayBack
+    public const int FABAO = (int)SceneID.SnatchBattle;
+    public const int FABAO_WAR = (int)SceneID.SnatchBattlePlayBack;
+    public const int BINGQI = (int)SceneID.ArenaBattle;
+    public const int BINGQI_WAR = (int)SceneID.ArenaBattlePlayBack;
+    public const int DAODIAN = (int)SceneID.PvpCombat;
+    public const int DEIDAO_WAR = (int)SceneID.PvpCombatPlayBack;
 }

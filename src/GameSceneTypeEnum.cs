@@ -4,5 +4,5 @@
 public enum GameSceneTypeEnum
 {
     GameSceneType_BATTLE = 3,
-    WuxingshanScene = 18, // SceneID.WuXingShan
+    WuxingshanScene = (int)SceneID.WuXingShan,
 }
