@@ -174,13 +174,13 @@ public class BattleUpgradeUI : BaseUI
                             switch (currPVEType)
                             {
                                 case EnumPVEType.normal:
-                                    Game.Instance.ChangeScene(3, EnumUIType.thePVELevelUI);
+                                    Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.thePVELevelUI);
                                     break;
                                 case EnumPVEType.elite:
-                                    Game.Instance.ChangeScene(3, EnumUIType.thePVEUI, EnumPVEType.elite);
+                                    Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.thePVEUI, EnumPVEType.elite);
                                     break;
                                 case EnumPVEType.activity:
-                                    Game.Instance.ChangeScene(3, EnumUIType.thePVEUI, EnumPVEType.activity);
+                                    Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.thePVEUI, EnumPVEType.activity);
                                     break;
                             }
                         }
@@ -191,17 +191,17 @@ public class BattleUpgradeUI : BaseUI
                 break;
             case EnumUIType.theArenaUI:
             case EnumUIType.theSnatchUI:
-                Game.Instance.ChangeScene(3, currUIType);
+                Game.Instance.ChangeScene(EnumSceneType.MainCity, currUIType);
                 break;
             case EnumUIType.theTreasureSnatchUI:
                 // A zero shard id falls back to the general snatch screen.
                 if (plundshardId != 0)
                 {
-                    Game.Instance.ChangeScene(3, currUIType, plundshardId);
+                    Game.Instance.ChangeScene(EnumSceneType.MainCity, currUIType, plundshardId);
                 }
                 else
                 {
-                    Game.Instance.ChangeScene(3, EnumUIType.theSnatchUI);
+                    Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.theSnatchUI);
                 }
                 break;
             case EnumUIType.theSnatchTenTimePreviewUI:
@@ -224,7 +224,7 @@ public class BattleUpgradeUI : BaseUI
             }
             else //主城场景
             {
-                Game.Instance.ChangeScene(3, EnumUIType.theArenaUI, EnumUIType.theCampaignUI);
+                Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.theArenaUI, EnumUIType.theCampaignUI);
             }
         }
     }
@@ -245,7 +245,7 @@ public class BattleUpgradeUI : BaseUI
             }
             else //主城场景
             {
-                Game.Instance.ChangeScene(3, EnumUIType.theSnatchUI, EnumUIType.theCampaignUI);
+                Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.theSnatchUI, EnumUIType.theCampaignUI);
             }
         }
     }

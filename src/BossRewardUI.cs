@@ -45,6 +45,6 @@ public class BossRewardUI : BaseUI
     private void ButtonOnClick_Back(ButtonScript obj, object args, object param1, object param2)
     {
         // Goes back through scene 3 and reopens the battle screen.
-        Game.Instance.ChangeScene(3, EnumUIType.theBossBattleUI);
+        Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.theBossBattleUI);
     }
 }

@@ -104,34 +104,34 @@ public class FriendTiaoZhanLoseUI : BaseUI
         }
 
         // Scene 3 with backType opens the screen the battle was started from.
-        Game.Instance.ChangeScene(3, backType);
+        Game.Instance.ChangeScene(SceneName.MainScene, backType);
 
         UIManager.Instance.CloseMutexUI(this.GetUIType());
     }
 
     private void ButtonOnClick_HeroStrengthen(ButtonScript obj, object args, object param1, object param2)
     {
-        Game.Instance.ChangeScene(3, EnumUIType.theHeroUI);
+        Game.Instance.ChangeScene(SceneName.MainScene, EnumUIType.theHeroUI);
     }
 
     private void ButtonOnClick_AdjustmentTeam(ButtonScript obj, object args, object param1, object param2)
     {
-        Game.Instance.ChangeScene(3, EnumUIType.theTeamUI);
+        Game.Instance.ChangeScene(SceneName.MainScene, EnumUIType.theTeamUI);
     }
 
     private void ButtonOnClick_EquipStrengthen(ButtonScript obj, object args, object param1, object param2)
     {
-        Game.Instance.ChangeScene(3, EnumUIType.theEquipUI);
+        Game.Instance.ChangeScene(SceneName.MainScene, EnumUIType.theEquipUI);
     }
 
     private void ButtonOnClick_HeroCultivate(ButtonScript obj, object args, object param1, object param2)
     {
-        Game.Instance.ChangeScene(3, EnumUIType.theGreatSoldierUI);
+        Game.Instance.ChangeScene(SceneName.MainScene, EnumUIType.theGreatSoldierUI);
     }
 
     private void ButtonOnClick_UpgradeBattleSoul(ButtonScript obj, object args, object param1, object param2)
     {
-        Game.Instance.ChangeScene(3, EnumUIType.theBattleSoulUI);
+        Game.Instance.ChangeScene(SceneName.MainScene, EnumUIType.theBattleSoulUI);
     }
 
     private void ButtonOnClick_OtherTeam(ButtonScript obj, object args, object param1, object param2)
@@ -141,11 +141,11 @@ public class FriendTiaoZhanLoseUI : BaseUI
             TournamentEnemyItem enemyItem = tournamentModule.GetCurrentBattleEnemyInfo();
             // Tournament opponents supply their own level. Other opponents use the snatch module's
             // current plunder level.
-            Game.Instance.ChangeScene(3, EnumUIType.theInitBattleTeamUI, enemyItem.PlayerId, enemyItem.PlayerName, enemyItem.PlayerLevel);
+            Game.Instance.ChangeScene(SceneName.MainScene, EnumUIType.theInitBattleTeamUI, enemyItem.PlayerId, enemyItem.PlayerName, enemyItem.PlayerLevel);
         }
         else
         {
-            Game.Instance.ChangeScene(3, EnumUIType.theInitBattleTeamUI, enemyModule.EnemyID, enemyModule.EnemyName, snatchModule.CurPlunderLevel);
+            Game.Instance.ChangeScene(SceneName.MainScene, EnumUIType.theInitBattleTeamUI, enemyModule.EnemyID, enemyModule.EnemyName, snatchModule.CurPlunderLevel);
         }
     }
 

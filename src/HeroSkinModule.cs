@@ -173,7 +173,7 @@ public class HeroSkinModule : BaseObject
             if (controlType == 1)
             {
                 UIManager.Instance.OpenMessageTips(LanguageManager.Instance.GetText(1000786));
-                Game.Instance.ChangeScene(3);
+                Game.Instance.ChangeScene(EnumSceneType.MainCity);
                 UINoticeCentre.Instance.AddNoticeUI(EnumNoticeUI.Notice_Skin, -2100L, 1);
             }
             else

@@ -156,7 +156,7 @@ public class LimitLevelsToBuyVipUI : BaseUI
 
         if (isBattleOverJump)
         {
-            Game.Instance.ChangeScene(3, EnumUIType.thePVELevelUI);
+            Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.thePVELevelUI);
         }
     }
     

@@ -851,7 +851,7 @@ public class LoginModule : BaseObject, ILoadServerSourceData, IUpdate
         }
         else
         {
-            Game.Instance.ChangeScene(3);
+            Game.Instance.ChangeScene(EnumSceneType.MainCity);
         }
         startChat();
         sendInfoToSDK();

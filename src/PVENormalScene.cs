@@ -55,7 +55,7 @@ public class PVENormalScene : FastEndBattleScene
             // map instead of showing the win screen.
             if (Game.Instance.ChangeSceneId == 10101 && !this.pveModule.IsPassPveSmall(10102, 1))
             {
-                Game.Instance.ChangeScene(3, EnumUIType.thePVELevelUI, new object[0]);
+                Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.thePVELevelUI, new object[0]);
             }
             else
             {

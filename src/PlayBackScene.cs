@@ -41,32 +41,32 @@ public class PlayBackScene : FastEndBattleScene
         switch (this.battleDataManager.LastBattleType)
         {
         case EnumBattleType.PVP_ARENA:
-            Game.Instance.ChangeScene(3, EnumUIType.theArenaUI, new object[] { });
+            Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.theArenaUI, new object[] { });
             break;
         case EnumBattleType.PVP_FRIEND_CHALLENGE:
             // UIParams[0] holds the UI type to return to, cast to EnumUIType.
-            Game.Instance.ChangeScene(3, (EnumUIType)this.battleDataManager.UIParams[0], null);
+            Game.Instance.ChangeScene(EnumSceneType.MainCity, (EnumUIType)this.battleDataManager.UIParams[0], null);
             break;
         case EnumBattleType.PVP_SNATCH:
             // When either UIParams[0] or UIParams[1] is 1, the general snatch screen opens;
             // otherwise the treasure screen opens with UIParams[2].
             if ((int)this.battleDataManager.UIParams[0] == 1 || (int)this.battleDataManager.UIParams[1] == 1)
             {
-                Game.Instance.ChangeScene(3, EnumUIType.theSnatchUI, new object[0]);
+                Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.theSnatchUI, new object[0]);
             }
             else
             {
-                Game.Instance.ChangeScene(3, EnumUIType.theTreasureSnatchUI, new object[]{
+                Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.theTreasureSnatchUI, new object[]{
                     (int)this.battleDataManager.UIParams[2]
                 });
             }
             break;
         case EnumBattleType.PVP_REPORT:
-            Game.Instance.ChangeScene(3);
+            Game.Instance.ChangeScene(EnumSceneType.MainCity);
             break;
         case EnumBattleType.PVP_Tournament:
             ModuleManager.Instance.GetModule<TournamentModule>().SendFindPKPlayer(false);
-            Game.Instance.ChangeScene(3, EnumUIType.theTournamentUI, new object[0]);
+            Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.theTournamentUI, new object[0]);
             break;
         }
         base.battleEnd(isSuccess);

@@ -142,7 +142,7 @@ public class SnatchLoseUI : BaseUI
 			else if(backType == EnumUIType.theArenaUI)
 			{
 				// Arena is reached by a scene change to 3, not by opening its screen in place.
-				Game.Instance.ChangeScene (3,EnumUIType.theArenaUI);
+				Game.Instance.ChangeScene (EnumSceneType.MainCity,EnumUIType.theArenaUI);
 			}
 			
 		}
@@ -159,7 +159,7 @@ public class SnatchLoseUI : BaseUI
 		}
 		else
 		{
-			Game.Instance.ChangeScene (3, EnumUIType.theHeroUI);
+			Game.Instance.ChangeScene (EnumSceneType.MainCity, EnumUIType.theHeroUI);
 		}
 	}
 	
@@ -172,7 +172,7 @@ public class SnatchLoseUI : BaseUI
 		}
 		else
 		{
-			Game.Instance.ChangeScene (3, EnumUIType.theTeamUI);
+			Game.Instance.ChangeScene (EnumSceneType.MainCity, EnumUIType.theTeamUI);
 		}
 	}
 	
@@ -185,7 +185,7 @@ public class SnatchLoseUI : BaseUI
 		}
 		else
 		{
-			Game.Instance.ChangeScene (3, EnumUIType.theEquipUI);
+			Game.Instance.ChangeScene (EnumSceneType.MainCity, EnumUIType.theEquipUI);
 		}
 	}
 	
@@ -201,7 +201,7 @@ public class SnatchLoseUI : BaseUI
 			}
 			else
 			{
-				Game.Instance.ChangeScene (3, EnumUIType.theGreatSoldierUI);
+				Game.Instance.ChangeScene (EnumSceneType.MainCity, EnumUIType.theGreatSoldierUI);
 			}
 		}
 	}
@@ -228,7 +228,7 @@ public class SnatchLoseUI : BaseUI
 		if (Game.Instance.ChangeSceneId == 3) {
 			UIManager.Instance.OpenMutexUI (true, EnumUIType.theInitBattleTeamUI, shardID, plunderName,plunderLevel);
 		} else {
-			Game.Instance.ChangeScene (3, EnumUIType.theInitBattleTeamUI, shardID, plunderName,plunderLevel);
+			Game.Instance.ChangeScene (EnumSceneType.MainCity, EnumUIType.theInitBattleTeamUI, shardID, plunderName,plunderLevel);
 		}
 	}
 	
@@ -261,7 +261,7 @@ public class SnatchLoseUI : BaseUI
 		}
 		else
 		{
-			Game.Instance.ChangeScene (3, EnumUIType.theBattleSoulUI);
+			Game.Instance.ChangeScene (EnumSceneType.MainCity, EnumUIType.theBattleSoulUI);
 		}
 	}
 	

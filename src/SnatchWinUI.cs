@@ -300,7 +300,7 @@ public class SnatchWinUI : BaseUI
                     break;
                 case EnumUIType.theArenaUI:
                     // The arena return path switches scene instead of opening a window.
-                    Game.Instance.ChangeScene(3, EnumUIType.theArenaUI);
+                    Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.theArenaUI);
                     break;
             }
         }
@@ -495,7 +495,7 @@ public class SnatchWinUI : BaseUI
                     }
                     break;
                 case EnumUIType.theArenaUI:
-                    Game.Instance.ChangeScene(3, EnumUIType.theArenaUI);
+                    Game.Instance.ChangeScene(EnumSceneType.MainCity, EnumUIType.theArenaUI);
                     break;
             }
         }
