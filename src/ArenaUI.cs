@@ -554,7 +554,7 @@ public class ArenaUI : BaseUI
         yield return new WaitForSeconds(1f);
         var heroModule = ModuleManager.Instance.GetModule<HeroModule>();
         heroModule.currentBattleType = EnumBattleType.PVP_ARENA;
-        Game.Instance.ChangeScene(7);
+        Game.Instance.ChangeScene((int)SceneID.ArenaBattle);
     }
 
     private void ButtonOnClick_Back(ButtonScript obj, object args, object param1, object param2)

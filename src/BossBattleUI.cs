@@ -313,7 +313,7 @@ public class BossBattleUI : BaseUI
             CanAttack = false;
             // Manual attack switches to scene 10; the cooldown is locked first so a repeated tap
             // is refused.
-            Game.Instance.ChangeScene(10);
+            Game.Instance.ChangeScene((int)SceneID.BossBattle);
         }
         else
         {

@@ -108,6 +108,6 @@ public class FriendJiaoLiuTiaoZhanUI : BaseUI
 
         HeroModule heroModule = ModuleManager.Instance.GetModule<HeroModule>();
         heroModule.currentBattleType = EnumBattleType.PVP_FRIEND_CHALLENGE;
-        Game.Instance.ChangeScene(8);
+        Game.Instance.ChangeScene((int)SceneID.PvpCombat);
     }
 }

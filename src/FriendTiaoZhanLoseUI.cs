@@ -161,11 +161,11 @@ public class FriendTiaoZhanLoseUI : BaseUI
         // data is set before the scene changes.
         if (backType == EnumUIType.theTournamentUI)
         {
-            Game.Instance.ChangeScene(17);
+            Game.Instance.ChangeScene(SceneName.TournamentScene);
         }
         else
         {
-            Game.Instance.ChangeScene(12);
+            Game.Instance.ChangeScene(SceneName.BattleScene);
         }
 
         UIManager.Instance.CloseMutexUI(this.GetUIType());

@@ -199,7 +199,7 @@ public class Game : MonoBehaviour, IGame {
 		ChangeSceneId = 0;
 		LastChangeSceneId = 0;
 		// Starts the first scene directly, without the loading-scene path.
-		ChangeSceneDirect(15);
+		ChangeSceneDirect((int)SceneID.StartLoadScene);
 
 		GameDebug.Log("数据保存路径 = " + FileTools.GetSaveDataPath());
 	}
@@ -424,7 +424,7 @@ public class Game : MonoBehaviour, IGame {
 	private IEnumerator AsyncLoadScene() {
 		// Scene 4 is the loading scene. It must contain an object named "TheLoadingUI" with a
 		// ChangeSceneUI component, or the lines below throw.
-		string fileName = SceneManager.Instance.GetSceneFileName(4);
+		string fileName = SceneManager.Instance.GetSceneFileName((int)SceneID.ChangeScene);
 		AsyncOperation oper = Application.LoadLevelAsync(fileName);
 		yield return oper;
 
@@ -572,7 +572,7 @@ public class Game : MonoBehaviour, IGame {
 		ModuleManager.Instance.UnRegisterAllModule();
 		ResourcesCollection();
 		RegisterAllModules();
-		ChangeSceneDirect(2);
+		ChangeSceneDirect((int)SceneID.Login);
 	}
 
 	public void ReleaseManager() {

@@ -99,7 +99,7 @@ public class GameLoad : MonoBehaviour {
 				Game.Instance.State = EnumObjectState.Ready;
 				break;
 			case 100:	//设置状态切换场景
-				Game.Instance.ChangeSceneDirect(2);
+				Game.Instance.ChangeSceneDirect((int)SceneID.Login);
 				break;
 		}
 

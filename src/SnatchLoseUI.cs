@@ -243,10 +243,10 @@ public class SnatchLoseUI : BaseUI
 		case EnumUIType.theTreasureSnatchUI:
 			// Plunder replays load scene 11 and arena replays scene 13; the screen closes either
 			// way.
-			Game.Instance.ChangeScene (11);
+			Game.Instance.ChangeScene ((int)SceneID.SnatchBattlePlayBack);
 			break;
 		case EnumUIType.theArenaUI:
-			Game.Instance.ChangeScene (13);
+			Game.Instance.ChangeScene ((int)SceneID.ArenaBattlePlayBack);
 			break;
 		}
 		UIManager.Instance.CloseMutexUI (GetUIType());

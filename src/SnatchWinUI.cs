@@ -445,10 +445,10 @@ public class SnatchWinUI : BaseUI
         switch (backType)
         {
             case EnumUIType.theTreasureSnatchUI:
-                Game.Instance.ChangeScene(11);
+                Game.Instance.ChangeScene((int)SceneID.SnatchBattlePlayBack);
                 break;
             case EnumUIType.theArenaUI:
-                Game.Instance.ChangeScene(13);
+                Game.Instance.ChangeScene((int)SceneID.ArenaBattlePlayBack);
                 break;
         }
         UIManager.Instance.CloseMutexUI(new EnumUIType[] { GetUIType() });
