@@ -132,7 +132,7 @@ public class BattleUpgradeUI : BaseUI
         // deleted there.
         effectId = UIParticleEffectManager.Instance.PlayUINormalParticleEffect(UIParticleEnum.UIParticleEnum_LevelGrade);
 
-        Dictionary<int, LevelRewardPrototype> levelRewardPrototype = PrototypeManager.Instance.GetPrototypeTable<LevelRewardPrototype>(1069);
+        Dictionary<int, LevelRewardPrototype> levelRewardPrototype = PrototypeManager.Instance.GetPrototypeTable<LevelRewardPrototype>((int)PrototypeType.LevelRewardPrototype);
         // Opens the level gift tip only for the first prototype whose LevelTip equals the current
         // level.
         foreach (KeyValuePair<int, LevelRewardPrototype> kvp in levelRewardPrototype)

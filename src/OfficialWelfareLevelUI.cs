@@ -26,7 +26,7 @@ public class OfficialWelfareLevelUI : BaseUI
 		dragPanel = panel_List.GetComponent<UIDraggablePanel>();
 		officialWelfareModule = ModuleManager.Instance.GetModule<OfficialWelfareModule>();
 		objLevelCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheDengJiLiBaoUICell") as GameObject;
-		levelRewardPrototypeDic = PrototypeManager.Instance.GetPrototypeTable<LevelRewardPrototype>(1069);
+		levelRewardPrototypeDic = PrototypeManager.Instance.GetPrototypeTable<LevelRewardPrototype>((int)PrototypeType.LevelRewardPrototype);
 		
 		UIManager.SetButtonEventHandler(button_Close.gameObject,EnumButtonEvent.OnClick, ButtonOnClick_Close);
 		MessageController.Instance.AddNotification("eventLevel",ResponseGetOfficialWelfareLevelData);

@@ -27,7 +27,7 @@ public class OfficialWelfareLoginUI : BaseUI
         officialWelfareModule = ModuleManager.Instance.GetModule<OfficialWelfareModule>();
         // One cell prefab is instantiated per reward row in RefreshEventLoginList.
         objLoginCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheKaiFuLiBaoUICell") as GameObject;
-        loginRewardPrototypeDic = PrototypeManager.Instance.GetPrototypeTable<LoginRewardPrototype>(1067);
+        loginRewardPrototypeDic = PrototypeManager.Instance.GetPrototypeTable<LoginRewardPrototype>((int)PrototypeType.LoginRewardPrototype);
 
         UIManager.SetButtonEventHandler(button_Close.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Close, null, null);
         MessageController.Instance.AddNotification("eventLogin", ResponseGetOfficialWelfareLoginData);

@@ -41,7 +41,7 @@ public class TowerRewardUI : BaseUI
     protected override void OnLoad()
     {
         objRewardCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/TheTongTianTaJiangLiCell") as GameObject;
-        towerPrototypeTable = PrototypeManager.Instance.GetPrototypeTable<TowerPrototype>(1048);
+        towerPrototypeTable = PrototypeManager.Instance.GetPrototypeTable<TowerPrototype>(SceneType.Tower);
         objGoodsCell = ResourcesManager.Instance.ResourcesLoad("Prefabs/UI/Control/GoodsCell_High") as GameObject;
         UIManager.SetButtonEventHandler(button_Close.gameObject, EnumButtonEvent.OnClick, ButtonOnClick_Close, null, null);
 
