@@ -71,7 +71,7 @@ public class PVEBeginActivityTreeUI : BaseUI
 
     void ButtonOnClick_Confire(ButtonScript obj, System.Object args, System.Object param1, System.Object param2)
     {
-        BasePropertyPrototype bossTreeTicket = PrototypeManager.Instance.GetPrototype<BasePropertyPrototype>(1000127);
+        BasePropertyPrototype bossTreeTicket = PrototypeManager.Instance.GetPrototype<BasePropertyPrototype>((int)EnumSpecialDungeonId.EventMammon);
         // The ticket parameter is "item id=count" and both parts are parsed as ints.
         List<string> baseProperty = Utilities.SplitString(bossTreeTicket.Param, '=');
         int propid = int.Parse(baseProperty[0]);

@@ -104,11 +104,11 @@ public class PVEBuyCountUI : BaseUI
         int vipId = 0;
 
         // Only these two event stages have a price id; any other passes 0 to the price lookup.
-        if (pveActivityItemData.TemplateID == 10513)
+        if (pveActivityItemData.TemplateID == PVEModule.TREE_MONEY_PID)
         {
             vipId = 103976;
         }
-        if (pveActivityItemData.TemplateID == 10512)
+        if (pveActivityItemData.TemplateID == PVEModule.BOOK_HOUSE_PID)
         {
             vipId = 103977;
         }
