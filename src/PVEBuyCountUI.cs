@@ -94,7 +94,7 @@ public class PVEBuyCountUI : BaseUI
     private void SetPveEliteInfo()
     {
         // Price is looked up for the next purchase, one past those already made.
-        label_Money.text = "" + vipModule.GetVIPPrice(103974, pveModule.pveElitePayNum + 1);
+        label_Money.text = "" + vipModule.GetVIPPrice(PVEModule.PveElite_METHOD_ID, pveModule.pveElitePayNum + 1);
         label_BuyNum.text = "" + pveModule.pveElitePayNum;
         label_SurBuyNum.text = "" + pveModule.pveEliteMaxPayNum;
     }
@@ -106,11 +106,11 @@ public class PVEBuyCountUI : BaseUI
         // Only these two event stages have a price id; any other passes 0 to the price lookup.
         if (pveActivityItemData.TemplateID == PVEModule.TREE_MONEY_PID)
         {
-            vipId = 103976;
+            vipId = PVEModule.TREE_MONEY_METHOD_ID;
         }
         if (pveActivityItemData.TemplateID == PVEModule.BOOK_HOUSE_PID)
         {
-            vipId = 103977;
+            vipId = PVEModule.BOOK_HOUSE_METHOD_ID;
         }
 
         label_Money.text = "" + vipModule.GetVIPPrice(vipId, pveActivityItemData.PayNum + 1);
