@@ -198,7 +198,7 @@ public class FightSprite : BaseSprite, IBattleTalentExecutor
         PropertyItem item = GetProperty(EnumSpriteProperties.Name);
         item.Content = prototype.Name;
 
-        AddProperty(100103, selfData.camp);
+        AddProperty((int)EnumSpriteProperties.Camp, selfData.camp);
 
         //填充技能数据
         for (int i = 0; i < prototype.skillIDList.Count; i++)
@@ -222,27 +222,27 @@ public class FightSprite : BaseSprite, IBattleTalentExecutor
             skills.Add(null); //第二个机关技能预留位子
         }
 
-		AddProperty(100115, selfData.position);
-        AddProperty(100116, selfData.rotation);
+		AddProperty((int)EnumSpriteProperties.HomePosition, selfData.position);
+        AddProperty((int)EnumSpriteProperties.HomeRotation, selfData.rotation);
 
-        AddProperty(100117, prototype.Boss);
-        AddProperty(10001, 1);
-        AddProperty(100107, prototype.Quality);
-        AddProperty(100106, prototype.Aptitude);
-        AddProperty(10003, prototype.Godhood);
-        AddProperty(100012, selfData.Attack());
-        AddProperty(100013, selfData.PhysicalDefense());
-        AddProperty(100014, selfData.MagicDefense());
+        AddProperty((int)EnumSpriteProperties.Boss, prototype.Boss);
+        AddProperty((int)EnumSpriteProperties.ID, 1);
+        AddProperty((int)EnumSpriteProperties.Quality, prototype.Quality);
+        AddProperty((int)EnumSpriteProperties.Aptitude, prototype.Aptitude);
+        AddProperty((int)EnumSpriteProperties.Godhood, prototype.Godhood);
+        AddProperty((int)EnumSpriteProperties.Attack, selfData.Attack());
+        AddProperty((int)EnumSpriteProperties.PhysicalDefense, selfData.PhysicalDefense());
+        AddProperty((int)EnumSpriteProperties.MagicDefense, selfData.MagicDefense());
         // The same HP value seeds both properties 100011 and 100096.
-        AddProperty(100011, selfData.HP());
-        AddProperty(100096, selfData.HP());
-        AddProperty(10005, selfData.Spirit());
-        AddProperty(10004, selfData.Force());
-        AddProperty(100015, selfData.GetProperties(EnumSpriteProperties.FinalDamage));
-        AddProperty(100016, selfData.GetProperties(EnumSpriteProperties.FinalReduceDamage));
+        AddProperty((int)EnumSpriteProperties.HP, selfData.HP());
+        AddProperty((int)EnumSpriteProperties.HPMax, selfData.HP());
+        AddProperty((int)EnumSpriteProperties.Spirit, selfData.Spirit());
+        AddProperty((int)EnumSpriteProperties.Force, selfData.Force());
+        AddProperty((int)EnumSpriteProperties.FinalDamage, selfData.GetProperties(EnumSpriteProperties.FinalDamage));
+        AddProperty((int)EnumSpriteProperties.FinalReduceDamage, selfData.GetProperties(EnumSpriteProperties.FinalReduceDamage));
 
-        AddProperty(100024, selfData.GetProperties(EnumSpriteProperties.ReplyBonus));
-        AddProperty(100025, selfData.GetProperties(EnumSpriteProperties.BeReplyBonus));
+        AddProperty((int)EnumSpriteProperties.ReplyBonus, selfData.GetProperties(EnumSpriteProperties.ReplyBonus));
+        AddProperty((int)EnumSpriteProperties.BeReplyBonus, selfData.GetProperties(EnumSpriteProperties.BeReplyBonus));
         float modelAngerValue = selfData.GetProperties(EnumSpriteProperties.BaseAngerValue);
         // The starting value of property 100108 has a floor of 2 and is floored to an integer.
         // Example: base 1.5 gives 2, and base 3.7 gives 3.
@@ -256,62 +256,62 @@ public class FightSprite : BaseSprite, IBattleTalentExecutor
             AddProperty(100108, temp);
         }
         
-        AddProperty(100109, 0);
-        AddProperty(100110, 0);
-        AddProperty(100111, 0);
-        AddProperty(100066, 0);
-        AddProperty(100065, 0);
-        AddProperty(100067, 0); //不沉默
-        AddProperty(100068, 0); //无怒气封印
+        AddProperty((int)EnumSpriteProperties.BLKCount, 0);
+        AddProperty((int)EnumSpriteProperties.UnderAttackCount, 0);
+        AddProperty((int)EnumSpriteProperties.DodgeCount, 0);
+        AddProperty((int)EnumSpriteProperties.Stun, 0);
+        AddProperty((int)EnumSpriteProperties.Undead, 0);
+        AddProperty((int)EnumSpriteProperties.BanAtk, 0); //不沉默
+        AddProperty((int)EnumSpriteProperties.BanSkill, 0); //无怒气封印
         AddProperty(100076, 0);
 
-        AddProperty(100112, 1);
-        AddProperty(100113, 1);
-        AddProperty(100090, selfData.GetProperties(EnumSpriteProperties.PoisonIncrease));
-        AddProperty(100091, selfData.GetProperties(EnumSpriteProperties.PoisonReduce));
-        AddProperty(100092, selfData.GetProperties(EnumSpriteProperties.FireIncrease));
-        AddProperty(100093, selfData.GetProperties(EnumSpriteProperties.FireReduce));
+        AddProperty((int)EnumSpriteProperties.UnderAttackTalentSkillUseCount, 1);
+        AddProperty((int)EnumSpriteProperties.DeadTalentSkillUseCount, 1);
+        AddProperty((int)EnumSpriteProperties.PoisonIncrease, selfData.GetProperties(EnumSpriteProperties.PoisonIncrease));
+        AddProperty((int)EnumSpriteProperties.PoisonReduce, selfData.GetProperties(EnumSpriteProperties.PoisonReduce));
+        AddProperty((int)EnumSpriteProperties.FireIncrease, selfData.GetProperties(EnumSpriteProperties.FireIncrease));
+        AddProperty((int)EnumSpriteProperties.FireReduce, selfData.GetProperties(EnumSpriteProperties.FireReduce));
         
-        AddProperty(100030, selfData.GetProperties(EnumSpriteProperties.BaseAngerValue));
-        AddProperty(100031, selfData.GetProperties(EnumSpriteProperties.PhysicalAttack));
-        AddProperty(100032, selfData.GetProperties(EnumSpriteProperties.MagicAttack));
-        AddProperty(100033, selfData.GetProperties(EnumSpriteProperties.AntiPhysicalDamage));
-        AddProperty(100034, selfData.GetProperties(EnumSpriteProperties.AntiMagicDamage));
-        AddProperty(100035, selfData.GetProperties(EnumSpriteProperties.MaleDamage));
-        AddProperty(100036, selfData.GetProperties(EnumSpriteProperties.FemaleDamage));
-        AddProperty(100037, selfData.GetProperties(EnumSpriteProperties.AntiMaleDamage));
-        AddProperty(100038, selfData.GetProperties(EnumSpriteProperties.AntiFemaleDamage));
-        AddProperty(100039, selfData.GetProperties(EnumSpriteProperties.Race1Damage));
-        AddProperty(100040, selfData.GetProperties(EnumSpriteProperties.Race2Damage));
-        AddProperty(100041, selfData.GetProperties(EnumSpriteProperties.Race3Damage));
-        AddProperty(100042, selfData.GetProperties(EnumSpriteProperties.Race4Damage));
-        AddProperty(100043, selfData.GetProperties(EnumSpriteProperties.AntiRace1Damage));
-        AddProperty(100044, selfData.GetProperties(EnumSpriteProperties.AntiRace2Damage));
-        AddProperty(100045, selfData.GetProperties(EnumSpriteProperties.AntiRace3Damage));
-        AddProperty(100046, selfData.GetProperties(EnumSpriteProperties.AntiRace4Damage));
-        AddProperty(100047, selfData.GetProperties(EnumSpriteProperties.HPLowerDamage));
-        AddProperty(100048, selfData.GetProperties(EnumSpriteProperties.AntiHPLowerDamage));
-        AddProperty(100069, selfData.GetProperties(EnumSpriteProperties.HPHigherDamage));
-        AddProperty(100070, selfData.GetProperties(EnumSpriteProperties.AntiHPHigherDamage));
+        AddProperty((int)EnumSpriteProperties.BaseAngerValue, selfData.GetProperties(EnumSpriteProperties.BaseAngerValue));
+        AddProperty((int)EnumSpriteProperties.PhysicalAttack, selfData.GetProperties(EnumSpriteProperties.PhysicalAttack));
+        AddProperty((int)EnumSpriteProperties.MagicAttack, selfData.GetProperties(EnumSpriteProperties.MagicAttack));
+        AddProperty((int)EnumSpriteProperties.AntiPhysicalDamage, selfData.GetProperties(EnumSpriteProperties.AntiPhysicalDamage));
+        AddProperty((int)EnumSpriteProperties.AntiMagicDamage, selfData.GetProperties(EnumSpriteProperties.AntiMagicDamage));
+        AddProperty((int)EnumSpriteProperties.MaleDamage, selfData.GetProperties(EnumSpriteProperties.MaleDamage));
+        AddProperty((int)EnumSpriteProperties.FemaleDamage, selfData.GetProperties(EnumSpriteProperties.FemaleDamage));
+        AddProperty((int)EnumSpriteProperties.AntiMaleDamage, selfData.GetProperties(EnumSpriteProperties.AntiMaleDamage));
+        AddProperty((int)EnumSpriteProperties.AntiFemaleDamage, selfData.GetProperties(EnumSpriteProperties.AntiFemaleDamage));
+        AddProperty((int)EnumSpriteProperties.Race1Damage, selfData.GetProperties(EnumSpriteProperties.Race1Damage));
+        AddProperty((int)EnumSpriteProperties.Race2Damage, selfData.GetProperties(EnumSpriteProperties.Race2Damage));
+        AddProperty((int)EnumSpriteProperties.Race3Damage, selfData.GetProperties(EnumSpriteProperties.Race3Damage));
+        AddProperty((int)EnumSpriteProperties.Race4Damage, selfData.GetProperties(EnumSpriteProperties.Race4Damage));
+        AddProperty((int)EnumSpriteProperties.AntiRace1Damage, selfData.GetProperties(EnumSpriteProperties.AntiRace1Damage));
+        AddProperty((int)EnumSpriteProperties.AntiRace2Damage, selfData.GetProperties(EnumSpriteProperties.AntiRace2Damage));
+        AddProperty((int)EnumSpriteProperties.AntiRace3Damage, selfData.GetProperties(EnumSpriteProperties.AntiRace3Damage));
+        AddProperty((int)EnumSpriteProperties.AntiRace4Damage, selfData.GetProperties(EnumSpriteProperties.AntiRace4Damage));
+        AddProperty((int)EnumSpriteProperties.HPLowerDamage, selfData.GetProperties(EnumSpriteProperties.HPLowerDamage));
+        AddProperty((int)EnumSpriteProperties.AntiHPLowerDamage, selfData.GetProperties(EnumSpriteProperties.AntiHPLowerDamage));
+        AddProperty((int)EnumSpriteProperties.HPHigherDamage, selfData.GetProperties(EnumSpriteProperties.HPHigherDamage));
+        AddProperty((int)EnumSpriteProperties.AntiHPHigherDamage, selfData.GetProperties(EnumSpriteProperties.AntiHPHigherDamage));
 
-        AddProperty(100020, selfData.GetProperties(EnumSpriteProperties.DodgeRatioBonus));
-        AddProperty(100021, selfData.GetProperties(EnumSpriteProperties.HitRatio));
-        AddProperty(100022, selfData.GetProperties(EnumSpriteProperties.BLKRatioBonus));
-        AddProperty(100017, selfData.GetProperties(EnumSpriteProperties.CritRatioBonus));
-        AddProperty(100019, selfData.GetProperties(EnumSpriteProperties.AntiCritRatio));
+        AddProperty((int)EnumSpriteProperties.DodgeRatioBonus, selfData.GetProperties(EnumSpriteProperties.DodgeRatioBonus));
+        AddProperty((int)EnumSpriteProperties.HitRatio, selfData.GetProperties(EnumSpriteProperties.HitRatio));
+        AddProperty((int)EnumSpriteProperties.BLKRatioBonus, selfData.GetProperties(EnumSpriteProperties.BLKRatioBonus));
+        AddProperty((int)EnumSpriteProperties.CritRatioBonus, selfData.GetProperties(EnumSpriteProperties.CritRatioBonus));
+        AddProperty((int)EnumSpriteProperties.AntiCritRatio, selfData.GetProperties(EnumSpriteProperties.AntiCritRatio));
         AddProperty(100071, 0f);
         AddProperty(100072, 0f);
         AddProperty(100073, 0f);
         AddProperty(100074, 0f);
         AddProperty(100094, 0f);
         AddProperty(100095, 0f);
-        AddProperty(100075, prototype.Male);
-        AddProperty(100104, prototype.Race);
+        AddProperty((int)EnumSpriteProperties.Male, prototype.Male);
+        AddProperty((int)EnumSpriteProperties.Race, prototype.Race);
 
         //位置索引，告诉具体的model，你是属于阵型中的哪个位置
-        AddProperty(100097, selfData.positionIndex);
+        AddProperty((int)EnumSpriteProperties.HeroPositionIndex, selfData.positionIndex);
 
-        AddProperty(100098, selfData.SpritePrototypeID);
+        AddProperty((int)EnumSpriteProperties.SpritePrototypeID, selfData.SpritePrototypeID);
         // This is null when the current scene is not a BattleScene. UseMultiSkill and
         // UseTalentSkill look up targets through it.
         battleScene = currentScene as BattleScene;
