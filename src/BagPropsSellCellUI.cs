@@ -61,7 +61,7 @@ public class BagPropsSellCellUI : ListItemBase
             int cost = 0;
             // Only the sale price under key 100053 counts. When the key is missing, PropsCost
             // keeps its previous value, so a reused cell can show a stale cost.
-            if (prototype.dicSalePrice.TryGetValue(100053, out cost))
+            if (prototype.dicSalePrice.TryGetValue((int)EnumBaseProperties.Silver, out cost))
             {
                 // The total is the unit price times the stack. For example, 50 × 3 items gives
                 // 150.

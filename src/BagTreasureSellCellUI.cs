@@ -133,7 +133,7 @@ public class BagTreasureSellCellUI : ListItemBase {
 		int otherCost =0;
 		foreach(KeyValuePair<int, int> PriceData in treasureData.talismanPrototype.dicSalePrice)
 		{
-			if(PriceData.Key == 100053)
+			if(PriceData.Key == (int)EnumBaseProperties.Silver)
 			{
 				otherCost += PriceData.Value;
 			}

@@ -61,18 +61,18 @@ public class BossAccountUI : BaseUI
         bossModule = ModuleManager.Instance.GetModule<BossModule>();
 
 		// A missing reward entry is shown as 0 rather than left blank.
-		if (bossModule.goodsList.ContainsKey(100056))
+		if (bossModule.goodsList.ContainsKey((int)EnumBaseProperties.Prestige))
 		{
-			label_Prestige.text = bossModule.goodsList[100056].num.ToString();
+			label_Prestige.text = bossModule.goodsList[(int)EnumBaseProperties.Prestige].num.ToString();
 		}
 		else
 		{
 			label_Prestige.text = "0";
 		}
 
-		if (bossModule.goodsList.ContainsKey(100053))
+		if (bossModule.goodsList.ContainsKey((int)EnumBaseProperties.Silver))
 		{
-			label_Silver.text = bossModule.goodsList[100053].num.ToString();
+			label_Silver.text = bossModule.goodsList[(int)EnumBaseProperties.Silver].num.ToString();
 		}
 		else
 		{

@@ -45,7 +45,7 @@ public class EquipItemData
 		// Only the sale-price entry with key 100053 counts. Without it the base cost is 0, so
 		// SellCost equals the strengthening silver alone.
 		foreach (KeyValuePair<int, int> kvp in equipmentPrototype.dicSalePrice) {
-			if (kvp.Key == 100053) {
+			if (kvp.Key == (int)EnumBaseProperties.Silver) {
 				baseCost = kvp.Value;
 				break ;
 			}

@@ -73,7 +73,7 @@ public class EquipShardSellUICell : ListItemBase {
 		int sliverCost = 0;
 		foreach(var price in source.equipmentComposePrototype.dicSalePrice)
 		{
-			if(price.Key == 100053)
+			if(price.Key == (int)EnumBaseProperties.Silver)
 			{
 				sliverCost += price.Value * source.Num;
 			}

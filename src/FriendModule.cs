@@ -449,7 +449,7 @@ public class FriendModule : BaseObject, IUpdate
 				return;
 			}
 			for(int i=0; i<showItem.Count; i++) {
-				if(showItem[i].pid == 100052) {
+				if(showItem[i].pid == (int)EnumBaseProperties.Energy) {
 					haveOffer = true;
 					addOffer += showItem[i].num;
 				}

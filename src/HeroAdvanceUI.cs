@@ -202,9 +202,9 @@ public class HeroAdvanceUI : BaseUI
 
             // Key 100053 is shown as the coin cost rather than as a material cell, and
             // ShowGoodsList skips it for that reason.
-            if (advancedRequestPrototype.dicItemReq.ContainsKey(100053))
+            if (advancedRequestPrototype.dicItemReq.ContainsKey((int)EnumBaseProperties.Silver))
             {
-                label_Money.text = "" + advancedRequestPrototype.dicItemReq[100053];
+                label_Money.text = "" + advancedRequestPrototype.dicItemReq[(int)EnumBaseProperties.Silver];
             }
 
             ShowGoodsList();
@@ -226,7 +226,7 @@ public class HeroAdvanceUI : BaseUI
 
         foreach (KeyValuePair<int, int> keyPair in advancedRequestPrototype.dicItemReq)
         {
-            if(keyPair.Key == 100053)
+            if(keyPair.Key == (int)EnumBaseProperties.Silver)
             {
                 continue;
             }

@@ -121,7 +121,7 @@ public class HeroSellUICell : ListItemBase
                 // label keeps whatever text it had before.
                 foreach (var keys in Source.heroPrototype.dicSalePrice)
                 {
-                    if (keys.Key == 100053)
+                    if (keys.Key == (int)EnumBaseProperties.Silver)
                     {
                         label_Silver.text = "" + keys.Value;
                     }

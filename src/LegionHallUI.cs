@@ -130,7 +130,7 @@ public class LegionHallUI : BaseUI
         // exists, otherwise the cost stays "---".
         if (legionModule.legionHallData.legionBuildPrototype.NextID != 0)
         {
-            label_UpNeed.text = "" + legionModule.legionHallData.legionBuildPrototype.dicUpgradeRequire[100058];
+            label_UpNeed.text = "" + legionModule.legionHallData.legionBuildPrototype.dicUpgradeRequire[(int)EnumBaseProperties.LegionDevote];
         }
         // A non-empty buildType means this member has already donated, so the three donate buttons
         // are swapped for their already-donated twins. Nothing here switches them back, so they
@@ -168,7 +168,7 @@ public class LegionHallUI : BaseUI
         // can pass; the tip text 30104 covers too few points, and 30105 covers the top level.
         if (legionModule.legionHallData.legionBuildPrototype.NextID != 0)
         {
-            int needDevote = legionModule.legionHallData.legionBuildPrototype.dicUpgradeRequire[100058];
+            int needDevote = legionModule.legionHallData.legionBuildPrototype.dicUpgradeRequire[(int)EnumBaseProperties.LegionDevote];
             if (legionModule.legionData.LegionDevote >= needDevote)
             {
                 SendOperateLegionHallMessage(EnumLegionHallType.upgrade, 0);

@@ -36,7 +36,7 @@ public class LegionHallUICell : MonoBehaviour
         label_Name.text = Source.NickName;
         // Content must hold a numeric LegionDevotePrototype id; int.Parse throws on anything else.
         LegionDevotePrototype prototype = PrototypeManager.Instance.GetPrototype<LegionDevotePrototype>(int.Parse(Source.Content));
-        int num = prototype.dicDevoteReward[100058];
+        int num = prototype.dicDevoteReward[(int)EnumBaseProperties.LegionDevote];
         label_Num.text = "" + num;
     }
 	#endregion

@@ -119,7 +119,7 @@ public class LegionHistoryUICell : MonoBehaviour
                 BasePrototype needPrototype = PrototypeManager.Instance.GetPrototype<BasePrototype>(needPID);
                 // Id 100058 is the construction-points entry and 100057 the contribution entry in
                 // the reward dictionary.
-                int devote = devoteReward.dicDevoteReward[100058];
+                int devote = devoteReward.dicDevoteReward[(int)EnumBaseProperties.LegionDevote];
                 int contri = devoteReward.dicDevoteReward[100057];
                 tips = info + "消耗[00ff00]" + needCount + "[-]" + needPrototype.Name + "增加了[00ff00]" + devote + "[-]建设度,获得[00ff00]" + contri + "[-]贡献!";
                 break;

@@ -141,7 +141,7 @@ public class LegionShopUI : BaseUI
         // requirement keyed 100058.
         if (legionModule.legionShopData.legionBuildPrototype.NextID != 0)
         {
-            label_UpNeed.text = "" + legionModule.legionShopData.legionBuildPrototype.dicUpgradeRequire[100058];
+            label_UpNeed.text = "" + legionModule.legionShopData.legionBuildPrototype.dicUpgradeRequire[(int)EnumBaseProperties.LegionDevote];
 
         }
         label_Devote.text = "" + legionModule.myLegionMembersItemData.Devote;
@@ -175,7 +175,7 @@ public class LegionShopUI : BaseUI
         }
         if (legionModule.legionShopData.legionBuildPrototype.NextID != 0)
         {
-            int needDevt = legionModule.legionShopData.legionBuildPrototype.dicUpgradeRequire[100058];
+            int needDevt = legionModule.legionShopData.legionBuildPrototype.dicUpgradeRequire[(int)EnumBaseProperties.LegionDevote];
             // The comparison uses the guild's total contribution, not the member's own.
             if (legionModule.legionData.LegionDevote >= needDevt)
             {

@@ -69,19 +69,19 @@ public class LegionVisitsShowRewardUI : BaseUI
 
             switch (item.Key)
             {
-                case 100053:
+                case (int)EnumBaseProperties.Silver:
                     AtlasManager.SetSpriteName(sprite_GoodsIcon[0], goodsBean.basePrototype.Icon);
                     AtlasManager.SetSpriteName(sprite_GoodsBackIcon[0], goodsBean.basePrototype.BackIcon1);
                     label_GoodsName[0].text = goodsBean.basePrototype.Name;
                     label_GoodsNum[0].text = "" + goodsBean.num;
                     break;
-                case 100051:
+                case (int)EnumBaseProperties.Vitatly:
                     // Vitality is already updated, so the old value is the current value minus the
                     // granted amount, e.g. 120 - 20 shows 100.
                     label_OldEnergy.text = "" + (float.Parse(PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Vitatly)) - item.Value);
                     label_NewEnergy.text = PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Vitatly);
                     break;
-                case 100056:
+                case (int)EnumBaseProperties.Prestige:
                     AtlasManager.SetSpriteName(sprite_GoodsIcon[1], goodsBean.basePrototype.Icon);
                     AtlasManager.SetSpriteName(sprite_GoodsBackIcon[1], goodsBean.basePrototype.BackIcon1);
                     label_GoodsName[1].text = goodsBean.basePrototype.Name;

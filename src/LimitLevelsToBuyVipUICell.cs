@@ -59,10 +59,10 @@ public class LimitLevelsToBuyVipUICell : MonoBehaviour
         AtlasManager.SetSpriteName(sprite_Vip, "VIP_" + Source.vip);
         // Prices are read under key 100054 only. Without that key both labels show 0, and the buy
         // click sends 0 as well.
-        if (source.dicPriceList.ContainsKey(100054))
+        if (source.dicPriceList.ContainsKey((int)EnumBaseProperties.Gold))
         {
-            label_price.text = "" + Source.dicPriceList[100054];
-            label_oldPrice.text = "" + Source.dicOldPriceList[100054];
+            label_price.text = "" + Source.dicPriceList[(int)EnumBaseProperties.Gold];
+            label_oldPrice.text = "" + Source.dicOldPriceList[(int)EnumBaseProperties.Gold];
         }
         else
         {
@@ -120,9 +120,9 @@ public class LimitLevelsToBuyVipUICell : MonoBehaviour
         GameDebug.Log("ButtonOnClick_Buy " + Source.vip);
         LimitLevelsToBuyVipUI ui = UIManager.Instance.GetUI<LimitLevelsToBuyVipUI>(EnumUIType.theLimitLevelsToBuyVipUI);
         int goldNum = 0;
-        if (Source.dicPriceList.ContainsKey(100054))
+        if (Source.dicPriceList.ContainsKey((int)EnumBaseProperties.Gold))
         {
-            goldNum = Source.dicPriceList[100054];
+            goldNum = Source.dicPriceList[(int)EnumBaseProperties.Gold];
         }
         ui.SendBuyActLimitReward(Source.vip, goldNum);
     }

@@ -155,7 +155,7 @@ public class OfficialEventsChickenUI : BaseUI {
             List<GoodsBean> itemList = Utilities.DecodeShowItemList(reciveDict);
             for (int i = 0; i < itemList.Count; i++)
             {
-                if (itemList[i].pid == 100051)
+                if (itemList[i].pid == (int)EnumBaseProperties.Vitatly)
                 {
                     hasVipItem = true;
                     vipItemNum = itemList[i].Num;

@@ -81,7 +81,7 @@ public class OfficialEventsExchangeUICell : MonoBehaviour
         }
         // Id 100054 is always shown as a plain amount with no owned count; its affordability is
         // checked against the player's gold below.
-        setWuPinCell(Go_DuiHuanTiaoJian[Go_DuiHuanTiaoJian.Length-1], 100054,exchangeItemData.Gold,false);
+        setWuPinCell(Go_DuiHuanTiaoJian[Go_DuiHuanTiaoJian.Length-1], (int)EnumBaseProperties.Gold,exchangeItemData.Gold,false);
         setWuPinCell(Go_DuiHuanWuPin,exchangeItemData.result,false);
 
         Label_CiShu.text = string.Empty + exchangeItemData.Num + "/" + exchangeItemData.MaxNum;
@@ -136,7 +136,7 @@ public class OfficialEventsExchangeUICell : MonoBehaviour
         AtlasManager.SetSpriteName(TemSprite_IconBackground, prototype.BackIcon1);
         UILabel Temlabel_Num = goCell.transform.FindChild("Label_Num").GetComponent<UILabel>();
        
-        if(pid == 100054 || !showHadNum)
+        if(pid == (int)EnumBaseProperties.Gold || !showHadNum)
         {
             Temlabel_Num.text = string.Empty + num;
         }

@@ -74,7 +74,7 @@ public class OfficialEventsMammonUI : BaseUI
         {
             // Cost type 100053 is checked against silver, 100054 against gold; any other type
             // sends without a balance check.
-            if (data.LeftCostType == 100053)
+            if (data.LeftCostType == (int)EnumBaseProperties.Silver)
             {
                 if (silver < data.LeftCost)
                 {
@@ -82,7 +82,7 @@ public class OfficialEventsMammonUI : BaseUI
                     return;
                 }
             }
-            else if (data.LeftCostType == 100054)
+            else if (data.LeftCostType == (int)EnumBaseProperties.Gold)
             {
                 if (gold < data.LeftCost)
                 {
@@ -93,7 +93,7 @@ public class OfficialEventsMammonUI : BaseUI
         }
         else if (index == 1)
         {
-            if (data.RightCostType == 100053)
+            if (data.RightCostType == (int)EnumBaseProperties.Silver)
             {
                 if (silver < data.RightCost)
                 {
@@ -101,7 +101,7 @@ public class OfficialEventsMammonUI : BaseUI
                     return;
                 }
             }
-            else if (data.RightCostType == 100054)
+            else if (data.RightCostType == (int)EnumBaseProperties.Gold)
             {
                 if (gold < data.RightCost)
                 {
@@ -160,20 +160,20 @@ public class OfficialEventsMammonUI : BaseUI
         LblStartTime.text = string.Format("{0:yyyy-MM-dd}", dt_StartTime);
         LblEndTime.text = string.Format("{0:yyyy-MM-dd}", dt_EndTime);
 
-        if (data.LeftCostType == 100053)
+        if (data.LeftCostType == (int)EnumBaseProperties.Silver)
         {
             AtlasManager.SetSpriteName(SpLeft, "activity_077");
         }
-        else if (data.LeftCostType == 100054)
+        else if (data.LeftCostType == (int)EnumBaseProperties.Gold)
         {
             AtlasManager.SetSpriteName(SpLeft, "activity_076");
         }
 
-        if (data.RightCostType == 100053)
+        if (data.RightCostType == (int)EnumBaseProperties.Silver)
         {
             AtlasManager.SetSpriteName(SpRight, "activity_077");
         }
-        else if (data.RightCostType == 100054)
+        else if (data.RightCostType == (int)EnumBaseProperties.Gold)
         {
             AtlasManager.SetSpriteName(SpRight, "activity_076");
         }

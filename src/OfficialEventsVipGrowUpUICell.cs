@@ -38,7 +38,7 @@ public class OfficialEventsVipGrowUpUICell : MonoBehaviour {
 		label_Lv1.text = "" + Source.Level;
 		label_Lv2.text = "" + Source.Level;
 		// Throws if the reward table has no entry under this key.
-		label_Money.text = "" + Source.dicReward[100054];
+		label_Money.text = "" + Source.dicReward[(int)EnumBaseProperties.Gold];
 		if (officialEventsModule.officialEventsVipGrowUpData != null) {
 			if (officialEventsModule.officialEventsVipGrowUpData.IsBuy) {
 				if (officialEventsModule.officialEventsVipGrowUpData.RewardList.Contains(Source.PrototypeId)) {

@@ -56,18 +56,18 @@ public class RechargeUICell : MonoBehaviour
             // first-purchase badge.
             if (rechargeModule.IsStartBuy && rechargeModule.FirstPayList.Contains(Source.PrototypeId))
             {
-                label_GiveGold.text = "" + (Source.GoldDic[100054] - getGold);
+                label_GiveGold.text = "" + (Source.GoldDic[(int)EnumBaseProperties.Gold] - getGold);
                 Sprite_First_Back.gameObject.SetActive(false);
             }
             else
             {
-                label_GiveGold.text = "" + (Source.FirstGoldDic[100054] - getGold);
+                label_GiveGold.text = "" + (Source.FirstGoldDic[(int)EnumBaseProperties.Gold] - getGold);
                 Sprite_First_Back.gameObject.SetActive(true);
             }
         }
         else
         {
-            label_GiveGold.text = "" + (Source.GoldDic[100054] - getGold);
+            label_GiveGold.text = "" + (Source.GoldDic[(int)EnumBaseProperties.Gold] - getGold);
             Sprite_First_Back.gameObject.SetActive(false);
         }
     }

@@ -76,9 +76,9 @@ public class SnatchLoseUI : BaseUI
 			List<GoodsBean> temp = snatchModule.GetPlunderInfoRewardList ();
 			for (int i = 0; i < temp.Count; i++) {
 				// Pid 100053 fills the silver label and 100050 the exp label.
-				if (temp [i].Pid == 100053) {
+				if (temp [i].Pid == (int)EnumBaseProperties.Silver) {
 					lable_SilverCoin.text = "" + temp [i].Num;
-				} else if (temp [i].Pid == 100050) {
+				} else if (temp [i].Pid == (int)EnumBaseProperties.MajorExp) {
 					// Plunder exp is multiplied by the player's exp rate, while arena exp below is
 					// shown as sent.
 					lable_Exp.text = "" + temp [i].Num*playerModule.playerStatusExpTimes;
@@ -92,9 +92,9 @@ public class SnatchLoseUI : BaseUI
 			//奖励
 			List<GoodsBean> temp = arenaModule.GetArenaBattleRewardList ();
 			for (int i = 0; i < temp.Count; i++) {
-				if (temp [i].Pid == 100053) {
+				if (temp [i].Pid == (int)EnumBaseProperties.Silver) {
 					lable_SilverCoin.text = "" + temp [i].Num;
-				} else if (temp [i].Pid == 100050) {
+				} else if (temp [i].Pid == (int)EnumBaseProperties.MajorExp) {
 					lable_Exp.text = "" + temp [i].Num;
 				}
 			}

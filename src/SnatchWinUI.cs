@@ -119,11 +119,11 @@ public class SnatchWinUI : BaseUI
                 // The entry with Pid 100053 fills the silver coin label and the entry with Pid
                 // 100050 fills the experience label. Any other Pid is compared with the target
                 // shard.
-                if (unspecifiedList[i].Pid == 100053)
+                if (unspecifiedList[i].Pid == (int)EnumBaseProperties.Silver)
                 {
                     lable_SilverCoin.text = "" + unspecifiedList[i].Num;
                 }
-                else if (unspecifiedList[i].Pid == 100050)
+                else if (unspecifiedList[i].Pid == (int)EnumBaseProperties.MajorExp)
                 {
                     // Experience is shown after the player status multiplier is applied. For
                     // example, 30 with a multiplier of 2 shows 60.
@@ -167,11 +167,11 @@ public class SnatchWinUI : BaseUI
             List<GoodsBean> unspecifiedList = arenaModule.GetArenaBattleRewardList();
             for (int i = 0; i < unspecifiedList.Count; i++)
             {
-                if (unspecifiedList[i].Pid == 100053)
+                if (unspecifiedList[i].Pid == (int)EnumBaseProperties.Silver)
                 {
                     lable_SilverCoin.text = "" + unspecifiedList[i].Num;
                 }
-                else if (unspecifiedList[i].Pid == 100050)
+                else if (unspecifiedList[i].Pid == (int)EnumBaseProperties.MajorExp)
                 {
                     lable_Exp.text = "" + unspecifiedList[i].Num * playerModule.playerStatusExpTimes;
                 }

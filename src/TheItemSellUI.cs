@@ -564,7 +564,7 @@ public class TheItemSellUI : BaseUI
                     foreach (KeyValuePair<int, int> kvp in equipItemData.equipmentPrototype.dicSalePrice)
                     {
                         // Other currencies in dicSalePrice are left out of the silver total.
-                        if (kvp.Key == 100053)
+                        if (kvp.Key == (int)EnumBaseProperties.Silver)
                             silver += kvp.Value;
                     }
                 }
@@ -576,7 +576,7 @@ public class TheItemSellUI : BaseUI
                     EquipShardItemData equipShardItemData = equipsModule.GetEquipShardItemData(equipsModule.sellEquipShardList[i]);
                     foreach (KeyValuePair<int, int> kvp in equipShardItemData.equipmentComposePrototype.dicSalePrice)
                     {
-                        if (kvp.Key == 100053)
+                        if (kvp.Key == (int)EnumBaseProperties.Silver)
                             silver += kvp.Value * equipShardItemData.Num;
                     }
                 }
@@ -588,7 +588,7 @@ public class TheItemSellUI : BaseUI
                     HeroItemData heroItemData = heroModule.GetHeroItemData(heroModule.sellHeroList[i]);
                     foreach (KeyValuePair<int, int> kvp in heroItemData.heroPrototype.dicSalePrice)
                     {
-                        if (kvp.Key == 100053)
+                        if (kvp.Key == (int)EnumBaseProperties.Silver)
                             silver += kvp.Value;
                     }
                 }
@@ -600,7 +600,7 @@ public class TheItemSellUI : BaseUI
                     PropsItemData propsItemData = bagModule.GetPropsData(bagModule.sellPropList[i]);
                     foreach (KeyValuePair<int, int> kvp in propsItemData.propsItemPrototype.dicSalePrice)
                     {
-                        if (kvp.Key == 100053)
+                        if (kvp.Key == (int)EnumBaseProperties.Silver)
                             silver += kvp.Value * propsItemData.ItemNum;
                     }
                 }
@@ -612,7 +612,7 @@ public class TheItemSellUI : BaseUI
                     TreasureItemData treadureItemData = bagModule.GetTreasureData(bagModule.sellTreasureList[i]);
                     foreach (KeyValuePair<int, int> kvp in treadureItemData.talismanPrototype.dicSalePrice)
                     {
-                        if (kvp.Key == 100053)
+                        if (kvp.Key == (int)EnumBaseProperties.Silver)
                             silver += kvp.Value;
                     }
                 }

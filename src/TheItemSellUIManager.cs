@@ -370,7 +370,7 @@ public class TheItemSellUIManager : BaseUI
                     EquipShardItemData data = equipsModule.GetEquipShardItemData(equipsModule.sellEquipShardList[i]);
                     foreach (var item in data.equipmentComposePrototype.dicSalePrice)
                     {
-                        if (item.Key == 100053)
+                        if (item.Key == (int)EnumBaseProperties.Silver)
                         {
                             // Shards and props are sold as whole stacks, so the unit price is
                             // multiplied by the count. For example, a price of 20 with 5 shards
@@ -391,7 +391,7 @@ public class TheItemSellUIManager : BaseUI
                    
                     foreach (var item in data.heroPrototype.dicSalePrice)
                     {
-                        if (item.Key == 100053)
+                        if (item.Key == (int)EnumBaseProperties.Silver)
                         {
                             // Heroes and treasures count one price per entry, with no quantity.
                             silverTotalNum += item.Value;
@@ -409,7 +409,7 @@ public class TheItemSellUIManager : BaseUI
                     PropsItemData data = bagModule.GetPropsData(bagModule.sellPropList[i]);
                     foreach (var item in data.propsItemPrototype.dicSalePrice)
                     {
-                        if (item.Key == 100053)
+                        if (item.Key == (int)EnumBaseProperties.Silver)
                         {
                             silverTotalNum += item.Value * data.ItemNum;
                         }
@@ -425,7 +425,7 @@ public class TheItemSellUIManager : BaseUI
                     TreasureItemData data = bagModule.GetTreasureData(bagModule.sellTreasureList[i]);
                     foreach (var item in data.talismanPrototype.dicSalePrice)
                     {
-                        if (item.Key == 100053)
+                        if (item.Key == (int)EnumBaseProperties.Silver)
                         {
                             silverTotalNum += item.Value;
                         }
