@@ -13,8 +13,8 @@ using Xunit;
 [Collection("Game")]
 public class GearTests
 {
-	private const int Weapon = 1000102;
-	private const int Book = 1000105;
+	private const int Weapon = (int)EnumEquipPart.Weapon;
+	private const int Book = (int)EnumEquipPart.Book;
 	private const int WeaponTemplate = 10140102;
 	private const int GoodWeaponTemplate = 10140105;
 	private const int WeaponShard = 10220101;
@@ -324,7 +324,7 @@ public class GearTests
 		lock (game.Server.State.Sync)
 		{
 			Assert.Equal(new[] { heroId, heroId }, new[] { weapon.HeroId, book.HeroId });
-			Assert.Equal(new[] { 1000101, 1000102, 1000103, 1000104 }, player.Equipments.FindAll(e => e.HeroId == heroId)
+			Assert.Equal(new[] { (int)EnumEquipPart.Helmet, (int)EnumEquipPart.Weapon, (int)EnumEquipPart.Clothing, (int)EnumEquipPart.Necklace }, player.Equipments.FindAll(e => e.HeroId == heroId)
 				.Select(e => int.Parse(game.Server.Tables.Row("EquipmentPrototype", e.TemplateId)["part"])).OrderBy(p => p));
 		}
 
@@ -359,8 +359,8 @@ public class GearTests
 		GameState.Player player = Play.EnterMainCity(game, "gearnew");
 		List<EquipItemData> equipment = ModuleManager.Instance.GetModule<EquipsModule>().GetEquipList();
 		List<TreasureItemData> treasures = ModuleManager.Instance.GetModule<BagModule>().GetTreasureList();
-		Assert.Equal(new[] { 1000101, 1000102, 1000103, 1000104 }, equipment.Select(e => e.equipmentPrototype.Part).OrderBy(p => p));
-		Assert.Equal(new[] { 1000105, 1000106 }, treasures.Select(t => t.talismanPrototype.Part).OrderBy(p => p));
+		Assert.Equal(new[] { (int)EnumEquipPart.Helmet, (int)EnumEquipPart.Weapon, (int)EnumEquipPart.Clothing, (int)EnumEquipPart.Necklace }, equipment.Select(e => e.equipmentPrototype.Part).OrderBy(p => p));
+		Assert.Equal(new[] { (int)EnumEquipPart.Book, (int)EnumEquipPart.Mount }, treasures.Select(t => t.talismanPrototype.Part).OrderBy(p => p));
 		Assert.DoesNotContain(equipment, e => e.IsEquiped);
 		Assert.DoesNotContain(treasures, t => t.EquipHeroId != 0);
 		lock (game.Server.State.Sync)
