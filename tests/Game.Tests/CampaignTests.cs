@@ -143,7 +143,7 @@ public class CampaignTests
 		StandIn.GameState.Player player = SetUp(p =>
 		{
 			Major(p).Level = 25;
-			p.Activities[10511].AttackNum = 1;
+			p.Activities[(int)EnumSpecialDungeonId.GoldDungeonID].AttackNum = 1;
 		});
 		try
 		{
@@ -153,7 +153,7 @@ public class CampaignTests
 				silver = player.Silver;
 			}
 			OpenActivityTab();
-			Play.Click(ActivityCell(10511).button_Self);
+			Play.Click(ActivityCell((int)EnumSpecialDungeonId.GoldDungeonID).button_Self);
 			BattleOverActivityTreeUI result = Play.Screen<BattleOverActivityTreeUI>(game, EnumUIType.theBattleOverActivityTreeUI);
 			PVEModule pve = ModuleManager.Instance.GetModule<PVEModule>();
 			// The silver for the damage done to the tree, as its screen shows it.
@@ -163,17 +163,17 @@ public class CampaignTests
 			Assert.True(reward > 0);
 			lock (game.Server.State.Sync)
 			{
-				Assert.Equal(0, player.Activities[10511].AttackNum);
+				Assert.Equal(0, player.Activities[(int)EnumSpecialDungeonId.GoldDungeonID].AttackNum);
 				Assert.Equal(silver + reward, player.Silver);
 			}
-			Assert.Equal(0, pve.GetPVEActivityItemData(10511).AttackNum);
+			Assert.Equal(0, pve.GetPVEActivityItemData((int)EnumSpecialDungeonId.GoldDungeonID).AttackNum);
 			Assert.Equal((silver + reward).ToString(), PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Silver));
 
 			// Back on the activity tab, no fight is left today: refused with its tip, nothing sent.
 			Play.Click(result.button_Close);
-			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && ActivityCell(10511) != null, 1200));
+			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && ActivityCell((int)EnumSpecialDungeonId.GoldDungeonID) != null, 1200));
 			int sent = game.Server.RequestCount("dungeonActiveStart");
-			Play.Click(ActivityCell(10511).button_Self);
+			Play.Click(ActivityCell((int)EnumSpecialDungeonId.GoldDungeonID).button_Self);
 			Assert.Equal(LanguageManager.Instance.GetText(30141), Play.Tip());
 			game.RunUntil(() => false, 20);
 			Assert.Equal(sent, game.Server.RequestCount("dungeonActiveStart"));
@@ -283,8 +283,8 @@ public class CampaignTests
 			OpenElites(p, 10121);
 			p.EliteAttackNum = 0;
 			p.ElitePayNum = 0;
-			p.Activities[10512] = new StandIn.CampaignHandlers.Activity { AttackNum = 1 };
-			p.Activities[10513] = new StandIn.CampaignHandlers.Activity { AttackNum = 0 };
+			p.Activities[(int)EnumSpecialDungeonId.ResDungeonID] = new StandIn.CampaignHandlers.Activity { AttackNum = 1 };
+			p.Activities[(int)EnumSpecialDungeonId.MammonDungeonID] = new StandIn.CampaignHandlers.Activity { AttackNum = 0 };
 			p.Items[10170001] = 1;
 			p.Gold = 40;
 		});
@@ -324,15 +324,15 @@ public class CampaignTests
 
 			// On the activity tab, a dungeon with a fight left sells none: refused with its tip, nothing sent.
 			Play.Click(chapters.checkbox_Activity);
-			Assert.True(game.RunUntil(() => ActivityCell(10512) != null, 200));
+			Assert.True(game.RunUntil(() => ActivityCell((int)EnumSpecialDungeonId.ResDungeonID) != null, 200));
 			int asked = game.Server.RequestCount("getActiveDungeonInfo");
-			Play.Click(ActivityCell(10512).button_ActivityBuy);
+			Play.Click(ActivityCell((int)EnumSpecialDungeonId.ResDungeonID).button_ActivityBuy);
 			Assert.Equal(LanguageManager.Instance.GetText(30145), Play.Tip());
 			game.RunUntil(() => false, 20);
 			Assert.Equal(asked, game.Server.RequestCount("getActiveDungeonInfo"));
 
 			// The money tree's used-up fights: one bought.
-			Play.Click(ActivityCell(10513).button_ActivityBuy);
+			Play.Click(ActivityCell((int)EnumSpecialDungeonId.MammonDungeonID).button_ActivityBuy);
 			buy = Play.Screen<PVEBuyCountUI>(game, EnumUIType.thePVEBuyCountUI);
 			Assert.Equal("20", buy.label_Money.text);
 			using (Heard bought = Heard.Listen("dungeonActiveRecover"))
@@ -340,14 +340,14 @@ public class CampaignTests
 				Play.Click(buy.button_Confire);
 				Assert.True(game.RunUntil(() => bought.Count > 0, 600));
 			}
-			Assert.Equal(1, pve.GetPVEActivityItemData(10513).AttackNum);
-			Assert.Equal(1, pve.GetPVEActivityItemData(10513).PayNum);
+			Assert.Equal(1, pve.GetPVEActivityItemData((int)EnumSpecialDungeonId.MammonDungeonID).AttackNum);
+			Assert.Equal(1, pve.GetPVEActivityItemData((int)EnumSpecialDungeonId.MammonDungeonID).PayNum);
 			lock (game.Server.State.Sync)
 			{
 				Assert.Equal(1, player.EliteAttackNum);
 				Assert.Equal(1, player.ElitePayNum);
-				Assert.Equal(1, player.Activities[10513].AttackNum);
-				Assert.Equal(1, player.Activities[10513].PayNum);
+				Assert.Equal(1, player.Activities[(int)EnumSpecialDungeonId.MammonDungeonID].AttackNum);
+				Assert.Equal(1, player.Activities[(int)EnumSpecialDungeonId.MammonDungeonID].PayNum);
 				Assert.Equal(0, player.Gold);
 			}
 			Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
@@ -591,7 +591,7 @@ public class CampaignTests
 		Play.Click(Play.MainUI().button_PVE);
 		PVEUI chapters = Play.Screen<PVEUI>(game, EnumUIType.thePVEUI);
 		Play.Click(chapters.checkbox_Activity);
-		Assert.True(game.RunUntil(() => ActivityCell(10511) != null, 200));
+		Assert.True(game.RunUntil(() => ActivityCell((int)EnumSpecialDungeonId.GoldDungeonID) != null, 200));
 	}
 
 	private static PVEUICell ActivityCell(int activityId)
