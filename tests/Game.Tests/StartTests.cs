@@ -29,7 +29,7 @@ public class StartTests
 		DungeonPrototype dungeon = PrototypeManager.Instance.GetPrototype<DungeonPrototype>(10109998);
 		Assert.NotNull(dungeon);
 		Assert.Equal(10109998, dungeon.PrototypeId);
-		Assert.Contains(10109998, PrototypeManager.Instance.GetPrototypeTable<DungeonPrototype>(1010).Keys);
+		Assert.Contains(10109998, PrototypeManager.Instance.GetPrototypeTable<DungeonPrototype>(SceneType.Dungeon).Keys);
 		Assert.NotEmpty(PrototypeManager.Instance.GetPrototypeTable<AchievementPrototype>());
 		Assert.Null(PrototypeManager.Instance.GetPrototype<DungeonPrototype>(10109997));
 	}
