@@ -248,12 +248,11 @@ public class FightSprite : BaseSprite, IBattleTalentExecutor
         // Example: base 1.5 gives 2, and base 3.7 gives 3.
         if (modelAngerValue < 2)
         {
-            AddProperty(100108, 2);
+            AddProperty((int)EnumSpriteProperties.AngerValue, 2);
         }
         else
         {
-            int temp = (int)Math.Floor(modelAngerValue);
-            AddProperty(100108, temp);
+            AddProperty((int)EnumSpriteProperties.AngerValue, (int)Math.Floor(modelAngerValue));
         }
         
         AddProperty((int)EnumSpriteProperties.BLKCount, 0);
