@@ -133,12 +133,11 @@ public class DestinyModule : BaseObject, ILoadServerSourceData
         HeroModule heroModule = ModuleManager.Instance.GetModule<HeroModule>();
         HeroItemData hd = heroModule.GetMajorHeroItemData();
 
-        // Destiny bonuses on the major hero are always cleared, even with no "prototype" key;
-        // without that key they are not added back and the hero loses them.
-        hd.ClearPropertiesBySystem(PropertiesRelationSystem.destiny);
-
+        // Destiny bonuses on the major hero are replaced only when the "prototype" key is present;
+        // without it the hero keeps the ones he has.
         if (dictDestiny.ContainsKey("prototype"))
         {
+            hd.ClearPropertiesBySystem(PropertiesRelationSystem.destiny);
             allProList.Clear();
             List<object> proList = dictDestiny["prototype"] as List<object>;
             for (int i = 0; i < proList.Count; i++)
