@@ -12,11 +12,10 @@ public class TutorialPrototype : BasePrototype
     /// </summary>
     protected override void OnLoadData(XmlNode data)
     {
-        // TriggerIDList stays null when the attribute is absent, and the lookups below then throw
-        // on Count.
+        // TriggerIDList stays empty when the attribute is absent.
+        TriggerIDList = new List<string>();
         if (data.Attributes["triggerID"] != null)
         {
-            TriggerIDList = new List<string>();
             List<string> triggerIdList = GetPrototypeList(data, "triggerID");
             TriggerIDList.AddRange(triggerIdList);
         }
