@@ -57,8 +57,8 @@ public class ShowDamageUnit : MethodUnit {
                         damage = DamageData.GetBodySkillDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex], AttackSprite.bodySkill);
                     }
                     else {
-                        // Outside body skills, block, crit and normal hits all use the same base
-                        // block reduction and ratio. With BaseBLKValue 20, ratio 1.5 and base 100:
+                        // Outside body skills, a blocked hit is reduced by BaseBLKValue percent, then
+                        // scaled by ratio. With BaseBLKValue 20, ratio 1.5 and base 100:
                         // 100 × 0.8 × 1.5 = 120.
                         damage = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex]) * (1 - GameConfigData.Instance.BaseBLKValue / 100f) * ratio;
                     }
@@ -75,7 +75,7 @@ public class ShowDamageUnit : MethodUnit {
                         damage = DamageData.GetBodySkillDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex], AttackSprite.bodySkill);
                     }
                     else {
-                        damage = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex]) * (1 - GameConfigData.Instance.BaseBLKValue / 100f) * ratio;
+                        damage = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex]) * (1 + GameConfigData.Instance.BaseCritValue / 100f) * ratio;
                     }
                     if (damage < 1) {
                         damage = 1;
@@ -95,7 +95,7 @@ public class ShowDamageUnit : MethodUnit {
                                 damage = DamageData.GetBodySkillDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex], AttackSprite.bodySkill);
                             }
                             else {
-                                damage = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex]) * (1 - GameConfigData.Instance.BaseBLKValue / 100f) * ratio;
+                                damage = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex]) * ratio;
                             }
                             if (damage < 1) {
                                 damage = 1;
@@ -107,7 +107,7 @@ public class ShowDamageUnit : MethodUnit {
                                 damage = DamageData.GetBodySkillDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex], AttackSprite.bodySkill);
                             }
                             else {
-                                damage = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex]) * (1 - GameConfigData.Instance.BaseBLKValue / 100f) * ratio;
+                                damage = DamageData.GetDamage(AttackSprite, UnderAttackSprites[i], bm.GetDamageRangeNotNext(), item.SKillPrototype.damageTypes[item.currentIndex]) * ratio;
                             }
                             if (damage < 1) {
                                 damage = 1;
