@@ -824,6 +824,46 @@ public class CameraUnit : MethodUnit
                 string targetID = cameraParameterKeyName[(int)EnumCameraParameterName.delay];
                 delay = float.Parse(targetID);
             }
+
+            // 配置时间 ms
+            if (methodParametersFlagList.ContainsKey(cameraParameterName[(int)EnumCameraParameterName.time]))
+            {
+                string targetID = item.SKillPrototype.methodParameters[item.currentIndex].GetValueByKey(cameraParameterKeyName[(int)EnumCameraParameterName.time]);
+                time = float.Parse(targetID);
+                time *= 0.001f;
+            }
+            else if (cameraParameterKeyName[(int)EnumCameraParameterName.time] != null)
+            {
+                string targetID = cameraParameterKeyName[(int)EnumCameraParameterName.time];
+                time = float.Parse(targetID);
+                time *= 0.001f;
+            }
+
+            // 震动位移幅度
+            if (methodParametersFlagList.ContainsKey(cameraParameterName[(int)EnumCameraParameterName.shakePositionAmount]))
+            {
+                string targetID = item.SKillPrototype.methodParameters[item.currentIndex].GetValueByKey(cameraParameterKeyName[(int)EnumCameraParameterName.shakePositionAmount]);
+                string[] targetIDs = targetID.Split(',');
+
+                Vector3 p;
+                p.x = float.Parse(targetIDs[0]);
+                p.y = float.Parse(targetIDs[1]);
+                p.z = float.Parse(targetIDs[2]);
+
+                m_ShakePositionAmount = p;
+            }
+            else if (cameraParameterKeyName[(int)EnumCameraParameterName.shakePositionAmount] != null)
+            {
+                string targetID = cameraParameterKeyName[(int)EnumCameraParameterName.shakePositionAmount];
+                string[] targetIDs = targetID.Split(',');
+
+                Vector3 p;
+                p.x = float.Parse(targetIDs[0]);
+                p.y = float.Parse(targetIDs[1]);
+                p.z = float.Parse(targetIDs[2]);
+
+                m_ShakePositionAmount = p;
+            }
         }
  
         // Runs last so the base step starts with every camera field already populated.
@@ -1172,8 +1212,7 @@ public class CameraUnit : MethodUnit
         }
         else if(m_nTargetType == CameraMoveEffectTargetType.EnumShake2)
         {
-            // Passes time and m_ShakePositionAmount, which Init reads only for other target types,
-            // so here they keep their defaults unless they were set earlier.
+            // Passes the time, shake amount and delay that Init read for this step.
             CameraManager.Instance.ShakeCamera2(cameraName, 
 		                                        m_ShakePositionAmount,
 		                                        time,
