@@ -322,14 +322,6 @@ public class PetUI : BaseUI
 	            SpecialSkill.gameObject.SetActive(false);
 	        }
 
-
-	        // Clears isOnDrag on every cell so the next click is not swallowed.
-	        foreach (Transform cell in panel_PetList.transform)
-	        {
-	            PetInfoItem itemScript = cell.GetComponent<PetInfoItem>();
-	            itemScript.Refresh();
-	            itemScript.isOnDrag = false;
-	        }
 			//判断当前选择宠物是否正在出战
 			refreshPetWorkState();
 		}
@@ -341,6 +333,15 @@ public class PetUI : BaseUI
 
 			// Passes null here, so SetPetInfoData has to handle a pet that is not owned.
 			Go_PetInfo.SetPetInfoData(curData);
+		}
+
+		// Clears isOnDrag on every cell, whether or not the selected pet is owned, so the next
+		// click is not swallowed.
+		foreach (Transform cell in panel_PetList.transform)
+		{
+			PetInfoItem itemScript = cell.GetComponent<PetInfoItem>();
+			itemScript.Refresh();
+			itemScript.isOnDrag = false;
 		}
 	}
 	#region 宠物信息刷新

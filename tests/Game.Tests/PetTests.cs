@@ -42,6 +42,16 @@ public class PetTests
 		Assert.Equal("当前宠物未激活", Play.Tip());
 		Assert.Equal(sent, game.Server.RequestCount("UseItem") + game.Server.RequestCount("CompoundPet"));
 
+		// A swipe to the second pet (owned, at work) and back to the first (not owned): the next tap on the second
+		// pet's card still opens its details, it is not taken for the end of the swipe.
+		Swipe(PetCell(petUI, 1), -1f);
+		Assert.True(game.RunUntil(() => petUI.Sp_Battle.gameObject.activeSelf, 600));
+		Swipe(PetCell(petUI, 1), 1f);
+		Assert.True(game.RunUntil(() => !petUI.Sp_Battle.gameObject.activeSelf, 600));
+		Play.Click(PetCell(petUI, 1));
+		Play.Click(Play.Screen<PetMessageUI>(game, EnumUIType.thePetMessage).BtnClose);
+		Assert.True(game.RunUntil(() => UIManager.Instance.GetUI<PetMessageUI>(EnumUIType.thePetMessage) == null, 600));
+
 		PetInfoItem cell = PetCell(petUI, 0);
 		Assert.True(cell.Btn_Unlock.gameObject.activeSelf);
 		using (Heard composed = Heard.Listen("CompoundPet"))
@@ -381,5 +391,15 @@ public class PetTests
 	private static PetInfoItem PetCell(PetUI petUI, int index)
 	{
 		return petUI.panel_PetList.transform.GetChild(index).GetComponent<PetInfoItem>();
+	}
+
+	/// <summary>
+	/// A finger on the card, moved two units sideways (-1 to the left, to the next pet) and lifted.
+	/// </summary>
+	private static void Swipe(PetInfoItem cell, float direction)
+	{
+		cell.gameObject.SendMessage("OnPress", true);
+		cell.gameObject.SendMessage("OnDrag", new Vector2(2f * direction / Game.Instance.dragDeltaOff, 0f));
+		cell.gameObject.SendMessage("OnPress", false);
 	}
 }
