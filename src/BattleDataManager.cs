@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 //前驱请求动作种类
@@ -713,7 +714,7 @@ public class BattleDataManager : BaseObject {
                 singleStr = singleStr + ";";
 
                 for (int k = 0; k < singleActionDataList[j].damageRanges.Count; k++) {
-                    singleStr = singleStr + (singleActionDataList[j].damageRanges[k].ToString()) + (singleActionDataList[j].damageRanges.Count == k + 1 ? string.Empty : ":");
+                    singleStr = singleStr + (singleActionDataList[j].damageRanges[k].ToString(CultureInfo.InvariantCulture)) + (singleActionDataList[j].damageRanges.Count == k + 1 ? string.Empty : ":");
                 }
                 singleStr = singleStr + ";";
                 for (int k = 0; k < singleActionDataList[j].angerChangeRatios.Count; k++) {
@@ -781,7 +782,7 @@ public class BattleDataManager : BaseObject {
                 // "100" back. For example, 100108 is written as "108" and read back as 100108.
                 // This only round-trips for keys that start with "100".
                 temp = temp.Remove(0, 3);
-                singleStr = singleStr + temp + ":" + pair.Value.Content.ToString();
+                singleStr = singleStr + temp + ":" + Convert.ToString(pair.Value.Content, CultureInfo.InvariantCulture);
                 singleStr = singleStr + ",";
             }
             //去除最后的逗号
@@ -819,7 +820,7 @@ public class BattleDataManager : BaseObject {
             foreach (KeyValuePair<int, PropertyItem> pair in property.floatPropertyList) {
                 string temp = pair.Key.ToString();
                 temp = temp.Remove(0, 3);
-                singleStr = singleStr + temp + ":" + pair.Value.Content.ToString();
+                singleStr = singleStr + temp + ":" + Convert.ToString(pair.Value.Content, CultureInfo.InvariantCulture);
                 singleStr = singleStr + ",";
             }
             //去除最后的逗号
@@ -934,7 +935,7 @@ public class BattleDataManager : BaseObject {
                 string damageRanges = tempStr[6];
                 List<string> damageRangeStrs = Utilities.SplitString(damageRanges, ':');
                 for (int k = 0; k < damageRangeStrs.Count; k++) {
-                    singleActionData.damageRanges.Add(float.Parse(damageRangeStrs[k]));
+                    singleActionData.damageRanges.Add(float.Parse(damageRangeStrs[k], CultureInfo.InvariantCulture));
                 }
 
                 string angerChangeRatios = tempStr[7];
@@ -1004,7 +1005,7 @@ public class BattleDataManager : BaseObject {
                     // Puts back the "100" prefix that ToString removed from each key. For example,
                     // "108" becomes 100108.
                     int key = int.Parse("100" + dataByte[0]);
-                    float value = float.Parse(dataByte[1]);
+                    float value = float.Parse(dataByte[1], CultureInfo.InvariantCulture);
                     PropertyItem pItem = new PropertyItem(key, value);
                     propertyData.floatPropertyList.Add(key, pItem);
                     propertyData.propertyList.Add(key, pItem);
@@ -1040,7 +1041,7 @@ public class BattleDataManager : BaseObject {
                 for (int j = 0; j < floatPropertyStrs.Count; j++) {
                     string[] dataByte = floatPropertyStrs[j].Split(':');
                     int key = int.Parse("100" + dataByte[0]);
-                    float value = float.Parse(dataByte[1]);
+                    float value = float.Parse(dataByte[1], CultureInfo.InvariantCulture);
                     PropertyItem pItem = new PropertyItem(key, value);
                     propertyData.floatPropertyList.Add(key, pItem);
                     propertyData.propertyList.Add(key, pItem);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 using GameServerStandIn;
@@ -257,29 +258,42 @@ public class SocialTests
 		Assert.True(game.RunUntil(() => Play.MainUI().sprite_Mail.gameObject.activeSelf, 3000), "no mail dot");
 
 		// mailB fights its new friend; the report of that fight goes to mailA's mail box (as the battles that send
-		// their battle string leave one).
-		Fight(OpenFriends(), aId);
-		BattleDataManager battles = ModuleManager.Instance.GetModule<BattleDataManager>();
-		string battleString = battles.LastBattleData + "$" + (battles.LastBattleIsWin ? "1" : "0");
-		lock (game.Server.State.Sync)
-			SocialHandlers.AddBattleReport(game.Server.State, a, b, battleString);
+		// their battle string leave one). The device writes numbers with a decimal comma (as in Germany), and the
+		// record has fractions in it (fighters' properties such as 52.5).
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			Fight(OpenFriends(), aId);
+			BattleDataManager battles = ModuleManager.Instance.GetModule<BattleDataManager>();
+			string battleString = battles.LastBattleData + "$" + (battles.LastBattleIsWin ? "1" : "0");
+			lock (game.Server.State.Sync)
+				SocialHandlers.AddBattleReport(game.Server.State, a, b, battleString);
 
-		// mailA sees the agreement and the report, and replays the battle from it, back to the main city after.
-		Play.EnterMainCity(game, "mailA");
-		emailUI = OpenFromFunctionPanel<EmailUI>(f => f.button_Mail, EnumUIType.theEmailUI);
-		Assert.True(game.RunUntil(() => ModuleManager.Instance.GetModule<EmailModule>().battleEmailList.Count == 1, 600), "no battle report");
-		mail = ModuleManager.Instance.GetModule<EmailModule>();
-		Assert.Contains(mail.friendEmailList, m => m.SendPlayerID == bId && m.Status == SocialHandlers.StatusWasAgreed);
-		Play.Click(emailUI.checkbox_Battle);
-		EmailUICell report = MailCell(emailUI.draggablePanel_Battle, m => m.ReportID > 0);
-		Assert.True(report.Button_ChaKan.gameObject.activeSelf);
-		Play.Answered(game, "getBattleReportHandler", () => Play.Click(report.Button_ChaKan));
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is PlayBackScene, 1200), "the replay did not load");
-		battles = ModuleManager.Instance.GetModule<BattleDataManager>();
-		Assert.Equal(EnumBattleType.PVP_REPORT, battles.LastBattleType);
-		Assert.Equal(battleString.EndsWith("$1"), battles.LastBattleIsWin);
-		Play.SkipToTheEnd(game, (BattleScene)Game.Instance.CurrentScene);
-		Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Play.MainUI() != null, 3000), "the replay did not end");
+			// mailA sees the agreement and the report, and replays the battle from it, back to the main city after.
+			Play.EnterMainCity(game, "mailA");
+			emailUI = OpenFromFunctionPanel<EmailUI>(f => f.button_Mail, EnumUIType.theEmailUI);
+			Assert.True(game.RunUntil(() => ModuleManager.Instance.GetModule<EmailModule>().battleEmailList.Count == 1, 600), "no battle report");
+			mail = ModuleManager.Instance.GetModule<EmailModule>();
+			Assert.Contains(mail.friendEmailList, m => m.SendPlayerID == bId && m.Status == SocialHandlers.StatusWasAgreed);
+			Play.Click(emailUI.checkbox_Battle);
+			EmailUICell report = MailCell(emailUI.draggablePanel_Battle, m => m.ReportID > 0);
+			Assert.True(report.Button_ChaKan.gameObject.activeSelf);
+			Play.Answered(game, "getBattleReportHandler", () => Play.Click(report.Button_ChaKan));
+			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is PlayBackScene, 1200), "the replay did not load");
+			battles = ModuleManager.Instance.GetModule<BattleDataManager>();
+			// The replay reads the record as written: the same actions, damage ranges and fighters (the scene aside).
+			string replayed = battles.ToString();
+			Assert.Equal(battles.LastBattleData.Remove(battles.LastBattleData.LastIndexOf('$')), replayed.Remove(replayed.LastIndexOf('$')));
+			Assert.Equal(EnumBattleType.PVP_REPORT, battles.LastBattleType);
+			Assert.Equal(battleString.EndsWith("$1"), battles.LastBattleIsWin);
+			Play.SkipToTheEnd(game, (BattleScene)Game.Instance.CurrentScene);
+			Assert.True(game.RunUntil(() => Game.Instance.CurrentScene is MainScene && Play.MainUI() != null, 3000), "the replay did not end");
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 		Assert.Equal(before, game.Exceptions.Count);
 	}
 
