@@ -42,13 +42,13 @@ public class PVEBeginActivityTreeUI : BaseUI
 
     protected override void OnLoadData()
     {
+        // The table is filled when the panel loads its data, so it shows while open.
+        Show();
         base.OnLoadData();
     }
 
     protected override void OnRelease()
     {
-        // The table is filled on release, not on load.
-        Show();
         base.OnRelease();
     }
 

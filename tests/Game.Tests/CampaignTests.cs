@@ -351,6 +351,14 @@ public class CampaignTests
 				Assert.Equal(0, player.Gold);
 			}
 			Assert.Equal("0", PlayerPropertyData.Instance.GetPropertyData(EnumBaseProperties.Gold));
+
+			// The money tree tapped: its pre-fight panel shows the table's first damage bracket and its reward.
+			Play.Click(ActivityCell((int)EnumSpecialDungeonId.MammonDungeonID).button_Self);
+			PVEBeginActivityTreeUI tree = Play.Screen<PVEBeginActivityTreeUI>(game, EnumUIType.thePVEBeginActivityTreeUI);
+			ActiveTreeRewardPrototype first = new List<ActiveTreeRewardPrototype>(PrototypeManager.Instance
+				.GetPrototypeTable<ActiveTreeRewardPrototype>((int)IdBaseType.ActiveTreeRewardPrototypeId).Values)[0];
+			Assert.Equal(first.DamageRange.ToString(), tree.label_Demage[0].text);
+			Assert.Equal(first.RewardOnce.ToString(), tree.label_Reward[0].text);
 			Assert.Equal(before, game.Exceptions.Count);
 		}
 		finally
