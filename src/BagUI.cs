@@ -151,11 +151,11 @@ public class BagUI : BaseUI
 	/// </param>
 	private void SetCheckOnTabState(EnumBagUIListType param)
 	{
-		// Stops any coroutine still filling the other tab before the panels are switched.
-		base.StopAllCoroutines();
-		// Nothing is rebuilt when the requested tab is already the current one.
+		// Nothing is rebuilt or stopped when the requested tab is already the current one.
 		if(mCurState != param)
 		{
+			// Stops any coroutine still filling the other tab before the panels are switched.
+			base.StopAllCoroutines();
 			switch(param)
 			{
 				case EnumBagUIListType.Bag_PropsList:
