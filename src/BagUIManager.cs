@@ -244,9 +244,9 @@ public class BagUIManager : BaseUI
     /// </summary>
     private void SetCheckOnTabState(EnumBagUIListType param)
     {
-        base.StopAllCoroutines();
         if (this.mCurState != param)
         {
+            base.StopAllCoroutines();
             switch (param)
             {
                 case EnumBagUIListType.Bag_PropsList:

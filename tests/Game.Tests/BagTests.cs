@@ -319,7 +319,9 @@ public class BagTests
 		Play.EnterMainCity(game, reload: true);
 		Play.Click(Play.MainUI().button_Bag);
 		bagUI = Play.Screen<BagUIManager>(game, EnumUIType.theBagUI);
+		// The props tab, already shown, clicked while the chest's pop-up waits: its goods still show.
 		Answer("UseItem", () => Play.Click(PropCell(bagUI, Chest).button_Use));
+		Play.Click(bagUI.checkbox_PropList);
 		Play.Screen<ShowItemUI>(game, EnumUIType.theShowItemUI);
 		BagModule bag = ModuleManager.Instance.GetModule<BagModule>();
 		Assert.Equal(new[] { 0, 0, 1 }, new[] { bag.GetPropsDataItemNum(Chest), bag.GetPropsDataItemNum(ChestKey), bag.GetPropsDataItemNum(StaminaPill) });
