@@ -63,6 +63,7 @@ public class SnatchUI : BaseUI
     private List<GameObject> debrisList = null;                     // 碎片列表
     private Dictionary<int, int> dictTreasure = null;               // 宝物:index列表
     private Dictionary<int, int> dictIndexTreasure = null;          // index:宝物列表
+    private Coroutine addTreasureDebrisCoroutine = null;            // 添加宝物碎片协程
     private Vector3 dragSrcPos = Vector3.zero;
     private EnumUIType backUIType = EnumUIType.none;
 
@@ -216,6 +217,10 @@ public class SnatchUI : BaseUI
 	/// </summary>
     private void RefreshUIList(SantchSelect_Tag tag)
     {
+        if (addTreasureDebrisCoroutine != null)
+        {
+            StopCoroutine(addTreasureDebrisCoroutine);
+        }
         ClearAllObj();
         RefreshPlayerData(null);
         Vector3 tempPos = Vector3.zero;
@@ -268,7 +273,7 @@ public class SnatchUI : BaseUI
         }
         BagModule bagModule = ModuleManager.Instance.GetModule<BagModule>();
         lable_AvoidwarNum.text = "" + bagModule.GetPropsDataItemNum(itemAvoidwarId);
-        this.StartCoroutine(AddTreasureDebris(tempTalismanList));        
+        addTreasureDebrisCoroutine = this.StartCoroutine(AddTreasureDebris(tempTalismanList));
     }
 
     #region 免战牌时间

@@ -19,6 +19,8 @@ public class SnatchTests
 	private const int Treasure = 10160104;
 	private const int ShardA = 10230003;
 	private const int ShardB = 10230004;
+	// The mount (TalismanPrototype part 1000106) of shard 10230017.
+	private const int Mount = 10160102;
 	// The avoid-war prop (BasePropertyPrototype 1000128) and the time one purchase gives (AvoidWarUI's tip: 4 hours).
 	private const int AvoidWarProp = 101728;
 	private const long Hours4 = 4 * 3600000L;
@@ -34,13 +36,26 @@ public class SnatchTests
 	public void ShardIsSnatchedFromTheRobotAndTheTreasureComposed()
 	{
 		int before = game.Exceptions.Count;
-		// Level 10 opens the snatch; the player holds the treasure's first shard.
+		// Level 10 opens the snatch; the player holds the treasure's first shard and a shard of each of twelve more
+		// treasures and of the mount (TalismanComposePrototype 10230005-10230017): thirteen treasures, whose last cells
+		// still come when the next tap counts (0.3 s after the last).
 		StandIn.GameState.Player player = Play.Player(game, "snatchCompose");
 		Play.SetLevel(game, player, 10);
 		lock (game.Server.State.Sync)
+		{
 			player.TreasureShards[ShardA] = 1;
+			for (int shard = 10230005; shard <= 10230017; shard++)
+				player.TreasureShards[shard] = 1;
+		}
 		Play.EnterMainCity(game, "snatchCompose", reload: true);
 		SnatchUI snatchUI = OpenSnatch();
+
+		// The mount tab clicked while the treasure tab's cells past the fourth are still being added (one a frame after
+		// 0.1 s): it lists the mount alone, none of the treasures' cells; then back to the treasures.
+		Play.Click(snatchUI.checkbox_Mount);
+		game.RunUntil(() => false, 20);
+		Assert.Equal(new[] { Mount }, Array.ConvertAll(snatchUI.panle_TalismanCellList.GetComponentsInChildren<GoodsCell>(), c => c.Id));
+		Play.Click(snatchUI.checkbox_Talisman);
 
 		// Composing with the second shard missing: refused with its tip, nothing sent.
 		int composed = game.Server.RequestCount("TalismanShardCompose");
